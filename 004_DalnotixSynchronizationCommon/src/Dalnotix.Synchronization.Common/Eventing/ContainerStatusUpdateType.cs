@@ -1,0 +1,10 @@
+namespace Dalnotix.Synchronization.Common.Eventing
+{
+  public enum ContainerStatusUpdateType
+  {
+    None,
+    SyncStatus,
+    JobExecState,
+    ContainerNameChanged
+  }
+}

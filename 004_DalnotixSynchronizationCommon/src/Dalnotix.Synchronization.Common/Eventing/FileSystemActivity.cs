@@ -1,0 +1,19 @@
+namespace Dalnotix.Synchronization.Common.Eventing
+{
+  /// <summary>
+  /// enumeration which lists file system activity we are interested in
+  /// </summary>
+  public enum FileSystemActivity
+  {
+    None,
+    SyncRootFolderChanging,
+    FolderCreation,
+    FolderRenamed,
+    FolderMoved,
+    FolderDeletion,
+    FileCreation,
+    FileDeletion,
+    FileMoved,
+    FileRenamed
+  }
+}

@@ -1,0 +1,14 @@
+using System.ComponentModel;
+
+namespace Dalnotix.Synchronization.Common
+{
+  public enum EncryptionKey
+  {
+    [Description("LOG")]
+    LOG = 1, //used for log files, passwords if any, etc.
+    [Description("REG")]
+    REG = 2, //used for encrypting user credentials
+    [Description("None")]
+    None = 3, //means no encryption
+  }
+}

@@ -1,0 +1,11 @@
+namespace Dalnotix.Synchronization.Common
+{
+  public enum Severity
+  {
+    Debug, 
+    Info,
+    Warn,
+    Error,
+    Fatal,
+  }
+}

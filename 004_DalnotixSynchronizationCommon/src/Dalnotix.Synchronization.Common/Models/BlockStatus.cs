@@ -1,0 +1,11 @@
+using System;
+
+namespace Dalnotix.Synchronization.Common.Models
+{
+  [Serializable]
+  public enum BlockStatus
+  {
+    Open,
+    Blocked,
+  }
+}

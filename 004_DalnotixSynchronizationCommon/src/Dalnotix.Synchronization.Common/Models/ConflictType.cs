@@ -1,0 +1,12 @@
+namespace Dalnotix.Synchronization.Common.Models
+{
+  public enum ConflictType
+  {
+    UploadPermissionDenied = 1,
+    RenamePermissionDenied = 2,
+    MovePermissionDenied = 3,
+    DeletePermissionDenied = 4,
+    UpdatePermissionDenied = 5,
+    SelectiveSyncConflict = 6,
+  }  
+}

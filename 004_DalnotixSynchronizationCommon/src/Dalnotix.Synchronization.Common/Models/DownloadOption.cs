@@ -1,0 +1,12 @@
+using System;
+
+namespace Dalnotix.Synchronization.Common.Models
+{
+  [Serializable]
+  public enum DownloadSetting
+  {
+    DownloadOnly,
+    UploadOnly,
+    DownloadAndUpload
+  }
+}

@@ -1,0 +1,19 @@
+using System;
+
+namespace Dalnotix.Synchronization.Common.Models
+{
+  /// <summary>
+  /// Login state
+  /// </summary>
+  [Serializable]
+  public enum LoginState
+  {
+    None,
+    LoggedInLocal,  // Local only login
+    LoggedInRemote,   // Remote only login
+    LoggedOut = 4,
+    NetworkError,    // Generic error
+    AuthenticationFailure,    // Authentication error
+    LoggedInRemoteANDFullyAuthenticated,
+  }
+}

@@ -1,0 +1,9 @@
+namespace Dalnotix.Synchronization.Common.Models
+{
+  public enum ShellSyncStatus
+  {
+    Any,
+    Queued,
+    Syncing,
+  }
+}

@@ -1,0 +1,10 @@
+using System.Collections.Generic;
+
+namespace Dalnotix.Synchronization.Common.Storage.Entities
+{
+  public interface IContainerFolderList
+  {
+    IEnumerable<IContainerFolder> Folders { get; }
+    int NextPage { get; }
+  }
+}

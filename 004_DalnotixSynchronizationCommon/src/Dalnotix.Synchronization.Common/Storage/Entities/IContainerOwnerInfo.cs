@@ -1,0 +1,11 @@
+namespace Dalnotix.Synchronization.Common.Storage.Entities
+{
+  public interface IContainerOwner
+  {
+    string OwnerName { get; set; }
+
+    int OwnerUserID { get; set; }
+
+    int OwnerAccountID { get; set; }
+  }
+}

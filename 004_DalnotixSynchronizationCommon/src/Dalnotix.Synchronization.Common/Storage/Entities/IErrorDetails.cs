@@ -1,0 +1,8 @@
+namespace Dalnotix.Synchronization.Common.Storage.Entities
+{
+  public interface IErrorDetails
+  {
+    int ErrorCode { get; }
+    string ErrorMessage { get; }
+  }
+}

@@ -1,0 +1,9 @@
+namespace Dalnotix.Synchronization.Common.Storage.Entities
+{
+  public interface IFileUploadTokenInfo
+  {
+    string path { get; }
+
+    string filetoken { get; }
+  }
+}

@@ -1,0 +1,8 @@
+namespace Dalnotix.Synchronization.Common.Storage.Entities
+{
+  public interface ILogZipInfo
+  {
+    string AccountId { get; }
+    string ProjectId { get; }
+  }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace Dalnotix.Synchronization.Common.SharedMemory
+{
+  public interface IIconOverlayReader : IDisposable
+  {
+    IconOvlStatus GetAnswer(string path, bool isDirectory);
+  }
+}

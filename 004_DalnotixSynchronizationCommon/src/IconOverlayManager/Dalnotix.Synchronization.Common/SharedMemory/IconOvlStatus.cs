@@ -1,0 +1,11 @@
+namespace Dalnotix.Synchronization.Common.SharedMemory
+{
+  public enum IconOvlStatus
+  {
+    Undefined,
+    NotInScope,
+    Syncing,
+    Synced,
+    NotDetectedYet,
+  }
+}

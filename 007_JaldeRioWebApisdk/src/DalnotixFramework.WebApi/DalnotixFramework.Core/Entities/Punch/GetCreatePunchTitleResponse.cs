@@ -1,0 +1,14 @@
+namespace JaldeRio.WebApi.sdk.Entities
+{
+    [System.Serializable]
+    public class GetCreatePunchTitleResponse : ResponseBase
+    {
+        public int PunchTitleID
+        {
+            get;
+            internal set;
+        }
+
+       
+    }
+}

@@ -1,0 +1,9 @@
+namespace JaldeRio.FileAPI
+{
+    public class UserFileSegment
+    {
+        public int SegmentIndex { get; set; }
+        public long StartSegment { get; set; }
+        public long EndSegment { get; set; }
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace JaldeRio.WebApi.sdk.Entities
+{
+    [Serializable]
+    public class RemoveDocumentResponse : ResponseBase
+    {
+    }
+}

@@ -1,0 +1,13 @@
+namespace JaldeRio.WebApi.sdk.Entities
+{
+    
+    [System.Serializable]
+    public class GetContainerFolderResponse : ResponseBase
+    {
+        public Folder ContainerFolder
+        {
+            get;
+            set;
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace JaldeRio.WebApi.sdk.Entities
+{
+    [System.Serializable]
+    public class GetForgetPasswordResponse : ResponseBase
+    {   
+    }
+}

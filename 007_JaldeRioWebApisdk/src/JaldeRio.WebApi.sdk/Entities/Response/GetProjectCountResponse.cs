@@ -1,0 +1,12 @@
+namespace JaldeRio.WebApi.sdk.Entities
+{
+    [System.Serializable]
+    public class GetProjectCountResponse : ResponseBase
+    {
+        public ProjectCount objProjectCount
+        {
+            get;
+            internal set;
+        }
+    }
+}

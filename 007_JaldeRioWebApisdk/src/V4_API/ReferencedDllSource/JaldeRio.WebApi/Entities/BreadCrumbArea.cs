@@ -1,0 +1,9 @@
+namespace JaldeRio.WebApi.sdk.Entities
+{
+    public enum BreadCrumbArea
+    {
+        None = 0,
+        UploadPhotos = 1,
+        PhotoAttributes = 2
+    }
+}

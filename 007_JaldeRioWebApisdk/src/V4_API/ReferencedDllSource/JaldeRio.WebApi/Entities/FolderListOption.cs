@@ -1,0 +1,8 @@
+namespace JaldeRio.WebApi.sdk.Entities
+{
+    public enum FolderListOption
+    {
+        RootFolderList = 0,
+        ChildFolderList = 1
+    }
+}

@@ -1,0 +1,8 @@
+namespace JaldeRio.WebApi.sdk.Entities
+{
+    public enum FolderShareLevel
+    {
+        ProjectLevel = 1,
+        FolderLevel = 2
+    }
+}

@@ -1,0 +1,8 @@
+namespace JaldeRio.WebApi.sdk.Entities
+{
+    public enum GetPunchlistSortBy
+    {
+        CreateDate = 1,
+        Category = 2
+    }
+}

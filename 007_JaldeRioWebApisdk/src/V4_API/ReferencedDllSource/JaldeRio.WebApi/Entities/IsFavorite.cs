@@ -1,0 +1,8 @@
+namespace JaldeRio.WebApi.sdk.Entities
+{
+    public enum IsFavorite
+    {
+        Normal = 0,
+        Favorite = 1
+    }
+}

@@ -1,0 +1,8 @@
+namespace JaldeRio.WebApi.sdk.Entities
+{
+    public enum ModeOfOperation
+    {
+        Increment = 1,
+        Decrement = 2
+    }
+}

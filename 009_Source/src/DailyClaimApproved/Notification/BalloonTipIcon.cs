@@ -1,0 +1,10 @@
+namespace Dalnotix.Synchronization.Notification
+{
+  public enum BalloonTipIcon
+  {
+    None,
+    Info,
+    Warning,
+    Error,
+  }
+}

@@ -1,0 +1,4 @@
+namespace Dalnotix.Synchronization.ViewModels.Virtualization
+{
+  public delegate void PlaceHolderRefresh();
+}

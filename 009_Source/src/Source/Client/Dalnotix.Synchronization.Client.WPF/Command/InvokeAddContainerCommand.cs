@@ -1,0 +1,50 @@
+using Dalnotix.Synchronization.Framework.Helpers;
+using System;
+using System.Windows.Input;
+using Alphaleonis.Win32.Filesystem;
+using Dalnotix.Synchronization.Resources;
+
+namespace Dalnotix.Synchronization.Command
+{
+    /// <summary>
+    /// InvokeAddContainerCommand
+    /// </summary>
+    public class InvokeAddContainerCommand : ICommand
+    {
+        /// <summary>
+        /// Determines whether this instance can execute the specified parameter.
+        /// </summary>
+        /// <param name="parameter">The parameter.</param>
+        /// <returns></returns>
+        public bool CanExecute(object parameter)
+        {
+            return true;
+        }
+
+        /// <summary>
+        /// Occurs when [can execute changed].
+        /// </summary>
+        public event EventHandler CanExecuteChanged;
+
+        /// <summary>
+        /// Executes the specified parameter.
+        /// </summary>
+        /// <param name="parameter">The parameter.</param>
+        public void Execute(object parameter)
+        {
+            UserSettingsProxy settings = new UserSettingHelper().GetActiveUserSetting();
+            if (settings != null && !string.IsNullOrEmpty(settings.LocalPath))
+            {
+                WindowManager.InvokeContainers();
+            }
+            else if (settings != null && string.IsNullOrEmpty(settings.LocalPath))
+            {
+                WindowManager.ErrorDialog(StringTable.SelectLocalPath);
+            }
+            else if (settings != null && !Directory.Exists(settings.LocalPath))
+            {
+                WindowManager.ErrorDialog(StringTable.PathUnidentified);
+            }
+        }
+    }
+}

@@ -1,0 +1,35 @@
+using System;
+using System.Windows.Input;
+
+namespace Dalnotix.Synchronization.Command
+{
+    /// <summary>
+    /// InvokeSettingsCommand
+    /// </summary>
+    public class InvokeSettingsCommand : ICommand
+    {
+        /// <summary>
+        /// Determines whether this instance can execute the specified parameter.
+        /// </summary>
+        /// <param name="parameter">The parameter.</param>
+        /// <returns></returns>
+        public bool CanExecute(object parameter)
+        {
+            return true;
+        }
+
+        /// <summary>
+        /// Occurs when [can execute changed].
+        /// </summary>
+        public event EventHandler CanExecuteChanged;
+
+        /// <summary>
+        /// Executes the specified parameter.
+        /// </summary>
+        /// <param name="parameter">The parameter.</param>
+        public void Execute(object parameter)
+        {
+            WindowManager.InvokeSettings();
+        }
+    }
+}

@@ -1,0 +1,46 @@
+using Dalnotix.Synchronization.Framework.Helpers;
+using Dalnotix.Synchronization.ViewModels;
+using System;
+using System.Windows.Input;
+using System.Threading.Tasks;
+
+namespace Dalnotix.Synchronization.Command
+{
+    /// <summary>
+    /// OpenWebCommand
+    /// </summary>
+    public class OpenWebCommand : ICommand
+    {
+        /// <summary>
+        /// Determines whether this instance can execute the specified parameter.
+        /// </summary>
+        /// <param name="parameter">The parameter.</param>
+        /// <returns></returns>
+        public bool CanExecute(object parameter)
+        {
+            return true;
+        }
+
+        /// <summary>
+        /// Occurs when [can execute changed].
+        /// </summary>
+        public event EventHandler CanExecuteChanged;
+
+        /// <summary>
+        /// Executes the specified parameter.
+        /// </summary>
+        /// <param name="parameter">The parameter.</param>
+        public void Execute(object parameter)
+        {
+            ContainerViewModel container = parameter as ContainerViewModel;
+
+            if (container != null)
+            {
+                Task.Factory.StartNew(() =>
+                {
+                    new SyncContainerHelper().InvokeWebContainer(container.ContainerId);
+                });
+            }
+        }
+    }
+}
