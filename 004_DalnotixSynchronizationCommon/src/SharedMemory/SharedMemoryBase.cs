@@ -83,7 +83,7 @@ namespace Dalnotix.Synchronization.Common.SharedMemory
 				}
 				else
 				{
-					mutex = Mutex.OpenExisting(mutexIdentifier, MutexRights.Synchronize);
+					mutex = MutexAcl.OpenExisting(mutexIdentifier, MutexRights.Synchronize);
 				}
 				
 				return mutex;

@@ -47,14 +47,18 @@ namespace JaldeRio.WebApi.sdk
         Info,
         Warn,
         Error,
-        Fatal
+        Fatal,
+        INFO = Info,
+        WARN = Warn,
+        ERROR = Error
     }
 
     public enum UploadAction
     {
         None,
         Copy,
-        Revision
+        Revision,
+        Default = None
     }
 
     public interface IDalnotixSyncApi

@@ -1,5 +1,5 @@
 using ChunkClient;
-using Cyvaro.FrameWork;
+using Mirrorplus.FrameWork;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;

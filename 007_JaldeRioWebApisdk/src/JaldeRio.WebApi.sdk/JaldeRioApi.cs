@@ -9,13 +9,13 @@ using System.Net;
 using System.Text;
 using System.Web;
 using Alphaleonis.Win32.Filesystem;
-using PELDERIX.FileAPI;
-using PELDERIX.WebApi.sdk.Entities;
+using JaldeRio.FileAPI;
+using JaldeRio.WebApi.sdk.Entities;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System.Security.Cryptography.X509Certificates;
 
-namespace PELDERIX.WebApi.sdk
+namespace JaldeRio.WebApi.sdk
 {
     /// <summary>
     /// JaldeRioApi
@@ -1461,7 +1461,7 @@ namespace PELDERIX.WebApi.sdk
         {
             ColEncryption ce = new ColEncryption();
             string url = string.Format("Project/ProjectFiles.aspx?ProjID={0}&FolderId={1}&fromSearch=1", projid, folderid);
-            Process.Start(new ShortUrlGenerator().GenerateOneTimeUrl(String.Format(Authenticator.CurrentHost.AutoLoginUri, Authenticator.CurrentContactIdentifier, ce.Scramble(url))));
+            Process.Start(new ProcessStartInfo(new ShortUrlGenerator().GenerateOneTimeUrl(String.Format(Authenticator.CurrentHost.AutoLoginUri, Authenticator.CurrentContactIdentifier, ce.Scramble(url)))) { UseShellExecute = true });
         }
 
         #endregion Folder Api

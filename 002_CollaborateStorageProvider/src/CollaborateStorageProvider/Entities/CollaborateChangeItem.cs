@@ -1,5 +1,5 @@
 using Dalnotix.Synchronization.Common.Storage.Entities;
-using PELDERIX.WebApi.sdk.Entities;
+using JaldeRio.WebApi.sdk.Entities;
 using System.Xml.Serialization;
 
 namespace Dalnotix.StorageProviders.Collaborate.Entities
@@ -19,7 +19,7 @@ namespace Dalnotix.StorageProviders.Collaborate.Entities
             ActionDescription = item.ActionDescription;
             ModifyDateUTCString = item.ModifyDateUTCString;
             HasPermission = item.HasPermission;
-            UserId = item.PWUserID;
+            UserId = item.UserId;
         }
 
 

@@ -1,5 +1,5 @@
 using Dalnotix.Synchronization.Common.Storage.Entities;
-using PELDERIX.WebApi.sdk.Entities;
+using JaldeRio.WebApi.sdk.Entities;
 
 namespace Dalnotix.StorageProviders.Collaborate.Entities
 {

@@ -1,5 +1,5 @@
 using Dalnotix.Synchronization.Common.Storage.Entities;
-using PELDERIX.WebApi.sdk.Entities;
+using JaldeRio.WebApi.sdk.Entities;
 
 namespace Dalnotix.StorageProviders.Collaborate.Entities
 {
@@ -17,7 +17,7 @@ namespace Dalnotix.StorageProviders.Collaborate.Entities
             RevisionNumber = document.RevisionNumber;
             PathName = document.PathName;
             PathFolderID = document.PathFolderID;
-            DownloadUrl = document.Download;
+            DownloadUrl = document.DownLoadUrl;
         }
         #endregion
         #region IContainerDocument members

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using Dalnotix.Synchronization.Common.Storage.Entities;
-using PELDERIX.WebApi.sdk.Entities;
+using JaldeRio.WebApi.sdk.Entities;
 
 namespace Dalnotix.StorageProviders.Collaborate.Entities
 {

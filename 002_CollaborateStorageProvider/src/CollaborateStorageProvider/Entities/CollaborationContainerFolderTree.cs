@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using Dalnotix.Synchronization.Common.Storage.Entities;
-using PELDERIX.WebApi.sdk.Entities;
+using JaldeRio.WebApi.sdk.Entities;
 
 namespace Dalnotix.StorageProviders.Collaborate.Entities
 {

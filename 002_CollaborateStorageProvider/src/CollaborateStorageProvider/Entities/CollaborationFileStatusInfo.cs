@@ -1,5 +1,5 @@
 using System;
-using PELDERIX.WebApi.sdk.Entities;
+using JaldeRio.WebApi.sdk.Entities;
 using Dalnotix.Synchronization.Common.Storage.Entities;
 
 namespace Dalnotix.StorageProviders.Collaborate.Entities
@@ -12,7 +12,7 @@ namespace Dalnotix.StorageProviders.Collaborate.Entities
         {
             BytesUploaded = filestatusinfo.BytesUploaded;
             Progress = filestatusinfo.Progress;
-            UploadStatus = filestatusinfo.Status;
+            UploadStatus = (FileUploadStatus)filestatusinfo.Status;
         }
         #endregion
 

@@ -1,4 +1,4 @@
-using PELDERIX.WebApi.sdk;
+using JaldeRio.WebApi.sdk;
 using Dalnotix.Synchronization.Common.Storage.Entities;
 
 namespace Dalnotix.StorageProviders.Collaborate.Entities

@@ -5,6 +5,8 @@ namespace Dalnotix.Synchronization.Common.Eventing
     None,
     SyncStatus,
     JobExecState,
-    ContainerNameChanged
+    ContainerNameChanged,
+
+    PauseResume = JobExecState
   }
 }

@@ -14,6 +14,11 @@ namespace Dalnotix.Synchronization.Common.Eventing
     FileCreation,
     FileDeletion,
     FileMoved,
-    FileRenamed
+    FileRenamed,
+
+    CreateFolder = FolderCreation,
+    RenameFolder = FolderRenamed,
+    MoveFolder = FolderMoved,
+    DeleteFolder = FolderDeletion
   }
 }

@@ -10,5 +10,7 @@ namespace Dalnotix.Synchronization.Common
     REG = 2, //used for encrypting user credentials
     [Description("None")]
     None = 3, //means no encryption
+    [Description("SyncContext")]
+    SyncContext = 4, //used for the sync context given by the server
   }
 }

@@ -7,5 +7,11 @@ namespace Dalnotix.Synchronization.Common
     Warn,
     Error,
     Fatal,
+    Verbose,
+
+    Information = Info,
+    Warning = Warn,
+    Critical = Fatal,
+    Trace = Verbose,
   }
 }

@@ -49,6 +49,23 @@ namespace Dalnotix.Synchronization.Common.Models
     /// Rotate by degrees
     /// </summary>
     Rotate = 31, // Rotation not supported in Dalnotix
+    AccessRightsModified = 9,
+    RestorePreviousVersion = 10,
+    UserDeleted = 11,
+    ShareInvitationRevoked = 12,
+    ShareInvitationRejected = 13,
+    MyAccountDisabled = 14,
+    MyAccountDeleted = 15,
 
+    New = Create,
+    Added = Create,
+    Insert = Create,
+    Renamed = Rename,
+    Modified = Update,
+    Modify = Update,
+    Deleted = Delete,
+    Remove = Delete,
+    Moved = Move,
+    UserRemoved = DeleteTeamMember,
   }
 }

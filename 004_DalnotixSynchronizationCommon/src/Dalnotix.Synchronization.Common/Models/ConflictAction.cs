@@ -14,5 +14,7 @@ namespace Dalnotix.Synchronization.Common.Models
     DownloadSeverVersion,
     Resubmit,
     Skip,
+
+    Unset = NoAction,
   }
 }

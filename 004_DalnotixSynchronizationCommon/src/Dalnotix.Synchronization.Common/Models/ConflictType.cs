@@ -8,5 +8,12 @@ namespace Dalnotix.Synchronization.Common.Models
     DeletePermissionDenied = 4,
     UpdatePermissionDenied = 5,
     SelectiveSyncConflict = 6,
+    RemoteFolderAlreadyExisted = 7,
+
+    Upload = UploadPermissionDenied,
+    RemotePermissionDenied = UploadPermissionDenied,
+    Rename = RenamePermissionDenied,
+    Move = MovePermissionDenied,
+    SelectiveSync = SelectiveSyncConflict,
   }  
 }

@@ -10,6 +10,13 @@ namespace Dalnotix.Synchronization.Common.Models
     Processing,
     Success,
     Conflict,
-    Unsynced
+    Unsynced,
+    Initializing,//not in the local database yet
+
+    ReadyToSync = PreProcessing,
+    Syncing = Processing,
+    Synced = Success,
+    Waiting = Conflict,//synced, conflicts wait for the user
+    NotSynced = Unsynced
   }
 }

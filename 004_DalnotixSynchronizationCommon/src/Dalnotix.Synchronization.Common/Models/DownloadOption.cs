@@ -7,6 +7,12 @@ namespace Dalnotix.Synchronization.Common.Models
   {
     DownloadOnly,
     UploadOnly,
-    DownloadAndUpload
+    DownloadAndUpload,
+
+    OnlineOnly = DownloadOnly,
+    OnlyForDownload = DownloadOnly,
+    DownloadLocally = UploadOnly,
+    DownloadAndFileWatch = UploadOnly,
+    Both = DownloadAndUpload
   }
 }

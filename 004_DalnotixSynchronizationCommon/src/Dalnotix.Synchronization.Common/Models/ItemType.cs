@@ -5,6 +5,8 @@ namespace Dalnotix.Synchronization.Common.Models
     None = 0,
     Container = 1,
     Folder = 2,
-    Document = 3
+    Document = 3,
+
+    File = Document
   }
 }

@@ -9,6 +9,17 @@ namespace Dalnotix.Synchronization.Common.Models
     Processing,
     Paused,
     Finishing,
-    Success
+    Success,
+    ErrorFinal,//failed for good: not retried
+    Cancelled,
+
+    ErrorRetriable = Failed,
+    Waiting_In_Queue = Pending,
+    Fetched = PreProcessing,
+    Started = Processing,
+    In_Progress = Processing,
+    PostWork = Finishing,
+    Completed = Success,
+    Cancel = Cancelled,
   }
 }

@@ -15,5 +15,13 @@ namespace Dalnotix.Synchronization.Common.Models
     NetworkError,    // Generic error
     AuthenticationFailure,    // Authentication error
     LoggedInRemoteANDFullyAuthenticated,
+    AnotherAccount,  // another user's account is linked to this client
+
+    NotLoggedIn = None,
+    NetworkUnAvailable = LoggedInLocal,
+    UnAuthorized = LoggedInRemote,  // PIN still to be verified
+    Expired = LoggedOut,
+    Failed = AuthenticationFailure,
+    FullyAuthenticated = LoggedInRemoteANDFullyAuthenticated,
   }
 }

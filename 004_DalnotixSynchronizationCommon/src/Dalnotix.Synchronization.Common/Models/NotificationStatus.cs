@@ -9,6 +9,13 @@ namespace Dalnotix.Synchronization.Common.Models
     Failed,
     Conflict,
     Ignored,
-    PermissionDenied
+    PermissionDenied,
+    Pending,
+    JobCancelledByUser,
+
+    Succeeded = Success,
+    Retried = Failed,//a failed job is retried
+    Conflicted = Conflict,
+    Dismissed = Ignored,
   }
 }

@@ -5,5 +5,8 @@ namespace Dalnotix.Synchronization.Common.Models
     Any,
     Queued,
     Syncing,
+    Synced,
+
+    None = Any,
   }
 }

@@ -7,5 +7,7 @@ namespace Dalnotix.Synchronization.Common.Models
   {
     None, 
     SelectiveSyncCreate, 
+
+    Selective = SelectiveSyncCreate,
   }
 }

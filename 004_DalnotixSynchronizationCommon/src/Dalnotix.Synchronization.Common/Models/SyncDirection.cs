@@ -4,6 +4,9 @@ namespace Dalnotix.Synchronization.Common.Models
   {
     None,
     Remote,
-    Local
+    Local,
+
+    Upload = Remote,
+    Download = Local
   }
 }

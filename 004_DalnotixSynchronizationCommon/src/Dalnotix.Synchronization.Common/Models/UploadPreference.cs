@@ -8,5 +8,7 @@ namespace Dalnotix.Synchronization.Common.Models
     AllowAll,
     AllowSelected,
     IgnoreSelected,
+
+    AllFiles = AllowAll,
   }
 }

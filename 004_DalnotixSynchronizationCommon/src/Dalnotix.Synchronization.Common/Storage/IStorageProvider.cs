@@ -16,7 +16,16 @@ namespace Dalnotix.Synchronization.Common.Storage
     Successful,
     AuthenticationFailure,
     GeneralFailure,
-    AccountLocked
+    AccountLocked,
+
+    SUCCESS = Successful,
+    LoginSuccessfull = Successful,
+    FAILED = AuthenticationFailure,
+    UserUnAuthorized = AuthenticationFailure,
+    INVALIDPIN = GeneralFailure,
+    RESTReqFailed = GeneralFailure,
+    KEYINACTIVE = AccountLocked,
+    UserIndefinitelyLockedOut = AccountLocked
   }
 
   public interface IStorageProvider

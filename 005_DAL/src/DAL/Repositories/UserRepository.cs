@@ -7,7 +7,6 @@ using Dalnotix.Synchronization.DAL.Common;
 using Dalnotix.Synchronization.DAL.Common.Entities;
 using Dalnotix.Synchronization.Common.Models;
 using Dalnotix.Synchronization.Common.Collections;
-using Dalnotix.Synchronization.Logging;
 using Dalnotix.Synchronization.Common.Eventing;
 
 namespace Dalnotix.Synchronization.DAL.Repositories

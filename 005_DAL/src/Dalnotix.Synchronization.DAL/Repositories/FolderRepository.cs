@@ -4,7 +4,6 @@ using System.Data;
 using System.Diagnostics;
 using System.Linq;
 using Dalnotix.Synchronization.Common.Collections;
-using Dalnotix.Synchronization.Common.Interfaces;
 using Dalnotix.Synchronization.Common.Models;
 using Dalnotix.Synchronization.DAL.Common;
 using Dalnotix.Synchronization.DAL.Common.Entities;

@@ -1,6 +1,5 @@
 using System;
 
-using JaldeRio.WebApi.shared;
 using System.Xml.Serialization;
 using System.Xml.Schema;
 

@@ -1,6 +1,5 @@
 using System;
 
-using JaldeRio.WebApi.shared;
 
 namespace JaldeRio.WebApi.sdk.Entities
 {

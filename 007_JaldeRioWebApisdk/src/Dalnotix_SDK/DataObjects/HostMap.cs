@@ -6,6 +6,7 @@ namespace JaldeRio.WebApi.sdk
     {
         private readonly string baseUri;
         private string serviceUri;
+        private string selviVanApiUri;
         private string uploadUri;
         private string autoLoginUri;
         private string autoVueUri;
@@ -59,6 +60,18 @@ namespace JaldeRio.WebApi.sdk
             internal set
             {
                 serviceUri = value;
+            }
+        }
+
+        public string SelviVanApiUri
+        {
+            get
+            {
+                return baseUri + selviVanApiUri;
+            }
+            internal set
+            {
+                selviVanApiUri = value;
             }
         }
 

@@ -7,17 +7,15 @@ using System.Net;
 using System.Text;
 using System.Threading;
 using System.Web;
-using System.Web.SessionState;
-using Cyvaro.FrameWork.LogManagement;
+using Mirrorplus.FrameWork.LogManagement;
 using System.Diagnostics;
-using Cyvaro.FrameWork.Utilities;
-using Cyvaro.FrameWork;
+using Mirrorplus.FrameWork;
 using CustomWorkflow.Models;
 using JaldeRio.WebApi.sdk.Entities;
 
 namespace JaldeRio.WebApi.sdk
 {
-    class HttpHelper : IRequiresSessionState
+    class HttpHelper
     {
         #region Variable
         private const int BadRequestStatusCode = 400;
@@ -33,10 +31,7 @@ namespace JaldeRio.WebApi.sdk
 
         public JaldeRio.WebApi.sdk.Entities.UserDetails GetLoggedinUser()
         {
-            if (HttpContext.Current != null && HttpContext.Current.Session != null && HttpContext.Current.Session["UserInfo"] != null)
-            {
-                return HttpContext.Current.Session["UserInfo"] as UserDetails;
-            }
+            // The web mode's session (System.Web HttpContext) does not exist on .NET 10: no web user is logged in.
             return null;
         }
 
@@ -126,6 +121,27 @@ namespace JaldeRio.WebApi.sdk
                 throw lastException;
 
             return responseServer;
+        }
+
+        /// <summary>
+        /// The service's error body (JSON {ErrorCode, ErrorMessage}) of the last failed call.
+        /// </summary>
+        internal string LastErrorText { get; private set; }
+
+        /// <summary>
+        /// Invokes the service; unless throwOnError, a call the service refuses returns null with its error body in errorMsg.
+        /// </summary>
+        internal HttpWebResponse InvokeService(string resource, string httpVerb, string jsonPostInput, System.Collections.Generic.Dictionary<string, string> getParameters, System.Collections.Generic.Dictionary<string, string> headerParameters, out string errorMsg, bool throwOnError)
+        {
+            try
+            {
+                return InvokeService(resource, httpVerb, jsonPostInput, getParameters, headerParameters, out errorMsg);
+            }
+            catch (WebApiClientException ex) when (!throwOnError)
+            {
+                errorMsg = this.LastErrorText ?? ex.Message;
+                return null;
+            }
         }
 
         internal System.Collections.Generic.Dictionary<string, string> AppendModuleGetParam(ref System.Collections.Generic.Dictionary<string, string> ParamSet)
@@ -804,6 +820,11 @@ namespace JaldeRio.WebApi.sdk
         public static string GetText(HttpWebResponse response)
         {
             string resultString = string.Empty;
+            if (response == null)
+            {
+                // A call the service refused (InvokeService with throwOnError false) has no content.
+                return resultString;
+            }
 
             if (response.Headers.AllKeys.Contains("Content-Encoding"))
             {
@@ -849,6 +870,7 @@ namespace JaldeRio.WebApi.sdk
                         using (StreamReader stmReader = new StreamReader(respStream))
                         {
                             resultString = stmReader.ReadToEnd();
+                            this.LastErrorText = resultString;
                             dynamic obj = Newtonsoft.Json.JsonConvert.DeserializeObject<object>(resultString);
                             resultString =  "ErrorCode: " + obj.ErrorCode.ToString() + " ErrorMessage: " + obj.ErrorMessage;
                             Int32.TryParse(obj.ErrorCode.ToString(), out errorCode);
@@ -867,6 +889,7 @@ namespace JaldeRio.WebApi.sdk
                     using (StreamReader reader = new StreamReader(dataStream))
                     {
                         resultString = reader.ReadToEnd();
+                        this.LastErrorText = resultString;
                         dynamic obj = Newtonsoft.Json.JsonConvert.DeserializeObject<object>(resultString);
                         resultString = "ErrorCode: " + obj.ErrorCode.ToString() + " ErrorMessage: " + obj.ErrorMessage;
                         Int32.TryParse(obj.ErrorCode.ToString(), out errorCode);

@@ -2,10 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Net;
+using System.Threading.Tasks;
 using Alphaleonis.Win32.Filesystem;
 using JaldeRio.WebApi.sdk.Entities;
 using dao = ChunkClient.dao;
-using LogManagement = Cyvaro.FrameWork.LogManagement;
+using LogManagement = Mirrorplus.FrameWork.LogManagement;
 
 namespace JaldeRio.WebApi.sdk
 {
@@ -22,6 +23,7 @@ namespace JaldeRio.WebApi.sdk
         private dao.UploadFileInformation response;
         private calculateChunksAndUpload uploader;
         private string token;
+        private readonly Dictionary<string, dao.UploadFileInformation> uploads = new Dictionary<string, dao.UploadFileInformation>();
 
         private int _appSource;
         public int AppSource
@@ -58,16 +60,14 @@ namespace JaldeRio.WebApi.sdk
                 revisionId, token, pwAccountId.ToString(), s3Bucket, dao.UploadStatus.IN_PROGRESS, 
                 filePublishingOption);
             uploader = client.InsertOrUpdateFile;
-            uploader.BeginInvoke(info, HandleCallbackOperationsOnFileUpload, info);
+            Task.Factory.StartNew(s => uploader((dao.UploadFileInformation)s), info).ContinueWith(HandleCallbackOperationsOnFileUpload);
             return info;
         }
 
-        private int PreconditionCheckForUpload(int ProjectId, int UserId, int AccountId)
+        public bool PreconditionCheckForUpload(int ProjectId, long FileSize)
         {
-            int state = 0;
-            JaldeRioWebApi handler = new JaldeRioWebApi(ProjectId);
-            state = handler.ValidateUpload(ProjectId, UserId, AccountId);
-            return state;
+            JaldeRioApi handler = new JaldeRioApi(Authenticator.ApiKey);
+            return handler.ValidateUpload(ProjectId, FileSize);
         }
 
         private void HandleCallbackOperationsOnFileUpload(IAsyncResult t)
@@ -259,6 +259,103 @@ namespace JaldeRio.WebApi.sdk
             ChunkClient.ChunkClient.QueryAndResponseBuilderHBase.Proxy = Authenticator.Proxy;
             builder = new ChunkClient.ChunkClient.QueryAndResponseBuilderHBase(baseURLFilechunk, baseURLPresignFileChunk);
             return builder.getPresignedUrl(accountId, projectId, fileName, urlType, bucketName,logicalFileName);
+        }
+
+        /// <summary>
+        /// Uploads one file of the sync client in the background (FileCompleted / FileError tell how it ended).
+        /// </summary>
+        /// <param name="containerId">The project id</param>
+        /// <param name="userId">The user id</param>
+        /// <param name="folderid">The folder id</param>
+        /// <param name="file">The local file</param>
+        /// <param name="accountId">The account id</param>
+        /// <param name="documentId">The document id (0 for a new document)</param>
+        /// <param name="s3Bucket">The account's bucket</param>
+        /// <param name="token">A "fileId_revisionId" token from GetMultipleFileAndRevisionsId, or empty to get new ids</param>
+        /// <returns>The upload's information (its FileToken), or null when no ids could be had</returns>
+        public dao.UploadFileInformation uploadFile(string containerId, int userId, int folderid, string file, string accountId, int documentId, string s3Bucket, string token)
+        {
+            int fileId = 0, revisionId = 0;
+            string[] ids = string.IsNullOrEmpty(token) ? new string[0] : System.IO.Path.GetFileNameWithoutExtension(token).Split('_');
+            if (ids.Length != 2 || !int.TryParse(ids[0], out fileId) || !int.TryParse(ids[1], out revisionId))
+            {
+                GetFileIdAndRevisionId(out fileId, out revisionId);
+            }
+            if (fileId == 0 || revisionId == 0) { return null; }
+            ChunkClient.ChunkClient.FileChunkClient.Proxy = Authenticator.Proxy;
+            var chunkClient = new ChunkClient.ChunkClient.FileChunkClient(baseURLFilechunk, baseURLPresignFileChunk);
+            var info = new dao.UploadFileInformation(file, containerId, userId, folderid, fileId, revisionId,
+                fileId + "_" + revisionId + Path.GetExtension(file), accountId, s3Bucket, dao.UploadStatus.IN_PROGRESS, 0);
+            lock (lockObject)
+            {
+                foreach (string done in uploads.Where(u => u.Value.Status != dao.UploadStatus.IN_PROGRESS).Select(u => u.Key).ToList()) { uploads.Remove(done); }
+                uploads[info.FileToken] = info;
+            }
+            Task.Factory.StartNew(s => chunkClient.InsertOrUpdateFile((dao.UploadFileInformation)s), info).ContinueWith(HandleCallbackOperationsOnFileUpload);
+            return info;
+        }
+
+        /// <summary>
+        /// Gets ids for the given number of files from the chunk service.
+        /// </summary>
+        /// <returns>"fileId_revisionId" tokens</returns>
+        public IEnumerable<string> GetMultipleFileAndRevisionsId(int fileCount)
+        {
+            var tokens = new List<string>();
+            for (int i = 0; i < fileCount; i++)
+            {
+                int fileId, revisionId;
+                GetFileIdAndRevisionId(out fileId, out revisionId);
+                if (fileId == 0 || revisionId == 0) { break; }
+                tokens.Add(fileId + "_" + revisionId);
+            }
+            return tokens;
+        }
+
+        /// <summary>
+        /// Cancels the running upload of the given token.
+        /// </summary>
+        /// <returns>The cancelled file's path, or empty when no upload of that token runs</returns>
+        public string CancelUploadByToken(string fileToken)
+        {
+            dao.UploadFileInformation info;
+            lock (lockObject)
+            {
+                if (!uploads.TryGetValue(fileToken, out info) || info.Status != dao.UploadStatus.IN_PROGRESS) { return string.Empty; }
+                info.Status = dao.UploadStatus.CANCELLED;
+            }
+            return info.FilePath;
+        }
+
+        /// <summary>
+        /// Sends the client's log file to the given account's storage in the background.
+        /// </summary>
+        public void SendAsyncLogFileWebAPI(string containerId, int userId, string fullFilePath, string accountId, string s3Bucket)
+        {
+            Task.Run(() =>
+            {
+                try
+                {
+                    string url = getPresignedURL(accountId, containerId, Path.GetFileName(fullFilePath), "PUT", s3Bucket, Path.GetFileName(fullFilePath));
+                    var request = (HttpWebRequest)WebRequest.Create(url.Trim());
+                    if (Authenticator.Proxy != null)
+                        request.Proxy = Authenticator.Proxy;
+                    request.Method = "PUT";
+                    request.ContentType = "application/octet-stream";
+                    byte[] data = System.IO.File.ReadAllBytes(fullFilePath);
+                    using (var body = request.GetRequestStream())
+                    {
+                        body.Write(data, 0, data.Length);
+                    }
+                    using (request.GetResponse())
+                    {
+                    }
+                }
+                catch (Exception ex)
+                {
+                    Log.WriteLog(string.Format("Sending log file {0} failed for user {1}: {2}", fullFilePath, userId, ex.Message), Severity.Error);
+                }
+            });
         }
 
         private FileUploadInformation DoPostDbOperationsForSyncFiles(dao.UploadFileInformation fileInfo, out bool connectivityIssue)

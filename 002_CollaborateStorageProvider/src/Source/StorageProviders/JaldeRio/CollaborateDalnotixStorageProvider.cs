@@ -13,18 +13,20 @@ namespace Dalnotix.Synchronization.Collaborate
     using System.Reflection;
     using Alphaleonis.Win32.Filesystem;
     using PELDERIX.WebApi.sdk;
-    using PELDERIX.WebApi.sdk.Entities;
+    using JaldeRio.WebApi.sdk;
+    using JaldeRio.WebApi.sdk.Entities;
     using Newtonsoft.Json;
     using Dalnotix.StorageProviders.Collaborate.Entities;
     using Dalnotix.Synchronization.Common.Eventing;
     using Dalnotix.Synchronization.Common.Exceptions;
     using Dalnotix.Synchronization.Common.Storage;
     using Dalnotix.Synchronization.Common.Storage.Entities;
-    using ChangeItem = PELDERIX.WebApi.sdk.Entities.ChangeItem;
+    using ChangeItem = JaldeRio.WebApi.sdk.Entities.ChangeItem;
     using ChangeSet = Dalnotix.Synchronization.Common.Storage.Entities.ChangeSet;
-    using Folder = PELDERIX.WebApi.sdk.Entities.Folder;
+    using Folder = JaldeRio.WebApi.sdk.Entities.Folder;
+    using ObjectType = JaldeRio.WebApi.sdk.Entities.ObjectType;
     using ProjectItems = Dalnotix.Synchronization.Common.Storage.Entities.ProjectItems;
-    using UploadFileInformation = FA.ChunkClient.dao.UploadFileInformation;
+    using UploadFileInformation = ChunkClient.dao.UploadFileInformation;
 
     #endregion
 
@@ -87,14 +89,14 @@ namespace Dalnotix.Synchronization.Collaborate
 
             this.proxy = new JaldeRioApi(string.Empty);
 
-            this.uploader._FileCompleted += (o, e) =>
+            this.uploader.FileCompleted += (o, e) =>
                 {
                     FileCompletedEventArgs args = e as FileCompletedEventArgs;
                     if (args != null)
                     {
                         if (this.UploadSuccess != null)
                         {
-                            this.UploadSuccess(args.ProjectId, args.FolderId, args.DocumentId, args.DocumentVersion, args.FilePath);
+                            this.UploadSuccess(args.ProjectId, args.FolderId, (int)args.DocumentId, args.DocumentVersion, args.FilePath);
                         }
                     }
                 };
@@ -108,7 +110,7 @@ namespace Dalnotix.Synchronization.Collaborate
                     {
                         if (this.UploadSuccess != null)
                         {
-                            this.UploadSuccess(args.ProjectId, args.FolderId, args.DocumentId, args.DocumentVersion, args.FilePath);
+                            this.UploadSuccess(args.ProjectId, args.FolderId, (int)args.DocumentId, args.DocumentVersion, args.FilePath);
                         }
                     }
                 };
@@ -125,7 +127,7 @@ namespace Dalnotix.Synchronization.Collaborate
                     }
                 };
 
-            this.uploader._FileError += (o, e) =>
+            this.uploader.FileError += (o, e) =>
                 {
                     FileErrorEventArgs args = e as FileErrorEventArgs;
                     string networkError = string.Empty;
@@ -447,7 +449,7 @@ namespace Dalnotix.Synchronization.Collaborate
                 return LoginResponse.FAILED;
             }
 
-            if (this.changeproxy.Link(versionString.ToString(), Environment.OSVersion.ToString(), 1, OSType.WINDOWS))
+            if (this.changeproxy.Link(versionString.ToString(), Environment.OSVersion.ToString(), 1, OSType.Windows))
             {
                 return LoginResponse.SUCCESS;
             }
@@ -537,7 +539,7 @@ namespace Dalnotix.Synchronization.Collaborate
         public IPermissionOnObjectList GetPermissionsOnFolders(int containerId, IEnumerable<int> folderIds)
         {
             CollaboratePermissionOnObjectList projPermission = new CollaboratePermissionOnObjectList();
-            GetMultiplePermissionResponse response = this.proxy.GetMultiplePermission(containerId, folderIds, ObjectType.FOLDER);
+            GetMultiplePermissionResponse response = this.proxy.GetMultiplePermission(containerId, folderIds, ObjectType.Folder);
 
             if (response.Status == ResponseStatus.SUCCESS)
             {
@@ -567,7 +569,7 @@ namespace Dalnotix.Synchronization.Collaborate
         /// </returns>
         public int CreateFolder(int containerId, int containerType, int parentFolderID, string folderName)
         {
-            GetPermissionFromFolderResponse resp = this.proxy.GetPermission(containerId, parentFolderID, ObjectType.FOLDER);
+            GetPermissionResponse resp = this.proxy.GetPermission(containerId, parentFolderID, ObjectType.Folder);
             if (!resp.Permission.Modify)
             {
                 throw new PermissionDeniedException("Create folder", parentFolderID);

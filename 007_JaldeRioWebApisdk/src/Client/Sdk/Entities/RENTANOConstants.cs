@@ -65,7 +65,9 @@ namespace JaldeRio.WebApi.sdk.Entities
 		Successful = 1,
 		Failed = 2,
 		noPermission = 3,
-		DuplicateData = 4
+		DuplicateData = 4,
+		SUCCESS = Successful,
+		FAILED = Failed
 	}
 	#endregion
 

@@ -1,5 +1,4 @@
 using System;
-using ChunkClient.Entities;
 
 namespace JaldeRio.WebApi.sdk.Entities
 {
@@ -42,7 +41,7 @@ namespace JaldeRio.WebApi.sdk.Entities
 
         public long DocumentRevisionId { get; private set; }
 
-        public FileCompletedEventArgs(string path, int projectid, int folderId, long documentId, int documentVersion, long documentRevisionId)
+        public FileCompletedEventArgs(string path, int projectid, int folderId, long documentId, int documentVersion, long documentRevisionId = 0)
         {
             this.ProjectId = projectid;
             this.FilePath = path;
@@ -114,6 +113,11 @@ namespace JaldeRio.WebApi.sdk.Entities
             : base(path, projectid, folderId, documentId, documentVersion, documentRevisionId)
         {
             this.Error = errorMessage;
+        }
+
+        public FileErrorEventArgs(string path, int projectid, int folderId, long documentId, int documentVersion, string errorMessage)
+            : this(path, projectid, folderId, documentId, documentVersion, 0, errorMessage)
+        {
         }
     }
 }

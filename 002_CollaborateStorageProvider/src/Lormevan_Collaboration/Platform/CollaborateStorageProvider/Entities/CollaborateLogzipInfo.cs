@@ -1,4 +1,4 @@
-using PELDERIX.WebApi.sdk.Entities;
+using JaldeRio.WebApi.sdk.Entities;
 using Dalnotix.Synchronization.Common.Storage.Entities;
 
 namespace Dalnotix.StorageProviders.Collaborate.Entities

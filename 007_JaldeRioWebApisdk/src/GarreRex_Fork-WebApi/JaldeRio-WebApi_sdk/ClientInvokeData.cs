@@ -1,0 +1,14 @@
+using System.Collections.Generic;
+
+namespace CustomWorkflow.Models
+{
+    /// <summary>
+    /// What a workflow call hands on to the service it invokes: the client's identifier and headers.
+    /// </summary>
+    public class ClientInvokeData
+    {
+        public string ClientIdentifier { get; set; }
+
+        public List<KeyValuePair<string, string>> ClientInvokeHeader { get; set; }
+    }
+}
