@@ -320,6 +320,11 @@ namespace JaldeRioServer
 
             api("POST", "/ProjectDocument", c => Authed(c, store, user => DocumentAction(c, store, user)));
 
+            api("GET", "/ProjectDocumentUpload/ValidateUpload", c => Authed(c, store, user =>
+                !store.CanRead(user, Q(c, "pinProjectId")) ? Error(403, InvalidProject, "No access to the project")
+                    : user.ReadOnly ? Error(403, NoPermission, "No upload permission") : Ok(new { })));
+
+
             api("GET", "/ProjectDocumentRevision", c => Authed(c, store, user =>
             {
                 Document doc = store.FindDocument(Q(c, "projectDocumentId"));
@@ -408,6 +413,17 @@ namespace JaldeRioServer
                 return Results.Text(Presign(store, c, key));
             });
             map("POST", "/chunk/getChunkInfo", c => ChunkAction(c, store));
+
+            // The client's web log (appSetting SendWebLogs): entries kept with the user who sent them.
+            map("POST", "/weblog/Log", c => Authed(c, store, user =>
+            {
+                foreach (JsonNode entry in JsonNode.Parse(Body(c)).AsArray())
+                {
+                    entry["UserId"] = user.PWUserID;
+                    store.WebLog.Add(entry.ToJsonString());
+                }
+                return Ok(new { });
+            }));
 
             // Anything else: the error contract's JSON, not an empty 404.
             app.MapFallback((HttpContext c) => Error(404, NotFound, "No such resource: " + c.Request.Method + " " + c.Request.Path));

@@ -122,6 +122,7 @@ namespace JaldeRioServer
         public readonly Dictionary<string, string> Presigned = new Dictionary<string, string>();
         public readonly Dictionary<string, ChunkedFile> ChunkedFiles = new Dictionary<string, ChunkedFile>();
         public readonly Dictionary<long, string> Containers = new Dictionary<long, string>();
+        public readonly List<string> WebLog = new List<string>();
         public long NextFileId = 1, NextRevisionId = 1;
         private int nextId = 1;
 

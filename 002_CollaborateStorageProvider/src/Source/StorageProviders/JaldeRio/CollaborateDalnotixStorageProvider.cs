@@ -12,7 +12,6 @@ namespace Dalnotix.Synchronization.Collaborate
     using System.Net;
     using System.Reflection;
     using Alphaleonis.Win32.Filesystem;
-    using PELDERIX.WebApi.sdk;
     using JaldeRio.WebApi.sdk;
     using JaldeRio.WebApi.sdk.Entities;
     using Newtonsoft.Json;
@@ -242,7 +241,7 @@ namespace Dalnotix.Synchronization.Collaborate
                             }
                         }
 
-                        if (errorinfo != null && errorinfo.ErrorCode == (int)PELDERIX.WebApi.sdk.ErrorCode.ACCOUNT_SUSPENDED)
+                        if (errorinfo != null && errorinfo.ErrorCode == (int)JaldeRio.WebApi.sdk.ErrorCode.ACCOUNT_SUSPENDED)
                         {
                             authenticationFailureMessage = errorinfo.ErrorMessage.ToString();
                             return LoginResponse.KEYINACTIVE;
@@ -351,7 +350,7 @@ namespace Dalnotix.Synchronization.Collaborate
         public ISSOClientInfo GetSSOInfo(string login, out string authenticationFailureMessage)
         {
             authenticationFailureMessage = string.Empty;
-            var clientInfo = PELDERIX.WebApi.sdk.Authenticator.ValidateEmailandGetSSOClientDetails(login, APP_SOURCE);
+            var clientInfo = JaldeRio.WebApi.sdk.Authenticator.ValidateEmailandGetSSOClientDetails(login, APP_SOURCE);
             if (clientInfo.Error != null)
             {
                 try
@@ -375,7 +374,7 @@ namespace Dalnotix.Synchronization.Collaborate
         public LoginResponse ValidatePIN(string PIN, out string authenticationFailureMessage)
         {
             authenticationFailureMessage = string.Empty;
-            LoginUserResponse response = PELDERIX.WebApi.sdk.Authenticator.ValidatePIN(PIN, AppId);
+            LoginUserResponse response = JaldeRio.WebApi.sdk.Authenticator.ValidatePIN(PIN, AppId);
             if (response.Status == ResponseStatus.SUCCESS)
             {
                 return LoginResponse.SUCCESS;
@@ -872,7 +871,7 @@ namespace Dalnotix.Synchronization.Collaborate
                     ErrorInfo errorinfo = JsonConvert.DeserializeObject<ErrorInfo>(response.Error.Message);
                     if (errorinfo != null)
                     {
-                        if (errorinfo.ErrorCode == (int)PELDERIX.WebApi.sdk.ErrorCode.INVALID_PINOBJECTID)
+                        if (errorinfo.ErrorCode == (int)JaldeRio.WebApi.sdk.ErrorCode.INVALID_PINOBJECTID)
                         {
                             throw new PermissionDeniedException(errorinfo.ErrorMessage, containerId);
                         }
@@ -1215,10 +1214,10 @@ namespace Dalnotix.Synchronization.Collaborate
             {
                 if (errorinfo != null)
                 {
-                    isProjectUnAccessibleToTheUser = errorinfo.ErrorCode == (int)PELDERIX.WebApi.sdk.ErrorCode.INVALID_PIN;
+                    isProjectUnAccessibleToTheUser = errorinfo.ErrorCode == (int)JaldeRio.WebApi.sdk.ErrorCode.INVALID_PIN;
                     if (!isProjectUnAccessibleToTheUser)
                     {
-                        isProjectUnAccessibleToTheUser = errorinfo.ErrorCode == (int)PELDERIX.WebApi.sdk.ErrorCode.MAXIMUM_STORAGE_EXCEEDED;
+                        isProjectUnAccessibleToTheUser = errorinfo.ErrorCode == (int)JaldeRio.WebApi.sdk.ErrorCode.MAXIMUM_STORAGE_EXCEEDED;
                     }
                 }
             }
