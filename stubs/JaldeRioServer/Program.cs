@@ -12,7 +12,6 @@ using System.Text.Encodings.Web;
 using System.Text.Json;
 using System.Text.Json.Nodes;
 using System.Text.RegularExpressions;
-using System.Threading.Tasks;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Http;
 using Microsoft.Extensions.Configuration;
@@ -57,7 +56,14 @@ namespace JaldeRioServer
                     c.Items["body"] = Encoding.UTF8.GetString(bytes.ToArray());
                     lock (store)
                     {
-                        return handler(c);
+                        try
+                        {
+                            return handler(c);
+                        }
+                        catch (Exception ex)
+                        {
+                            return Error(400, BadRequest, ex.Message);
+                        }
                     }
                 });
             // The service's resources sit under /api (the SDK's ServiceUri is the base URL + /api).
@@ -176,10 +182,11 @@ namespace JaldeRioServer
             }));
 
             // The big-data change feed (appSetting BigDataChangesetGetUrl = base URL + /bigdata).
+            // An empty lastSyncTime answers no changes and the current position.
             map("GET", "/bigdata/getchanges", c =>
             {
                 long after;
-                long.TryParse(c.Request.Query["lastSyncTime"], out after);
+                after = long.TryParse(c.Request.Query["lastSyncTime"], out after) ? after : long.MaxValue;
                 HashSet<int> projects = new HashSet<int>(((string)c.Request.Query["objectdata"] ?? string.Empty).Split(',').Select(x => { int id; return int.TryParse(x, out id) ? id : 0; }));
                 return Ok(new
                 {
@@ -377,7 +384,7 @@ namespace JaldeRioServer
                 }
                 Revision rev = new Revision { DocumentRevisionID = store.NewId(), RevisionNumber = doc.Revisions.Count + 1, FileKey = key, Size = bytes.Length, UserID = user.PWUserID };
                 doc.Revisions.Add(rev);
-                store.AddChange(projectId, folderId, doc.ProjectDocumentID, Store.Document_, isNew ? Store.Create : Store.Update, user.PWUserID,
+                store.AddChange(projectId, folderId, doc.ProjectDocumentID, Store.DocumentItem, isNew ? Store.Create : Store.Update, user.PWUserID,
                     (isNew ? "Document uploaded: " : "Document revised: ") + name, rev.DocumentRevisionID);
                 info["projectDocumentId"] = doc.ProjectDocumentID;
                 info["projectDocumentRevisionId"] = rev.DocumentRevisionID;
@@ -506,7 +513,7 @@ namespace JaldeRioServer
                         return Error(409, AlreadyExists, "Folder Already exists");
                     }
                     folder.ParentFolderID = parentId;
-                    store.AddChange(projectId, parentId, folderId, Store.Folder_, Store.Move, user.PWUserID, "Folder moved: " + folder.FolderName);
+                    store.AddChange(projectId, parentId, folderId, Store.FolderItem, Store.Move, user.PWUserID, "Folder moved: " + folder.FolderName);
                     return Ok(new { });
                 }
                 string newName = (string)body["FolderName"];
@@ -520,7 +527,7 @@ namespace JaldeRioServer
                 }
                 string old = folder.FolderName;
                 folder.FolderName = newName;
-                store.AddChange(projectId, folder.ParentFolderID, folderId, Store.Folder_, Store.Rename, user.PWUserID, "Folder renamed: " + old + " -> " + newName);
+                store.AddChange(projectId, folder.ParentFolderID, folderId, Store.FolderItem, Store.Rename, user.PWUserID, "Folder renamed: " + old + " -> " + newName);
                 return Ok(new { });
             }
             string name = (string)body["FolderName"];
@@ -590,7 +597,7 @@ namespace JaldeRioServer
                 foreach (Document doc in docs)
                 {
                     doc.ProjectFolderID = folderId;
-                    store.AddChange(projectId, folderId, doc.ProjectDocumentID, Store.Document_, Store.Move, user.PWUserID, "Document moved: " + doc.DocumentName);
+                    store.AddChange(projectId, folderId, doc.ProjectDocumentID, Store.DocumentItem, Store.Move, user.PWUserID, "Document moved: " + doc.DocumentName);
                 }
                 return Ok(new { });
             }
@@ -608,13 +615,13 @@ namespace JaldeRioServer
                 }
                 string old = doc.DocumentName;
                 doc.DocumentName = name;
-                store.AddChange(projectId, doc.ProjectFolderID, doc.ProjectDocumentID, Store.Document_, Store.Rename, user.PWUserID, "Document renamed: " + old + " -> " + name);
+                store.AddChange(projectId, doc.ProjectFolderID, doc.ProjectDocumentID, Store.DocumentItem, Store.Rename, user.PWUserID, "Document renamed: " + old + " -> " + name);
                 return Ok(new { });
             }
             foreach (Document doc in docs)
             {
                 doc.IsDeleted = true;
-                store.AddChange(projectId, doc.ProjectFolderID, doc.ProjectDocumentID, Store.Document_, Store.Delete, user.PWUserID, "Document removed: " + doc.DocumentName);
+                store.AddChange(projectId, doc.ProjectFolderID, doc.ProjectDocumentID, Store.DocumentItem, Store.Delete, user.PWUserID, "Document removed: " + doc.DocumentName);
             }
             return Ok(new { });
         }
@@ -639,20 +646,13 @@ namespace JaldeRioServer
                     return Ok(new { values = new[] { new { RevisionId = store.NextRevisionId++ } } });
                 case "UPLOAD_FILE":
                     {
-                        ChunkedFile file = new ChunkedFile
-                        {
-                            AccountId = L(q["accountId"]),
-                            Bucket = (string)q["bucketName"],
-                            MagicHeader = (string)q["magicHeader"],
-                            FileLength = L(q["fileLength"])
-                        };
-                        JsonArray offsets = JsonNode.Parse(Loose((string)q["chunkOffsetJSON"])).AsArray();
-                        foreach (JsonNode o in offsets)
-                        {
-                            file.Offsets.Add(new[] { L(o["chunkOffset"]), L(o["chunkLength"]) });
-                        }
+                        ChunkedFile file = new ChunkedFile { AccountId = L(q["accountId"]), MagicHeader = (string)q["magicHeader"], FileLength = L(q["fileLength"]) };
                         foreach (JsonNode r in q["chunksReferenced"].AsArray())
                         {
+                            if (store.ChunkBytes((string)r["chunkHash"]) == null)
+                            {
+                                return Error(400, BadRequest, "Chunk not stored: " + (string)r["chunkHash"]);
+                            }
                             file.Chunks.Add(new[] { (string)r["chunkHeader"], (string)r["chunkHash"] });
                         }
                         store.ChunkedFiles[L(q["fileId"]) + "_" + L(q["revision"])] = file;

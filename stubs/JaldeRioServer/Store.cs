@@ -92,20 +92,18 @@ namespace JaldeRioServer
         public DateTime Date;
     }
 
-    /// <summary>A file composed by the chunk service from uploaded chunks (UPLOAD_FILE).</summary>
+    /// <summary>A file composed by the chunk service from uploaded chunks (UPLOAD_FILE), in file order.</summary>
     public class ChunkedFile
     {
         public long AccountId;
-        public string Bucket;
         public string MagicHeader;
         public long FileLength;
-        public List<long[]> Offsets = new List<long[]>();
         public List<string[]> Chunks = new List<string[]>();
     }
 
     public class Store
     {
-        public const int Folder_ = 2, Document_ = 3;
+        public const int FolderItem = 2, DocumentItem = 3;
         public const int Create = 1, Rename = 2, Update = 3, Delete = 4, Move = 5;
 
         public List<Account> Accounts { get; set; } = new List<Account>();
@@ -128,7 +126,7 @@ namespace JaldeRioServer
 
         public static Store Load(string path)
         {
-            Store store = JsonSerializer.Deserialize<Store>(File.ReadAllText(path), new JsonSerializerOptions { PropertyNameCaseInsensitive = true });
+            Store store = JsonSerializer.Deserialize<Store>(File.ReadAllText(path), new JsonSerializerOptions { PropertyNameCaseInsensitive = true, ReadCommentHandling = JsonCommentHandling.Skip });
             store.nextId = new[] { 0 }.Concat(store.Projects.Select(p => p.PINProjectID)).Concat(store.Folders.Select(f => f.ProjectFolderID))
                 .Concat(store.Documents.Select(d => d.ProjectDocumentID)).Max() + 1;
             foreach (Document d in store.Documents)
@@ -179,7 +177,7 @@ namespace JaldeRioServer
 
         public void AddChange(int projectId, int parentFolderId, int itemId, int itemType, int activity, int userId, string description, int revisionId = 0)
         {
-            List<Folder> path = PathOf(projectId, itemType == Folder_ ? itemId : parentFolderId);
+            List<Folder> path = PathOf(projectId, itemType == FolderItem ? itemId : parentFolderId);
             Changes.Add(new Change
             {
                 Seq = Changes.Count + 1,
@@ -211,7 +209,7 @@ namespace JaldeRioServer
         {
             Folder folder = new Folder { ProjectFolderID = NewId(), PINProjectID = projectId, ParentFolderID = parentId, FolderName = name, CreateBy = user.PWUserID };
             Folders.Add(folder);
-            AddChange(projectId, parentId, folder.ProjectFolderID, Folder_, Create, user.PWUserID, "Folder created: " + name);
+            AddChange(projectId, parentId, folder.ProjectFolderID, FolderItem, Create, user.PWUserID, "Folder created: " + name);
             return folder;
         }
 
@@ -226,7 +224,7 @@ namespace JaldeRioServer
             {
                 doc.IsDeleted = true;
             }
-            AddChange(folder.PINProjectID, folder.ParentFolderID, folder.ProjectFolderID, Folder_, Delete, user.PWUserID, "Folder removed: " + folder.FolderName);
+            AddChange(folder.PINProjectID, folder.ParentFolderID, folder.ProjectFolderID, FolderItem, Delete, user.PWUserID, "Folder removed: " + folder.FolderName);
             folder.IsDeleted = true;
         }
 

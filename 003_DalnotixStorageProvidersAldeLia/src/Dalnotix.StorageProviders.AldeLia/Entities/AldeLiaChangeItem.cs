@@ -64,6 +64,7 @@ namespace Dalnotix.StorageProviders.AldeLia.Entities
 		public int UserId { get; set; }
 		public string ActionDescription { get; set; }
 		public string ModifyDateUTCString { get; set; }
+		public string lastsynccontext { get; set; }
 		public bool HasPermission { get; set; }
 		public int IsLatestSet { get; set; }
 		public int ItemRevisionID { get; set; }

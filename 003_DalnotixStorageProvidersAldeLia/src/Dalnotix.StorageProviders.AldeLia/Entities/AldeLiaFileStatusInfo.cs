@@ -12,7 +12,7 @@ namespace Dalnotix.StorageProviders.AldeLia.Entities
 		{
 			BytesUploaded = filestatusinfo.BytesUploaded;
 			Progress = filestatusinfo.Progress;
-			UploadStatus = filestatusinfo.Status;
+			UploadStatus = (FileUploadStatus)filestatusinfo.Status;
 		}
 	}
 }

@@ -124,13 +124,13 @@ namespace Dalnotix.Synchronization.DAL.Repositories
         {
             var items = this._cache.GetFirstMatchingDataElement(x => (statusToMatch == ShellSyncStatus.None || (int)statusToMatch == x.SyncStatus)
                                                                       ? searchForFile ? x.Path.Equals(absolutePath, StringComparison.OrdinalIgnoreCase)
-                                                                                      : x.Path.StartsWith(absolutePath + "\\", StringComparison.OrdinalIgnoreCase) : false);
+                                                                                      : x.Path.StartsWith(absolutePath + System.IO.Path.DirectorySeparatorChar, StringComparison.OrdinalIgnoreCase) : false);
                 return items != null;
         }
         public int GetCountOfMatchingRecords(string absolutePath, ShellSyncStatus statusToMatch) 
         {
             var items = this._cache.GetDataElements(x => (statusToMatch == ShellSyncStatus.None || (int)statusToMatch == x.SyncStatus)
-                                                                      ? x.Path.StartsWith(absolutePath + "\\", StringComparison.OrdinalIgnoreCase) : false);
+                                                                      ? x.Path.StartsWith(absolutePath + System.IO.Path.DirectorySeparatorChar, StringComparison.OrdinalIgnoreCase) : false);
             if (items == null || items.Length <= 0) return 0;
             return items.Length;
         }

@@ -189,7 +189,7 @@ namespace Dalnotix.Synchronization.DAL.Repositories
             }
             else
             {
-                Update(item);
+                return Update(item);
             }
             if (_useCache && count > 0)
             {

@@ -21,10 +21,8 @@ namespace Dalnotix.Synchronization.Collaborate
     using Dalnotix.Synchronization.Common.Storage;
     using Dalnotix.Synchronization.Common.Storage.Entities;
     using ChangeItem = JaldeRio.WebApi.sdk.Entities.ChangeItem;
-    using ChangeSet = Dalnotix.Synchronization.Common.Storage.Entities.ChangeSet;
     using Folder = JaldeRio.WebApi.sdk.Entities.Folder;
     using ObjectType = JaldeRio.WebApi.sdk.Entities.ObjectType;
-    using ProjectItems = Dalnotix.Synchronization.Common.Storage.Entities.ProjectItems;
     using UploadFileInformation = ChunkClient.dao.UploadFileInformation;
 
     #endregion
