@@ -34,6 +34,7 @@ namespace Dalnotix.Synchronization.Tests
         public void Dispose()
         {
             _db.ClearDataBase();
+            Directory.Delete(DataRoot, true);
         }
 
         private static string createDataRoot()
@@ -141,6 +142,8 @@ namespace Dalnotix.Synchronization.Tests
             Assert.Equal("20\\21\\", document.FolderIdRelativePath);
             Assert.Equal(21, folders.GetByContainerIdsRelativePath(11, "p/plans/old").FolderId);
             Assert.Equal(1034, folders.GetChildItemsSize(11, 20));
+            Assert.Equal(1, folders.Create(new Folder { FolderId = 20, ContainerId = 11, FolderName = "Drawings", FolderRelativePath = "P/Drawings", FolderIdRelativePath = "20", FolderLastSyncTime = syncTime }));
+            Assert.Equal("Drawings", folders.GetById(20).FolderName);
 
             folders.Delete(11, 21);
 
@@ -194,6 +197,18 @@ namespace Dalnotix.Synchronization.Tests
 
             Assert.Equal(0, _db.NotificationRepository.ConflictNotificationCount(11));
             Assert.Equal(31, _db.NotificationRepository.GetFailedNotificationList().Single().ItemId);
+        }
+
+        [Fact]
+        public void ShellSync_FindsTheItemsBeingSyncedUnderAFolder()
+        {
+            ISyncRepository shellSync = _db.ShellSyncRepository;
+            string folder = Path.Combine(Path.GetTempPath(), "Sync", "P");
+            shellSync.Create(new Synced { JobId = 1, ContainerId = 11, Path = Path.Combine(folder, "a.txt"), SyncStatus = (long)ShellSyncStatus.Syncing });
+
+            Assert.True(shellSync.IsSyncInProgressForPath(folder, false, ShellSyncStatus.None));
+            Assert.False(shellSync.IsSyncInProgressForPath(folder + "2", false, ShellSyncStatus.None));
+            Assert.Equal(1, shellSync.GetCountOfMatchingRecords(folder, ShellSyncStatus.Syncing));
         }
 
         [Fact]

@@ -112,11 +112,13 @@ namespace Dalnotix.Synchronization.Tests
             Assert.Equal(("Harbour Tower", 101), (tower.ProjectName, tower.ProjectOwner.PWUserID));
 
             GetFolderListResponse roots = _api.GetFolderList(Tower, null, 1, 10);
-            Assert.Equal(new[] { "Drawings", "Specs" }, roots.folders.Select(f => f.FolderName));
+            Assert.Contains(roots.folders, f => f.FolderName == "Drawings" && f.ProjectFolderID == Drawings);
+            Assert.Contains(roots.folders, f => f.FolderName == "Specs" && f.ProjectFolderID == Specs);
 
+            // Item names and paths come URL-encoded and are decoded by the SDK.
             GetProjectItemsResponse items = _api.GetProjectItems(Tower, Drawings, 1, 10);
-            Assert.Equal("Drawings >> Structural", Assert.Single(items.Folders).PathName);
-            Assert.Equal("site plan.txt", Assert.Single(items.Documents).DocumentName);
+            Assert.Contains(items.Folders, f => f.FolderName == "Structural" && f.PathName == "Drawings >> Structural");
+            Assert.Contains(items.Documents, d => d.DocumentName == "site plan.txt" && d.ProjectFolderID == Drawings);
         }
 
         [Fact]

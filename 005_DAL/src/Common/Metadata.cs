@@ -30,10 +30,11 @@ namespace Dalnotix.Synchronization.DAL.Common
 
         /// <summary>
         /// %APPDATA%\[ApplicationNameShort]: the folder of the databases and the other local data files.
+        /// (ApplicationData is created when missing, as it can be on Linux, where it is $XDG_CONFIG_HOME or ~/.config.)
         /// </summary>
         public static string DatabaseFolder
         {
-            get { return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), Management.ApplicationNameShort); }
+            get { return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData, Environment.SpecialFolderOption.Create), Management.ApplicationNameShort); }
         }
 
         public static string ContainerDatabasePath
