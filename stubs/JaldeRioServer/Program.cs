@@ -319,7 +319,7 @@ namespace JaldeRioServer
                     return Error(404, InvalidObject, "Document not found");
                 }
                 // The download URL goes in Location (the client reads it without following it).
-                string url = Presign(store, c, doc.Latest.FileKey);
+                string url = Presign(store, c, doc.Latest.FileKey, "GET");
                 c.Response.Headers["Location"] = url;
                 c.Response.Headers["AWSLocation"] = url;
                 return Ok(DocumentJson(store, doc));
@@ -330,7 +330,6 @@ namespace JaldeRioServer
             api("GET", "/ProjectDocumentUpload/ValidateUpload", c => Authed(c, store, user =>
                 !store.CanRead(user, Q(c, "pinProjectId")) ? Error(403, InvalidProject, "No access to the project")
                     : user.ReadOnly ? Error(403, NoPermission, "No upload permission") : Ok(new { })));
-
 
             api("GET", "/ProjectDocumentRevision", c => Authed(c, store, user =>
             {
@@ -396,18 +395,18 @@ namespace JaldeRioServer
             // ---- file storage: presigned URLs and what they point at
             map("PUT", "/s3/{id}", c =>
             {
-                string key;
-                if (!store.Presigned.TryGetValue((string)c.Request.RouteValues["id"], out key))
+                string[] grant;
+                if (!store.Presigned.TryGetValue((string)c.Request.RouteValues["id"], out grant) || grant[0] != "PUT")
                 {
-                    return Error(403, NoPermission, "Unknown or expired URL");
+                    return Error(403, NoPermission, "Unknown URL or not one for uploading");
                 }
-                store.Objects[key] = (byte[])c.Items["bytes"];
+                store.Objects[grant[1]] = (byte[])c.Items["bytes"];
                 return Results.Ok();
             });
             map("GET", "/s3/{id}", c =>
             {
-                string key;
-                byte[] bytes = store.Presigned.TryGetValue((string)c.Request.RouteValues["id"], out key) ? store.ReadFile(key) : null;
+                string[] grant;
+                byte[] bytes = store.Presigned.TryGetValue((string)c.Request.RouteValues["id"], out grant) && grant[0] == "GET" ? store.ReadFile(grant[1]) : null;
                 return bytes == null ? Error(404, NotFound, "No such object") : Results.Bytes(bytes, "application/octet-stream");
             });
 
@@ -417,7 +416,7 @@ namespace JaldeRioServer
                 Dictionary<string, string> form = Body(c).Split('&').Select(p => p.Split(new[] { '=' }, 2))
                     .ToDictionary(p => p[0].Trim(), p => p.Length > 1 ? p[1].Trim() : string.Empty);
                 string key = form.GetValueOrDefault("bucketName") + "/" + form.GetValueOrDefault("fileName");
-                return Results.Text(Presign(store, c, key));
+                return Results.Text(Presign(store, c, key, form.GetValueOrDefault("urlType") ?? "GET"));
             });
             map("POST", "/chunk/getChunkInfo", c => ChunkAction(c, store));
 
@@ -855,11 +854,11 @@ namespace JaldeRioServer
             return slice;
         }
 
-        /// <summary>A one-use-name URL on this server for the stored object under key.</summary>
-        static string Presign(Store store, HttpContext c, string key)
+        /// <summary>An unguessable URL on this server that lets one method (GET or PUT) at the object under key.</summary>
+        static string Presign(Store store, HttpContext c, string key, string method)
         {
             string id = Convert.ToHexString(RandomNumberGenerator.GetBytes(16)).ToLowerInvariant();
-            store.Presigned[id] = key;
+            store.Presigned[id] = new[] { method.ToUpperInvariant(), key };
             return BaseUrl(c) + "/s3/" + id;
         }
 

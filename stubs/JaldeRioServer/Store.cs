@@ -117,7 +117,7 @@ namespace JaldeRioServer
         public readonly HashSet<string> PendingPin = new HashSet<string>();
         public readonly HashSet<int> Linked = new HashSet<int>();
         public readonly Dictionary<string, byte[]> Objects = new Dictionary<string, byte[]>();
-        public readonly Dictionary<string, string> Presigned = new Dictionary<string, string>();
+        public readonly Dictionary<string, string[]> Presigned = new Dictionary<string, string[]>();
         public readonly Dictionary<string, ChunkedFile> ChunkedFiles = new Dictionary<string, ChunkedFile>();
         public readonly Dictionary<long, string> Containers = new Dictionary<long, string>();
         public readonly List<string> WebLog = new List<string>();
