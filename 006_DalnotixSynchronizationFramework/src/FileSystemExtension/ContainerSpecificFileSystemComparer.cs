@@ -27,7 +27,7 @@ namespace Dalnotix.Synchronization.Framework.Helpers
         {
             _absoluteSyncRoot = absoluteSyncRoot;
             _container = container;
-            _absolutePathForContainer = string.Format("{0}\\{1}", absoluteSyncRoot, _container.ContainerName).ToLower();
+            _absolutePathForContainer = Path.Combine(absoluteSyncRoot, _container.ContainerName);
             _folderRepository = folderRepository;
             _documentRepository = documentRepository;
             _relativePathFromContainerRootToSubjectFolder = relativePathFromContainerRootToWatch;
@@ -74,7 +74,7 @@ namespace Dalnotix.Synchronization.Framework.Helpers
             string relativePath = toRelativePath(fsi.FullName, _absolutePathForContainer);
             Document doc = null;
 
-            if (documents.TryGetValue(relativePath, out doc))
+            if (documents != null && documents.TryGetValue(relativePath, out doc))
             {
                 if (documentChangeDetector(fsi, doc))
                 {
@@ -203,7 +203,7 @@ namespace Dalnotix.Synchronization.Framework.Helpers
             }
 
             result = new KeyValuePair<Dictionary<string, Folder>, Dictionary<string, Document>>(folderInfoDict, fileInfoDict);
-            return rtVar.Count > 0 ? rtVar : null;
+            return rtVar;
         }
 
         private static HashSet<FileSystemObjectData> getObjectsFromLocalFS(string containerRootFolderAbsoulte, string relativePathFromRootToConsider, Action<Alphaleonis.Win32.Filesystem.FileSystemInfo> documentStateChecker)
@@ -256,15 +256,15 @@ namespace Dalnotix.Synchronization.Framework.Helpers
                 }
             }
 
-            return localFileObjects != null && localFileObjects.Count > 0 ? localFileObjects : null;
+            return localFileObjects;
         }
 
         private static string toRelativePath(string absolutePathToConvert, string absolutePathForContainer)
         {
             absolutePathToConvert = absolutePathToConvert.ToLower();
-            string containerRootFolderForComparision = string.Format("{0}\\", absolutePathForContainer);
+            string containerRootFolderForComparision = string.Format("{0}{1}", absolutePathForContainer.ToLower(), Path.DirectorySeparatorChar);
             string relativePath = absolutePathToConvert.Replace(containerRootFolderForComparision, "");
-            return relativePath;
+            return relativePath.Replace(Path.DirectorySeparatorChar, '\\');
         }
 
         [Conditional("DEBUG")]
@@ -293,7 +293,7 @@ namespace Dalnotix.Synchronization.Framework.Helpers
 
         internal FileSystemObjectData(string path, bool isFolder, object referenceData)
         {
-            _path = path.ToLower();
+            _path = path.ToLower().Replace('/', '\\');
             _isFolder = isFolder;
             _referenceData = referenceData;
         }

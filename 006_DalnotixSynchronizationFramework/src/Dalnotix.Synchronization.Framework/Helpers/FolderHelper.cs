@@ -4,11 +4,7 @@ using System.Linq;
 using System.Threading.Tasks;
 
 using Dalnotix.Synchronization.Framework.Helpers;
-using Dalnotix.Synchronization.Common.Models.Loggers;
 using Dalnotix.Synchronization.Common.Models;
-using Dalnotix.Synchronization.Common.Config;
-using Dalnotix.Synchronization.Common.Jobs;
-using Dalnotix.Synchronization.Common.ExceptionManagement;
 using AlphaFS = Alphaleonis.Win32.Filesystem;
 
 using Dalnotix.Synchronization.Common.Storage.Entities;

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Configuration;
 using System.Diagnostics;
+using System.Net.NetworkInformation;
 using System.Runtime.InteropServices;
 using Dalnotix.Synchronization.Common;
 using Dalnotix.Synchronization.Common.Storage.Entities;
@@ -61,7 +62,7 @@ namespace Dalnotix.Synchronization.Framework.Proxy
                 try
                 {
                     int desc;
-                    isConnected = InternetGetConnectedState(out desc, 0);
+                    isConnected = OperatingSystem.IsWindows() ? InternetGetConnectedState(out desc, 0) : NetworkInterface.GetIsNetworkAvailable();
                 }
                 catch{}        
 

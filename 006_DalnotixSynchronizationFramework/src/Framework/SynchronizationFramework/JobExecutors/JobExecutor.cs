@@ -8,12 +8,7 @@ using Dalnotix.Synchronization.Common;
 using Dalnotix.Synchronization.Common.Collections;
 using Dalnotix.Synchronization.Common.Exceptions;
 using Dalnotix.Synchronization.Common.Models;
-using Dalnotix.Synchronization.Common.ProjectServerProxy;
-using Dalnotix.Synchronization.Framework.BusinessLayers;
-using Dalnotix.Synchronization.Framework.DocumentStore;
-using Dalnotix.Synchronization.Framework.FileStore;
 using Dalnotix.Synchronization.Framework.Helpers;
-using ExceptionHelper = Dalnotix.Synchronization.Common.Helpers.ExceptionHelper;
 
 namespace Dalnotix.Synchronization.Framework.JobExecutors
 {

@@ -17,7 +17,6 @@ namespace Dalnotix.Synchronization.Framework.Helpers
     using Dalnotix.Synchronization.DAL.Common;
     using Dalnotix.Synchronization.DAL.Common.Entities;
     using Dalnotix.Synchronization.Framework.Common;
-    using Dalnotix.Synchronization.Framework.Extensions;
     using Dalnotix.Synchronization.Framework.Monitor;
     using Directory = Alphaleonis.Win32.Filesystem.Directory;
     using DirectoryInfo = Alphaleonis.Win32.Filesystem.DirectoryInfo;
@@ -39,8 +38,30 @@ namespace Dalnotix.Synchronization.Framework.Helpers
         /// </summary>
         /// <param name="pszPath"></param>
         /// <returns></returns>
-        [DllImport("shlwapi.dll")]
-        public static extern bool PathIsNetworkPath(string pszPath);
+        [DllImport("shlwapi.dll", EntryPoint = "PathIsNetworkPath")]
+        private static extern bool pathIsNetworkPath(string pszPath);
+
+        /// <summary>
+        /// shlwapi's PathIsNetworkPath on Windows; elsewhere whether the path lies on a network mount
+        /// </summary>
+        public static bool PathIsNetworkPath(string pszPath)
+        {
+            if (OperatingSystem.IsWindows())
+            {
+                return pathIsNetworkPath(pszPath);
+            }
+
+            System.IO.DriveInfo drive = null;
+            foreach (System.IO.DriveInfo info in System.IO.DriveInfo.GetDrives())
+            {
+                if (pszPath.StartsWith(info.Name) && (drive == null || info.Name.Length > drive.Name.Length))
+                {
+                    drive = info;
+                }
+            }
+
+            return drive != null && drive.DriveType == DriveType.Network;
+        }
 
         #endregion DLL Imports
 
@@ -553,6 +574,11 @@ namespace Dalnotix.Synchronization.Framework.Helpers
 
         public void SetStartup(bool set)
         {
+            if (!OperatingSystem.IsWindows())
+            {
+                return;
+            }
+
             try
             {
                 RegistryKey rkApp = Registry.CurrentUser.OpenSubKey("SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\Run", true);

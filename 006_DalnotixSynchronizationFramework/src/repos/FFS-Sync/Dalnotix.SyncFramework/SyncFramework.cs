@@ -982,11 +982,11 @@ namespace Dalnotix.Synchronization.Framework
 
                         if (s3Infos.Any())
                         {
-                            regionUrl = s3Infos[0].Value;
-                            bucketName = s3Infos[1].Value;
+                            bucketName = s3Infos[0].Value;
+                            regionUrl = s3Infos[1].Value;
                         }
 
-                        var fullInfo = new AccountBucketInfo(accountId, regionUrl, bucketName);
+                        var fullInfo = new AccountBucketInfo(accountId, bucketName, regionUrl);
                         _usersMappedToAcccounts.Add(container.ContainerId, fullInfo);
                     }
 
