@@ -18,6 +18,10 @@ namespace Dalnotix.Synchronization.Framework.Helpers
 
         protected Job Job { get; private set; }
 
+        protected BaseHelper(IStorageProvider provider) : this(provider, null)
+        {
+        }
+
         protected BaseHelper(IStorageProvider provider, Job job)
         {
             _db = null;

@@ -14,7 +14,7 @@ using Dalnotix.Synchronization.Common.Exceptions;
 
 namespace Dalnotix.Synchronization.Framework.Helpers
 {
-    public class ContainerItemHelper : BaseHelper
+    public partial class ContainerItemHelper : BaseHelper
     {
         private bool success;
 
@@ -99,7 +99,7 @@ namespace Dalnotix.Synchronization.Framework.Helpers
                         database.ContainerRepository.UpdateContainerPercentage(container.ContainerId, (((totalFolders + totalDocuments) * 100 / totalItemsCount)), 1);
                     }
                     Log.WriteLog("Getting containeritems metadata for page: " + page, Severity.Debug);
-                    Common.ContainerItems containerItems = new Common.ContainerItems()
+                    IContainerItems containerItems = new Common.ContainerItems()
                     {
                         Folders = new List<IContainerFolder>(),
                         Documents = new List<IContainerDocument>(),
@@ -171,7 +171,7 @@ namespace Dalnotix.Synchronization.Framework.Helpers
                                     alldocuments.Add(documen);
                                 }
                             }
-                            totalDocuments += containerItems.Documents.Count;
+                            totalDocuments += containerItems.Documents.Count();
                         }
                     }
                     Log.WriteLog(String.Format("Got {1} folders {2} files. Next={0}", page, totalFolders, totalDocuments), Severity.Debug);
@@ -198,11 +198,11 @@ namespace Dalnotix.Synchronization.Framework.Helpers
             {
                 var setting = database.UserSettingRepository.GetActiveUserSetting();
                 var containerRoot = Alphaleonis.Win32.Filesystem.Path.Combine(setting.LocalPath, container.ContainerName);
-                alldocuments = alldocuments.Where(p => IsUnderFolder(containerRoot, Alphaleonis.Win32.Filesystem.Path.Combine(containerRoot, p.PathName.Replace(" >> ", "\\"), p.DocumentName))).ToList();
+                alldocuments = alldocuments.Where(p => IsUnderFolder(containerRoot, Alphaleonis.Win32.Filesystem.Path.Combine(containerRoot, p.PathName.Replace(" >> ", Path.DirectorySeparatorChar.ToString()), p.DocumentName))).ToList();
                 foreach (var documenttobedownloaded in alldocuments)
                 {
                     // Rename the existing local file by prefixing "Copy of" to the document name
-                    if (Alphaleonis.Win32.Filesystem.File.Exists(Alphaleonis.Win32.Filesystem.Path.Combine(setting.LocalPath, container.ContainerName, documenttobedownloaded.PathName.Replace(" >> ", "\\"), documenttobedownloaded.DocumentName)))
+                    if (Alphaleonis.Win32.Filesystem.File.Exists(Alphaleonis.Win32.Filesystem.Path.Combine(setting.LocalPath, container.ContainerName, documenttobedownloaded.PathName.Replace(" >> ", Path.DirectorySeparatorChar.ToString()), documenttobedownloaded.DocumentName)))
                     {
                         int count = 0;
                         string newDocName = string.Format("Copy of {0}", documenttobedownloaded.DocumentName);
@@ -211,8 +211,8 @@ namespace Dalnotix.Synchronization.Framework.Helpers
                             count++;
                             newDocName = string.Format("Copy ({0}) of {1}", count, documenttobedownloaded.DocumentName);
                         }
-                        var oldfile = Alphaleonis.Win32.Filesystem.Path.Combine(setting.LocalPath, container.ContainerName, documenttobedownloaded.PathName.Replace(" >> ", "\\"), documenttobedownloaded.DocumentName);
-                        var newfile = Alphaleonis.Win32.Filesystem.Path.Combine(setting.LocalPath, container.ContainerName, documenttobedownloaded.PathName.Replace(" >> ", "\\"), newDocName);
+                        var oldfile = Alphaleonis.Win32.Filesystem.Path.Combine(setting.LocalPath, container.ContainerName, documenttobedownloaded.PathName.Replace(" >> ", Path.DirectorySeparatorChar.ToString()), documenttobedownloaded.DocumentName);
+                        var newfile = Alphaleonis.Win32.Filesystem.Path.Combine(setting.LocalPath, container.ContainerName, documenttobedownloaded.PathName.Replace(" >> ", Path.DirectorySeparatorChar.ToString()), newDocName);
                         if (IsUnderFolder(containerRoot, newfile))
                             Alphaleonis.Win32.Filesystem.File.Move(oldfile, newfile);
 
@@ -297,15 +297,15 @@ namespace Dalnotix.Synchronization.Framework.Helpers
 
         private static bool IsUnderFolder(string folder, string path)
         {
-            var root = Alphaleonis.Win32.Filesystem.Path.GetFullPath(folder).TrimEnd('\\') + "\\";
-            var full = Alphaleonis.Win32.Filesystem.Path.GetFullPath(path).TrimEnd('\\') + "\\";
+            var root = Alphaleonis.Win32.Filesystem.Path.GetFullPath(folder).TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
+            var full = Alphaleonis.Win32.Filesystem.Path.GetFullPath(path).TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
             return full.StartsWith(root, StringComparison.OrdinalIgnoreCase);
         }
 
         private void MergeFolder(UserSetting localpath, Container container, IContainerFolder item, Common.SelectionState state)
         {
             var folder = database.FolderRepository.GetByIdAndContainerId(item.ContainerFolderID, item.ContainerId);
-            var OldContainerPath = Alphaleonis.Win32.Filesystem.Path.Combine(localpath.LocalPath, container.ContainerName, item.PathName.Replace(" >> ", "\\"));
+            var OldContainerPath = Alphaleonis.Win32.Filesystem.Path.Combine(localpath.LocalPath, container.ContainerName, item.PathName.Replace(" >> ", Path.DirectorySeparatorChar.ToString()));
 
             var parentPath = (Alphaleonis.Win32.Filesystem.Path.Combine(localpath.LocalPath, container.ContainerName));
             if (!Alphaleonis.Win32.Filesystem.Directory.Exists(parentPath))
@@ -337,7 +337,7 @@ namespace Dalnotix.Synchronization.Framework.Helpers
             {
                 if (!folder.FolderRelativePath.ToLower().Equals(item.PathName.Replace(" >> ", "\\").ToLower()))
                 {
-                    var previousPath = Alphaleonis.Win32.Filesystem.Path.Combine(localpath.LocalPath, container.ContainerName, folder.FolderRelativePath);
+                    var previousPath = Alphaleonis.Win32.Filesystem.Path.Combine(localpath.LocalPath, container.ContainerName, folder.FolderRelativePath.Replace('\\', Path.DirectorySeparatorChar));
                     if (!IsUnderFolder(parentPath, previousPath))
                     {
                         return;

@@ -22,7 +22,7 @@ namespace Dalnotix.Synchronization.Framework.Helpers
         { }
 
 
-        public IContainerFolderList GetFolders(int containerId,int containerType, int folderid, int nextpage, string filter)
+        public IContainerFolderList GetFolders(int containerId,int containerType, int folderid, int nextpage = 0, string filter = null)
         {
             IContainerFolderList container = Provider.GetContainerFolderList(containerId, containerType, folderid, nextpage > 0 ? (int?)nextpage : null, nextpage > 0 ? (int?)10 : null, filter);
 

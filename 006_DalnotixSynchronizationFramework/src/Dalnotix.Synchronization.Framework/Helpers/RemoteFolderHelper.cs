@@ -18,7 +18,7 @@ namespace Dalnotix.Synchronization.Framework.Helpers
 
     #endregion
 
-    public class RemoteFolderHelper : BaseHelper
+    public partial class RemoteFolderHelper : BaseHelper
     {
         private readonly IList<string> ignoredExtensions = new List<string> { "ignored", "permissiondenied" };
 
@@ -159,7 +159,7 @@ namespace Dalnotix.Synchronization.Framework.Helpers
             {
                 UserSetting userSetting = this.database.UserSettingRepository.GetActiveUserSetting(); // Gets the setting information stored in the database 
                 Container containerMapping = this.database.ContainerRepository.GetById(folder.ContainerId);
-                this.Job.SourcePath = Path.Combine(userSetting.LocalPath, containerMapping.ContainerName, folder.FolderRelativePath);
+                this.Job.SourcePath = Path.Combine(userSetting.LocalPath, containerMapping.ContainerName, folder.FolderRelativePath.Replace('\\', Path.DirectorySeparatorChar));
                 try
                 {
                     int parentFolderId = (int)folder.ParentFolderId;
@@ -169,7 +169,7 @@ namespace Dalnotix.Synchronization.Framework.Helpers
                         string oldFolderName = folder.FolderName;
                         string oldFolderRelativePath = folder.FolderRelativePath;
                         folder.FolderName = folderName;
-                        folder.FolderRelativePath = this.Job.ActionDetails.Replace(Path.Combine(userSetting.LocalPath, containerMapping.ContainerName), string.Empty).Trim('\\');
+                        folder.FolderRelativePath = this.Job.ActionDetails.Replace(Path.Combine(userSetting.LocalPath, containerMapping.ContainerName), string.Empty).Replace(Path.DirectorySeparatorChar, '\\').Trim('\\');
                         this.database.FolderRepository.Update(folder);
                         Dalnotix.Synchronization.Framework.Common.FileDirectoryPath.UpdateFolderTree(containerId, folderId);
                         string[] parameters = new[] { this.Job.ActionDetails };
@@ -215,7 +215,7 @@ namespace Dalnotix.Synchronization.Framework.Helpers
             {
                 UserSetting userSetting = this.database.UserSettingRepository.GetActiveUserSetting(); // Gets the setting information stored in the database 
                 Container containerMapping = this.database.ContainerRepository.GetById(folder.ContainerId);
-                this.Job.SourcePath = Path.Combine(userSetting.LocalPath, containerMapping.ContainerName, folder.FolderRelativePath);
+                this.Job.SourcePath = Path.Combine(userSetting.LocalPath, containerMapping.ContainerName, folder.FolderRelativePath.Replace('\\', Path.DirectorySeparatorChar));
                 try
                 {
                     this.database.FolderRepository.Delete(folderId);
@@ -254,7 +254,7 @@ namespace Dalnotix.Synchronization.Framework.Helpers
                 Folder newParentFolder = parentFolderId == 0 ? null : this.database.FolderRepository.GetByIdAndContainerId(parentFolderId, containerId);
                 UserSetting userSetting = this.database.UserSettingRepository.GetActiveUserSetting(); // Gets the setting information stored in the database 
                 Container containerMapping = this.database.ContainerRepository.GetById(folder.ContainerId);
-                this.Job.SourcePath = Path.Combine(userSetting.LocalPath, containerMapping.ContainerName, folder.FolderRelativePath);
+                this.Job.SourcePath = Path.Combine(userSetting.LocalPath, containerMapping.ContainerName, folder.FolderRelativePath.Replace('\\', Path.DirectorySeparatorChar));
                 this.Job.DestinationPath = this.Job.ActionDetails;
                 folder.FolderRelativePath = newParentFolder != null ? newParentFolder.FolderRelativePath + "\\" + folder.FolderName : folder.FolderName;
                 folder.FolderIdRelativePath = newParentFolder != null ? newParentFolder.FolderIdRelativePath.TrimEnd('\\') + "\\" + folder.FolderId : folder.FolderId.ToString();
@@ -373,7 +373,7 @@ namespace Dalnotix.Synchronization.Framework.Helpers
                     if (foldertobecreated != null && Directory.Exists(foldertobecreated.FullName))
                     {
                         string parentdirectory = remotefolder.ParentFolderID == 0 ? string.Empty : this.database.FolderRepository.GetByIdAndContainerId(remotefolder.ParentFolderID, containerId).FolderRelativePath;
-                        string relativefolderpath = Path.Combine(parentdirectory, foldertobecreated.Name);
+                        string relativefolderpath = Path.Combine(parentdirectory, foldertobecreated.Name).Replace(Path.DirectorySeparatorChar, '\\');
                         if (Dalnotix.Synchronization.Framework.Common.FileDirectoryPath.GetFolderByRealtivePath(containerId, relativefolderpath) != null)
                         {
                             Log.WriteLog("a duplicate attempt made to create folder on server--" + foldertobecreated.Name, Severity.Information);
@@ -418,10 +418,10 @@ namespace Dalnotix.Synchronization.Framework.Helpers
                             FolderName = directory.Name,
                             FolderRelativePath = Path.Combine(
                                 parentfolderid == 0 ? string.Empty : this.database.FolderRepository.GetByIdAndContainerId(parentfolderid, containerId).FolderRelativePath,
-                                directory.Name),
+                                directory.Name).Replace(Path.DirectorySeparatorChar, '\\'),
                             FolderIdRelativePath = Path.Combine(
                                 parentfolderid == 0 ? string.Empty : this.database.FolderRepository.GetByIdAndContainerId(parentfolderid, containerId).FolderIdRelativePath,
-                                folderid.ToString()),
+                                folderid.ToString()).Replace(Path.DirectorySeparatorChar, '\\'),
                             FolderLastSyncTime = directory.LastAccessTimeUtc,
                             SelectionState = (long)state,
                             ParentFolderId = parentfolderid

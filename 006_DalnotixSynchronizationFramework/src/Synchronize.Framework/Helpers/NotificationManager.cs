@@ -6,6 +6,11 @@ namespace Dalnotix.Synchronization.Framework.Helpers
 {
     public static class NotificationManager
     {
+        /// <summary>
+        /// Times a failed job is retried before it stays a failure notification
+        /// </summary>
+        public const int MaxRetryCount = Job.MAX_RETRY_COUNT;
+
         static NotificationManager()
         {
             _notificationBackUpProcess = new NotificationBackUpProcess(1200, 410);

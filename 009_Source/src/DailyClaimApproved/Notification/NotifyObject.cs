@@ -27,6 +27,14 @@ namespace Dalnotix.Synchronization.Notification.Controls
     public string MessageSuffix { get; private set; }
 
     /// <summary>
+    /// True for a conflict: the user may keep the local or the server version right away.
+    /// </summary>
+    public bool IsConflict
+    {
+      get { return NotificationType == (int)Dalnotix.Synchronization.Common.Models.NotificationStatus.Conflicted; }
+    }
+
+    /// <summary>
     /// The text shown: message, suffix and reason.
     /// </summary>
     public string Text

@@ -10,7 +10,6 @@ using Dalnotix.Synchronization.Framework.Proxy;
 using Dalnotix.Synchronization.Helpers;
 using Dalnotix.Synchronization.Resources;
 using Dalnotix.Synchronization.ViewModels;
-using GALNELIA_AF.Helpers;
 
 namespace Dalnotix.Synchronization.Command
 {
@@ -48,7 +47,7 @@ namespace Dalnotix.Synchronization.Command
                         task.StartNew(() =>
                         {
                             var loginResult = SyncFrameworkInitializer.LoginViaSSO(svm.LoginEmail, win.SAMLValue);
-                            if (loginResult == LoginState.Authenticated)
+                            if (loginResult == LoginState.FullyAuthenticated)
                             {
                                 svm.ContainersCountHeading = null;
                                 svm.IsLoggedIn = true;
@@ -74,13 +73,13 @@ namespace Dalnotix.Synchronization.Command
                                 }
                                 WindowManager.InvokeSettings();
                             }
-                            else if (loginResult == LoginState.NetworkFailure)
+                            else if (loginResult == LoginState.NetworkUnAvailable)
                             {
                                 svm.AuthenticationFailureReason = string.Empty;
                                 ipvm.AuthenticationFailureReason = string.Empty;
                                 WindowManager.ErrorDialog("Network Failure!! Try again.");
                             }
-                            else if (loginResult == LoginState.InvalidCredentials)
+                            else if (loginResult == LoginState.Failed)
                             {
                                 svm.AuthenticationFailureReason = SyncFrameworkInitializer.Framework.AuthenticationFailureReason;
                                 if (SyncFrameworkInitializer.Framework.IsAccountLocked == true)
@@ -153,7 +152,7 @@ namespace Dalnotix.Synchronization.Command
                 task.StartNew(() =>
                 {
                     var loginResult = SyncFrameworkInitializer.Login(ipvm.LoginEmail, ipvm.Password, true);
-                    if (loginResult == LoginState.Authenticated)
+                    if (loginResult == LoginState.FullyAuthenticated)
                     {
                         svm.ContainersCountHeading = null;
                         svm.IsLoggedIn = true;
@@ -179,7 +178,7 @@ namespace Dalnotix.Synchronization.Command
                         }
                         WindowManager.InvokeSync();
                     }
-                    else if (loginResult == LoginState.ValidPasswordInvalidPIN)
+                    else if (loginResult == LoginState.UnAuthorized)
                     {
                         svm.AuthenticationFailureReason = string.Empty;
                         ipvm.IsLoggedIn = true;
@@ -192,13 +191,13 @@ namespace Dalnotix.Synchronization.Command
                         WindowManager.IsLastViewInvalidPasswordWithoutPIN = true;
                         return;
                     }
-                    else if (loginResult == LoginState.NetworkFailure)
+                    else if (loginResult == LoginState.NetworkUnAvailable)
                     {
                         svm.AuthenticationFailureReason = string.Empty;
                         ipvm.AuthenticationFailureReason = string.Empty;
                         WindowManager.ErrorDialog("Network Failure!! Try again.");
                     }
-                    else if (loginResult == LoginState.InvalidCredentials)
+                    else if (loginResult == LoginState.Failed)
                     {
                         ipvm.AuthenticationFailureReason = SyncFrameworkInitializer.Framework.AuthenticationFailureReason;
                         svm.AuthenticationFailureReason = SyncFrameworkInitializer.Framework.AuthenticationFailureReason;
@@ -251,7 +250,7 @@ namespace Dalnotix.Synchronization.Command
                             task.StartNew(() =>
                             {
                                 var loginResult = SyncFrameworkInitializer.LoginViaSSO(svm1.LoginEmail, win.SAMLValue);
-                                if (loginResult == LoginState.Authenticated)
+                                if (loginResult == LoginState.FullyAuthenticated)
                                 {
                                     svm1.ShowPIN = false;
                                     svm1.IsPINVerified = true;
@@ -343,7 +342,7 @@ namespace Dalnotix.Synchronization.Command
                     {
                         svm1.ReasonForBeingBusy = StringTable.LoginInProgress;
                         var loginResult = SyncFrameworkInitializer.Login(svm1.LoginEmail, svm1.Password, true);
-                        if (loginResult == LoginState.ValidPasswordInvalidPIN)
+                        if (loginResult == LoginState.UnAuthorized)
                         {
                             svm1.ContainersCountHeading = null;
                             svm1.IsLoggedIn = true;
@@ -355,7 +354,7 @@ namespace Dalnotix.Synchronization.Command
                             svm1.IsBusy = false;
                             return;
                         }
-                        else if (loginResult == LoginState.Authenticated)
+                        else if (loginResult == LoginState.FullyAuthenticated)
                         {
                             logedinSuccess = true;
                             svm1.ContainersCountHeading = null;

@@ -1,7 +1,6 @@
 namespace Dalnotix.Synchronization.ViewModels
 {
     using System.Collections.Generic;
-    using Models;
     using Dalnotix.Synchronization.Common.Eventing;
     using Dalnotix.Synchronization.Framework.Helpers;
     using Dalnotix.Synchronization.ViewModels.Virtualization;
@@ -14,12 +13,10 @@ namespace Dalnotix.Synchronization.ViewModels
     using System.Timers;
     using System.Windows;
     using System.Windows.Input;
-    using Dalnotix.Synchronization.Factory;
     using Dalnotix.Synchronization.Commands;
     using Dalnotix.Synchronization.Common.Extensions;
     using Dalnotix.Synchronization.Helpers;
     using Command;
-    using Services;
     using Dalnotix.Synchronization.Common.Models;
     using EventManager = Dalnotix.Synchronization.Common.Eventing.EventManager;
 
@@ -50,15 +47,15 @@ namespace Dalnotix.Synchronization.ViewModels
 
                     if (containerstatus != null)
                     {
-                        if (containerstatus.Status > ContainerSyncStatus.FolderNotSynced)
+                        if (containerstatus.Status > ContainerStatusChangedEventArgs.DeletedStatus)
                         {
                             var container = this.Containers.FirstOrDefault(p => p.ContainerId == containerstatus.ContainerId);
                             if (container != null)
                             {
-                                container.IsBusy = containerstatus.Status == ContainerSyncStatus.Uploading || containerstatus.Status == ContainerSyncStatus.Syncing || container.IsFolderInit;
+                                container.IsBusy = containerstatus.Status == (int)ContainerSyncStatus.Syncing || container.IsFolderInit;
                                 container.SyncStatus = containerstatus.Status;
                                 container.ContainerName = string.IsNullOrEmpty(containerstatus.ContainerName) ? container.ContainerName : containerstatus.ContainerName;
-                                container.PercentComplete = containerstatus.Status == ContainerSyncStatus.Syncing ? containerstatus.Percentage : containerstatus.Status == ContainerSyncStatus.Synced ? (int?)null : container.PercentComplete;
+                                container.PercentComplete = containerstatus.Status == (int)ContainerSyncStatus.Syncing ? containerstatus.Percentage : containerstatus.Status == (int)ContainerSyncStatus.Synced ? (int?)null : container.PercentComplete;
                                 if (container.IsBusy)
                                     container.IsContainerView = false;
                             }
@@ -334,7 +331,7 @@ namespace Dalnotix.Synchronization.ViewModels
                 return;
             }
 
-            bool authenticated = userstatus.Status == LoginState.Authenticated || userstatus.Status == LoginState.Resumed;
+            bool authenticated = userstatus.Status == LoginState.FullyAuthenticated || userstatus.Status == LoginState.NetworkUnAvailable;
             if (authenticated)
             {
                 this.ContainersName = new ContainerHelper().ContainerName;

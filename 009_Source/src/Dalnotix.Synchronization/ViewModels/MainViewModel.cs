@@ -3,7 +3,6 @@ namespace Dalnotix.Synchronization.ViewModels
     using Dalnotix.Synchronization.Common.Eventing;
     using Dalnotix.Synchronization.Command;
     using Dalnotix.Synchronization.Common.Models;
-    using Dalnotix.Synchronization.Factory;
     using Dalnotix.Synchronization.Framework.Helpers;
     using System;
     using System.ComponentModel;
@@ -168,7 +167,7 @@ namespace Dalnotix.Synchronization.ViewModels
                 return;
             }
 
-            IsLoggedIn = userstatus.Status == LoginState.Authenticated || userstatus.Status == LoginState.Resumed;
+            IsLoggedIn = userstatus.Status == LoginState.FullyAuthenticated || userstatus.Status == LoginState.NetworkUnAvailable;
             if (IsLoggedIn)
             {
                 setTooltip();

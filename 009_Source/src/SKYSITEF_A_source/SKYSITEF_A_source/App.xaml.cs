@@ -186,7 +186,7 @@ namespace Dalnotix.Synchronization
         {
             LoginState lastState = framework.LoginStatus;
 
-            if (lastState == LoginState.CheckedOut)
+            if (lastState == LoginState.FullyAuthenticated)
             {
                 var userSettings = new UserSettingHelper().GetActiveUserSetting();
 
@@ -203,7 +203,7 @@ namespace Dalnotix.Synchronization
                     WindowManager.InvokeSettings();
                 }
             }
-            else if (lastState == LoginState.InvalidPassword || lastState == LoginState.LoggedOut)
+            else if (lastState == LoginState.Failed || lastState == LoginState.LoggedOut)
             {
                 new UserSettingHelper().SetStartup(true);
                 WindowManager.InvokeInvalidPassword();

@@ -477,7 +477,7 @@ namespace Dalnotix.Synchronization.ViewModels
                 return;
             }
 
-            var isLogging = args.Status == LoginState.Success || args.Status == LoginState.PinVerificationSuccess;
+            var isLogging = args.Status == LoginState.FullyAuthenticated || args.Status == LoginState.FullyAuthenticated;
 
             if (isLogging)
             {
@@ -502,7 +502,7 @@ namespace Dalnotix.Synchronization.ViewModels
                 this.IsLoggedIn = false;
                 this.AuthenticationFailureReason = string.Empty;
             }
-            else if (SyncFrameworkInitializer.Framework.LoginStatus == LoginState.Failure)
+            else if (SyncFrameworkInitializer.Framework.LoginStatus == LoginState.Failed)
             {
                 this.AuthenticationFailureReason = SyncFrameworkInitializer.Framework.AuthenticationFailureReason;
             }
@@ -514,11 +514,11 @@ namespace Dalnotix.Synchronization.ViewModels
             this.UserName = this.IsLoggedIn ? new UserHelper().GetUserNameById((int)userSetting.UserId) : null;
             this.LoginEmail = this.IsLoggedIn ? new UserHelper().GetUserLoginById((int)userSetting.UserId) : null;
 
-            this.IsPINVerified = SyncFrameworkInitializer.Framework.LoginStatus == LoginState.PinVerificationSuccess;
+            this.IsPINVerified = SyncFrameworkInitializer.Framework.LoginStatus == LoginState.FullyAuthenticated;
             this.IsLoggedINAndPINVerified = this.IsLoggedIn && this.IsPINVerified;
             this.SelectedIndex = this.IsLoggedIn && this.IsPINVerified ? 0 : 1;
 
-            if (SyncFrameworkInitializer.Framework.LoginStatus == LoginState.Success)
+            if (SyncFrameworkInitializer.Framework.LoginStatus == LoginState.FullyAuthenticated)
             {
                 this.IsLoggedINAndPINVerified = true;
                 this.isPINVerified = true;

@@ -578,8 +578,8 @@ namespace Dalnotix.Synchronization.ViewModels
             }
 
             bool isSignedIn =
-                        (userStatusArgs.Status == LoginState.SignedIn)
-                         || (userStatusArgs.Status == LoginState.GracePeriod);
+                        (userStatusArgs.Status == LoginState.FullyAuthenticated)
+                         || (userStatusArgs.Status == LoginState.NetworkUnAvailable);
             if (isSignedIn)
             {
                 this.Filter = null;

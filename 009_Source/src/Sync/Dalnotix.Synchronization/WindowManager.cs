@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using Dalnotix.Synchronization.Controls;
 using Dalnotix.Synchronization.ViewModels;
 using System.Diagnostics;
-using Dalnotix.Synchronization.Common.Desktop;
 
 namespace Dalnotix.Synchronization
 {

@@ -1,6 +1,5 @@
 using Dalnotix.Synchronization.Commands;
 using Dalnotix.Synchronization.Common;
-using Dalnotix.Synchronization.Common.Resx;
 using Dalnotix.Synchronization.Common.Storage.Entities;
 using Dalnotix.Synchronization.Framework;
 using Dalnotix.Synchronization.Framework.Helpers;
@@ -58,33 +57,33 @@ namespace Dalnotix.Synchronization.ViewModels
                 if (this.parent != null && (SelectiveChangeManager.UserSpecifiedAdd.Contains(folder.ContainerId) || SelectiveChangeManager.UserSpecifiedRemove.Contains(folder.ContainerId)))
                 {
                     this.IsSyncing = parent.IsSyncing;
-                    SelectionState = (int)Framework.Common.SelectionState.AllSelected;
+                    SelectionState = Utility.SelectAll;
                 }
                 else if (this.parent == null && SelectiveChangeManager.UserSpecifiedAdd.Contains(folder.ContainerId))
                 {
                     //user specifically selectd the container no need to check anything
                     IsSyncing = true;
-                    SelectionState = (int)Framework.Common.SelectionState.AllSelected;
+                    SelectionState = Utility.SelectAll;
                 }
                 else if (this.parent == null && SelectiveChangeManager.UserSpecifiedRemove.Contains(folder.ContainerId))
                 {
                     //user specifically unselected the container no need to check anything
                     IsSyncing = false;
-                    SelectionState = (int)Framework.Common.SelectionState.NoSelection;
+                    SelectionState = Utility.UnSelectAll;
                 }
                 else
                 {
                     //user is selecting the child items ; do selection based on parent
-                    SelectionState selectionState;
+                    int selectionState;
                     bool bSelection;
                     if (this.parent != null && (IsParentSelected(this.parent, out selectionState, out bSelection)))
                     {
-                        if (selectionState == Framework.Common.SelectionState.AllSelected)
+                        if (selectionState == Utility.SelectAll)
                         {
                             //Parent is selected; child should also be selected
                             IsSyncing = true;
                         }
-                        else if (selectionState == Framework.Common.SelectionState.Some)
+                        else if (selectionState == Utility.ModifiedSelectAll)
                         {
                             //Get if parent is removed; and the rest all go in selected list then remove from rest selection and marked as removed
                             if (SelectiveChangeManager.RemovedFolders.Contains(this, new Compare()))
@@ -111,7 +110,7 @@ namespace Dalnotix.Synchronization.ViewModels
                     else
                     {
                         bool bresult;
-                        if (this.parent != null && (IsParentRemoved(this.parent, out bresult) || parent.SelectionState == (int)Framework.Common.SelectionState.NoSelection))
+                        if (this.parent != null && (IsParentRemoved(this.parent, out bresult) || parent.SelectionState == Utility.UnSelectAll))
                         {
                             IsSyncing = false;
                         }
@@ -121,15 +120,15 @@ namespace Dalnotix.Synchronization.ViewModels
 
                     if (IsSyncing == null)
                     {
-                        SelectionState = (int)Framework.Common.SelectionState.Some;
+                        SelectionState = Utility.ModifiedSelectAll;
                     }
                     else if (IsSyncing != null && (bool)IsSyncing)
                     {
-                        SelectionState = (int)Framework.Common.SelectionState.AllSelected;
+                        SelectionState = Utility.SelectAll;
                     }
                     else if (IsSyncing != null && !((bool)IsSyncing))
                     {
-                        SelectionState = (int)Framework.Common.SelectionState.NoSelection;
+                        SelectionState = Utility.UnSelectAll;
                     }
                 }
                 ContainerType = containertype;
@@ -147,10 +146,10 @@ namespace Dalnotix.Synchronization.ViewModels
             }
         }
 
-        private bool IsParentSelected(FolderViewModel folder, out SelectionState state, out bool bSelection)
+        private bool IsParentSelected(FolderViewModel folder, out int state, out bool bSelection)
         {
-            bSelection = (folder.SelectionState == (int)Framework.Common.SelectionState.NoSelection) ? false : true;
-            state = (SelectionState)folder.SelectionState;
+            bSelection = (folder.SelectionState == Utility.UnSelectAll) ? false : true;
+            state = folder.SelectionState;
 
             return bSelection;
         }

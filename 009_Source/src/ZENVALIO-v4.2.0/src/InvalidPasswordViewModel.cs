@@ -12,13 +12,10 @@ namespace Dalnotix.Synchronization.ViewModels
     using Common.Eventing;
     using Common.Models;
     using Common.Storage.Entities;
-    using Common.Helpers;
-    using Resx;
 
     using Framework;
     using Framework.Helpers;
 
-    using Views;
     /// <summary>
     /// View model for username password based login
     /// </summary>
@@ -84,7 +81,7 @@ namespace Dalnotix.Synchronization.ViewModels
                 LoginEmail = new UserHelper().GetUserLoginById((int)userSetting.UserId);
                 IsSSO = new UserHelper().GetUserSSOEnableStausById((int)userSetting.UserId);
 
-                if (SyncFrameworkInitializer.Framework.LoginStatus == LoginState.IsLoggedInButPINRequired)
+                if (SyncFrameworkInitializer.Framework.LoginStatus == LoginState.UnAuthorized)
                 {
                     this.UserName = new UserHelper().GetUserNameById((int)userSetting.UserId);
                     this.IsLoggedIn = true;
@@ -92,7 +89,7 @@ namespace Dalnotix.Synchronization.ViewModels
                     this.IsPINVerified = false;
                     this.isLoggedINAndPINVerified = false;
                 }
-                else if (SyncFrameworkInitializer.Framework.LoginStatus == LoginState.IsLoggedInButPINDisabled)
+                else if (SyncFrameworkInitializer.Framework.LoginStatus == LoginState.FullyAuthenticated)
                 {
                     this.UserName = new UserHelper().GetUserNameById((int)userSetting.UserId);
                     this.IsLoggedIn = true;
@@ -101,7 +98,7 @@ namespace Dalnotix.Synchronization.ViewModels
                     this.IsLoggedINAndPINVerified = true;
                 }
             }
-            if (SyncFrameworkInitializer.Framework.LoginStatus == LoginState.PasswordReset)
+            if (SyncFrameworkInitializer.Framework.LoginStatus == LoginState.Failed)
             {
                 this.AuthenticationFailureReason = SyncFrameworkInitializer.Framework.AuthenticationFailureReason;
             }
@@ -121,12 +118,12 @@ namespace Dalnotix.Synchronization.ViewModels
                 return;
             }
 
-            if (args.Status == LoginState.PasswordReset)
+            if (args.Status == LoginState.Failed)
             {
                 this.Reset();
             }
 
-            var isCanceledOrSessionTimedOutFromPin = args.Status == LoginState.IsLoggedIn || args.Status == LoginState.IsLoggedInButPINDisabled;
+            var isCanceledOrSessionTimedOutFromPin = args.Status == LoginState.FullyAuthenticated || args.Status == LoginState.FullyAuthenticated;
 
             if (isCanceledOrSessionTimedOutFromPin)
             {
@@ -139,14 +136,14 @@ namespace Dalnotix.Synchronization.ViewModels
         {
             var userSetting = new UserSettingHelper().GetActiveUserSetting();
 
-            if (SyncFrameworkInitializer.Framework.LoginStatus == LoginState.IsLoggedInButPINRequired)
+            if (SyncFrameworkInitializer.Framework.LoginStatus == LoginState.UnAuthorized)
             {
                 this.IsLoggedIn = true;
                 this.ShowPIN = true;
                 this.IsPINVerified = false;
                 this.IsLoggedINAndPINVerified = false;
             }
-            else if (SyncFrameworkInitializer.Framework.LoginStatus == LoginState.IsLoggedInButPINDisabled)
+            else if (SyncFrameworkInitializer.Framework.LoginStatus == LoginState.FullyAuthenticated)
             {
                 this.IsLoggedIn = true;
                 this.ShowPIN = false;
@@ -158,7 +155,7 @@ namespace Dalnotix.Synchronization.ViewModels
             LoginEmail = new UserHelper().GetUserLoginById((int)userSetting.UserId);
             IsSSO = new UserHelper().GetUserSSOEnableStausById((int)userSetting.UserId);
 
-            if (SyncFrameworkInitializer.Framework.LoginStatus == LoginState.IsLoggedIn)
+            if (SyncFrameworkInitializer.Framework.LoginStatus == LoginState.FullyAuthenticated)
             {
                 this.IsLoggedINAndPINVerified = true;
                 this.isPINVerified = true;
@@ -181,7 +178,7 @@ namespace Dalnotix.Synchronization.ViewModels
                 this.ShowPIN = false;
             }
 
-            if (SyncFrameworkInitializer.Framework.LoginStatus == LoginState.PasswordReset)
+            if (SyncFrameworkInitializer.Framework.LoginStatus == LoginState.Failed)
             {
                 this.AuthenticationFailureReason = SyncFrameworkInitializer.Framework.AuthenticationFailureReason;
             }

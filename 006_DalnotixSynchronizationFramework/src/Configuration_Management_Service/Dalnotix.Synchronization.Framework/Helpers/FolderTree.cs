@@ -15,7 +15,7 @@ namespace Dalnotix.Synchronization.Framework.Helpers
         public bool? IsSyncing { get; set; }
         public int SelectionState { get; set; }
 
-        public FolderInfo(long folderid, string foldername, long parentfolderid, int childfoldercount, int documentcount, long containerid,int containertype, bool? issyncing, int selectionstate)
+        public FolderInfo(long folderid, string foldername, long parentfolderid, int childfoldercount, int documentcount, long containerid,int containertype, bool? issyncing, int selectionstate = 0)
         {
             FolderID = folderid;
             FolderName = foldername;

@@ -168,14 +168,14 @@ namespace Dalnotix.Synchronization.Framework.JobExecutors
                         if (cacheFolder != null)
                         {
                             isParent = true;
-                            isParentSelected = cacheFolder.SelectionState == (long)SelectionState.Synced;
+                            isParentSelected = cacheFolder.SelectionState == (long)SelectionState.Full;
                         }
 
                         isLocalFolderExists = new LocalFolderHelper().IsLocalFolderExists(job.ItemId, job.ContainerId);
                     }
 
                     isContainerSelected = new ContainerHelper().GetContainerById(job.ContainerId).SelectionState ==
-                    (long)SelectionState.Synced;
+                    (long)SelectionState.Full;
 
                     // Skip this job, if file and its parent folder is out of scope, or if parent doesn't exist.
                     if (job.ChangeDirection == (long)ChangeDirection.Download &&

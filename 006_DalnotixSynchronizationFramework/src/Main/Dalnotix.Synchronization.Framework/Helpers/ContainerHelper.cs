@@ -896,7 +896,7 @@ namespace Dalnotix.Synchronization.Framework.Helpers
             IEnumerable<string> folderNames = folders.Select(x => Alphaleonis.Win32.Filesystem.Path.GetFileName(x.FolderName));
 
             var folderHelper = new FolderHelper();
-            var root = Alphaleonis.Win32.Filesystem.Path.Combine(userSettings.LocalPath, container.ContainerName, folder.FolderRelativePath);
+            var root = Alphaleonis.Win32.Filesystem.Path.Combine(userSettings.LocalPath, container.ContainerName, folder.FolderRelativePath.Replace('\\', System.IO.Path.DirectorySeparatorChar));
             List<string> localSubFolders = new List<string>(GetDirectories(root));
 
             for (int i = 0; i < localSubFolders.Count; i++)
@@ -945,7 +945,7 @@ namespace Dalnotix.Synchronization.Framework.Helpers
             IEnumerable<string>  DBDocHash=null;
             if (Docs != null)
             {
-                DBDocpaths = Docs.Select(x => Alphaleonis.Win32.Filesystem.Path.Combine(userSettings.LocalPath, container.ContainerName, x.FolderRelativePath, x.DocumentName));
+                DBDocpaths = Docs.Select(x => Alphaleonis.Win32.Filesystem.Path.Combine(userSettings.LocalPath, container.ContainerName, x.FolderRelativePath.Replace('\\', System.IO.Path.DirectorySeparatorChar), x.DocumentName));
                 DBDocHash = Docs.Select(x => x.ItemHash);
             }
 

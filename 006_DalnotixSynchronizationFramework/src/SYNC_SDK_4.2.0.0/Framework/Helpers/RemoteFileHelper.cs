@@ -21,10 +21,12 @@ using Dalnotix.Synchronization.Framework.Monitor;
 
 namespace Dalnotix.Synchronization.Framework.Helpers
 {
+    using Common = Dalnotix.Synchronization.Common;
+
     /// <summary>
     /// Processor Helper for remote file operations
     /// </summary>
-    public class RemoteFileHelper : BaseHelper
+    public partial class RemoteFileHelper : BaseHelper
     {
         private readonly IList<string> ignoredExtensions = new List<string>(new[] { "ignored", "permissiondenied" });
 
@@ -82,7 +84,7 @@ namespace Dalnotix.Synchronization.Framework.Helpers
             {
                 var userSettings = database.UserSettingRepository.GetActiveUserSetting();
                 var container = database.ContainerRepository.GetById(document.ContainerId);
-                this.Job.SourcePath = Alphaleonis.Win32.Filesystem.Path.Combine(userSettings.LocalPath, container.ContainerName, document.FolderRelativePath,
+                this.Job.SourcePath = Alphaleonis.Win32.Filesystem.Path.Combine(userSettings.LocalPath, container.ContainerName, document.FolderRelativePath.Replace('\\', Path.DirectorySeparatorChar),
                                                    document.DocumentName);
                 try
                 {
@@ -144,7 +146,7 @@ namespace Dalnotix.Synchronization.Framework.Helpers
                     document = database.DocumentRepository.GetByContainerIdAndId(containerId, documentid);
                     if (document != null)
                     {
-                        string abs = Path.Combine(userSettings.LocalPath, database.ContainerRepository.GetById(Job.ContainerId).ContainerName, document.FolderRelativePath, document.DocumentName);
+                        string abs = Path.Combine(userSettings.LocalPath, database.ContainerRepository.GetById(Job.ContainerId).ContainerName, document.FolderRelativePath.Replace('\\', Path.DirectorySeparatorChar), document.DocumentName);
                         if (!abs.Equals(filepath))
                         {
                             Job.SourcePath = abs;
@@ -256,11 +258,11 @@ namespace Dalnotix.Synchronization.Framework.Helpers
                 var userSettings = database.UserSettingRepository.GetActiveUserSetting();
                 var container = database.ContainerRepository.GetById(document.ContainerId);
                 this.Job.SourcePath = Path.Combine(userSettings.LocalPath, container.ContainerName,
-                                                          document.FolderRelativePath,
+                                                          document.FolderRelativePath.Replace('\\', Path.DirectorySeparatorChar),
                                                           document.DocumentName);
                 this.Job.DestinationPath = Path.Combine(userSettings.LocalPath,
                                                         container.ContainerName,
-                                                        document.FolderRelativePath,
+                                                        document.FolderRelativePath.Replace('\\', Path.DirectorySeparatorChar),
                                                         fileName);
 
                 document.DocumentName = fileName;
@@ -310,7 +312,7 @@ namespace Dalnotix.Synchronization.Framework.Helpers
                 var container = database.ContainerRepository.GetById(document.ContainerId);
                 Folder destFolder = database.FolderRepository.GetByIdAndContainerId(folderId, containerId);
                 this.Job.SourcePath = Path.Combine(userSettings.LocalPath, container.ContainerName,
-                                                          document.FolderRelativePath,
+                                                          document.FolderRelativePath.Replace('\\', Path.DirectorySeparatorChar),
                                                           document.DocumentName);
                 this.Job.DestinationPath = this.Job.ActionDetails;
                 document.FolderId = folderId;

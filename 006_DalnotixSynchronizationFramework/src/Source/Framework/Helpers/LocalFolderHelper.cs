@@ -134,8 +134,8 @@ namespace Dalnotix.Synchronization.Framework.Helpers
                         {
                             FolderId = folderid,
                             FolderName = foldername,
-                            FolderRelativePath = Alphaleonis.Win32.Filesystem.Path.Combine(parentfolderid == 0 ? string.Empty : database.FolderRepository.GetByIdAndContainerId(parentfolderid, containerId).FolderRelativePath, foldername),
-                            FolderIdRelativePath = Alphaleonis.Win32.Filesystem.Path.Combine(parentfolderid == 0 ? string.Empty : database.FolderRepository.GetByIdAndContainerId(parentfolderid, containerId).FolderIdRelativePath, folderid.ToString()),
+                            FolderRelativePath = Alphaleonis.Win32.Filesystem.Path.Combine(parentfolderid == 0 ? string.Empty : database.FolderRepository.GetByIdAndContainerId(parentfolderid, containerId).FolderRelativePath, foldername).Replace(System.IO.Path.DirectorySeparatorChar, '\\'),
+                            FolderIdRelativePath = Alphaleonis.Win32.Filesystem.Path.Combine(parentfolderid == 0 ? string.Empty : database.FolderRepository.GetByIdAndContainerId(parentfolderid, containerId).FolderIdRelativePath, folderid.ToString()).Replace(System.IO.Path.DirectorySeparatorChar, '\\'),
                             ContainerId = containerId,
                             FolderLastSyncTime = directoryInfo.LastWriteTimeUtc,
                             SelectionState = (long)state,
@@ -338,8 +338,8 @@ namespace Dalnotix.Synchronization.Framework.Helpers
                             var folder = database.FolderRepository.GetById(folderid);
 
                             folder.FolderName = newName;
-                            folder.FolderRelativePath = string.IsNullOrEmpty(Alphaleonis.Win32.Filesystem.Path.GetDirectoryName(folder.FolderRelativePath))
-                                ? newName : Alphaleonis.Win32.Filesystem.Path.GetDirectoryName(folder.FolderRelativePath) + "\\" + newName;
+                            folder.FolderRelativePath = string.IsNullOrEmpty(Alphaleonis.Win32.Filesystem.Path.GetDirectoryName(folder.FolderRelativePath.Replace('\\', System.IO.Path.DirectorySeparatorChar)))
+                                ? newName : Alphaleonis.Win32.Filesystem.Path.GetDirectoryName(folder.FolderRelativePath.Replace('\\', System.IO.Path.DirectorySeparatorChar)).Replace(System.IO.Path.DirectorySeparatorChar, '\\') + "\\" + newName;
                             folder.FolderLastSyncTime = new DirectoryInfo(renamedlocalpath).LastWriteTimeUtc;
                             retval = database.FolderRepository.Update(folder) > 0;
 
@@ -526,7 +526,7 @@ namespace Dalnotix.Synchronization.Framework.Helpers
             Folder parentFolder = parentfolderId == 0 ? null : database.FolderRepository.GetByIdAndContainerId(parentfolderId, containerId);
             return Alphaleonis.Win32.Filesystem.Path.Combine(userSetting.LocalPath,
                                                container.ContainerName,
-                                               parentFolder == null ? string.Empty : parentFolder.FolderRelativePath,
+                                               parentFolder == null ? string.Empty : parentFolder.FolderRelativePath.Replace('\\', System.IO.Path.DirectorySeparatorChar),
                                                string.IsNullOrEmpty(foldername) ? string.Empty : foldername);
         }
 
@@ -544,7 +544,7 @@ namespace Dalnotix.Synchronization.Framework.Helpers
             {
                 return Alphaleonis.Win32.Filesystem.Path.Combine(userSetting.LocalPath,
                                                    container.ContainerName,
-                                                   parentFolder == null ? string.Empty : parentFolder.FolderRelativePath,
+                                                   parentFolder == null ? string.Empty : parentFolder.FolderRelativePath.Replace('\\', System.IO.Path.DirectorySeparatorChar),
                                                    string.IsNullOrEmpty(foldername) ? string.Empty : foldername);
             }
         }
@@ -563,7 +563,7 @@ namespace Dalnotix.Synchronization.Framework.Helpers
 
             path = Alphaleonis.Win32.Filesystem.Path.Combine(userSetting.LocalPath,
                                                container.ContainerName,
-                                               parentFolder == null ? string.Empty : parentFolder.FolderRelativePath,
+                                               parentFolder == null ? string.Empty : parentFolder.FolderRelativePath.Replace('\\', System.IO.Path.DirectorySeparatorChar),
                                                string.IsNullOrEmpty(job.ActionDetails) ? string.Empty : job.ActionDetails);
 
             if (path.Length >= 248)
@@ -693,7 +693,7 @@ namespace Dalnotix.Synchronization.Framework.Helpers
                         /*This Condition is to check that Toaster for the message should be shown when the Guest user logged in
                         If user doesn't exists during initialization and if a job is getting failed then don't show the toast.
                         This can be verified via UserSetting object*/
-                        if (userSettings != null && jobToExecute.Status != JobStatus.Cancel)
+                        if (userSettings != null && jobToExecute.Status != (long)JobStatus.Cancel)
                         {
                             EventManager.NotificationPermissionRestricted(this, NotificationId, (int)jobToExecute.JobId, jobToExecute.ContainerId, message, (int)ItemType.Folder, ReasonPhrase,
                                                                       FolderName, jobToExecute.SourcePath, jobToExecute.DestinationPath, messageSuffix, true, jobToExecute.RetryCount);
@@ -727,7 +727,7 @@ namespace Dalnotix.Synchronization.Framework.Helpers
                 /*This Condition is to check that Toaster for the message should be shown when the Guest user logged in
                  If user doesn't exists during initialization and if a job is getting failed then don't show the toast.
                  This can be verified via UserSetting object*/
-                if (userSettings != null && jobToExecute.Status != JobStatus.Cancel)
+                if (userSettings != null && jobToExecute.Status != (long)JobStatus.Cancel)
                 {
                     EventManager.NotificationPermissionRestricted(this, NotificationId, (int)jobToExecute.JobId, jobToExecute.ContainerId, message, (int)ItemType.Folder, ReasonPhrase,
                                                               FolderName, jobToExecute.SourcePath, jobToExecute.DestinationPath, messageSuffix, true, jobToExecute.RetryCount);
@@ -765,7 +765,7 @@ namespace Dalnotix.Synchronization.Framework.Helpers
             {
                 //Making sure the subfolder are not existing in main folder to avoid the "Folder is RecentlyChanged" error.
                 bool IsSubfolderExsit = database.FolderRepository.FolderExist((int)container.ContainerId, (int)subFolder.FolderId);
-                if (subFolder.SelectionState == (long)Dalnotix.Synchronization.Common.SelectionState.Full && !IsSubfolderExsit)
+                if (subFolder.SelectionState == (long)Common.SelectionState.Full && !IsSubfolderExsit)
                 {
                     CreateLocalFolder(subFolder.ContainerId, subFolder.ParentFolderId, subFolder.FolderId, subFolder.FolderName, Common.SelectionState.Full);
                     if (!itemHelper.GetItems(userSettings, container, subFolders.Count(), subFolder.FolderId, Common.SelectionState.Full, true))
@@ -773,7 +773,7 @@ namespace Dalnotix.Synchronization.Framework.Helpers
                         Log.WriteLog("GetItems failed", Severity.Error);
                     }
                 }
-                else if (subFolder.SelectionState == (long)Dalnotix.Synchronization.Common.SelectionState.Partial && !IsSubfolderExsit)
+                else if (subFolder.SelectionState == (long)Common.SelectionState.Partial && !IsSubfolderExsit)
                 {
                     CreateLocalFolder(subFolder.ContainerId, subFolder.ParentFolderId, subFolder.FolderId, subFolder.FolderName, Common.SelectionState.Partial);
                     if (documentArray != null)

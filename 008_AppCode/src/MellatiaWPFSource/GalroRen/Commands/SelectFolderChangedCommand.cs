@@ -229,7 +229,7 @@ namespace Dalnotix.Synchronization.Commands
                 {
                     if (SelectedFolder.FolderId != Folder.FolderId)
                     {
-                        if (SelectedFolder.PathFolderID.Contains(Folder.FolderId.ToString()))
+                        if (SelectedFolder.PathFolderId.Contains(Folder.FolderId.ToString()))
                         {
                             SelectedChildFolderList.Add(SelectedFolder);
                         }

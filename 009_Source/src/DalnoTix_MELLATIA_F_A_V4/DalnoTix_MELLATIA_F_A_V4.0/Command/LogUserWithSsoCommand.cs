@@ -57,7 +57,7 @@ namespace Dalnotix.Synchronization.Command
                              System.Threading.Tasks.Task.Factory.StartNew(() =>
                              {
                                  LoginState result = SyncFrameworkInitializer.LoginViaSSO(svm1.LoginEmail, asb.SAMLValue);
-                                 if (result == LoginState.Success)
+                                 if (result == LoginState.FullyAuthenticated)
                                  {
                                      svm1.ContainersCountHeading = null;
                                      svm1.IsLoggedIn = true;
@@ -86,13 +86,13 @@ namespace Dalnotix.Synchronization.Command
 
                                      WindowManager.InvokeSettings();
                                  }
-                                 else if (result == LoginState.Failure)
+                                 else if (result == LoginState.Failed)
                                  {
                                      svm1.AuthenticationFailureReason = String.Empty;
                                      ipvm.AuthenticationFailureReason = String.Empty;
                                      WindowManager.ErrorDialog("Network Failure!! Try again.");
                                  }
-                                 else if (result == LoginState.Unauthorized)
+                                 else if (result == LoginState.UnAuthorized)
                                  {
                                      svm1.AuthenticationFailureReason = SyncFrameworkInitializer.Framework.AuthenticationFailureReason;
                                      if (SyncFrameworkInitializer.Framework.IsAccountLocked)
@@ -166,7 +166,7 @@ namespace Dalnotix.Synchronization.Command
                     System.Threading.Tasks.Task.Factory.StartNew(() =>
                     {
                         LoginState result = SyncFrameworkInitializer.Login(ipvm.LoginEmail, ipvm.Password, true);
-                        if (result == LoginState.Success)
+                        if (result == LoginState.FullyAuthenticated)
                         {
                             svm1.ContainersCountHeading = null;
                             svm1.IsLoggedIn = true;
@@ -197,7 +197,7 @@ namespace Dalnotix.Synchronization.Command
                         }
                         else
                         {
-                            if (result == LoginState.ValidPIN)
+                            if (result == LoginState.FullyAuthenticated)
                             {
                                 svm1.AuthenticationFailureReason = String.Empty;
                                 ipvm.IsLoggedIn = true;
@@ -210,13 +210,13 @@ namespace Dalnotix.Synchronization.Command
                                 WindowManager.IsLastViewInvalidPasswordWithoutPIN = true;
                                 return;
                             }
-                            else if (result == LoginState.Failure)
+                            else if (result == LoginState.Failed)
                             {
                                 svm1.AuthenticationFailureReason = String.Empty;
                                 ipvm.AuthenticationFailureReason = String.Empty;
                                 WindowManager.ErrorDialog("Network Failure!! Try again.");
                             }
-                            else if (result == LoginState.Unauthorized)
+                            else if (result == LoginState.UnAuthorized)
                             {
                                 ipvm.AuthenticationFailureReason = SyncFrameworkInitializer.Framework.AuthenticationFailureReason;
                                 svm1.AuthenticationFailureReason = SyncFrameworkInitializer.Framework.AuthenticationFailureReason;
@@ -283,7 +283,7 @@ namespace Dalnotix.Synchronization.Command
                                  System.Threading.Tasks.Task.Factory.StartNew(() =>
                                  {
                                      LoginState result = SyncFrameworkInitializer.LoginViaSSO(svm.LoginEmail, asb.SAMLValue);
-                                     if (result == LoginState.Success)
+                                     if (result == LoginState.FullyAuthenticated)
                                      {
                                          svm.ShowPIN = false;
                                          svm.IsPINVerified = true;
@@ -378,7 +378,7 @@ namespace Dalnotix.Synchronization.Command
                             svm.ReasonForBeingBusy = Resources.StringTable.LoginInProgress;
 
                             LoginState result = SyncFrameworkInitializer.Login(svm.LoginEmail, svm.Password, true);
-                            if (result == LoginState.ValidPIN)
+                            if (result == LoginState.FullyAuthenticated)
                             {
                                 svm.ContainersCountHeading = null;
                                 svm.IsLoggedIn = true;
@@ -392,7 +392,7 @@ namespace Dalnotix.Synchronization.Command
                                 return;
                             }
 
-                            if (result == LoginState.Success)
+                            if (result == LoginState.FullyAuthenticated)
                             {
                                 logedinSuccess = true;
                                 svm.ContainersCountHeading = null;

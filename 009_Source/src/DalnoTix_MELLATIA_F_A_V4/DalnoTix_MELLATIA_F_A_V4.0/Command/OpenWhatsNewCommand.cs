@@ -29,7 +29,7 @@ namespace Dalnotix.Synchronization.Command
         {
             string WhatsNewPageUrl = ConfigurationManager.AppSettings["WhatsNewPageUrl"];
             if (!string.IsNullOrEmpty(WhatsNewPageUrl))
-                Task.Factory.StartNew(() => Process.Start(WhatsNewPageUrl));
+                Task.Factory.StartNew(() => Process.Start(new ProcessStartInfo(WhatsNewPageUrl) { UseShellExecute = true }));
         }
     }
 }

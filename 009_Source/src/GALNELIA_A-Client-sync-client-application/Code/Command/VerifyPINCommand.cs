@@ -40,7 +40,7 @@ namespace Dalnotix.Synchronization.Command
                 {
 
                     LoginState state = SyncFrameworkInitializer.VerifyPIN(ipvm.PIN);
-                    if (state == LoginState.IsAuthorized)
+                    if (state == LoginState.FullyAuthenticated)
                     {
                         svmUpdatePassword.ContainersCountHeading = null;
                         svmUpdatePassword.IsLoggedIn = true;
@@ -80,7 +80,7 @@ namespace Dalnotix.Synchronization.Command
                         WindowManager.InvokeSync();
                         
                     }
-                    else if(state==LoginState.NoInternetAccess)
+                    else if(state==LoginState.NetworkUnAvailable)
                     {
                         
                         svmUpdatePassword.AuthenticationFailureReason = string.Empty;
@@ -88,7 +88,7 @@ namespace Dalnotix.Synchronization.Command
                         WindowManager.ErrorDialog("Network Failure!! Try again.");
                         
                     }
-                    else if (state == LoginState.IsUsernamePasswordFailure)
+                    else if (state == LoginState.Failed)
                     {
                         svmUpdatePassword.AuthenticationFailureReason = SyncFrameworkInitializer.Framework.AuthenticationFailureReason;
                         ipvm.AuthenticationFailureReason = SyncFrameworkInitializer.Framework.AuthenticationFailureReason;
@@ -147,7 +147,7 @@ namespace Dalnotix.Synchronization.Command
                         settingsvm.ReasonForBeingBusy = "Verifying PIN";
 
                         LoginState state = SyncFrameworkInitializer.VerifyPIN(settingsvm.PIN);
-                        if (state == LoginState.IsAuthorized)
+                        if (state == LoginState.FullyAuthenticated)
                         {
 
                             WindowManager.IsLastViewSettingsInvalidPin = false;

@@ -56,11 +56,11 @@ namespace Dalnotix.Synchronization.Command
                 {
                     WindowManager.InvokeSettings();
                 }
-                else if (SyncFrameworkInitializer.Framework.LoginStatus == LoginState.IsUsernamePasswordFailure || SyncFrameworkInitializer.Framework.LoginStatus == LoginState.NoInternetAccess)
+                else if (SyncFrameworkInitializer.Framework.LoginStatus == LoginState.Failed || SyncFrameworkInitializer.Framework.LoginStatus == LoginState.NetworkUnAvailable)
                 {
                     WindowManager.InvokeInvalidPassword();
                 }
-                else if (WindowManager.IsLastViewInvalidPasswordWithoutPIN && SyncFrameworkInitializer.Framework.LoginStatus == LoginState.IsPINPending)
+                else if (WindowManager.IsLastViewInvalidPasswordWithoutPIN && SyncFrameworkInitializer.Framework.LoginStatus == LoginState.UnAuthorized)
                 {
                     WindowManager.InvokeInvalidPassword();
                 }
@@ -90,11 +90,11 @@ namespace Dalnotix.Synchronization.Command
             {
                 WindowManager.InvokeSettings();
             }
-            else if (userSetting != null && SyncFrameworkInitializer.Framework.LoginStatus == LoginState.IsUsernamePasswordFailure || SyncFrameworkInitializer.Framework.LoginStatus == LoginState.NoInternetAccess)
+            else if (userSetting != null && SyncFrameworkInitializer.Framework.LoginStatus == LoginState.Failed || SyncFrameworkInitializer.Framework.LoginStatus == LoginState.NetworkUnAvailable)
             {
                 WindowManager.InvokeInvalidPassword();
             }
-            else if (WindowManager.IsLastViewInvalidPasswordWithoutPIN && SyncFrameworkInitializer.Framework.LoginStatus == LoginState.IsPINPending)
+            else if (WindowManager.IsLastViewInvalidPasswordWithoutPIN && SyncFrameworkInitializer.Framework.LoginStatus == LoginState.UnAuthorized)
             {
                 WindowManager.InvokeInvalidPassword();
             }

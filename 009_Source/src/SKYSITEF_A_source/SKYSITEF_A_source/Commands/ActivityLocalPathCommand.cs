@@ -38,7 +38,7 @@ namespace Dalnotix.Synchronization.Commands
             {
                 if (Directory.Exists(avm.DirectoryPath))
                 {
-                    Process.Start(avm.DirectoryPath);
+                    Process.Start(new ProcessStartInfo(avm.DirectoryPath) { UseShellExecute = true });
                 }
             }
         }

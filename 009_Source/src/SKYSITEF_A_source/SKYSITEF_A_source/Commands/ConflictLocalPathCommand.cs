@@ -37,7 +37,7 @@ namespace Dalnotix.Synchronization.Commands
             var cvm = parameter as ConflictViewModel;
             if (cvm != null && Directory.Exists(cvm.DirectoryPath))
             {
-                Process.Start(cvm.DirectoryPath);
+                Process.Start(new ProcessStartInfo(cvm.DirectoryPath) { UseShellExecute = true });
             }
         }
     }

@@ -5,14 +5,12 @@ using System.Linq;
 using System.Windows.Input;
 using Dalnotix.Synchronization.Command;
 using Dalnotix.Synchronization.Common.Eventing;
-using Dalnotix.Synchronization.Common.Logging;
 using Dalnotix.Synchronization.Common.Models;
 using Dalnotix.Synchronization.Common.Storage.Entities;
 using Dalnotix.Synchronization.Framework.Helpers;
 using Dalnotix.Synchronization.Helpers;
 using System.Threading.Tasks;
 using Dalnotix.Synchronization.Resources;
-using Dalnotix.Synchronization.Queue;
 using Dalnotix.Synchronization.Commands;
 using Dalnotix.Synchronization.ViewModels.Virtualization;
 namespace Dalnotix.Synchronization.ViewModels
@@ -79,7 +77,7 @@ namespace Dalnotix.Synchronization.ViewModels
             EventManager.JobDeleted += new System.EventHandler((object o, EventArgs e) =>
             {
                 var queueItemArgs = e as QueueItemEventArgs;
-                if (queueItemArgs.ChangeType == ChangeType.Delete && queueItemArgs.Job.ItemType == (int)SyncItemType.Container)
+                if (queueItemArgs.ChangeType == ChangeType.Delete && queueItemArgs.Job.ItemType == (int)ItemType.Container)
                 {
                     this.IsFolderInit = new ContainerHelper().IsContainerInitializationInProgress(container.ContainerId);
                 }
@@ -88,7 +86,7 @@ namespace Dalnotix.Synchronization.ViewModels
             EventManager.JobUpdated += new System.EventHandler((object o, EventArgs e) =>
             {
                 var queueItemArgs = e as QueueItemEventArgs;
-                if (queueItemArgs.ChangeType == ChangeType.Create && queueItemArgs.Job.ItemType == (int)SyncItemType.Container)
+                if (queueItemArgs.ChangeType == ChangeType.Create && queueItemArgs.Job.ItemType == (int)ItemType.Container)
                 {
                     this.IsFolderInit = new ContainerHelper().IsContainerInitializationInProgress(container.ContainerId);
                 }

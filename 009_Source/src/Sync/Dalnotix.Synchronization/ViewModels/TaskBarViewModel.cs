@@ -5,7 +5,6 @@ using Dalnotix.Synchronization.Command;
 using System.Threading;
 using Dalnotix.Synchronization.Common.Eventing;
 using Dalnotix.Synchronization.Common.Models;
-using Dalnotix.Synchronization.Common.Desktop;
 using Dalnotix.Synchronization.Common;
 
 namespace Dalnotix.Synchronization.ViewModels
@@ -324,7 +323,7 @@ namespace Dalnotix.Synchronization.ViewModels
                 return;
             }
 
-            if (ea.Status == LoginState.ValidPassword || ea.Status == LoginState.ValidationBySkipped)
+            if (ea.Status == LoginState.FullyAuthenticated || ea.Status == LoginState.NetworkUnAvailable)
             {
                 ShowLog = true;
                 UpdateConflicts();
@@ -332,7 +331,7 @@ namespace Dalnotix.Synchronization.ViewModels
 
                 ActivityAvailable = true;
             }
-            else if (ea.Status == LoginState.InvalidPassword || ea.Status == LoginState.InvalidJWTToken)
+            else if (ea.Status == LoginState.Failed || ea.Status == LoginState.Failed)
             {
                 ShowLog = false;
                 ConflictAvailable = false;

@@ -127,7 +127,7 @@ namespace Dalnotix.Synchronization
             try
             {
                 System.Threading.Mutex.OpenExisting(Common.Management.ApplicationNameShort);
-                var instanceRunningMessage = string.Format(Common.Management.ApplicationNameShort + " " + Common.Management.MuptipleInstanceError);
+                var instanceRunningMessage = string.Format(Common.Management.ApplicationNameShort + " " + Common.Management.MultipleInstanceError);
                 Log.WriteLog(instanceRunningMessage, Severity.Information);
                 System.Windows.Forms.MessageBox.Show(instanceRunningMessage, Common.Management.ApplicationNameShort, System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Warning);
             }

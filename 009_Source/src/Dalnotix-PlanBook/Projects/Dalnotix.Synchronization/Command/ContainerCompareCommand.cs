@@ -11,7 +11,6 @@ using Dalnotix.Synchronization.Framework.Helpers;
 using Dalnotix.Synchronization.Helpers;
 using Dalnotix.Synchronization.Resources;
 using Dalnotix.Synchronization.ViewModels;
-using Dalnotix.Synchronization.Windows;
 
 namespace Dalnotix.Synchronization.Command
 {

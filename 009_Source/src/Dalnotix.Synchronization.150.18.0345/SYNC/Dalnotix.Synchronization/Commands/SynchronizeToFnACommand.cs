@@ -62,7 +62,7 @@ namespace Dalnotix.Synchronization.Commands
 
         private void SynchronizeToFnA(int ContainerId, int FolderId)
         {
-            Log.WriteLog(string.Format("Executing SynchronizeToFnA for ContainerId: {0} FolderId: {1}", ContainerId, FolderId), Severity.Standard);
+            Log.WriteLog(string.Format("Executing SynchronizeToFnA for ContainerId: {0} FolderId: {1}", ContainerId, FolderId), Severity.Info);
 
             ContainerHelper _conHelper = new ContainerHelper();
             Container container = _conHelper.GetContainerById(ContainerId);
@@ -78,7 +78,7 @@ namespace Dalnotix.Synchronization.Commands
             }
             catch (Exception ex)
             {
-                Log.WriteLog("SynchronizeToFnA failed", Severity.Standard);
+                Log.WriteLog("SynchronizeToFnA failed", Severity.Info);
                 Log.WriteLog(ex, Severity.Error);
             }
             _conHelper.UnblockContainerFromDetection((int)container.ContainerId);
@@ -96,7 +96,7 @@ namespace Dalnotix.Synchronization.Commands
       
             IList<IContainerDocument> ReadyDownloadDocuments = new List<IContainerDocument>();
 
-            List<Notification> FailureNotificationsList = _jobAndNotHelper.GetFailedNotifications(Container.ContainerId);
+            List<Common.Models.Notification> FailureNotificationsList = _jobAndNotHelper.GetFailedNotifications(Container.ContainerId);
 
             //New folders and documents on Server
 
@@ -143,7 +143,7 @@ namespace Dalnotix.Synchronization.Commands
                                 isFound = 1;
                                 if (!LocalFolder.FolderName.Equals(ServerFolder.FolderName))
                                 {
-                                    var Change_Direction = SyncDirection.DownloadOnly;
+                                    var Change_Direction = SyncDirection.Download;
                                     var FailureNotificationsToBeRemovedList = FailureNotificationsList.FindAll(x =>
                                                                                             x.ChangeType == (long)ChangeType.Modify &&
                                                                                             x.ItemId == ServerFolder.ContainerFolderID &&
@@ -152,7 +152,7 @@ namespace Dalnotix.Synchronization.Commands
                                     #region Send Notification if Required
                                     if (FailureNotificationsToBeRemovedList != null && FailureNotificationsToBeRemovedList.Count > 0)
                                     {
-                                        if (FailureNotificationsToBeRemovedList.Find(x => (x.ChangeDirection == (long)SyncDirection.DownloadOnly)) != null)
+                                        if (FailureNotificationsToBeRemovedList.Find(x => (x.ChangeDirection == (long)SyncDirection.Download)) != null)
                                         {
                                             _jobAndNotHelper.CreateandEnqueJob(ServerFolder.FolderName, ChangeType.Modify, Change_Direction,
                                                                             ItemType.Folder, FolderId, Container.ContainerId,
@@ -160,7 +160,7 @@ namespace Dalnotix.Synchronization.Commands
                                         }
                                         else
                                         {
-                                            Change_Direction = SyncDirection.UploadOnly;
+                                            Change_Direction = SyncDirection.Upload;
                                             _jobAndNotHelper.CreateandEnqueJob(LocalFolder.FolderName, ChangeType.Modify, Change_Direction,
                                                                             ItemType.Folder, FolderId, Container.ContainerId,
                                                                             Container.ContainerType, ServerFolder.ContainerFolderID, userId);
@@ -189,10 +189,10 @@ namespace Dalnotix.Synchronization.Commands
                     {
                         var FailureNotificationsToBeRemovedList = FailureNotificationsList.FindAll(x =>
                                                                                               x.ChangeType == (long)ChangeType.Create &&
-                                                                                              x.ChangeDirection == (long)SyncDirection.DownloadOnly &&
+                                                                                              x.ChangeDirection == (long)SyncDirection.Download &&
                                                                                               x.ItemId == ServerFolder.ContainerFolderID &&
                                                                                               x.ItemType == (long)ItemType.Folder);
-                        var Change_Direction = SyncDirection.DownloadOnly;
+                        var Change_Direction = SyncDirection.Download;
                         _jobAndNotHelper.CreateandEnqueJob(ServerFolder.FolderName, ChangeType.Create, Change_Direction,
                                                                       ItemType.Folder, FolderId, Container.ContainerId,
                                                                        Container.ContainerType, ServerFolder.ContainerFolderID, userId);
@@ -232,10 +232,10 @@ namespace Dalnotix.Synchronization.Commands
                     {
                         var FailureNotificationsToBeRemovedList = FailureNotificationsList.FindAll(x =>
                                                                                             x.ChangeType == (long)ChangeType.Delete &&
-                                                                                            x.ChangeDirection == (long)SyncDirection.DownloadOnly &&
+                                                                                            x.ChangeDirection == (long)SyncDirection.Download &&
                                                                                             x.ItemId == LocalFolder.FolderId &&
                                                                                              x.ItemType == (long)ItemType.Folder);
-                        var Change_Direction = SyncDirection.DownloadOnly;
+                        var Change_Direction = SyncDirection.Download;
                         _jobAndNotHelper.CreateandEnqueJob(LocalFolder.FolderName, ChangeType.Delete, Change_Direction,
                                                                       ItemType.Folder, FolderId, Container.ContainerId,
                                                                      Container.ContainerType, LocalFolder.FolderId, userId);
@@ -281,7 +281,7 @@ namespace Dalnotix.Synchronization.Commands
                                     {
                                         ToRestartNodeDetection = true;
                                     }
-                                    var Change_Direction = SyncDirection.DownloadOnly;
+                                    var Change_Direction = SyncDirection.Download;
                                     var FailureNotificationsToBeRemovedList = FailureNotificationsList.FindAll(x =>
                                                                                            x.ChangeType == (long)ChangeType.Modify &&
                                                                                            x.ItemId == ServerDocumnet.ContainerDocumentID &&
@@ -289,7 +289,7 @@ namespace Dalnotix.Synchronization.Commands
                                     #region Send Notification if Required
                                     if (FailureNotificationsToBeRemovedList != null && FailureNotificationsToBeRemovedList.Count > 0)
                                     {
-                                        if (FailureNotificationsToBeRemovedList.Find(x => (x.ChangeDirection == (long)SyncDirection.DownloadOnly)) != null)
+                                        if (FailureNotificationsToBeRemovedList.Find(x => (x.ChangeDirection == (long)SyncDirection.Download)) != null)
                                         {
                                             _jobAndNotHelper.CreateandEnqueJob(ServerDocumnet.DocumentName, ChangeType.Modify, Change_Direction,
                                                                             ItemType.File, FolderId, Container.ContainerId,
@@ -297,7 +297,7 @@ namespace Dalnotix.Synchronization.Commands
                                         }
                                         else
                                         {
-                                            Change_Direction = SyncDirection.UploadOnly;
+                                            Change_Direction = SyncDirection.Upload;
                                             _jobAndNotHelper.CreateandEnqueJob(LocalDocument.DocumentName, ChangeType.Modify, Change_Direction,
                                                                             ItemType.File, FolderId, Container.ContainerId,
                                                                             Container.ContainerType, ServerDocumnet.ContainerDocumentID, userId);
@@ -344,7 +344,7 @@ namespace Dalnotix.Synchronization.Commands
                     _conObjHelper.CreateDownloadJobs(ReadyDownloadDocuments);
                     var downloadCreateNotifications = FailureNotificationsList.FindAll(x =>
                                                                           x.ChangeType == (long)ChangeType.Create &&
-                                                                          x.ChangeDirection == (long)SyncDirection.DownloadOnly
+                                                                          x.ChangeDirection == (long)SyncDirection.Download
                                                                           && x.ItemType == (long)ItemType.File);
                     if (downloadCreateNotifications != null && downloadCreateNotifications.Count > 0)
                     {
@@ -354,7 +354,7 @@ namespace Dalnotix.Synchronization.Commands
                                                                 x.ItemId == documentToBeDownloaded.ContainerDocumentID);
                             if (documentDownloadNotifications != null && documentDownloadNotifications.Count > 0)
                             {
-                                foreach (Notification Notif in documentDownloadNotifications)
+                                foreach (Common.Models.Notification Notif in documentDownloadNotifications)
                                 {
                                     _jobAndNotHelper.DeleteFailedNotification(Notif.NotificationId, Container.ContainerId);
                                 }
@@ -387,10 +387,10 @@ namespace Dalnotix.Synchronization.Commands
                     {
                         var FailureNotificationsToBeRemovedList = FailureNotificationsList.FindAll(x =>
                                                                       x.ChangeType == (long)ChangeType.Delete &&
-                                                                      x.ChangeDirection == (long)SyncDirection.DownloadOnly &&
+                                                                      x.ChangeDirection == (long)SyncDirection.Download &&
                                                                       x.ItemId == LocalDocument.DocumentId &&
                                                                        x.ItemType == (long)ItemType.File);
-                        var Change_Direction = SyncDirection.DownloadOnly;
+                        var Change_Direction = SyncDirection.Download;
                         _jobAndNotHelper.CreateandEnqueJob(LocalDocument.DocumentName, ChangeType.Delete, Change_Direction,
                                                                       ItemType.File, FolderId, Container.ContainerId,
                                                                       Container.ContainerType, LocalDocument.DocumentId, userId);
@@ -473,10 +473,10 @@ namespace Dalnotix.Synchronization.Commands
                                                                         (x => x.ChangeType == (long)ChangeType.Create
                                                                         && x.ItemId == (long)0
                                                                         && x.ItemType == (long)ItemType.Folder
-                                                                        && x.ChangeDirection == (long)SyncDirection.UploadOnly
+                                                                        && x.ChangeDirection == (long)SyncDirection.Upload
                                                                         && x.ActionDetails.Equals(LocalPhysicalFolder.FullName));
 
-                            _jobAndNotHelper.CreateandEnqueJob(LocalPhysicalFolder.FullName, ChangeType.Create, SyncDirection.UploadOnly,
+                            _jobAndNotHelper.CreateandEnqueJob(LocalPhysicalFolder.FullName, ChangeType.Create, SyncDirection.Upload,
                                                                       ItemType.Folder, FolderId, Container.ContainerId,
                                                                       Container.ContainerType, 0, userId);
                             if (Failure_Notification_ToBe_Removed_Folder != null && Failure_Notification_ToBe_Removed_Folder.Count > 0)
@@ -519,10 +519,10 @@ namespace Dalnotix.Synchronization.Commands
                                                                         (x => x.ChangeType == (long)ChangeType.Delete
                                                                         && x.ItemId == (long)0
                                                                         && x.ItemType == (long)ItemType.Folder
-                                                                        && x.ChangeDirection == (long)SyncDirection.UploadOnly
+                                                                        && x.ChangeDirection == (long)SyncDirection.Upload
                                                                         && x.ActionDetails.Equals(Path.Combine(LocalPath, Container.ContainerName, LocalFolder.FolderRelativePath)));
 
-                            _jobAndNotHelper.CreateandEnqueJob(Path.Combine(LocalPath, Container.ContainerName, LocalFolder.FolderRelativePath), ChangeType.Delete, SyncDirection.UploadOnly,
+                            _jobAndNotHelper.CreateandEnqueJob(Path.Combine(LocalPath, Container.ContainerName, LocalFolder.FolderRelativePath), ChangeType.Delete, SyncDirection.Upload,
                                                                       ItemType.Folder, FolderId, Container.ContainerId,
                                                                       Container.ContainerType, LocalFolder.FolderId, userId);
                             if (Failure_Notification_ToBe_Removed_Folder != null && Failure_Notification_ToBe_Removed_Folder.Count > 0)
@@ -568,11 +568,11 @@ namespace Dalnotix.Synchronization.Commands
                             var Failure_Notification_ToBe_Removed_Doc = FailureNotificationsList.FindAll(x => x.ChangeType == (long)ChangeType.Create
                                                                         && x.ItemId == (long)0
                                                                         && x.ItemType == (long)ItemType.File
-                                                                        && x.ChangeDirection == (long)SyncDirection.UploadOnly
+                                                                        && x.ChangeDirection == (long)SyncDirection.Upload
                                                                         && x.ActionDetails.Equals(LocalPhysicalDocument.FullName));
 
 
-                            _jobAndNotHelper.CreateandEnqueJob(LocalPhysicalDocument.FullName, ChangeType.Create, SyncDirection.UploadOnly,
+                            _jobAndNotHelper.CreateandEnqueJob(LocalPhysicalDocument.FullName, ChangeType.Create, SyncDirection.Upload,
                                                                           ItemType.File, FolderId, Container.ContainerId,
                                                                           Container.ContainerType, 0, userId);
 
@@ -614,9 +614,9 @@ namespace Dalnotix.Synchronization.Commands
                                         (x => x.ChangeType == (long)ChangeType.Create
                                         && x.ItemId == LocalDocument.DocumentId
                                         && x.ItemType == (long)ItemType.File
-                                        && x.ChangeDirection == (long)SyncDirection.UploadOnly);
+                                        && x.ChangeDirection == (long)SyncDirection.Upload);
 
-                                    _jobAndNotHelper.CreateandEnqueJob(LocalPhysicalDocument.FullName, ChangeType.Create, SyncDirection.UploadOnly,
+                                    _jobAndNotHelper.CreateandEnqueJob(LocalPhysicalDocument.FullName, ChangeType.Create, SyncDirection.Upload,
                                                                            ItemType.File, FolderId, Container.ContainerId,
                                                                           Container.ContainerType, LocalDocument.DocumentId, userId);
                                     if (Failure_Notification_ToBe_Removed_doc != null && Failure_Notification_ToBe_Removed_doc.Count > 0)
@@ -636,13 +636,13 @@ namespace Dalnotix.Synchronization.Commands
                             var Failure_Notification_ToBe_Removed_Doc = FailureNotificationsList.FindAll(x => x.ChangeType == (long)ChangeType.Delete
                                                                         && x.ItemId == (long)0
                                                                         && x.ItemType == (long)ItemType.File
-                                                                        && x.ChangeDirection == (long)SyncDirection.UploadOnly
+                                                                        && x.ChangeDirection == (long)SyncDirection.Upload
                                                                         && x.ActionDetails.Equals(Path.Combine(LocalPath, Container.ContainerName,
                                                                                                                  LocalDocument.FolderRelativePath, LocalDocument.DocumentName)));
 
                             _jobAndNotHelper.CreateandEnqueJob(Path.Combine(LocalPath, Container.ContainerName,
                                                                                  LocalDocument.FolderRelativePath, LocalDocument.DocumentName),
-                                                                          ChangeType.Delete, SyncDirection.UploadOnly,
+                                                                          ChangeType.Delete, SyncDirection.Upload,
                                                                           ItemType.File, FolderId, Container.ContainerId,
                                                                           Container.ContainerType, LocalDocument.DocumentId, userId);
 

@@ -58,7 +58,7 @@ namespace Dalnotix.Synchronization.Command
                     }
                 }
 
-                Process.Start(settings.LocalPath);
+                Process.Start(new ProcessStartInfo(settings.LocalPath) { UseShellExecute = true });
             }
             else if (settings != null && string.IsNullOrEmpty(settings.LocalPath))
             {

@@ -1,0 +1,30 @@
+using Dalnotix.Synchronization.Common.Models;
+using Dalnotix.Synchronization.Framework.Common;
+using Dalnotix.Synchronization.Framework.Helpers;
+
+namespace Dalnotix.Synchronization.Framework.Workers
+{
+    /// <summary>
+    /// Creates the local folder of a folder created on the server (ActionDetails: the folder name).
+    /// </summary>
+    public class NewLocalFolderWorker : BaseWorker, IWorker
+    {
+        public NewLocalFolderWorker(Job job, object extraParameters) : base(job, extraParameters) { }
+
+        public bool CanDoWork()
+        {
+            return CurrentJob.ContainerId > 0 && CurrentJob.ItemId > 0 && !string.IsNullOrEmpty(CurrentJob.ActionDetails);
+        }
+
+        public void DoWork()
+        {
+            //Update job first
+            Success = startJob();
+
+            if (Success)
+            {
+                Success = new LocalFolderHelper(CurrentJob).CreateLocalFolder();
+            }
+        }
+    }
+}

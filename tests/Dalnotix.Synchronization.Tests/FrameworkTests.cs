@@ -1,0 +1,133 @@
+using System;
+using System.Collections.Generic;
+using System.Configuration;
+using System.IO;
+using System.Linq;
+using System.Net.Http;
+using System.Text;
+using System.Text.Json.Nodes;
+using System.Threading;
+using Dalnotix.Synchronization.Common.Models;
+using Dalnotix.Synchronization.Common.Storage.Entities;
+using Dalnotix.Synchronization.Framework;
+using Dalnotix.Synchronization.Framework.Helpers;
+using Xunit;
+
+namespace Dalnotix.Synchronization.Tests
+{
+    /// <summary>
+    /// The sync framework (006) as the program drives it: SyncFrameworkInitializer.Start() with the program's settings
+    /// (appid 1: the Collaborate provider, found by MEF beside the tests; the JaldeRio service stand-in), sign in, the
+    /// sync folder, a project selected, and the job queue and workers carrying files both ways.
+    /// The framework is one per process and its databases live under ApplicationData (XDG_CONFIG_HOME), so these tests
+    /// share the service's collection, which runs alone; each test ends signed out with the databases cleared.
+    /// </summary>
+    [Collection("JaldeRio service")]
+    public class FrameworkTests : IDisposable
+    {
+        // Seeded data (stubs/JaldeRioServer/seed.json).
+        private const int Tower = 501, Specs = 1003;
+        private static readonly TimeSpan Patience = TimeSpan.FromSeconds(90);
+
+        private readonly JaldeRioServerFixture _server;
+        private readonly string _root = Path.Combine(Path.GetTempPath(), "framework-tests-" + Guid.NewGuid().ToString("N"));
+        private readonly string _syncRoot;
+
+        public FrameworkTests(JaldeRioServerFixture server)
+        {
+            _server = server;
+            _syncRoot = Path.Combine(_root, "Sync");
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(_root, "config"));
+
+            Configuration config = ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None);
+            config.AppSettings.Settings.Remove("appid");
+            config.AppSettings.Settings.Add("appid", "1");
+            config.AppSettings.Settings.Remove("activeDBforChangeset");
+            config.AppSettings.Settings.Add("activeDBforChangeset", "1");
+            config.Save(ConfigurationSaveMode.Modified);
+            ConfigurationManager.RefreshSection("appSettings");
+
+            System.Diagnostics.Trace.Listeners.Add(new System.Diagnostics.TextWriterTraceListener("/tmp/h-core-trace.log")); System.Diagnostics.Trace.AutoFlush = true; //DEBUG-HCORE
+            Assert.NotNull(SyncFrameworkInitializer.Start());
+        }
+
+        public void Dispose()
+        {
+            SyncFrameworkInitializer.Logout(true);
+            try
+            {
+                Directory.Delete(_root, true);
+            }
+            catch (IOException)
+            {
+            }
+        }
+
+        private static void waitUntil(Func<bool> condition, string what)
+        {
+            DateTime end = DateTime.UtcNow + Patience;
+            while (!condition())
+            {
+                Assert.True(DateTime.UtcNow < end, "Timed out waiting for " + what);
+                Thread.Sleep(250);
+            }
+        }
+
+        private static string unique(string name)
+        {
+            return name + " " + Guid.NewGuid().ToString("N").Substring(0, 6);
+        }
+
+        /// <summary>
+        /// Another client of the service creates a folder (through the service's own API).
+        /// </summary>
+        private void createFolderOnServer(int parentFolderId, string name)
+        {
+            using (HttpClient http = new HttpClient())
+            {
+                string signIn = http.PostAsync(_server.BaseUrl + "/api/User/Login",
+                    new StringContent("{\"Email\":\"ann@acme.test\",\"Password\":\"ann-pass-1\"}", Encoding.UTF8, "application/json")).Result.Content.ReadAsStringAsync().Result;
+                HttpRequestMessage request = new HttpRequestMessage(HttpMethod.Post, _server.BaseUrl + "/api/ProjectFolder");
+                request.Headers.Add("TokenKey", (string)JsonNode.Parse(signIn)["TokenKey"]);
+                request.Content = new StringContent(new JsonObject { ["PINProjectID"] = Tower, ["ParentFolderID"] = parentFolderId, ["FolderName"] = name }.ToJsonString(), Encoding.UTF8, "application/json");
+                Assert.True(http.SendAsync(request).Result.IsSuccessStatusCode);
+            }
+        }
+
+        [Fact]
+        public void SelectedProject_DownloadsItsFiles_UploadsANewLocalFile_AndFollowsAServerChange()
+        {
+            Assert.Equal(LoginState.FullyAuthenticated, SyncFrameworkInitializer.Login("ann@acme.test", "ann-pass-1", true));
+            SyncFrameworkInitializer.setLocalPath(_syncRoot);
+
+            ContainerHelper containers = new ContainerHelper();
+            IContainer tower = containers.GetContainers(1, null).Containers.Single(c => c.ContainerId == Tower);
+            SyncContainer selected = new SyncContainer(tower.ContainerId, tower.ContainerType, tower.OwnerInfo.OwnerUserID, tower.ContainerName,
+                tower.ContainerNumber, tower.FolderCount, tower.DocumentCount);
+            containers.ProcessSelectiveChanges(new[] { selected }, new SyncContainer[0], new SyncContainer[0], new FolderTree[0], new FolderInfo[0],
+                new List<int>(), new List<int>());
+
+            string towerPath = Path.Combine(_syncRoot, "Harbour Tower");
+            string sitePlan = Path.Combine(towerPath, "Drawings", "site plan.txt");
+            waitUntil(() => File.Exists(sitePlan) && File.ReadAllText(sitePlan) == "Site plan, revision A.", "the project's file to download");
+            waitUntil(() => Directory.Exists(Path.Combine(towerPath, "Drawings", "Structural")), "the project's sub folder");
+
+            string notes = unique("notes") + ".txt";
+            File.WriteAllText(Path.Combine(towerPath, "Specs", notes), "Minutes of the site meeting.");
+            waitUntil(() => SyncFrameworkInitializer.Provider.GetContainerItems(Tower, 0, Specs, 1, 100).Documents.Any(d => d.DocumentName == notes),
+                "the local file to upload");
+
+            string minutes = unique("Minutes");
+            createFolderOnServer(Specs, minutes);
+            waitUntil(() => Directory.Exists(Path.Combine(towerPath, "Specs", minutes)), "the server's new folder to reach the sync folder");
+        }
+
+        [Fact]
+        public void Login_WithAWrongPassword_FailsWithTheServicesReason()
+        {
+            Assert.Equal(LoginState.Failed, SyncFrameworkInitializer.Login("ann@acme.test", "not-her-password", true));
+            Assert.StartsWith("Invalid credentials", SyncFrameworkInitializer.Framework.AuthenticationFailureReason);
+            Assert.False(SyncFrameworkInitializer.Framework.IsAccountLocked);
+        }
+    }
+}
