@@ -246,7 +246,16 @@ namespace JaldeRioServer
                     return Error(404, InvalidObject, "Folder not found");
                 }
                 string start = c.Request.Query["start"];
-                List<object> items = Page(c, store.ChildFolders(projectId, parentId).Cast<object>().Concat(store.ChildDocuments(projectId, parentId))
+                // recursive=1: the items at every level below the folder (folders parent first, then documents).
+                bool recursive = Q(c, "recursive") == 1;
+                List<Folder> folders = store.ChildFolders(projectId, parentId).ToList();
+                for (int i = 0; recursive && i < folders.Count; i++)
+                {
+                    folders.AddRange(store.ChildFolders(projectId, folders[i].ProjectFolderID));
+                }
+                IEnumerable<int> listed = recursive ? new[] { parentId }.Concat(folders.Select(f => f.ProjectFolderID)) : new[] { parentId };
+                IEnumerable<Document> documents = listed.SelectMany(id => store.ChildDocuments(projectId, id));
+                List<object> items = Page(c, folders.Cast<object>().Concat(documents)
                     .Where(o => string.IsNullOrEmpty(start) || (o is Folder ? ((Folder)o).FolderName : ((Document)o).DocumentName).StartsWith(start, StringComparison.OrdinalIgnoreCase))).ToList();
                 // The client URL-decodes the names of this listing.
                 return Ok(new Dictionary<string, object>

@@ -29,15 +29,16 @@ namespace Dalnotix.Synchronization.Tests
         private const int Tower = 501, Specs = 1003;
         private static readonly TimeSpan Patience = TimeSpan.FromSeconds(90);
 
+        // ApplicationData of the framework's databases (one framework per process, so one folder too).
+        private static readonly string DataRoot = Path.Combine(Path.GetTempPath(), "framework-tests-" + Guid.NewGuid().ToString("N"));
+
         private readonly JaldeRioServerFixture _server;
-        private readonly string _root = Path.Combine(Path.GetTempPath(), "framework-tests-" + Guid.NewGuid().ToString("N"));
-        private readonly string _syncRoot;
+        private readonly string _syncRoot = Path.Combine(Path.GetTempPath(), "framework-sync-" + Guid.NewGuid().ToString("N"));
 
         public FrameworkTests(JaldeRioServerFixture server)
         {
             _server = server;
-            _syncRoot = Path.Combine(_root, "Sync");
-            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(_root, "config"));
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", DataRoot);
 
             Configuration config = ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None);
             config.AppSettings.Settings.Remove("appid");
@@ -47,19 +48,17 @@ namespace Dalnotix.Synchronization.Tests
             config.Save(ConfigurationSaveMode.Modified);
             ConfigurationManager.RefreshSection("appSettings");
 
-            System.Diagnostics.Trace.Listeners.Add(new System.Diagnostics.TextWriterTraceListener("/tmp/h-core-trace.log")); System.Diagnostics.Trace.AutoFlush = true; //DEBUG-HCORE
+            // The program starts with no session: drop the one the SDK tests leave in this process.
+            JaldeRio.WebApi.sdk.Authenticator.LogoutUser();
             Assert.NotNull(SyncFrameworkInitializer.Start());
         }
 
         public void Dispose()
         {
             SyncFrameworkInitializer.Logout(true);
-            try
+            if (Directory.Exists(_syncRoot))
             {
-                Directory.Delete(_root, true);
-            }
-            catch (IOException)
-            {
+                Directory.Delete(_syncRoot, true);
             }
         }
 
@@ -98,6 +97,7 @@ namespace Dalnotix.Synchronization.Tests
         public void SelectedProject_DownloadsItsFiles_UploadsANewLocalFile_AndFollowsAServerChange()
         {
             Assert.Equal(LoginState.FullyAuthenticated, SyncFrameworkInitializer.Login("ann@acme.test", "ann-pass-1", true));
+            Directory.CreateDirectory(_syncRoot); // as the client's LocalPathHelper.settingLocalPath() does
             SyncFrameworkInitializer.setLocalPath(_syncRoot);
 
             ContainerHelper containers = new ContainerHelper();

@@ -1,6 +1,7 @@
 using System.Windows;
 using System.Windows.Input;
 using Dalnotix.Synchronization.Helpers;
+using Dalnotix.Synchronization.ViewModels;
 using Dalnotix.Synchronization.ViewModels.Virtualization;
 
 namespace Dalnotix.Synchronization
@@ -15,6 +16,13 @@ namespace Dalnotix.Synchronization
             InitializeComponent();
             Loaded += (o, e) => WindowHelper.WindowLoaded(this);
             WindowHelper.PositionBottomRight(this);
+
+            // the window stays alive beside the tray icon: closing it hides it
+            Closing += (o, e) =>
+            {
+                e.Cancel = true;
+                ((MainViewModel)DataContext).Visible = false;
+            };
         }
 
         private void ItemLoaded(object sender, RoutedEventArgs e)

@@ -9,6 +9,8 @@ using System.Windows.Input;
 using Dalnotix.Synchronization.Command;
 using Dalnotix.Synchronization.Commands;
 using Dalnotix.Synchronization.Common.Eventing;
+using Dalnotix.Synchronization.Common.Models;
+using Dalnotix.Synchronization.Framework;
 using Dalnotix.Synchronization.Framework.Helpers;
 
 namespace Dalnotix.Synchronization.ViewModels
@@ -109,12 +111,8 @@ namespace Dalnotix.Synchronization.ViewModels
 
         private void initialize()
         {
-            NotificationProxy[] conflictNotifications;
             Trace.TraceInformation("Extracting conflict records ...");
-            if (ContainerId == -1)
-                conflictNotifications = new NotificationHelper().GetAllConflictNotifications();
-            else
-                conflictNotifications = new NotificationHelper().GetConflictNotificationsByContainerId(ContainerId);
+            NotificationProxy[] conflictNotifications = getConflicts(ContainerId);
 
             setCount(conflictNotifications == null ? 0 : conflictNotifications.Length);
             if (conflictNotifications == null)
@@ -137,7 +135,7 @@ namespace Dalnotix.Synchronization.ViewModels
             }
 
             var notificationProxy = new NotificationHelper().GetNotificationById(ea.ContainerId, (long)ea.NotificationType, (long)ea.NotificationId);
-            if (notificationProxy == null || !new NotificationHelper().GetConflictNotificationsByContainerId(ea.ContainerId).Any(n => n.NotificationId == ea.NotificationId))
+            if (notificationProxy == null || notificationProxy.Status != (long)NotificationStatus.Conflicted)
             {
                 return;
             }
@@ -164,6 +162,16 @@ namespace Dalnotix.Synchronization.ViewModels
             {
                 WindowManager.CloseConflictsView();
             }
+        }
+
+        /// <summary>
+        /// The conflict notifications of a container (-1: of all containers).
+        /// </summary>
+        private static NotificationProxy[] getConflicts(long containerId)
+        {
+            var repository = SyncFrameworkInitializer.DbHelper.NotificationRepository;
+            var conflicts = containerId == -1 ? repository.GetAllConflictNotifications() : repository.GetAllConflictNotificationsByContainerId(containerId);
+            return conflicts == null ? null : conflicts.Select(n => new NotificationProxy(n)).ToArray();
         }
 
         private void setCount(int count)

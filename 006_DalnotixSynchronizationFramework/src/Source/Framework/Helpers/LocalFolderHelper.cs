@@ -482,8 +482,8 @@ namespace Dalnotix.Synchronization.Framework.Helpers
                         {
                             FolderId = folderid,
                             FolderName = sourceFolder.FolderName,
-                            FolderRelativePath = destinationFolderID == 0 ? sourceFolder.FolderName : destinationfolder.FolderRelativePath.TrimEnd(Alphaleonis.Win32.Filesystem.Path.DirectorySeparatorChar) + "\\" + sourceFolder.FolderName,
-                            FolderIdRelativePath = destinationFolderID == 0 ? sourceFolder.FolderId.ToString() : destinationfolder.FolderIdRelativePath.TrimEnd(Alphaleonis.Win32.Filesystem.Path.DirectorySeparatorChar) + "\\" + sourceFolder.FolderId.ToString(),
+                            FolderRelativePath = destinationFolderID == 0 ? sourceFolder.FolderName : destinationfolder.FolderRelativePath.TrimEnd('\\') + "\\" + sourceFolder.FolderName,
+                            FolderIdRelativePath = destinationFolderID == 0 ? sourceFolder.FolderId.ToString() : destinationfolder.FolderIdRelativePath.TrimEnd('\\') + "\\" + sourceFolder.FolderId.ToString(),
                             ContainerId = containerId,
                             ParentFolderId = destinationFolderID,
                             FolderLastSyncTime = new DirectoryInfo(destlocalpath).LastWriteTimeUtc,
@@ -615,7 +615,7 @@ namespace Dalnotix.Synchronization.Framework.Helpers
             {
                 var webPath = folderDetails.PathFolderID.Replace(">", "\\");
                 var dbPath = "\\" + parentFolder.FolderIdRelativePath + folderId.ToString() + "\\";
-                if (webPath != dbPath)
+                if (webPath.Trim('\\') != dbPath.Trim('\\'))
                     return false;
                 else
                     return true;

@@ -1,11 +1,13 @@
 using System.Diagnostics;
 using System.IO;
+using System.Timers;
 using Dalnotix.Synchronization.Common;
 
 namespace Dalnotix.Synchronization.Framework.Monitor
 {
     /// <summary>
-    /// Watches the local sync root (FileSystemWatcher) and passes its changes on to the local change detection.
+    /// Watches the local sync root (FileSystemWatcher) and passes its changes on to the local change detection;
+    /// compares the whole sync root every 180 s as well (changes the watcher missed, or no local change detection monitor).
     /// </summary>
     public sealed class FileWatcherMonitor : BaseMonitor
     {
@@ -20,11 +22,16 @@ namespace Dalnotix.Synchronization.Framework.Monitor
 
         private FileSystemWatcher _watchObject;
 
+        private readonly Timer timer;
+
         /// <summary>
         /// Implements singleton pattern
         /// </summary>
         private FileWatcherMonitor()
         {
+            this.timer = new Timer(180000); //180 seconds
+            this.timer.Enabled = false;
+            this.timer.Elapsed += (o, e) => this.compareSyncRoot();
         }
 
         public static FileWatcherMonitor Instance
@@ -73,6 +80,7 @@ namespace Dalnotix.Synchronization.Framework.Monitor
                 watcher.Error += onError;
                 watcher.EnableRaisingEvents = true;
                 _watchObject = watcher;
+                this.timer.Enabled = true;
                 this.IsActive = true;
                 Trace.TraceInformation("Watching sync root \"{0}\" for local changes.", absolutePathSyncRoot);
             }
@@ -87,6 +95,7 @@ namespace Dalnotix.Synchronization.Framework.Monitor
                 _watchObject.EnableRaisingEvents = false;
                 _watchObject.Dispose();
                 _watchObject = null;
+                this.timer.Enabled = false;
                 this.IsActive = false;
             }
         }
@@ -97,6 +106,15 @@ namespace Dalnotix.Synchronization.Framework.Monitor
             if (handler != null)
             {
                 handler(this, e);
+            }
+        }
+
+        private void compareSyncRoot()
+        {
+            var watcher = _watchObject;
+            if (watcher != null)
+            {
+                FileComparerMonitor.Instance.GetChanges(watcher.Path);
             }
         }
 
