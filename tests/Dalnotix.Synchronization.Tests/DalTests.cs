@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using Dalnotix.Synchronization.Common.Eventing;
 using Dalnotix.Synchronization.Common.Models;
 using Dalnotix.Synchronization.DAL.Common;
 using Dalnotix.Synchronization.DAL.Common.Entities;
@@ -181,6 +182,34 @@ namespace Dalnotix.Synchronization.Tests
             Assert.Empty(_db.NotificationRepository.GetNotificationListForBackup(10, 0));
             Assert.Equal(0, _db.NotificationRepository.SuccessfulNotificationCount());
             Assert.Equal(failed.NotificationId, _db.NotificationRepository.GetFailedNotificationListByContainer(11).Single().NotificationId);
+        }
+
+        [Fact]
+        public void Notifications_RaiseTheTrayEvents_ShowingOnlyWhatTheUserSettingAsksFor()
+        {
+            _db.UserRepository.Create(new User { UserId = 7, UserName = "user7", Login = "user7", AppId = 1, IsActive = true });
+            _db.UserSettingRepository.Create(new UserSetting { UserId = 7, LocalPath = "/sync", ExcludeList = string.Empty, OtherSettings = string.Empty, Notification = 2 }); // conflicts only
+            var raised = new System.Collections.Generic.List<NotificationEventArgs>();
+            EventHandler onChange = (o, e) => raised.Add((NotificationEventArgs)e);
+            EventManager.NotificationAdded += onChange;
+            EventManager.NotificationDeleted += onChange;
+            try
+            {
+                Notification failed = newNotification(7, 11, 100, NotificationStatus.Failed);
+                Notification conflict = newNotification(7, 11, 101, NotificationStatus.Conflicted);
+                _db.NotificationRepository.Create(failed);
+                _db.NotificationRepository.Create(conflict);
+                _db.NotificationRepository.Delete(conflict.NotificationId, NotificationStatus.Conflicted, 11);
+            }
+            finally
+            {
+                EventManager.NotificationAdded -= onChange;
+                EventManager.NotificationDeleted -= onChange;
+            }
+
+            Assert.Equal(new[] { false, true, false }, raised.Select(x => x.ShowNotification));
+            Assert.Equal(new[] { (int)NotificationStatus.Failed, (int)NotificationStatus.Conflicted, (int)NotificationStatus.Conflicted }, raised.Select(x => x.NotificationType));
+            Assert.Equal(new[] { false, false, true }, raised.Select(x => x.IsNotificationRemoved));
         }
 
         [Fact]

@@ -110,15 +110,10 @@ namespace JaldeRio.WebApi.sdk
         /// <param name="email">The login</param>
         /// <param name="password">The password</param>
         /// <param name="isStandaloneClient">true for a desktop client (token in the TokenKey header)</param>
-        /// <param name="isCacheEnabled">true to keep the session of the same user when one is open</param>
+        /// <param name="isCacheEnabled">Not used: the password is always checked by the service</param>
         public static LoginUserResponse LoginUser(string email, string password, bool isStandaloneClient, bool isCacheEnabled)
         {
             isStandalone = isStandaloneClient;
-            if (isCacheEnabled && CurrentUser != null && !string.IsNullOrEmpty(TokenKey) && string.Equals(CurrentUser.Email, email, StringComparison.OrdinalIgnoreCase))
-            {
-                return new LoginUserResponse { Status = ResponseStatus.Successful, TokenKey = TokenKey, HttpStatusCode = HttpStatusCode.OK };
-            }
-
             return SignIn("/Login", new { Email = email, Password = password, AppSource = AppSource });
         }
 

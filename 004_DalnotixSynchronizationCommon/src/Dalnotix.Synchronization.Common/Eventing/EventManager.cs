@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using Dalnotix.Synchronization.Common.Models;
 
 namespace Dalnotix.Synchronization.Common.Eventing
@@ -204,6 +205,22 @@ namespace Dalnotix.Synchronization.Common.Eventing
     {
       raise(PermissionNotificationAdded, sender, new NotificationEventArgs(notificationId, jobId, containerId, notificationMessage, notificationType, reasonPhrase,
         fileName, sourcePath, destinationPath, messageSuffix, showNotification, retryCount, false));
+    }
+
+    public static void NotificationChanged(object sender, Notification item, bool isRemoved, bool showNotification)
+    {
+      raise(isRemoved ? NotificationDeleted : NotificationAdded, sender, new NotificationEventArgs(item.NotificationId, item.JobId, item.ContainerId, item.Message, (int)item.Status,
+        item.ReasonPhrase, item.FileName, item.SourcePath, item.DestinationPath, item.MessageSuffix, showNotification, item.RetryCount, isRemoved));
+    }
+
+    public static void NotificationsRemoved(object sender)
+    {
+      raise(NotificationsDeleted, sender, EventArgs.Empty);
+    }
+
+    public static void NotificationsIgnoredInContainers(object sender, IEnumerable<long> containerIdList)
+    {
+      raise(NotificationsIgnored, sender, new IgnoreAllNotificationEventArgs(containerIdList));
     }
 
     #endregion

@@ -4,6 +4,7 @@ using System.Data;
 using System.Linq;
 
 using Dalnotix.Synchronization.Common.Collections;
+using Dalnotix.Synchronization.Common.Eventing;
 using Dalnotix.Synchronization.Common.Models;
 using Dalnotix.Synchronization.DAL.Common;
 using Dalnotix.Synchronization.DAL.Common.Entities;
@@ -60,6 +61,8 @@ namespace Dalnotix.Synchronization.DAL.Repositories
             {
                 item.NotificationId = notificationId;
                 _cache.Add((NotificationStatus)item.Status, item.ContainerId, item.NotificationId, item);
+                EventManager.NotificationChanged(this, item, false, _activeUserSetting == null || _activeUserSetting.Notification == 0 ||
+                    (_activeUserSetting.Notification == 2 && item.Status == (long)NotificationStatus.Conflicted));
             }
 
             return entryCount;
@@ -92,9 +95,12 @@ namespace Dalnotix.Synchronization.DAL.Repositories
         {
             enforceUsageOfCache();
 
+            Notification item = Find(status, containerId, notificationId);
             int entryCount = this._notificationdbContext.ExecuteNonQuery(string.Format("DELETE FROM Notification WHERE NotificationId={0}", notificationId));
             if (entryCount > 0)
                 _cache.Remove(status, containerId, notificationId);
+            if (entryCount > 0 && item != null)
+                EventManager.NotificationChanged(this, item, true, false);
 
             return entryCount;
         }
@@ -108,6 +114,8 @@ namespace Dalnotix.Synchronization.DAL.Repositories
             /// this must remove all notifications, clear the cache imperatively
             if (entryCount > 0)
                 _cache.Clear();
+            if (entryCount > 0)
+                EventManager.NotificationsRemoved(this);
 
             return entryCount;
         }
@@ -337,6 +345,8 @@ namespace Dalnotix.Synchronization.DAL.Repositories
             int entryCount = this._notificationdbContext.ExecuteNonQuery("DELETE FROM Notification WHERE " + whereClause);
             if (entryCount > 0)
                 removeFromCache(match);
+            if (entryCount > 0)
+                EventManager.NotificationsRemoved(this);
 
             return entryCount;
         }

@@ -4,6 +4,7 @@ namespace Dalnotix.Synchronization.Framework.Helpers
     using System.IO;
     using System.Linq;
     using Dalnotix.Synchronization.Common;
+    using Dalnotix.Synchronization.Common.Eventing;
     using Dalnotix.Synchronization.Common.Models;
 
     /// <summary>
@@ -144,10 +145,8 @@ namespace Dalnotix.Synchronization.Framework.Helpers
         /// </summary>
         public void IgnoreAllNotifications(long containerId)
         {
-            foreach (Notification notification in getFailedNotifications(containerId))
-            {
-                ignore(notification);
-            }
+            var ignored = getFailedNotifications(containerId).Where(ignore).ToArray();
+            EventManager.NotificationsIgnoredInContainers(this, ignored.Select(x => x.ContainerId).Distinct().ToArray());
         }
 
         /// <summary>
