@@ -30,7 +30,7 @@ namespace Dalnotix.Synchronization.Tests
         private static readonly TimeSpan Patience = TimeSpan.FromSeconds(90);
 
         // ApplicationData of the framework's databases (one framework per process, so one folder too).
-        private static readonly string DataRoot = Path.Combine(Path.GetTempPath(), "framework-tests-" + Guid.NewGuid().ToString("N"));
+        internal static readonly string DataRoot = Path.Combine(Path.GetTempPath(), "framework-tests-" + Guid.NewGuid().ToString("N"));
 
         private readonly JaldeRioServerFixture _server;
         private readonly string _syncRoot = Path.Combine(Path.GetTempPath(), "framework-sync-" + Guid.NewGuid().ToString("N"));
@@ -62,7 +62,7 @@ namespace Dalnotix.Synchronization.Tests
             }
         }
 
-        private static void waitUntil(Func<bool> condition, string what)
+        internal static void waitUntil(Func<bool> condition, string what)
         {
             DateTime end = DateTime.UtcNow + Patience;
             while (!condition())
@@ -72,7 +72,7 @@ namespace Dalnotix.Synchronization.Tests
             }
         }
 
-        private static string unique(string name)
+        internal static string unique(string name)
         {
             return name + " " + Guid.NewGuid().ToString("N").Substring(0, 6);
         }

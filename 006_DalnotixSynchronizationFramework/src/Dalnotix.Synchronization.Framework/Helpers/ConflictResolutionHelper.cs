@@ -4,6 +4,7 @@ namespace Dalnotix.Synchronization.Framework.Helpers
     using Dalnotix.Synchronization.Common;
     using Dalnotix.Synchronization.Common.Models;
     using Dalnotix.Synchronization.Common.Storage.Entities;
+    using Dalnotix.Synchronization.Framework.Common;
 
     /// <summary>
     /// Resolves version conflicts as the user chooses: keep the local version (upload it over the
@@ -112,6 +113,15 @@ namespace Dalnotix.Synchronization.Framework.Helpers
             {
                 Log.WriteLog(string.Format("Document {0} of conflict {1} not found on the server, server version not downloaded", conflict.ItemId, conflict.NotificationId), Severity.Warning);
                 return false;
+            }
+
+            // the local version is given up: taken as the synchronized one, the download replaces it instead of keeping a copy
+            Document document = database.DocumentRepository.GetByContainerIdAndId(conflict.ContainerId, conflict.ItemId);
+            string localPath = new NotificationHelper().GetItemLocalPath(conflict);
+            if (document != null && System.IO.File.Exists(localPath))
+            {
+                document.ItemHash = FileDirectoryPath.ComputeHash(localPath);
+                database.DocumentRepository.Update(document);
             }
 
             new ContainerItemHelper().CreateDownloadJobs(new List<IContainerDocument> { serverDocument });

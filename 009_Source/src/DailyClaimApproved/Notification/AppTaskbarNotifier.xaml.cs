@@ -36,11 +36,12 @@ namespace Dalnotix.Synchronization.Notification.Controls
       notifyIcon.Text = Management.ApplicationNameShort;
       try
       {
-        notifyIcon.Icon = System.Drawing.Icon.ExtractAssociatedIcon(Environment.ProcessPath);
+        notifyIcon.Icon = new System.Drawing.Icon(Application.GetResourceStream(new Uri("pack://application:,,,/" + Framework.Helpers.UserSettingHelper.IconResourcepath)).Stream);
       }
       catch (Exception ex)
       {
         Log.WriteLog("Tray icon not loaded: " + ex.Message, Severity.Warn);
+        notifyIcon.Icon = System.Drawing.Icon.ExtractAssociatedIcon(Environment.ProcessPath);
       }
       var model = DataContext as TaskBarViewModel;
       var menu = new Forms.ContextMenuStrip();
@@ -52,6 +53,15 @@ namespace Dalnotix.Synchronization.Notification.Controls
       addMenuItem(menu, "About", model.AboutCommand, null);
       addMenuItem(menu, "Exit", model.ExitCommand, null);
       notifyIcon.ContextMenuStrip = menu;
+      // the counts and the availability of the entries as the TaskBarViewModel keeps them
+      menu.Opening += (o, e) =>
+      {
+        menu.Items[1].Enabled = model.ActivityAvailable && model.EnableRecentActivitiesCmd;
+        menu.Items[2].Text = model.ConflictHeader;
+        menu.Items[2].Enabled = model.ConflictAvailable;
+        menu.Items[3].Text = model.FailureHeader;
+        menu.Items[3].Enabled = model.FailureAvailable;
+      };
       notifyIcon.DoubleClick += (o, e) => model.ShowCommand.Execute(null);
       notifyIcon.Visible = true;
 

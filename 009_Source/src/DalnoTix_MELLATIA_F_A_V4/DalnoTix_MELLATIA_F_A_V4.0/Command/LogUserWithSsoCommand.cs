@@ -86,13 +86,13 @@ namespace Dalnotix.Synchronization.Command
 
                                      WindowManager.InvokeSettings();
                                  }
-                                 else if (result == LoginState.Failed)
+                                 else if (result == LoginState.NetworkUnAvailable)
                                  {
                                      svm1.AuthenticationFailureReason = String.Empty;
                                      ipvm.AuthenticationFailureReason = String.Empty;
                                      WindowManager.ErrorDialog("Network Failure!! Try again.");
                                  }
-                                 else if (result == LoginState.UnAuthorized)
+                                 else if (result == LoginState.Failed)
                                  {
                                      svm1.AuthenticationFailureReason = SyncFrameworkInitializer.Framework.AuthenticationFailureReason;
                                      if (SyncFrameworkInitializer.Framework.IsAccountLocked)
@@ -197,7 +197,7 @@ namespace Dalnotix.Synchronization.Command
                         }
                         else
                         {
-                            if (result == LoginState.FullyAuthenticated)
+                            if (result == LoginState.UnAuthorized)
                             {
                                 svm1.AuthenticationFailureReason = String.Empty;
                                 ipvm.IsLoggedIn = true;
@@ -210,13 +210,13 @@ namespace Dalnotix.Synchronization.Command
                                 WindowManager.IsLastViewInvalidPasswordWithoutPIN = true;
                                 return;
                             }
-                            else if (result == LoginState.Failed)
+                            else if (result == LoginState.NetworkUnAvailable)
                             {
                                 svm1.AuthenticationFailureReason = String.Empty;
                                 ipvm.AuthenticationFailureReason = String.Empty;
                                 WindowManager.ErrorDialog("Network Failure!! Try again.");
                             }
-                            else if (result == LoginState.UnAuthorized)
+                            else if (result == LoginState.Failed)
                             {
                                 ipvm.AuthenticationFailureReason = SyncFrameworkInitializer.Framework.AuthenticationFailureReason;
                                 svm1.AuthenticationFailureReason = SyncFrameworkInitializer.Framework.AuthenticationFailureReason;
@@ -378,7 +378,7 @@ namespace Dalnotix.Synchronization.Command
                             svm.ReasonForBeingBusy = Resources.StringTable.LoginInProgress;
 
                             LoginState result = SyncFrameworkInitializer.Login(svm.LoginEmail, svm.Password, true);
-                            if (result == LoginState.FullyAuthenticated)
+                            if (result == LoginState.UnAuthorized)
                             {
                                 svm.ContainersCountHeading = null;
                                 svm.IsLoggedIn = true;

@@ -1,0 +1,175 @@
+using System;
+using System.Collections.Generic;
+using System.Configuration;
+using System.IO;
+using System.Linq;
+using System.Net.Http;
+using System.Text;
+using System.Text.Json.Nodes;
+using System.Threading;
+using Dalnotix.Synchronization.Common;
+using Dalnotix.Synchronization.Common.Models;
+using Dalnotix.Synchronization.Common.Storage.Entities;
+using Dalnotix.Synchronization.Framework;
+using Dalnotix.Synchronization.Framework.Common;
+using Dalnotix.Synchronization.Framework.Helpers;
+using Dalnotix.Synchronization.Framework.JobExecutors;
+using Xunit;
+
+namespace Dalnotix.Synchronization.Tests
+{
+    /// <summary>
+    /// The client's controls over the sync framework (006), through what its commands call: PIN sign-in and sign-out,
+    /// a project synced with one folder only, pause / resume and stop of a project, moving the sync folder and the
+    /// download-only direction. Same start and clean-up as <see cref="FrameworkTests"/>.
+    /// </summary>
+    [Collection("JaldeRio service")]
+    public class FrameworkControlTests : IDisposable
+    {
+        // Seeded data (stubs/JaldeRioServer/seed.json).
+        private const int Tower = 501, Drawings = 1001, Specs = 1003;
+
+        private readonly JaldeRioServerFixture _server;
+        private readonly string _syncRoot = Path.Combine(Path.GetTempPath(), "control-sync-" + Guid.NewGuid().ToString("N"));
+        private readonly string _movedTo = Path.Combine(Path.GetTempPath(), "control-moved-" + Guid.NewGuid().ToString("N"));
+
+        public FrameworkControlTests(JaldeRioServerFixture server)
+        {
+            _server = server;
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", FrameworkTests.DataRoot);
+
+            Configuration config = ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None);
+            config.AppSettings.Settings.Remove("appid");
+            config.AppSettings.Settings.Add("appid", "1");
+            config.AppSettings.Settings.Remove("activeDBforChangeset");
+            config.AppSettings.Settings.Add("activeDBforChangeset", "1");
+            config.Save(ConfigurationSaveMode.Modified);
+            ConfigurationManager.RefreshSection("appSettings");
+
+            JaldeRio.WebApi.sdk.Authenticator.LogoutUser();
+            Assert.NotNull(SyncFrameworkInitializer.Start());
+        }
+
+        public void Dispose()
+        {
+            SyncFrameworkInitializer.Logout(true);
+            foreach (string folder in new[] { _syncRoot, _movedTo })
+            {
+                if (Directory.Exists(folder))
+                {
+                    Directory.Delete(folder, true);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Signs ann in with the sync folder set (as LoginUserCommand and LocalPathHelper do) and returns the project Harbour Tower.
+        /// </summary>
+        private SyncContainer signInWithTower()
+        {
+            Assert.Equal(LoginState.FullyAuthenticated, SyncFrameworkInitializer.Login("ann@acme.test", "ann-pass-1", true));
+            Directory.CreateDirectory(_syncRoot);
+            SyncFrameworkInitializer.setLocalPath(_syncRoot);
+            IContainer tower = new ContainerHelper().GetContainers(1, null).Containers.Single(c => c.ContainerId == Tower);
+            return new SyncContainer(tower.ContainerId, tower.ContainerType, tower.OwnerInfo.OwnerUserID, tower.ContainerName,
+                tower.ContainerNumber, tower.FolderCount, tower.DocumentCount);
+        }
+
+        /// <summary>
+        /// Another client of the service creates a folder (through the service's own API).
+        /// </summary>
+        private void createFolderOnServer(int parentFolderId, string name)
+        {
+            using (HttpClient http = new HttpClient())
+            {
+                string signIn = http.PostAsync(_server.BaseUrl + "/api/User/Login",
+                    new StringContent("{\"Email\":\"ann@acme.test\",\"Password\":\"ann-pass-1\"}", Encoding.UTF8, "application/json")).Result.Content.ReadAsStringAsync().Result;
+                HttpRequestMessage request = new HttpRequestMessage(HttpMethod.Post, _server.BaseUrl + "/api/ProjectFolder");
+                request.Headers.Add("TokenKey", (string)JsonNode.Parse(signIn)["TokenKey"]);
+                request.Content = new StringContent(new JsonObject { ["PINProjectID"] = Tower, ["ParentFolderID"] = parentFolderId, ["FolderName"] = name }.ToJsonString(), Encoding.UTF8, "application/json");
+                Assert.True(http.SendAsync(request).Result.IsSuccessStatusCode);
+            }
+        }
+
+        [Fact]
+        public void PinUser_IsAskedForThePin_AWrongPinIsRefused_TheRightOneSignsIn_LogoutSignsOut()
+        {
+            Assert.Equal(LoginState.UnAuthorized, SyncFrameworkInitializer.Login("bob@acme.test", "bob-pass-1", true));
+            Assert.Equal(LoginState.Failed, SyncFrameworkInitializer.VerifyPIN("1234"));
+            Assert.Equal(LoginState.FullyAuthenticated, SyncFrameworkInitializer.VerifyPIN("4321"));
+
+            new UserHelper().LogoutUser(true); // LogoutUserCommand
+            Assert.Equal(LoginState.NotLoggedIn, SyncFrameworkInitializer.Framework.LoginStatus);
+        }
+
+        [Fact]
+        public void ProjectWithOneFolder_DownloadsOnlyThatFolder_HoldsServerChangesWhilePaused_AndLeavesTheListWhenStopped()
+        {
+            SyncContainer tower = signInWithTower();
+            // ContainerCompareCommand: the project partly selected, Drawings ticked, Specs unticked.
+            FolderTree drawings = new FolderTree { ContainerID = Tower, SelectedFolder = new List<FolderInfo> {
+                new FolderInfo(Drawings, "Drawings", 0, 1, 1, Tower, tower.ContainerType, true, (int)SelectionState.Full) } };
+            FolderInfo specs = new FolderInfo(Specs, "Specs", 0, 0, 0, Tower, tower.ContainerType, false, (int)SelectionState.None);
+            ContainerHelper containers = new ContainerHelper();
+            containers.ProcessSelectiveChanges(new SyncContainer[0], new SyncContainer[0], new[] { tower }, new[] { drawings }, new[] { specs },
+                new List<int>(), new List<int>());
+
+            string towerPath = Path.Combine(_syncRoot, "Harbour Tower");
+            IProjectQueueManager queue = WorkerQueueManager.Instance.QueueManager;
+            FrameworkTests.waitUntil(() => File.Exists(Path.Combine(towerPath, "Drawings", "site plan.txt")), "the selected folder's file to download");
+            FrameworkTests.waitUntil(() => queue.GetProjectSyncStatus(Tower) == 3, "the project's jobs to complete");
+            Assert.False(Directory.Exists(Path.Combine(towerPath, "Specs")));
+
+            // ChangeSyncStatusCommand
+            queue.Pause(Tower);
+            Assert.True(queue.IsProjectPaused(Tower));
+            string review = "Review " + Guid.NewGuid().ToString("N").Substring(0, 6);
+            createFolderOnServer(Drawings, review);
+            FrameworkTests.waitUntil(() => SyncFrameworkInitializer.DbHelper.JobRepository.GetJobsByContainerId(Tower).Any(), "the server's change to be queued");
+            Thread.Sleep(2000);
+            Assert.False(Directory.Exists(Path.Combine(towerPath, "Drawings", review)));
+            queue.Resume(Tower);
+            Assert.False(queue.IsProjectPaused(Tower));
+            FrameworkTests.waitUntil(() => Directory.Exists(Path.Combine(towerPath, "Drawings", review)), "the held change to reach the sync folder");
+
+            // StopSyncCommand
+            containers.RemoveSyncContainer(Tower);
+            Assert.DoesNotContain(new SyncContainerHelper().GetContainers(1, null), c => c.ContainerId == Tower);
+            Assert.False(Directory.Exists(towerPath));
+        }
+
+        [Fact]
+        public void MovedSyncFolder_KeepsTheFilesAndSyncing_DownloadOnlyHoldsBackANewLocalFileUntilBothDirections()
+        {
+            SyncContainer tower = signInWithTower();
+            new ContainerHelper().ProcessSelectiveChanges(new[] { tower }, new SyncContainer[0], new SyncContainer[0], new FolderTree[0], new FolderInfo[0],
+                new List<int>(), new List<int>());
+            FrameworkTests.waitUntil(() => File.Exists(Path.Combine(_syncRoot, "Harbour Tower", "Drawings", "site plan.txt")), "the project's file to download");
+
+            // MoveLocalPathCommand
+            FrameworkTests.waitUntil(() => new ContainerHelper().AreAllContainersSynced(), "the project to be synced");
+            Directory.CreateDirectory(_movedTo);
+            UserSettingHelper settings = new UserSettingHelper();
+            string newRoot;
+            Assert.Equal(SyncRootSettingStatus.Success, settings.ChangeLocalFolder(_movedTo, "Dalnotix", out newRoot));
+            Assert.Equal(Path.Combine(_movedTo, "Dalnotix"), newRoot);
+            string towerPath = Path.Combine(newRoot, "Harbour Tower");
+            Assert.Equal("Site plan, revision A.", File.ReadAllText(Path.Combine(towerPath, "Drawings", "site plan.txt")));
+
+            // DownloadSettingsDownloadOnlyCommand + ApplyNotificationSettingsCommand
+            Assert.True(settings.ChangeDownloadSetting((long)DownloadSetting.DownloadOnly));
+            string notes = "notes " + Guid.NewGuid().ToString("N").Substring(0, 6) + ".txt";
+            File.WriteAllText(Path.Combine(towerPath, "Specs", notes), "Kept on this computer.");
+            string minutes = "Minutes " + Guid.NewGuid().ToString("N").Substring(0, 6);
+            createFolderOnServer(Specs, minutes);
+            FrameworkTests.waitUntil(() => Directory.Exists(Path.Combine(towerPath, "Specs", minutes)), "the server's new folder to reach the new sync folder");
+            Thread.Sleep(3000);
+            Assert.DoesNotContain(SyncFrameworkInitializer.Provider.GetContainerItems(Tower, 0, Specs, 1, 100).Documents, d => d.DocumentName == notes);
+
+            // Both directions again: the file kept back goes up.
+            Assert.True(settings.ChangeDownloadSetting((long)DownloadSetting.DownloadAndUpload));
+            FrameworkTests.waitUntil(() => SyncFrameworkInitializer.Provider.GetContainerItems(Tower, 0, Specs, 1, 100).Documents.Any(d => d.DocumentName == notes),
+                "the kept-back file to upload");
+        }
+    }
+}

@@ -1,0 +1,221 @@
+using System;
+using System.Collections.Generic;
+using System.Configuration;
+using System.IO;
+using System.Linq;
+using System.Net.Http;
+using System.Text;
+using System.Text.Json.Nodes;
+using System.Threading;
+using Dalnotix.Synchronization.Common.Eventing;
+using Dalnotix.Synchronization.Common.Models;
+using Dalnotix.Synchronization.Common.Storage.Entities;
+using Dalnotix.Synchronization.Framework;
+using Dalnotix.Synchronization.Framework.Helpers;
+using Xunit;
+
+namespace Dalnotix.Synchronization.Tests
+{
+    /// <summary>
+    /// The outcome of the jobs as the client shows it, through what its commands call: conflicts and their resolution
+    /// (ConflictResolutionHelper), failures with retry and ignore, and the recent activity (NotificationHelper).
+    /// Same start and clean-up as <see cref="FrameworkTests"/>.
+    /// </summary>
+    [Collection("JaldeRio service")]
+    public class FrameworkNotificationTests : IDisposable
+    {
+        // Seeded data (stubs/JaldeRioServer/seed.json).
+        private const int Tower = 501, Specs = 1003;
+
+        private readonly JaldeRioServerFixture _server;
+        private readonly string _syncRoot = Path.Combine(Path.GetTempPath(), "notify-sync-" + Guid.NewGuid().ToString("N"));
+        private readonly HttpClient _http = new HttpClient();
+
+        public FrameworkNotificationTests(JaldeRioServerFixture server)
+        {
+            _server = server;
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", FrameworkTests.DataRoot);
+
+            Configuration config = ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None);
+            config.AppSettings.Settings.Remove("appid");
+            config.AppSettings.Settings.Add("appid", "1");
+            config.AppSettings.Settings.Remove("activeDBforChangeset");
+            config.AppSettings.Settings.Add("activeDBforChangeset", "1");
+            config.Save(ConfigurationSaveMode.Modified);
+            ConfigurationManager.RefreshSection("appSettings");
+
+            JaldeRio.WebApi.sdk.Authenticator.LogoutUser();
+            Assert.NotNull(SyncFrameworkInitializer.Start());
+        }
+
+        public void Dispose()
+        {
+            SyncFrameworkInitializer.Logout(true);
+            _http.Dispose();
+            if (Directory.Exists(_syncRoot))
+            {
+                Directory.Delete(_syncRoot, true);
+            }
+        }
+
+        /// <summary>
+        /// Signs the user in with the sync folder set and the project Harbour Tower selected (as the client's commands do).
+        /// </summary>
+        private void syncTowerAs(string email, string password)
+        {
+            Assert.Equal(LoginState.FullyAuthenticated, SyncFrameworkInitializer.Login(email, password, true));
+            Directory.CreateDirectory(_syncRoot);
+            SyncFrameworkInitializer.setLocalPath(_syncRoot);
+            ContainerHelper containers = new ContainerHelper();
+            IContainer tower = containers.GetContainers(1, null).Containers.Single(c => c.ContainerId == Tower);
+            SyncContainer selected = new SyncContainer(tower.ContainerId, tower.ContainerType, tower.OwnerInfo.OwnerUserID, tower.ContainerName,
+                tower.ContainerNumber, tower.FolderCount, tower.DocumentCount);
+            containers.ProcessSelectiveChanges(new[] { selected }, new SyncContainer[0], new SyncContainer[0], new FolderTree[0], new FolderInfo[0],
+                new List<int>(), new List<int>());
+        }
+
+        private string specsPath(string name)
+        {
+            return Path.Combine(_syncRoot, "Harbour Tower", "Specs", name);
+        }
+
+        // ---- another client of the service (ann on another machine), through the service's own API
+
+        private string signInElsewhere()
+        {
+            string signIn = _http.PostAsync(_server.BaseUrl + "/api/User/Login",
+                new StringContent("{\"Email\":\"ann@acme.test\",\"Password\":\"ann-pass-1\"}", Encoding.UTF8, "application/json")).Result.Content.ReadAsStringAsync().Result;
+            return (string)JsonNode.Parse(signIn)["TokenKey"];
+        }
+
+        /// <summary>
+        /// Puts the bytes of a file in the service's storage; <see cref="publish"/> makes them a revision.
+        /// </summary>
+        private string store(string content)
+        {
+            string key = Guid.NewGuid().ToString("N");
+            string url = _http.PostAsync(_server.BaseUrl + "/chunk/presign", new StringContent("bucketName=acme-files&fileName=" + key + "&urlType=PUT")).Result.Content.ReadAsStringAsync().Result;
+            Assert.True(_http.PutAsync(url, new StringContent(content)).Result.IsSuccessStatusCode);
+            return "acme-files/" + key;
+        }
+
+        /// <summary>
+        /// Uploads stored bytes as the file name in Specs (a new document, else a new revision); returns the document id.
+        /// </summary>
+        private int publish(string token, string name, string key)
+        {
+            HttpRequestMessage request = new HttpRequestMessage(HttpMethod.Post, _server.BaseUrl + "/api/ProjectDocument/UpdateDatabaseUnpublishedUpload");
+            request.Headers.Add("TokenKey", token);
+            request.Content = new StringContent(new JsonObject { ["projectId"] = Tower, ["folderId"] = Specs, ["fileName"] = name, ["S3FileName"] = key }.ToJsonString(),
+                Encoding.UTF8, "application/json");
+            HttpResponseMessage response = _http.SendAsync(request).Result;
+            Assert.True(response.IsSuccessStatusCode);
+            return (int)JsonNode.Parse(response.Content.ReadAsStringAsync().Result)["projectDocumentId"];
+        }
+
+        /// <summary>
+        /// The content of the latest revision of a document on the server.
+        /// </summary>
+        private string serverContent(string token, int documentId)
+        {
+            HttpRequestMessage request = new HttpRequestMessage(HttpMethod.Get, _server.BaseUrl + "/api/ProjectDocument?pinProjectId=" + Tower + "&projectDocumentId=" + documentId);
+            request.Headers.Add("TokenKey", token);
+            HttpResponseMessage response = _http.SendAsync(request).Result;
+            return _http.GetStringAsync(response.Headers.Location.ToString()).Result;
+        }
+
+        private static bool hasContent(string path, string content)
+        {
+            try
+            {
+                return File.Exists(path) && File.ReadAllText(path) == content;
+            }
+            catch (IOException)
+            {
+                return false; // being written
+            }
+        }
+
+        [Fact]
+        public void FileChangedHereAndOnTheServer_IsAConflict_ResolvedByKeepingTheLocalOrTheServerVersion()
+        {
+            string token = signInElsewhere();
+            string keepLocal = FrameworkTests.unique("keep local") + ".txt", keepServer = FrameworkTests.unique("keep server") + ".txt";
+            int keepLocalId = publish(token, keepLocal, store("first"));
+            int keepServerId = publish(token, keepServer, store("first"));
+            syncTowerAs("ann@acme.test", "ann-pass-1");
+            FrameworkTests.waitUntil(() => hasContent(specsPath(keepLocal), "first") && hasContent(specsPath(keepServer), "first"), "the files to download");
+
+            // The other client revises each file on the server while the upload of the local change is queued, before it runs.
+            var revisions = new Dictionary<long, string> { { keepLocalId, store("server version") }, { keepServerId, store("server version") } };
+            var uploadJobs = new Dictionary<long, long>();
+            EventHandler onJobAdded = (sender, e) =>
+            {
+                Job job = ((QueueItemEventArgs)e).Job;
+                lock (uploadJobs)
+                {
+                    if (job.ChangeDirection == (long)ChangeDirection.Upload && revisions.ContainsKey(job.ItemId) && !uploadJobs.ContainsKey(job.ItemId))
+                    {
+                        uploadJobs[job.ItemId] = job.JobId;
+                        publish(token, job.ItemId == keepLocalId ? keepLocal : keepServer, revisions[job.ItemId]);
+                    }
+                }
+            };
+            EventManager.JobAdded += onJobAdded;
+            try
+            {
+                Thread.Sleep(1500); // a file counts as changed here when written more than a second after its download
+                File.WriteAllText(specsPath(keepLocal), "local version");
+                File.WriteAllText(specsPath(keepServer), "local version");
+                NotificationHelper notifications = new NotificationHelper();
+                FrameworkTests.waitUntil(() => notifications.GetConflictNotificationCount(Tower) == 2, "the two conflicts");
+            }
+            finally
+            {
+                EventManager.JobAdded -= onJobAdded;
+            }
+
+            // as the tray's ConflictManagementCommand does
+            ConflictResolutionHelper resolution = new ConflictResolutionHelper();
+            Assert.True(resolution.UploadLocalVersionByJobId(uploadJobs[keepLocalId]));
+            Assert.True(resolution.DownloadServerVersionByJobId(uploadJobs[keepServerId]));
+            Assert.Equal(0, new NotificationHelper().GetConflictNotificationCount());
+            FrameworkTests.waitUntil(() => serverContent(token, keepLocalId) == "local version", "the local version to replace the server's");
+            FrameworkTests.waitUntil(() => hasContent(specsPath(keepServer), "server version"), "the server version to replace the local one");
+            Assert.False(File.Exists(specsPath("Copy of " + keepServer))); // the local version is given up, not kept (and uploaded) as a copy
+        }
+
+        [Fact]
+        public void UploadOfAReadOnlyUser_FailsAndIsListed_RetriedItFailsAgain_IgnoredItGoes()
+        {
+            syncTowerAs("cid@acme.test", "cid-pass-1");
+            FrameworkTests.waitUntil(() => Directory.Exists(Path.Combine(_syncRoot, "Harbour Tower", "Specs")), "the project's folders");
+
+            string report = specsPath(FrameworkTests.unique("report") + ".txt");
+            File.WriteAllText(report, "Not to be uploaded.");
+            NotificationHelper notifications = new NotificationHelper();
+            NotificationProxy failure = null;
+            FrameworkTests.waitUntil(() => (failure = notifications.GetAllFailedNotifications().SingleOrDefault(n => notifications.GetItemFullPath(n) == report)) != null,
+                "the failed upload to be listed");
+
+            File.WriteAllText("/tmp/tnotify-reason.txt", failure.ReasonPhrase + "|" + failure.Resolution + "|" + failure.FileName); //DEBUG
+            Assert.True(notifications.RetryNotification(failure));
+            FrameworkTests.waitUntil(() => notifications.GetAllFailedNotifications().Any(n => n.NotificationId != failure.NotificationId && notifications.GetItemFullPath(n) == report),
+                "the retried upload to fail again");
+
+            notifications.IgnoreAllNotifications(Tower);
+            Assert.Equal(0, notifications.GetFailedNotificationCount());
+        }
+
+        [Fact]
+        public void DownloadedFile_IsListedInTheRecentActivity()
+        {
+            syncTowerAs("ann@acme.test", "ann-pass-1");
+            string sitePlan = Path.Combine(_syncRoot, "Harbour Tower", "Drawings", "site plan.txt");
+            FrameworkTests.waitUntil(() => File.Exists(sitePlan), "the project's file to download");
+
+            NotificationHelper notifications = new NotificationHelper();
+            FrameworkTests.waitUntil(() => notifications.GetRecentActivityList(1, 20).Any(a => notifications.GetItemFullPath(a) == sitePlan), "the download in the recent activity");
+        }
+    }
+}
