@@ -136,18 +136,24 @@ namespace Dalnotix.Synchronization.Tests
             }
         }
 
-        [Fact]
-        public void FileChangedHereAndOnTheServer_IsAConflict_ResolvedByKeepingTheLocalOrTheServerVersion()
+        /// <summary>
+        /// ann syncs Harbour Tower with new files (content "first") put in Specs by the other client.
+        /// </summary>
+        private Dictionary<int, string> syncTowerWithNewFiles(string token, params string[] names)
         {
-            string token = signInElsewhere();
-            string keepLocal = FrameworkTests.unique("keep local") + ".txt", keepServer = FrameworkTests.unique("keep server") + ".txt";
-            int keepLocalId = publish(token, keepLocal, store("first"));
-            int keepServerId = publish(token, keepServer, store("first"));
+            Dictionary<int, string> files = names.Select(x => FrameworkTests.unique(x) + ".txt").ToDictionary(x => publish(token, x, store("first")));
             syncTowerAs("ann@acme.test", "ann-pass-1");
-            FrameworkTests.waitUntil(() => hasContent(specsPath(keepLocal), "first") && hasContent(specsPath(keepServer), "first"), "the files to download");
+            FrameworkTests.waitUntil(() => files.Values.All(x => hasContent(specsPath(x), "first")), "the files to download");
+            return files;
+        }
 
-            // The other client revises each file on the server while the upload of the local change is queued, before it runs.
-            var revisions = new Dictionary<long, string> { { keepLocalId, store("server version") }, { keepServerId, store("server version") } };
+        /// <summary>
+        /// Changes the files here; the other client revises each on the server while the upload of the local change is
+        /// queued, before it runs. Returns the upload jobs by document id.
+        /// </summary>
+        private Dictionary<long, long> changeHereAndOnServer(string token, Dictionary<int, string> files)
+        {
+            var revisions = files.Keys.ToDictionary(x => (long)x, x => store("server version"));
             var uploadJobs = new Dictionary<long, long>();
             EventHandler onJobAdded = (sender, e) =>
             {
@@ -157,7 +163,7 @@ namespace Dalnotix.Synchronization.Tests
                     if (job.ChangeDirection == (long)ChangeDirection.Upload && revisions.ContainsKey(job.ItemId) && !uploadJobs.ContainsKey(job.ItemId))
                     {
                         uploadJobs[job.ItemId] = job.JobId;
-                        publish(token, job.ItemId == keepLocalId ? keepLocal : keepServer, revisions[job.ItemId]);
+                        publish(token, files[(int)job.ItemId], revisions[job.ItemId]);
                     }
                 }
             };
@@ -165,24 +171,49 @@ namespace Dalnotix.Synchronization.Tests
             try
             {
                 Thread.Sleep(1500); // a file counts as changed here when written more than a second after its download
-                File.WriteAllText(specsPath(keepLocal), "local version");
-                File.WriteAllText(specsPath(keepServer), "local version");
-                NotificationHelper notifications = new NotificationHelper();
-                FrameworkTests.waitUntil(() => notifications.GetConflictNotificationCount(Tower) == 2, "the two conflicts");
+                foreach (string name in files.Values)
+                {
+                    File.WriteAllText(specsPath(name), "local version");
+                }
+                FrameworkTests.waitUntil(() => { lock (uploadJobs) { return uploadJobs.Count == files.Count; } }, "the uploads of the local changes");
             }
             finally
             {
                 EventManager.JobAdded -= onJobAdded;
             }
+            return uploadJobs;
+        }
+
+        [Fact]
+        public void FileChangedHereAndOnTheServer_IsAConflict_ResolvedByKeepingTheLocalOrTheServerVersion()
+        {
+            string token = signInElsewhere();
+            Dictionary<int, string> files = syncTowerWithNewFiles(token, "keep local", "keep server");
+            int keepLocal = files.Keys.First(), keepServer = files.Keys.Last();
+            Dictionary<long, long> uploadJobs = changeHereAndOnServer(token, files);
+            NotificationHelper notifications = new NotificationHelper();
+            FrameworkTests.waitUntil(() => notifications.GetConflictNotificationCount(Tower) == 2, "the two conflicts");
 
             // as the tray's ConflictManagementCommand does
             ConflictResolutionHelper resolution = new ConflictResolutionHelper();
-            Assert.True(resolution.UploadLocalVersionByJobId(uploadJobs[keepLocalId]));
-            Assert.True(resolution.DownloadServerVersionByJobId(uploadJobs[keepServerId]));
+            Assert.True(resolution.UploadLocalVersionByJobId(uploadJobs[keepLocal]));
+            Assert.True(resolution.DownloadServerVersionByJobId(uploadJobs[keepServer]));
+            Assert.Equal(0, notifications.GetConflictNotificationCount());
+            FrameworkTests.waitUntil(() => serverContent(token, keepLocal) == "local version", "the local version to replace the server's");
+            FrameworkTests.waitUntil(() => hasContent(specsPath(files[keepServer]), "server version"), "the server version to replace the local one");
+            Assert.False(File.Exists(specsPath("Copy of " + files[keepServer]))); // the local version is given up, not kept (and uploaded) as a copy
+        }
+
+        [Fact]
+        public void FileChangedHereAndOnTheServer_WithTheSettingKeepMyVersion_ReplacesTheServersWithoutAConflict()
+        {
+            string token = signInElsewhere();
+            Dictionary<int, string> files = syncTowerWithNewFiles(token, "mine");
+            Assert.True(new UserSettingHelper().ChangeConflict((long)ConflictSettings.ReplaceWithLocalVersion)); // as ApplyNotificationSettingsCommand does
+            changeHereAndOnServer(token, files);
+
+            FrameworkTests.waitUntil(() => serverContent(token, files.Keys.Single()) == "local version", "the local version to replace the server's");
             Assert.Equal(0, new NotificationHelper().GetConflictNotificationCount());
-            FrameworkTests.waitUntil(() => serverContent(token, keepLocalId) == "local version", "the local version to replace the server's");
-            FrameworkTests.waitUntil(() => hasContent(specsPath(keepServer), "server version"), "the server version to replace the local one");
-            Assert.False(File.Exists(specsPath("Copy of " + keepServer))); // the local version is given up, not kept (and uploaded) as a copy
         }
 
         [Fact]
@@ -198,7 +229,6 @@ namespace Dalnotix.Synchronization.Tests
             FrameworkTests.waitUntil(() => (failure = notifications.GetAllFailedNotifications().SingleOrDefault(n => notifications.GetItemFullPath(n) == report)) != null,
                 "the failed upload to be listed");
 
-            File.WriteAllText("/tmp/tnotify-reason.txt", failure.ReasonPhrase + "|" + failure.Resolution + "|" + failure.FileName); //DEBUG
             Assert.True(notifications.RetryNotification(failure));
             FrameworkTests.waitUntil(() => notifications.GetAllFailedNotifications().Any(n => n.NotificationId != failure.NotificationId && notifications.GetItemFullPath(n) == report),
                 "the retried upload to fail again");

@@ -107,6 +107,11 @@ namespace Dalnotix.Synchronization
 
             base.OnStartup(e);
 
+            // the application log (Log.WriteLog) goes to the data folder, where Feedback collects it
+            string dataFolder = System.IO.Directory.CreateDirectory(System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), Management.ApplicationNameShort)).FullName;
+            Trace.Listeners.Add(new TextWriterTraceListener(System.IO.Path.Combine(dataFolder, Management.ApplicationNameShort + ".log")));
+            Trace.AutoFlush = true;
+
             var framework = this.initializeSyncFramework();
 
             if (this._mainViewModel == null)
