@@ -92,14 +92,12 @@ namespace Dalnotix.Synchronization.Tests
         }
 
         [Fact]
-        public void PinUser_IsAskedForThePin_AWrongPinIsRefused_TheRightOneSignsIn_LogoutSignsOut()
+        public void PinUser_IsAskedForThePin_AWrongPinIsRefused_TheRightOneSignsIn()
         {
             Assert.Equal(LoginState.UnAuthorized, SyncFrameworkInitializer.Login("bob@acme.test", "bob-pass-1", true));
             Assert.Equal(LoginState.Failed, SyncFrameworkInitializer.VerifyPIN("1234"));
+            Assert.StartsWith("Invalid PIN", SyncFrameworkInitializer.Framework.AuthenticationFailureReason);
             Assert.Equal(LoginState.FullyAuthenticated, SyncFrameworkInitializer.VerifyPIN("4321"));
-
-            new UserHelper().LogoutUser(true); // LogoutUserCommand
-            Assert.Equal(LoginState.NotLoggedIn, SyncFrameworkInitializer.Framework.LoginStatus);
         }
 
         [Fact]
@@ -123,7 +121,7 @@ namespace Dalnotix.Synchronization.Tests
             // ChangeSyncStatusCommand
             queue.Pause(Tower);
             Assert.True(queue.IsProjectPaused(Tower));
-            string review = "Review " + Guid.NewGuid().ToString("N").Substring(0, 6);
+            string review = FrameworkTests.unique("Review");
             createFolderOnServer(Drawings, review);
             FrameworkTests.waitUntil(() => SyncFrameworkInitializer.DbHelper.JobRepository.GetJobsByContainerId(Tower).Any(), "the server's change to be queued");
             Thread.Sleep(2000);
@@ -158,9 +156,9 @@ namespace Dalnotix.Synchronization.Tests
 
             // DownloadSettingsDownloadOnlyCommand + ApplyNotificationSettingsCommand
             Assert.True(settings.ChangeDownloadSetting((long)DownloadSetting.DownloadOnly));
-            string notes = "notes " + Guid.NewGuid().ToString("N").Substring(0, 6) + ".txt";
+            string notes = FrameworkTests.unique("notes") + ".txt";
             File.WriteAllText(Path.Combine(towerPath, "Specs", notes), "Kept on this computer.");
-            string minutes = "Minutes " + Guid.NewGuid().ToString("N").Substring(0, 6);
+            string minutes = FrameworkTests.unique("Minutes");
             createFolderOnServer(Specs, minutes);
             FrameworkTests.waitUntil(() => Directory.Exists(Path.Combine(towerPath, "Specs", minutes)), "the server's new folder to reach the new sync folder");
             Thread.Sleep(3000);
@@ -170,6 +168,26 @@ namespace Dalnotix.Synchronization.Tests
             Assert.True(settings.ChangeDownloadSetting((long)DownloadSetting.DownloadAndUpload));
             FrameworkTests.waitUntil(() => SyncFrameworkInitializer.Provider.GetContainerItems(Tower, 0, Specs, 1, 100).Documents.Any(d => d.DocumentName == notes),
                 "the kept-back file to upload");
+        }
+
+        [Fact]
+        public void SignedOutWhileDownloadOnly_TheNextSessionUploadsAgain()
+        {
+            Assert.Equal(LoginState.FullyAuthenticated, SyncFrameworkInitializer.Login("ann@acme.test", "ann-pass-1", true));
+            Assert.True(new UserSettingHelper().ChangeDownloadSetting((long)DownloadSetting.DownloadOnly));
+            new UserHelper().LogoutUser(true); // LogoutUserCommand
+            Assert.Equal(LoginState.NotLoggedIn, SyncFrameworkInitializer.Framework.LoginStatus);
+
+            // A new session has both directions again (its settings start afresh).
+            SyncContainer tower = signInWithTower();
+            new ContainerHelper().ProcessSelectiveChanges(new[] { tower }, new SyncContainer[0], new SyncContainer[0], new FolderTree[0], new FolderInfo[0],
+                new List<int>(), new List<int>());
+            string specsPath = Path.Combine(_syncRoot, "Harbour Tower", "Specs");
+            FrameworkTests.waitUntil(() => Directory.Exists(specsPath) && new ContainerHelper().AreAllContainersSynced(), "the project to be synced");
+            string notes = FrameworkTests.unique("notes") + ".txt";
+            File.WriteAllText(Path.Combine(specsPath, notes), "Made in the new session.");
+            FrameworkTests.waitUntil(() => SyncFrameworkInitializer.Provider.GetContainerItems(Tower, 0, Specs, 1, 100).Documents.Any(d => d.DocumentName == notes),
+                "the local file to upload");
         }
     }
 }

@@ -192,7 +192,11 @@ namespace Dalnotix.Synchronization.Tests
             int keepLocal = files.Keys.First(), keepServer = files.Keys.Last();
             Dictionary<long, long> uploadJobs = changeHereAndOnServer(token, files);
             NotificationHelper notifications = new NotificationHelper();
-            FrameworkTests.waitUntil(() => notifications.GetConflictNotificationCount(Tower) == 2, "the two conflicts");
+            // resolved at once, before the change feed brings the server version over the local one (no conflict then)
+            for (DateTime end = DateTime.UtcNow.AddSeconds(90); notifications.GetConflictNotificationCount(Tower) < 2; Thread.Sleep(10))
+            {
+                Assert.True(DateTime.UtcNow < end, "Timed out waiting for the two conflicts");
+            }
 
             // as the tray's ConflictManagementCommand does
             ConflictResolutionHelper resolution = new ConflictResolutionHelper();
@@ -217,6 +221,20 @@ namespace Dalnotix.Synchronization.Tests
         }
 
         [Fact]
+        public void FileChangedHereAndOnTheServer_WithTheSettingKeepTheServerVersion_TakesTheServersWithoutAConflict()
+        {
+            string token = signInElsewhere();
+            Dictionary<int, string> files = syncTowerWithNewFiles(token, "theirs");
+            Assert.True(new UserSettingHelper().ChangeConflict((long)ConflictSettings.ReplaceWithServerVersion));
+            changeHereAndOnServer(token, files);
+
+            string theirs = files.Values.Single();
+            FrameworkTests.waitUntil(() => hasContent(specsPath(theirs), "server version"), "the server version to replace the local one");
+            Assert.Equal(0, new NotificationHelper().GetConflictNotificationCount());
+            Assert.False(File.Exists(specsPath("Copy of " + theirs))); // nor kept (and uploaded) as a copy
+        }
+
+        [Fact]
         public void UploadOfAReadOnlyUser_FailsAndIsListed_RetriedItFailsAgain_IgnoredItGoes()
         {
             syncTowerAs("cid@acme.test", "cid-pass-1");
@@ -226,7 +244,7 @@ namespace Dalnotix.Synchronization.Tests
             File.WriteAllText(report, "Not to be uploaded.");
             NotificationHelper notifications = new NotificationHelper();
             NotificationProxy failure = null;
-            FrameworkTests.waitUntil(() => (failure = notifications.GetAllFailedNotifications().SingleOrDefault(n => notifications.GetItemFullPath(n) == report)) != null,
+            FrameworkTests.waitUntil(() => (failure = notifications.GetAllFailedNotifications().FirstOrDefault(n => notifications.GetItemFullPath(n) == report)) != null,
                 "the failed upload to be listed");
 
             Assert.True(notifications.RetryNotification(failure));

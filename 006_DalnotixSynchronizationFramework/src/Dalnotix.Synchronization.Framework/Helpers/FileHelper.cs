@@ -91,9 +91,11 @@ namespace Dalnotix.Synchronization.Framework.Helpers
 
                     if (File.Exists(filePath))
                     {
-                        if (localDocument == null || !string.Equals(localDocument.ItemHash, FileDirectoryPath.ComputeHash(filePath)))
+                        UserSetting setting = database.UserSettingRepository.GetActiveUserSetting();
+                        bool serverVersionWins = setting != null && setting.Conflict == (long)ConflictSettings.ReplaceWithServerVersion;
+                        if (localDocument == null || (!serverVersionWins && !string.Equals(localDocument.ItemHash, FileDirectoryPath.ComputeHash(filePath))))
                         {
-                            // a local file that is not the synchronized version is kept as "Copy of"
+                            // a local file that is not the synchronized version is kept as "Copy of", unless the user's conflict setting keeps the server version
                             keepLocalCopy(filePath);
                         }
                         else

@@ -1642,6 +1642,7 @@ namespace Dalnotix.Synchronization.Framework
                     if (setting.Ext_Number_1 != (long)DownloadSetting.OnlineOnly.GetHashCode() && setting != null)
                     {
                         FileWatcherMonitor.Instance.StartObserving(setting.LocalPath);
+                        FileComparerMonitor.Instance.UnBlock(); // blocked by a download-only setting of an earlier session
                     }
                     else
                     {
