@@ -38,8 +38,10 @@ namespace Dalnotix.Synchronization.Framework.Helpers
             var userSettings = database.UserSettingRepository.GetActiveUserSetting();
             if (userSettings != null)
             {
-                IEnumerable<string> extensions =
-                    ignoredExtensions.Concat(userSettings.ExcludeExtensions);
+                foreach (string extension in userSettings.ExcludeExtensions)
+                {
+                    ignoredExtensions.Add(extension);
+                }
             }
         }
 
