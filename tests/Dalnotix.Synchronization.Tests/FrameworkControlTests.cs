@@ -1,15 +1,10 @@
 using System;
 using System.Collections.Generic;
-using System.Configuration;
 using System.IO;
 using System.Linq;
-using System.Net.Http;
-using System.Text;
-using System.Text.Json.Nodes;
 using System.Threading;
 using Dalnotix.Synchronization.Common;
 using Dalnotix.Synchronization.Common.Models;
-using Dalnotix.Synchronization.Common.Storage.Entities;
 using Dalnotix.Synchronization.Framework;
 using Dalnotix.Synchronization.Framework.Common;
 using Dalnotix.Synchronization.Framework.Helpers;
@@ -36,18 +31,7 @@ namespace Dalnotix.Synchronization.Tests
         public FrameworkControlTests(JaldeRioServerFixture server)
         {
             _server = server;
-            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", FrameworkTests.DataRoot);
-
-            Configuration config = ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None);
-            config.AppSettings.Settings.Remove("appid");
-            config.AppSettings.Settings.Add("appid", "1");
-            config.AppSettings.Settings.Remove("activeDBforChangeset");
-            config.AppSettings.Settings.Add("activeDBforChangeset", "1");
-            config.Save(ConfigurationSaveMode.Modified);
-            ConfigurationManager.RefreshSection("appSettings");
-
-            JaldeRio.WebApi.sdk.Authenticator.LogoutUser();
-            Assert.NotNull(SyncFrameworkInitializer.Start());
+            FrameworkTests.startFramework();
         }
 
         public void Dispose()
@@ -59,35 +43,6 @@ namespace Dalnotix.Synchronization.Tests
                 {
                     Directory.Delete(folder, true);
                 }
-            }
-        }
-
-        /// <summary>
-        /// Signs ann in with the sync folder set (as LoginUserCommand and LocalPathHelper do) and returns the project Harbour Tower.
-        /// </summary>
-        private SyncContainer signInWithTower()
-        {
-            Assert.Equal(LoginState.FullyAuthenticated, SyncFrameworkInitializer.Login("ann@acme.test", "ann-pass-1", true));
-            Directory.CreateDirectory(_syncRoot);
-            SyncFrameworkInitializer.setLocalPath(_syncRoot);
-            IContainer tower = new ContainerHelper().GetContainers(1, null).Containers.Single(c => c.ContainerId == Tower);
-            return new SyncContainer(tower.ContainerId, tower.ContainerType, tower.OwnerInfo.OwnerUserID, tower.ContainerName,
-                tower.ContainerNumber, tower.FolderCount, tower.DocumentCount);
-        }
-
-        /// <summary>
-        /// Another client of the service creates a folder (through the service's own API).
-        /// </summary>
-        private void createFolderOnServer(int parentFolderId, string name)
-        {
-            using (HttpClient http = new HttpClient())
-            {
-                string signIn = http.PostAsync(_server.BaseUrl + "/api/User/Login",
-                    new StringContent("{\"Email\":\"ann@acme.test\",\"Password\":\"ann-pass-1\"}", Encoding.UTF8, "application/json")).Result.Content.ReadAsStringAsync().Result;
-                HttpRequestMessage request = new HttpRequestMessage(HttpMethod.Post, _server.BaseUrl + "/api/ProjectFolder");
-                request.Headers.Add("TokenKey", (string)JsonNode.Parse(signIn)["TokenKey"]);
-                request.Content = new StringContent(new JsonObject { ["PINProjectID"] = Tower, ["ParentFolderID"] = parentFolderId, ["FolderName"] = name }.ToJsonString(), Encoding.UTF8, "application/json");
-                Assert.True(http.SendAsync(request).Result.IsSuccessStatusCode);
             }
         }
 
@@ -103,7 +58,7 @@ namespace Dalnotix.Synchronization.Tests
         [Fact]
         public void ProjectWithOneFolder_DownloadsOnlyThatFolder_HoldsServerChangesWhilePaused_AndLeavesTheListWhenStopped()
         {
-            SyncContainer tower = signInWithTower();
+            SyncContainer tower = FrameworkTests.signInWithTower("ann@acme.test", "ann-pass-1", _syncRoot);
             // ContainerCompareCommand: the project partly selected, Drawings ticked, Specs unticked.
             FolderTree drawings = new FolderTree { ContainerID = Tower, SelectedFolder = new List<FolderInfo> {
                 new FolderInfo(Drawings, "Drawings", 0, 1, 1, Tower, tower.ContainerType, true, (int)SelectionState.Full) } };
@@ -122,7 +77,7 @@ namespace Dalnotix.Synchronization.Tests
             queue.Pause(Tower);
             Assert.True(queue.IsProjectPaused(Tower));
             string review = FrameworkTests.unique("Review");
-            createFolderOnServer(Drawings, review);
+            FrameworkTests.createFolderOnServer(_server.BaseUrl, Drawings, review);
             FrameworkTests.waitUntil(() => SyncFrameworkInitializer.DbHelper.JobRepository.GetJobsByContainerId(Tower).Any(), "the server's change to be queued");
             Thread.Sleep(2000);
             Assert.False(Directory.Exists(Path.Combine(towerPath, "Drawings", review)));
@@ -139,9 +94,8 @@ namespace Dalnotix.Synchronization.Tests
         [Fact]
         public void MovedSyncFolder_KeepsTheFilesAndSyncing_DownloadOnlyHoldsBackANewLocalFileUntilBothDirections()
         {
-            SyncContainer tower = signInWithTower();
-            new ContainerHelper().ProcessSelectiveChanges(new[] { tower }, new SyncContainer[0], new SyncContainer[0], new FolderTree[0], new FolderInfo[0],
-                new List<int>(), new List<int>());
+            SyncContainer tower = FrameworkTests.signInWithTower("ann@acme.test", "ann-pass-1", _syncRoot);
+            FrameworkTests.selectWhole(tower);
             FrameworkTests.waitUntil(() => File.Exists(Path.Combine(_syncRoot, "Harbour Tower", "Drawings", "site plan.txt")), "the project's file to download");
 
             // MoveLocalPathCommand
@@ -159,7 +113,7 @@ namespace Dalnotix.Synchronization.Tests
             string notes = FrameworkTests.unique("notes") + ".txt";
             File.WriteAllText(Path.Combine(towerPath, "Specs", notes), "Kept on this computer.");
             string minutes = FrameworkTests.unique("Minutes");
-            createFolderOnServer(Specs, minutes);
+            FrameworkTests.createFolderOnServer(_server.BaseUrl, Specs, minutes);
             FrameworkTests.waitUntil(() => Directory.Exists(Path.Combine(towerPath, "Specs", minutes)), "the server's new folder to reach the new sync folder");
             Thread.Sleep(3000);
             Assert.DoesNotContain(SyncFrameworkInitializer.Provider.GetContainerItems(Tower, 0, Specs, 1, 100).Documents, d => d.DocumentName == notes);
@@ -179,9 +133,8 @@ namespace Dalnotix.Synchronization.Tests
             Assert.Equal(LoginState.NotLoggedIn, SyncFrameworkInitializer.Framework.LoginStatus);
 
             // A new session has both directions again (its settings start afresh).
-            SyncContainer tower = signInWithTower();
-            new ContainerHelper().ProcessSelectiveChanges(new[] { tower }, new SyncContainer[0], new SyncContainer[0], new FolderTree[0], new FolderInfo[0],
-                new List<int>(), new List<int>());
+            SyncContainer tower = FrameworkTests.signInWithTower("ann@acme.test", "ann-pass-1", _syncRoot);
+            FrameworkTests.selectWhole(tower);
             string specsPath = Path.Combine(_syncRoot, "Harbour Tower", "Specs");
             FrameworkTests.waitUntil(() => Directory.Exists(specsPath) && new ContainerHelper().AreAllContainersSynced(), "the project to be synced");
             string notes = FrameworkTests.unique("notes") + ".txt";

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Configuration;
 using System.IO;
 using System.Linq;
 using System.Net.Http;
@@ -9,7 +8,6 @@ using System.Text.Json.Nodes;
 using System.Threading;
 using Dalnotix.Synchronization.Common.Eventing;
 using Dalnotix.Synchronization.Common.Models;
-using Dalnotix.Synchronization.Common.Storage.Entities;
 using Dalnotix.Synchronization.Framework;
 using Dalnotix.Synchronization.Framework.Helpers;
 using Xunit;
@@ -34,18 +32,7 @@ namespace Dalnotix.Synchronization.Tests
         public FrameworkNotificationTests(JaldeRioServerFixture server)
         {
             _server = server;
-            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", FrameworkTests.DataRoot);
-
-            Configuration config = ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None);
-            config.AppSettings.Settings.Remove("appid");
-            config.AppSettings.Settings.Add("appid", "1");
-            config.AppSettings.Settings.Remove("activeDBforChangeset");
-            config.AppSettings.Settings.Add("activeDBforChangeset", "1");
-            config.Save(ConfigurationSaveMode.Modified);
-            ConfigurationManager.RefreshSection("appSettings");
-
-            JaldeRio.WebApi.sdk.Authenticator.LogoutUser();
-            Assert.NotNull(SyncFrameworkInitializer.Start());
+            FrameworkTests.startFramework();
         }
 
         public void Dispose()
@@ -63,15 +50,7 @@ namespace Dalnotix.Synchronization.Tests
         /// </summary>
         private void syncTowerAs(string email, string password)
         {
-            Assert.Equal(LoginState.FullyAuthenticated, SyncFrameworkInitializer.Login(email, password, true));
-            Directory.CreateDirectory(_syncRoot);
-            SyncFrameworkInitializer.setLocalPath(_syncRoot);
-            ContainerHelper containers = new ContainerHelper();
-            IContainer tower = containers.GetContainers(1, null).Containers.Single(c => c.ContainerId == Tower);
-            SyncContainer selected = new SyncContainer(tower.ContainerId, tower.ContainerType, tower.OwnerInfo.OwnerUserID, tower.ContainerName,
-                tower.ContainerNumber, tower.FolderCount, tower.DocumentCount);
-            containers.ProcessSelectiveChanges(new[] { selected }, new SyncContainer[0], new SyncContainer[0], new FolderTree[0], new FolderInfo[0],
-                new List<int>(), new List<int>());
+            FrameworkTests.selectWhole(FrameworkTests.signInWithTower(email, password, _syncRoot));
         }
 
         private string specsPath(string name)

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Configuration;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -29,18 +28,7 @@ namespace Dalnotix.Synchronization.Tests
 
         public FrameworkSettingsTests(JaldeRioServerFixture server)
         {
-            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", FrameworkTests.DataRoot);
-
-            Configuration config = ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None);
-            config.AppSettings.Settings.Remove("appid");
-            config.AppSettings.Settings.Add("appid", "1");
-            config.AppSettings.Settings.Remove("activeDBforChangeset");
-            config.AppSettings.Settings.Add("activeDBforChangeset", "1");
-            config.Save(ConfigurationSaveMode.Modified);
-            ConfigurationManager.RefreshSection("appSettings");
-
-            JaldeRio.WebApi.sdk.Authenticator.LogoutUser();
-            Assert.NotNull(SyncFrameworkInitializer.Start());
+            FrameworkTests.startFramework();
         }
 
         public void Dispose()
@@ -83,17 +71,11 @@ namespace Dalnotix.Synchronization.Tests
         [Fact]
         public void ExcludedFileType_IsNotUploaded_ButListedAsFailed()
         {
-            Assert.Equal(LoginState.FullyAuthenticated, SyncFrameworkInitializer.Login("ann@acme.test", "ann-pass-1", true));
-            Directory.CreateDirectory(_syncRoot);
-            SyncFrameworkInitializer.setLocalPath(_syncRoot);
+            SyncContainer tower = FrameworkTests.signInWithTower("ann@acme.test", "ann-pass-1", _syncRoot);
             Assert.True(new UserSettingHelper().ChangeExcludeList("tmp,bak"));
-            ContainerHelper containers = new ContainerHelper();
-            IContainer tower = containers.GetContainers(1, null).Containers.Single(c => c.ContainerId == Tower);
-            containers.ProcessSelectiveChanges(new[] { new SyncContainer(tower.ContainerId, tower.ContainerType, tower.OwnerInfo.OwnerUserID, tower.ContainerName,
-                tower.ContainerNumber, tower.FolderCount, tower.DocumentCount) }, new SyncContainer[0], new SyncContainer[0], new FolderTree[0], new FolderInfo[0],
-                new List<int>(), new List<int>());
+            FrameworkTests.selectWhole(tower);
             string specsPath = Path.Combine(_syncRoot, "Harbour Tower", "Specs");
-            FrameworkTests.waitUntil(() => Directory.Exists(specsPath) && containers.AreAllContainersSynced(), "the project to be synced");
+            FrameworkTests.waitUntil(() => Directory.Exists(specsPath) && new ContainerHelper().AreAllContainersSynced(), "the project to be synced");
 
             string draft = FrameworkTests.unique("draft") + ".tmp", notes = FrameworkTests.unique("notes") + ".txt";
             File.WriteAllText(Path.Combine(specsPath, draft), "Work in progress.");

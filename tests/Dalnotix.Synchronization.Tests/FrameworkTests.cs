@@ -38,6 +38,15 @@ namespace Dalnotix.Synchronization.Tests
         public FrameworkTests(JaldeRioServerFixture server)
         {
             _server = server;
+            startFramework();
+        }
+
+        /// <summary>
+        /// The program's start: its settings (appid 1, the change set through the service), no session, then
+        /// SyncFrameworkInitializer.Start(). The framework tests of the other classes start the same way.
+        /// </summary>
+        internal static void startFramework()
+        {
             Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", DataRoot);
 
             Configuration config = ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None);
@@ -51,6 +60,29 @@ namespace Dalnotix.Synchronization.Tests
             // The program starts with no session: drop the one the SDK tests leave in this process.
             JaldeRio.WebApi.sdk.Authenticator.LogoutUser();
             Assert.NotNull(SyncFrameworkInitializer.Start());
+        }
+
+        /// <summary>
+        /// Signs the user in with the sync folder set (as LoginUserCommand and LocalPathHelper do) and returns the project
+        /// Harbour Tower as the client lists it.
+        /// </summary>
+        internal static SyncContainer signInWithTower(string email, string password, string syncRoot)
+        {
+            Assert.Equal(LoginState.FullyAuthenticated, SyncFrameworkInitializer.Login(email, password, true));
+            Directory.CreateDirectory(syncRoot); // as the client's LocalPathHelper.settingLocalPath() does
+            SyncFrameworkInitializer.setLocalPath(syncRoot);
+            IContainer tower = new ContainerHelper().GetContainers(1, null).Containers.Single(c => c.ContainerId == Tower);
+            return new SyncContainer(tower.ContainerId, tower.ContainerType, tower.OwnerInfo.OwnerUserID, tower.ContainerName,
+                tower.ContainerNumber, tower.FolderCount, tower.DocumentCount);
+        }
+
+        /// <summary>
+        /// ContainerCompareCommand with the whole project ticked.
+        /// </summary>
+        internal static void selectWhole(SyncContainer project)
+        {
+            new ContainerHelper().ProcessSelectiveChanges(new[] { project }, new SyncContainer[0], new SyncContainer[0], new FolderTree[0], new FolderInfo[0],
+                new List<int>(), new List<int>());
         }
 
         public void Dispose()
@@ -80,13 +112,13 @@ namespace Dalnotix.Synchronization.Tests
         /// <summary>
         /// Another client of the service creates a folder (through the service's own API).
         /// </summary>
-        private void createFolderOnServer(int parentFolderId, string name)
+        internal static void createFolderOnServer(string baseUrl, int parentFolderId, string name)
         {
             using (HttpClient http = new HttpClient())
             {
-                string signIn = http.PostAsync(_server.BaseUrl + "/api/User/Login",
+                string signIn = http.PostAsync(baseUrl + "/api/User/Login",
                     new StringContent("{\"Email\":\"ann@acme.test\",\"Password\":\"ann-pass-1\"}", Encoding.UTF8, "application/json")).Result.Content.ReadAsStringAsync().Result;
-                HttpRequestMessage request = new HttpRequestMessage(HttpMethod.Post, _server.BaseUrl + "/api/ProjectFolder");
+                HttpRequestMessage request = new HttpRequestMessage(HttpMethod.Post, baseUrl + "/api/ProjectFolder");
                 request.Headers.Add("TokenKey", (string)JsonNode.Parse(signIn)["TokenKey"]);
                 request.Content = new StringContent(new JsonObject { ["PINProjectID"] = Tower, ["ParentFolderID"] = parentFolderId, ["FolderName"] = name }.ToJsonString(), Encoding.UTF8, "application/json");
                 Assert.True(http.SendAsync(request).Result.IsSuccessStatusCode);
@@ -96,16 +128,7 @@ namespace Dalnotix.Synchronization.Tests
         [Fact]
         public void SelectedProject_DownloadsItsFiles_UploadsANewLocalFile_AndFollowsAServerChange()
         {
-            Assert.Equal(LoginState.FullyAuthenticated, SyncFrameworkInitializer.Login("ann@acme.test", "ann-pass-1", true));
-            Directory.CreateDirectory(_syncRoot); // as the client's LocalPathHelper.settingLocalPath() does
-            SyncFrameworkInitializer.setLocalPath(_syncRoot);
-
-            ContainerHelper containers = new ContainerHelper();
-            IContainer tower = containers.GetContainers(1, null).Containers.Single(c => c.ContainerId == Tower);
-            SyncContainer selected = new SyncContainer(tower.ContainerId, tower.ContainerType, tower.OwnerInfo.OwnerUserID, tower.ContainerName,
-                tower.ContainerNumber, tower.FolderCount, tower.DocumentCount);
-            containers.ProcessSelectiveChanges(new[] { selected }, new SyncContainer[0], new SyncContainer[0], new FolderTree[0], new FolderInfo[0],
-                new List<int>(), new List<int>());
+            selectWhole(signInWithTower("ann@acme.test", "ann-pass-1", _syncRoot));
 
             string towerPath = Path.Combine(_syncRoot, "Harbour Tower");
             string sitePlan = Path.Combine(towerPath, "Drawings", "site plan.txt");
@@ -118,7 +141,7 @@ namespace Dalnotix.Synchronization.Tests
                 "the local file to upload");
 
             string minutes = unique("Minutes");
-            createFolderOnServer(Specs, minutes);
+            createFolderOnServer(_server.BaseUrl, Specs, minutes);
             waitUntil(() => Directory.Exists(Path.Combine(towerPath, "Specs", minutes)), "the server's new folder to reach the sync folder");
         }
 
