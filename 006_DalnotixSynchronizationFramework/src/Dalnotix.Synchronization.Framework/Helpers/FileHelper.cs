@@ -29,6 +29,32 @@ namespace Dalnotix.Synchronization.Framework.Helpers
         }
 
         /// <summary>
+        /// Records the local file as the synchronized version of the document: its folder paths and, when the file is there,
+        /// its size, write time and hash (what the local change detection compares).
+        /// </summary>
+        internal void SaveSyncedDocument(Document document, bool isNew, Folder folder, string filePath)
+        {
+            document.FolderRelativePath = folder == null ? string.Empty : folder.FolderRelativePath;
+            document.FolderIdRelativePath = folder == null ? string.Empty : folder.FolderIdRelativePath;
+            if (File.Exists(filePath))
+            {
+                FileInfo fileInfo = new FileInfo(filePath);
+                document.DocumentSize = fileInfo.Length;
+                document.DocumentLastSyncTime = fileInfo.LastWriteTimeUtc;
+                document.ItemHash = FileDirectoryPath.ComputeHash(filePath);
+            }
+
+            if (isNew)
+            {
+                database.DocumentRepository.Create(document);
+            }
+            else
+            {
+                database.DocumentRepository.Update(document);
+            }
+        }
+
+        /// <summary>
         /// Removes the conflict and failure notifications of a document once it is in step with the server.
         /// </summary>
         public void DeleteConflictAndFailuresIfAny(long containerId, long documentId)
@@ -106,26 +132,13 @@ namespace Dalnotix.Synchronization.Framework.Helpers
                     Directory.CreateDirectory(Path.GetDirectoryName(filePath));
                     File.Move(downloadPath, filePath);
 
-                    FileInfo fileInfo = new FileInfo(filePath);
                     Document item = localDocument ?? new Document();
                     item.DocumentId = documentId;
                     item.ContainerId = containerId;
                     item.FolderId = document.ContainerFolderID;
                     item.DocumentName = document.DocumentName;
                     item.RevisionNumber = document.RevisionNumber;
-                    item.DocumentSize = fileInfo.Length;
-                    item.FolderRelativePath = folder == null ? string.Empty : folder.FolderRelativePath;
-                    item.FolderIdRelativePath = folder == null ? string.Empty : folder.FolderIdRelativePath;
-                    item.ItemHash = FileDirectoryPath.ComputeHash(filePath);
-                    item.DocumentLastSyncTime = fileInfo.LastWriteTimeUtc;
-                    if (localDocument == null)
-                    {
-                        database.DocumentRepository.Create(item);
-                    }
-                    else
-                    {
-                        database.DocumentRepository.Update(item);
-                    }
+                    SaveSyncedDocument(item, localDocument == null, folder, filePath);
                 }
                 finally
                 {

@@ -43,26 +43,10 @@ namespace Dalnotix.Synchronization.Framework.Helpers
                 }
                 document.FolderId = folderId;
                 document.DocumentName = Path.GetFileName(filePath);
-                document.FolderRelativePath = folder == null ? string.Empty : folder.FolderRelativePath;
-                document.FolderIdRelativePath = folder == null ? string.Empty : folder.FolderIdRelativePath;
                 document.RevisionNumber = remoteDocument != null ? remoteDocument.RevisionNumber : version;
-                if (File.Exists(filePath))
-                {
-                    FileInfo fileInfo = new FileInfo(filePath);
-                    document.DocumentSize = fileInfo.Length;
-                    document.DocumentLastSyncTime = fileInfo.LastWriteTimeUtc;
-                    document.ItemHash = FileDirectoryPath.ComputeHash(filePath);
-                }
-
-                if (isNew)
-                {
-                    database.DocumentRepository.Create(document);
-                }
-                else
-                {
-                    database.DocumentRepository.Update(document);
-                }
-                new FileHelper().DeleteConflictAndFailuresIfAny(containerId, fileId);
+                FileHelper fileHelper = new FileHelper();
+                fileHelper.SaveSyncedDocument(document, isNew, folder, filePath);
+                fileHelper.DeleteConflictAndFailuresIfAny(containerId, fileId);
             }
             catch (Exception ex)
             {
