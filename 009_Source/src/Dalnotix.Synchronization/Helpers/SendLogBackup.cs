@@ -69,7 +69,12 @@ namespace Dalnotix.Synchronization.Helpers
                         string extension = Path.GetExtension(log).ToLowerInvariant();
                         if (extension == ".txt" || extension == ".log")
                         {
-                            archive.CreateEntryFromFile(log, Path.GetFileName(log));
+                            // the running program keeps its own log open for writing
+                            using (var source = new FileStream(log, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
+                            using (Stream entry = archive.CreateEntry(Path.GetFileName(log)).Open())
+                            {
+                                source.CopyTo(entry);
+                            }
                         }
                     }
                 }

@@ -586,7 +586,7 @@ namespace Dalnotix.Synchronization.Framework.Helpers
                 // Add the value in the registry so that the application runs at startup
                 if (set)
                 {
-                    rkApp.SetValue(Management.ApplicationNameShort, "\"" + System.Reflection.Assembly.GetEntryAssembly().Location + "\" /Splash:N");
+                    rkApp.SetValue(Management.ApplicationNameShort, "\"" + Environment.ProcessPath + "\" /Splash:N");
                 }
                 else
                 {
@@ -615,7 +615,7 @@ namespace Dalnotix.Synchronization.Framework.Helpers
                 }
 
                 string currentValue = rkApp.GetValue(appName).ToString();
-                string currentPath = System.Reflection.Assembly.GetEntryAssembly().Location;
+                string currentPath = Environment.ProcessPath;
                 bool isStartupExisting = currentValue.StartsWith(string.Format("\"{0}\"", currentPath), StringComparison.OrdinalIgnoreCase);
                 return isStartupExisting;
             }
