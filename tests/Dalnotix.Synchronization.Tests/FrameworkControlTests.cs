@@ -92,6 +92,37 @@ namespace Dalnotix.Synchronization.Tests
         }
 
         [Fact]
+        public void UntickedFolder_IsMovedAsideLocally_AndNotUploadedAgain()
+        {
+            string gamma = FrameworkTests.unique("Gamma");
+            FrameworkTests.createFolderOnServer(_server.BaseUrl, 0, gamma);
+            SyncContainer tower = FrameworkTests.signInWithTower("ann@acme.test", "ann-pass-1", _syncRoot);
+            FrameworkTests.selectWhole(tower);
+            string towerPath = Path.Combine(_syncRoot, "Harbour Tower");
+            FrameworkTests.waitUntil(() => Directory.Exists(Path.Combine(towerPath, gamma)) && new ContainerHelper().AreAllContainersSynced(), "the project to be synced");
+            File.WriteAllText(Path.Combine(towerPath, gamma, "plan.txt"), "Kept on this computer.");
+            Func<IEnumerable<string>> rootFolders = () => SyncFrameworkInitializer.Provider.GetContainerItems(Tower, 0, 0, 1, 100).Folders.Select(f => f.FolderName);
+            FrameworkTests.waitUntil(() => SyncFrameworkInitializer.Provider.GetContainerItems(Tower, 0, 0, 1, 100).Documents.Any(d => d.DocumentName == "plan.txt"), "the file to upload");
+            int gammaId = SyncFrameworkInitializer.Provider.GetContainerItems(Tower, 0, 0, 1, 100).Folders.Single(f => f.FolderName == gamma).ContainerFolderID;
+
+            // ContainerCompareCommand: Gamma unticked, the other folders ticked
+            FolderTree ticked = new FolderTree { ContainerID = Tower, SelectedFolder = new List<FolderInfo> {
+                new FolderInfo(Drawings, "Drawings", 0, 1, 1, Tower, tower.ContainerType, true, (int)SelectionState.Full),
+                new FolderInfo(Specs, "Specs", 0, 0, 0, Tower, tower.ContainerType, true, (int)SelectionState.Full) } };
+            new ContainerHelper().ProcessSelectiveChanges(new SyncContainer[0], new SyncContainer[0], new[] { tower }, new[] { ticked },
+                new[] { new FolderInfo(gammaId, gamma, 0, 0, 1, Tower, tower.ContainerType, false, (int)SelectionState.None) }, new List<int>(), new List<int>());
+            FrameworkTests.waitUntil(() => Directory.Exists(Path.Combine(towerPath, gamma + ".unsynced")), "the unticked folder to be moved aside");
+
+            // a later local change: the whole project is compared again
+            string notes = FrameworkTests.unique("notes") + ".txt";
+            File.WriteAllText(Path.Combine(towerPath, "Specs", notes), "Minutes of the site meeting.");
+            FrameworkTests.waitUntil(() => SyncFrameworkInitializer.Provider.GetContainerItems(Tower, 0, Specs, 1, 100).Documents.Any(d => d.DocumentName == notes)
+                && new ContainerHelper().AreAllContainersSynced(), "the local file to upload");
+            Assert.DoesNotContain(rootFolders(), f => f.StartsWith(gamma + ".unsynced"));
+            Assert.Contains(gamma, rootFolders());
+        }
+
+        [Fact]
         public void MovedSyncFolder_KeepsTheFilesAndSyncing_DownloadOnlyHoldsBackANewLocalFileUntilBothDirections()
         {
             SyncContainer tower = FrameworkTests.signInWithTower("ann@acme.test", "ann-pass-1", _syncRoot);

@@ -9,7 +9,9 @@ using System.Threading;
 using Dalnotix.Synchronization.Common.Eventing;
 using Dalnotix.Synchronization.Common.Models;
 using Dalnotix.Synchronization.Framework;
+using Dalnotix.Synchronization.Common.SharedMemory;
 using Dalnotix.Synchronization.Framework.Helpers;
+using Dalnotix.Synchronization.Framework.JobExecutors;
 using Xunit;
 
 namespace Dalnotix.Synchronization.Tests
@@ -232,6 +234,25 @@ namespace Dalnotix.Synchronization.Tests
 
             notifications.IgnoreAllNotifications(Tower);
             Assert.Equal(0, notifications.GetFailedNotificationCount());
+        }
+
+        [Fact]
+        public void FolderWithADownloadHeldInAPausedProject_ShowsSyncing_UntilItIsDone()
+        {
+            string token = signInElsewhere();
+            syncTowerWithNewFiles(token, "first");
+            IProjectQueueManager queue = WorkerQueueManager.Instance.QueueManager;
+            queue.Pause(Tower); // ChangeSyncStatusCommand
+            string held = FrameworkTests.unique("held") + ".txt";
+            int heldId = publish(token, held, store("held back"));
+            FrameworkTests.waitUntil(() => SyncFrameworkInitializer.DbHelper.JobRepository.GetJobsByContainerId(Tower).Any(j => j.ItemId == heldId), "the download to be queued");
+
+            // as the icon overlay asks (IconOverlayCacheServer)
+            SyncStatusHelper overlay = new SyncStatusHelper(() => SyncFrameworkInitializer.DbHelper);
+            FrameworkTests.waitUntil(() => overlay.GetStatus(specsPath(string.Empty).TrimEnd(Path.DirectorySeparatorChar), true) == IconOvlStatus.Syncing, "the folder to show syncing");
+            queue.Resume(Tower);
+            FrameworkTests.waitUntil(() => hasContent(specsPath(held), "held back"), "the held download");
+            FrameworkTests.waitUntil(() => overlay.GetStatus(specsPath(held), false) == IconOvlStatus.Synced, "the file to show synced");
         }
 
         [Fact]

@@ -89,6 +89,31 @@ namespace Dalnotix.Synchronization.Tests
         }
 
         [Fact]
+        public void UploadPreference_AllButTheseTypes_KeepsThemHere_OnlyTheseTypes_UploadsOnlyThem()
+        {
+            SyncContainer tower = FrameworkTests.signInWithTower("ann@acme.test", "ann-pass-1", _syncRoot);
+            UserSettingHelper settings = new UserSettingHelper();
+            Assert.True(settings.ChangeUploadPreference((long)UploadPreference.IgnoreSelected, ".psd")); // ApplyUploadPreferenceCommand
+            FrameworkTests.selectWhole(tower);
+            string specsPath = Path.Combine(_syncRoot, "Harbour Tower", "Specs");
+            FrameworkTests.waitUntil(() => Directory.Exists(specsPath) && new ContainerHelper().AreAllContainersSynced(), "the project to be synced");
+            Func<string, bool> uploaded = name => SyncFrameworkInitializer.Provider.GetContainerItems(Tower, 0, Specs, 1, 100).Documents.Any(d => d.DocumentName == name);
+
+            string layers = FrameworkTests.unique("layers") + ".psd", notes = FrameworkTests.unique("notes") + ".txt";
+            File.WriteAllText(Path.Combine(specsPath, layers), "Image layers.");
+            File.WriteAllText(Path.Combine(specsPath, notes), "Minutes of the site meeting.");
+            FrameworkTests.waitUntil(() => uploaded(notes) && new ContainerHelper().AreAllContainersSynced(), "the other file to upload");
+            Assert.False(uploaded(layers));
+
+            Assert.True(settings.ChangeUploadPreference((long)UploadPreference.AllowSelected, ".psd"));
+            string sketch = FrameworkTests.unique("sketch") + ".psd", draft = FrameworkTests.unique("draft") + ".txt";
+            File.WriteAllText(Path.Combine(specsPath, draft), "Not to be uploaded.");
+            File.WriteAllText(Path.Combine(specsPath, sketch), "A sketch.");
+            FrameworkTests.waitUntil(() => uploaded(sketch) && new ContainerHelper().AreAllContainersSynced(), "the selected type to upload");
+            Assert.False(uploaded(draft));
+        }
+
+        [Fact]
         public void ProxySetting_CarriesTheServiceCalls_FromTheNextStartToo_UntilDeleted()
         {
             // a proxy that nobody answers on this machine

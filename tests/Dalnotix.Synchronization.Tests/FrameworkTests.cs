@@ -26,7 +26,7 @@ namespace Dalnotix.Synchronization.Tests
     public class FrameworkTests : IDisposable
     {
         // Seeded data (stubs/JaldeRioServer/seed.json).
-        private const int Tower = 501, Specs = 1003;
+        private const int Tower = 501, Drawings = 1001, Specs = 1003;
         private static readonly TimeSpan Patience = TimeSpan.FromSeconds(90);
 
         // ApplicationData of the framework's databases (one framework per process, so one folder too).
@@ -143,6 +143,40 @@ namespace Dalnotix.Synchronization.Tests
             string minutes = unique("Minutes");
             createFolderOnServer(_server.BaseUrl, Specs, minutes);
             waitUntil(() => Directory.Exists(Path.Combine(towerPath, "Specs", minutes)), "the server's new folder to reach the sync folder");
+        }
+
+        [Fact]
+        public void LocalRenamesAndMoves_OfAFileAndAFolder_ReachTheServerAsTheSameItems()
+        {
+            selectWhole(signInWithTower("ann@acme.test", "ann-pass-1", _syncRoot));
+            string towerPath = Path.Combine(_syncRoot, "Harbour Tower");
+            string folder = unique("Review"), file = unique("notes") + ".txt";
+            Func<int, IEnumerable<IContainerDocument>> documents = id => SyncFrameworkInitializer.Provider.GetContainerItems(Tower, 0, id, 1, 100).Documents;
+            Func<int, IEnumerable<IContainerFolder>> folders = id => SyncFrameworkInitializer.Provider.GetContainerItems(Tower, 0, id, 1, 100).Folders;
+            waitUntil(() => Directory.Exists(Path.Combine(towerPath, "Specs")), "the project's folders");
+            Directory.CreateDirectory(Path.Combine(towerPath, "Specs", folder));
+            waitUntil(() => folders(Specs).Any(f => f.FolderName == folder), "the new folder to upload");
+            int folderId = folders(Specs).Single(f => f.FolderName == folder).ContainerFolderID;
+            File.WriteAllText(Path.Combine(towerPath, "Specs", folder, "minutes.txt"), "Minutes of the site meeting.");
+            File.WriteAllText(Path.Combine(towerPath, "Specs", file), "Notes of the site visit.");
+            waitUntil(() => documents(Specs).Any(d => d.DocumentName == file) && documents(folderId).Any() && new ContainerHelper().AreAllContainersSynced(), "the new files to upload");
+            int fileId = documents(Specs).Single(d => d.DocumentName == file).ContainerDocumentID;
+
+            File.Move(Path.Combine(towerPath, "Specs", file), Path.Combine(towerPath, "Specs", "renamed " + file));
+            Directory.Move(Path.Combine(towerPath, "Specs", folder), Path.Combine(towerPath, "Specs", "renamed " + folder));
+            waitUntil(() => documents(Specs).Any(d => d.DocumentName == "renamed " + file) && folders(Specs).Any(f => f.FolderName == "renamed " + folder)
+                && new ContainerHelper().AreAllContainersSynced(), "the renames to reach the server");
+            Assert.Equal(fileId, documents(Specs).Single(d => d.DocumentName == "renamed " + file).ContainerDocumentID);
+            Assert.Equal(1, documents(Specs).Single(d => d.DocumentName == "renamed " + file).RevisionNumber);
+            Assert.Equal(folderId, folders(Specs).Single(f => f.FolderName == "renamed " + folder).ContainerFolderID);
+
+            File.Move(Path.Combine(towerPath, "Specs", "renamed " + file), Path.Combine(towerPath, "Drawings", "renamed " + file));
+            Directory.Move(Path.Combine(towerPath, "Specs", "renamed " + folder), Path.Combine(towerPath, "Drawings", "renamed " + folder));
+            waitUntil(() => documents(Drawings).Any(d => d.DocumentName == "renamed " + file) && folders(Drawings).Any(f => f.FolderName == "renamed " + folder),
+                "the moves to reach the server");
+            Assert.Equal(fileId, documents(Drawings).Single(d => d.DocumentName == "renamed " + file).ContainerDocumentID);
+            Assert.Equal(folderId, folders(Drawings).Single(f => f.FolderName == "renamed " + folder).ContainerFolderID);
+            Assert.Single(documents(folderId), d => d.DocumentName == "minutes.txt");
         }
 
         [Fact]

@@ -55,11 +55,13 @@ namespace Dalnotix.Synchronization.Framework.Helpers
 
             HashSet<FileSystemObjectData> created = new HashSet<FileSystemObjectData>(existedInLocalFS);
             created.SymmetricExceptWith(exist_DB_and_LFS);
-            if (created.Count > 0)
-                detectedFileObjects.Add(FileSystemChangeType.Created, created.ToArray());
 
             HashSet<FileSystemObjectData> deleted = new HashSet<FileSystemObjectData>(existedInDB);
             deleted.SymmetricExceptWith(exist_DB_and_LFS);
+
+            detectRenamedAndMoved(deleted, created, existedInDB, existedInLocalFS, metaData.Key, detectedFileObjects);
+            if (created.Count > 0)
+                detectedFileObjects.Add(FileSystemChangeType.Created, created.ToArray());
             if (deleted.Count > 0)
                 detectedFileObjects.Add(FileSystemChangeType.Deleted, deleted.ToArray());
 
@@ -67,6 +69,66 @@ namespace Dalnotix.Synchronization.Framework.Helpers
                 detectedFileObjects.Add(FileSystemChangeType.Modified, modifiedFilesInLFS.ToArray());
 
             return detectedFileObjects.Count != 0 ? detectedFileObjects : null;
+        }
+
+        /// <summary>
+        /// An item gone from its path in the database that stands at a new local path, in the same folder under another name
+        /// (renamed) or under the same name in another known folder (moved): a file with the same content, a folder with the
+        /// same items. Each pair (Key: the database's item, Value: the local one) leaves the deleted and created items, with
+        /// what is under it.
+        /// </summary>
+        private static void detectRenamedAndMoved(HashSet<FileSystemObjectData> deleted, HashSet<FileSystemObjectData> created,
+            HashSet<FileSystemObjectData> existedInDB, HashSet<FileSystemObjectData> existedInLocalFS, Dictionary<string, Folder> folders,
+            Dictionary<FileSystemChangeType, FileSystemObjectData[]> detectedFileObjects)
+        {
+            var renamed = new List<FileSystemObjectData>();
+            var moved = new List<FileSystemObjectData>();
+            foreach (FileSystemObjectData gone in deleted.OrderBy(x => x.Path.Length).ToArray())
+            {
+                if (!deleted.Contains(gone))
+                    continue; // went along with its folder
+
+                string content = contentOf(gone, existedInDB);
+                string parent = parentOf(gone.Path);
+                FileSystemObjectData[] found = created.Where(x => x.IsFolder == gone.IsFolder
+                    && (parentOf(x.Path) == parent ? x.Path != gone.Path : nameOf(x.Path) == nameOf(gone.Path) && (parentOf(x.Path).Length == 0 || (folders != null && folders.ContainsKey(parentOf(x.Path)))))
+                    && contentOf(x, existedInLocalFS) == content).Take(2).ToArray();
+                if (found.Length != 1 || content == null)
+                    continue;
+
+                (parentOf(found[0].Path) == parent ? renamed : moved).Add(new FileSystemObjectData(found[0].Path, gone.IsFolder, new KeyValuePair<FileSystemObjectData, FileSystemObjectData>(gone, found[0])));
+                deleted.RemoveWhere(x => x.Equals(gone) || x.Path.StartsWith(gone.Path + "\\", StringComparison.Ordinal));
+                created.RemoveWhere(x => x.Equals(found[0]) || x.Path.StartsWith(found[0].Path + "\\", StringComparison.Ordinal));
+            }
+
+            if (renamed.Count > 0)
+                detectedFileObjects.Add(FileSystemChangeType.Renamed, renamed.ToArray());
+            if (moved.Count > 0)
+                detectedFileObjects.Add(FileSystemChangeType.Moved, moved.ToArray());
+        }
+
+        /// <summary>
+        /// The content hash of a file (null when unknown); the items under a folder, by their paths within it.
+        /// </summary>
+        private static string contentOf(FileSystemObjectData item, HashSet<FileSystemObjectData> all)
+        {
+            if (item.IsFolder)
+                return string.Join("|", all.Where(x => x.Path.StartsWith(item.Path + "\\", StringComparison.Ordinal))
+                    .Select(x => (x.IsFolder ? "+" : "") + x.Path.Substring(item.Path.Length)).OrderBy(x => x, StringComparer.Ordinal));
+            if (item.ReferenceData is KeyValuePair<string, Document>)
+                return ((KeyValuePair<string, Document>)item.ReferenceData).Value.ItemHash;
+            return Common.FileDirectoryPath.ComputeHash(((Alphaleonis.Win32.Filesystem.FileSystemInfo)item.ReferenceData).FullName);
+        }
+
+        private static string parentOf(string relativePath)
+        {
+            int index = relativePath.LastIndexOf('\\');
+            return index < 0 ? string.Empty : relativePath.Substring(0, index);
+        }
+
+        private static string nameOf(string relativePath)
+        {
+            return relativePath.Substring(relativePath.LastIndexOf('\\') + 1);
         }
 
         private void trackChangedDocuments(Alphaleonis.Win32.Filesystem.FileSystemInfo fsi, Dictionary<string, Document> documents, Func<Alphaleonis.Win32.Filesystem.FileSystemInfo, Document, bool> documentChangeDetector, HashSet<FileSystemObjectData> modifiedFilesInLFS)
@@ -216,6 +278,8 @@ namespace Dalnotix.Synchronization.Framework.Helpers
             {
                 Alphaleonis.Win32.Filesystem.DirectoryInfo topDir = new Alphaleonis.Win32.Filesystem.DirectoryInfo(p);
                 string relativePathWrtContainer = toRelativePath(topDir.FullName, containerRootFolderAbsoulte);
+                if (relativePathWrtContainer.Contains(".unsynced"))
+                    continue; // a folder unticked in selective sync, moved aside
 
                 localFileObjects.Add(new FileSystemObjectData(relativePathWrtContainer, true, topDir));
                 Alphaleonis.Win32.Filesystem.FileSystemInfo[] allChildren = null;
@@ -247,6 +311,8 @@ namespace Dalnotix.Synchronization.Framework.Helpers
                         }
                         
                         relativePathWrtContainer = toRelativePath(fs.FullName, containerRootFolderAbsoulte);
+                        if (relativePathWrtContainer.Contains(".unsynced"))
+                            continue;
                         localFileObjects.Add(new FileSystemObjectData(relativePathWrtContainer, isFolder, fs));
 
                         // Check for document state which was not any sync transactions yet.

@@ -8,5 +8,7 @@ namespace Dalnotix.Synchronization.Common.Models
     Created,
     Deleted,
     Modified,
+    Renamed,
+    Moved,
   }
 }

@@ -36,7 +36,8 @@ namespace Dalnotix.Synchronization.Framework.Helpers
                 return IconOvlStatus.NotInScope;
             }
 
-            if (db.ShellSyncRepository.IsSyncInProgressForPath(path, !isDirectory, ShellSyncStatus.Syncing))
+            // any record of a queued or running download: not synced yet
+            if (db.ShellSyncRepository.IsSyncInProgressForPath(path, !isDirectory, ShellSyncStatus.None))
             {
                 return IconOvlStatus.Syncing;
             }

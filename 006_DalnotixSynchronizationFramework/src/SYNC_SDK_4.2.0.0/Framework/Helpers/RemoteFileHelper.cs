@@ -31,6 +31,11 @@ namespace Dalnotix.Synchronization.Framework.Helpers
         private readonly IList<string> ignoredExtensions = new List<string>(new[] { "ignored", "permissiondenied" });
 
         /// <summary>
+        /// The only extensions uploaded (upload preference AllowSelected); null: all but the ignored ones.
+        /// </summary>
+        private readonly string[] allowedExtensions;
+
+        /// <summary>
         /// Initializes a new instance of the <see cref="RemoteFileHelper" /> class.
         /// </summary>
         public RemoteFileHelper(Job job) : base(SyncFrameworkInitializer.Provider, job)
@@ -42,6 +47,22 @@ namespace Dalnotix.Synchronization.Framework.Helpers
                 {
                     ignoredExtensions.Add(extension);
                 }
+            }
+
+            // the upload preference with its list of extensions (".psd, .dwl")
+            var preference = (UploadPreference)database.ApplicationSettingsRepository.GetUserUploadPreference();
+            string[] selected = (database.ApplicationSettingsRepository.GetUserSelectedList() ?? string.Empty).Split(',')
+                .Select(x => x.Trim().TrimStart('.').ToLower()).Where(x => x.Length > 0).ToArray();
+            if (preference == UploadPreference.IgnoreSelected)
+            {
+                foreach (string extension in selected)
+                {
+                    ignoredExtensions.Add(extension);
+                }
+            }
+            else if (preference == UploadPreference.AllowSelected)
+            {
+                allowedExtensions = selected;
             }
         }
 
@@ -157,7 +178,8 @@ namespace Dalnotix.Synchronization.Framework.Helpers
                         }
                     }
                 }
-                if (!this.ignoredExtensions.Contains(Path.GetExtension(filepath).ToLower().TrimStart('.')))
+                string fileExtension = Path.GetExtension(filepath).ToLower().TrimStart('.');
+                if (!this.ignoredExtensions.Contains(fileExtension) && (allowedExtensions == null || allowedExtensions.Contains(fileExtension)))
                 {
                     if (documentid > 0)
                     {

@@ -192,7 +192,7 @@ namespace Dalnotix.Synchronization.Framework.Monitor
         }
 
         /// <summary>
-        /// Queues the upload jobs: new folders and files, modified files, deleted folders and files.
+        /// Queues the upload jobs: new folders and files, renamed and moved ones, modified files, deleted folders and files.
         /// </summary>
         private void createJobs(Dictionary<FileSystemChangeType, FileSystemObjectData[]> changes, string containerRoot, Container container, long userId, IDataBaseIO dbHelper)
         {
@@ -209,6 +209,35 @@ namespace Dalnotix.Synchronization.Framework.Monitor
 
                     createJob(item.IsFolder ? UploadingFolders : UploadingFiles, path, dbHelper,
                         newJob(container, userId, item.IsFolder ? ItemType.Folder : ItemType.File, ChangeType.Create, 0, parentId, path));
+                }
+            }
+
+            // a rename or move keeps the server's item (its id and revisions): ActionDetails is the new local path
+            foreach (var change in new[] { FileSystemChangeType.Renamed, FileSystemChangeType.Moved })
+            {
+                if (!changes.TryGetValue(change, out items))
+                    continue;
+                foreach (var item in items)
+                {
+                    var pair = (KeyValuePair<FileSystemObjectData, FileSystemObjectData>)item.ReferenceData;
+                    string path = ((Alphaleonis.Win32.Filesystem.FileSystemInfo)pair.Value.ReferenceData).FullName;
+                    long itemId, parentId;
+                    if (item.IsFolder)
+                    {
+                        var folder = ((KeyValuePair<string, Folder>)pair.Key.ReferenceData).Value;
+                        itemId = folder.FolderId;
+                        parentId = folder.ParentFolderId;
+                    }
+                    else
+                    {
+                        var document = ((KeyValuePair<string, Document>)pair.Key.ReferenceData).Value;
+                        itemId = document.DocumentId;
+                        parentId = document.FolderId;
+                    }
+                    bool isMove = change == FileSystemChangeType.Moved;
+                    createJob(isMove ? MovingItems : RenamingItems, path.ToLower(), dbHelper,
+                        newJob(container, userId, item.IsFolder ? ItemType.Folder : ItemType.File, isMove ? ChangeType.Moved : ChangeType.Renamed, itemId,
+                            isMove ? getParentFolderId(item.Path, container.ContainerId, dbHelper) : parentId, path));
                 }
             }
 

@@ -89,8 +89,8 @@ namespace Dalnotix.Synchronization.Framework.Monitor
             {
                 // The first folder under the sync root is the container's.
                 string relativePath = Path.GetRelativePath(_absolutePathSyncRoot, e.FullPath);
-                if (relativePath == "." || relativePath.StartsWith(".."))
-                    return;
+                if (relativePath == "." || relativePath.StartsWith("..") || relativePath.Contains(".unsynced"))
+                    return; // outside the sync root, or a folder moved aside (unticked or stopped)
                 string containerName = relativePath.Split(Path.DirectorySeparatorChar)[0];
 
                 var containers = _dbHelperProvider().ContainerRepository.GetContainerByName(containerName).Where(x => x.IsJobExecPaused != 1).ToArray();
