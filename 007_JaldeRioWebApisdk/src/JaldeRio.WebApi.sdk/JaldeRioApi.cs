@@ -45,6 +45,10 @@ namespace JaldeRio.WebApi.sdk
         private Queue<string> downloadUrls = new Queue<string>();
         private FileCollection filesCollection;
 
+        // downloads under a limit take turns: when (ms of downloadClock) the bytes read so far by them are due
+        private static readonly Stopwatch downloadClock = Stopwatch.StartNew();
+        private static long downloadsDue;
+
         #endregion Var
 
         #region Events
@@ -182,14 +186,15 @@ namespace JaldeRio.WebApi.sdk
         /// </summary>
         /// <param name="url">url url of the file</param>
         /// <param name="path">path path where the file to be downloaded</param>
-        public void DownloadFile(string url, string path)
+        /// <param name="limit">the user's download limit in KB per second (-1 or 0: no limit)</param>
+        public void DownloadFile(string url, string path, long limit = -1)
         {
             Stopwatch webServiceClock = new Stopwatch();
             try
             {
                 ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls12;
                 byte[] buffer = new byte[512 * 1024];
-                int bytesRead;
+                int bytesRead, blockSize = limit > 0 ? (int)Math.Min(buffer.Length, limit * 1024) : buffer.Length;
                 HttpWebRequest req = (HttpWebRequest)WebRequest.Create(url);
 
                 // To use proxy
@@ -203,9 +208,19 @@ namespace JaldeRio.WebApi.sdk
                 {
                     using (FileStream fs = Alphaleonis.Win32.Filesystem.File.Create(path))
                     {
-                        while ((bytesRead = res.GetResponseStream().Read(buffer, 0, buffer.Length)) > 0)
+                        while ((bytesRead = res.GetResponseStream().Read(buffer, 0, blockSize)) > 0)
                         {
                             fs.Write(buffer, 0, bytesRead);
+                            if (limit > 0)
+                            {
+                                // keep the downloads to the limit: wait until these bytes are due
+                                long due;
+                                lock (downloadClock)
+                                {
+                                    due = downloadsDue = Math.Max(downloadsDue, downloadClock.ElapsedMilliseconds) + bytesRead * 1000L / (limit * 1024);
+                                }
+                                System.Threading.Thread.Sleep((int)Math.Max(0, due - downloadClock.ElapsedMilliseconds));
+                            }
                         }
                     }
                 }

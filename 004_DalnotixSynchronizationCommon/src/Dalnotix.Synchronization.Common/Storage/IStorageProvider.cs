@@ -51,7 +51,7 @@ namespace Dalnotix.Synchronization.Common.Storage
     bool LogOut(bool unlink);
 
     //Download Support bundle
-    void DownloadFile(string url, string path);
+    void DownloadFile(string url, string path, long downloadLimit = -1);
 
     //Get all containers details by ID.
     IContainer GetContainerDetails(int containerId, int containerType);
@@ -96,7 +96,7 @@ namespace Dalnotix.Synchronization.Common.Storage
 
     IContainerItems GetContainerItems(int containerId, int containerType, int? folderID, int? pageNo, int? pageSize, int? recursive = 0, string nameContains = null);
 
-    IEnumerable<IFileUploadTokenInfo> UploadFiles(int containerId, int containerType, int folderid, IEnumerable<string> files, int accountId, int userId, int documentId, string s3Bucket, string token);
+    IEnumerable<IFileUploadTokenInfo> UploadFiles(int containerId, int containerType, int folderid, IEnumerable<string> files, int accountId, int userId, int documentId, string s3Bucket, string token, long uploadLimit = -1);
 
     bool PreconditionCheckForUpload(int containerId, long fileSize);
 

@@ -106,6 +106,7 @@ namespace Dalnotix.Synchronization.Framework.Helpers
                 return true;
             }
 
+            UserSetting setting = database.UserSettingRepository.GetActiveUserSetting();
             using (var taskRunner = getInternalFSActivityNotifier(containerId, filePath, FileSystemActivity.FileCreation))
             {
                 AddToUpdateBucket(filePath, false);
@@ -113,11 +114,10 @@ namespace Dalnotix.Synchronization.Framework.Helpers
                 try
                 {
                     string url = Provider.GetDownloadURL(containerId, (int)container.ContainerType, documentId, false, false);
-                    Provider.DownloadFile(url, downloadPath);
+                    Provider.DownloadFile(url, downloadPath, setting == null ? -1 : setting.DownloadLimit);
 
                     if (File.Exists(filePath))
                     {
-                        UserSetting setting = database.UserSettingRepository.GetActiveUserSetting();
                         bool serverVersionWins = setting != null && setting.Conflict == (long)ConflictSettings.ReplaceWithServerVersion;
                         if (localDocument == null || (!serverVersionWins && !string.Equals(localDocument.ItemHash, FileDirectoryPath.ComputeHash(filePath))))
                         {

@@ -272,8 +272,9 @@ namespace JaldeRio.WebApi.sdk
         /// <param name="documentId">The document id (0 for a new document)</param>
         /// <param name="s3Bucket">The account's bucket</param>
         /// <param name="token">A "fileId_revisionId" token from GetMultipleFileAndRevisionsId, or empty to get new ids</param>
+        /// <param name="uploadLimit">The user's upload limit in KB per second (-1 or 0: no limit)</param>
         /// <returns>The upload's information (its FileToken), or null when no ids could be had</returns>
-        public dao.UploadFileInformation uploadFile(string containerId, int userId, int folderid, string file, string accountId, int documentId, string s3Bucket, string token)
+        public dao.UploadFileInformation uploadFile(string containerId, int userId, int folderid, string file, string accountId, int documentId, string s3Bucket, string token, long uploadLimit = -1)
         {
             int fileId = 0, revisionId = 0;
             string[] ids = string.IsNullOrEmpty(token) ? new string[0] : System.IO.Path.GetFileNameWithoutExtension(token).Split('_');
@@ -283,7 +284,7 @@ namespace JaldeRio.WebApi.sdk
             }
             if (fileId == 0 || revisionId == 0) { return null; }
             ChunkClient.ChunkClient.FileChunkClient.Proxy = Authenticator.Proxy;
-            var chunkClient = new ChunkClient.ChunkClient.FileChunkClient(baseURLFilechunk, baseURLPresignFileChunk);
+            var chunkClient = new ChunkClient.ChunkClient.FileChunkClient(baseURLFilechunk, baseURLPresignFileChunk, uploadLimit);
             var info = new dao.UploadFileInformation(file, containerId, userId, folderid, fileId, revisionId,
                 fileId + "_" + revisionId + Path.GetExtension(file), accountId, s3Bucket, dao.UploadStatus.IN_PROGRESS, 0);
             lock (lockObject)

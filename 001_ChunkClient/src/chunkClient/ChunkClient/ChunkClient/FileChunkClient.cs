@@ -1,10 +1,12 @@
 using ChunkClient.dao;
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Net;
 using System.Security.Cryptography;
+using System.Threading;
 
 namespace ChunkClient.ChunkClient
 {
@@ -19,14 +21,21 @@ namespace ChunkClient.ChunkClient
         private const int MAGIC_HEADER_LENGTH = 64;
         private const string URL_TYPE_PUT = "PUT";
 
+        // uploads under a limit take turns: when (ms of _uploadClock) the bytes sent so far by them are due
+        private static readonly Stopwatch _uploadClock = Stopwatch.StartNew();
+        private static long _uploadsDue;
+
         private readonly string _baseUrl;
         private readonly string _baseUrlPresign;
+        private readonly long _uploadLimit;
         public static WebProxy Proxy = null;
 
-        public FileChunkClient(string baseUrl, string baseUrlPresign)
+        /// <param name="uploadLimit">The user's upload limit in KB per second (-1 or 0: no limit)</param>
+        public FileChunkClient(string baseUrl, string baseUrlPresign, long uploadLimit = -1)
         {
             _baseUrl = baseUrl;
             _baseUrlPresign = baseUrlPresign;
+            _uploadLimit = uploadLimit;
         }
 
         /// <summary>
@@ -109,7 +118,7 @@ namespace ChunkClient.ChunkClient
             return data;
         }
 
-        private static void PutChunk(string url, byte[] data)
+        private void PutChunk(string url, byte[] data)
         {
             var request = (HttpWebRequest)WebRequest.Create(url);
             if (Proxy != null)
@@ -118,9 +127,25 @@ namespace ChunkClient.ChunkClient
             request.Method = URL_TYPE_PUT;
             request.ContentType = "application/octet-stream";
             request.ContentLength = data.Length;
+            request.AllowWriteStreamBuffering = _uploadLimit <= 0; // a limited upload goes out as it is written
             using (var body = request.GetRequestStream())
             {
-                body.Write(data, 0, data.Length);
+                int blockSize = _uploadLimit > 0 ? (int)Math.Min(data.Length, _uploadLimit * 1024) : data.Length;
+                for (int offset = 0; offset < data.Length; offset += blockSize)
+                {
+                    int count = Math.Min(blockSize, data.Length - offset);
+                    body.Write(data, offset, count);
+                    if (_uploadLimit > 0)
+                    {
+                        // keep the uploads to the limit: wait until these bytes are due
+                        long due;
+                        lock (_uploadClock)
+                        {
+                            due = _uploadsDue = Math.Max(_uploadsDue, _uploadClock.ElapsedMilliseconds) + count * 1000L / (_uploadLimit * 1024);
+                        }
+                        Thread.Sleep((int)Math.Max(0, due - _uploadClock.ElapsedMilliseconds));
+                    }
+                }
             }
 
             using (request.GetResponse())

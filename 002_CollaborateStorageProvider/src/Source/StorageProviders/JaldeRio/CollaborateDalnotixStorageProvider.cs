@@ -902,10 +902,11 @@ namespace Dalnotix.Synchronization.Collaborate
         /// <param name="documentId">The document Id</param>
         /// <param name="s3Bucket">The s3 Bucket</param>
         /// <param name="token">The Token</param>
+        /// <param name="uploadLimit">The user's upload limit in KB per second (-1 or 0: no limit)</param>
         /// <returns>The collaborate Token Information</returns>
-        public IEnumerable<IFileUploadTokenInfo> UploadFiles(int containerId, int containerType, int folderid, IEnumerable<string> files, int accountId, int userId, int documentId, string s3Bucket, string token)
+        public IEnumerable<IFileUploadTokenInfo> UploadFiles(int containerId, int containerType, int folderid, IEnumerable<string> files, int accountId, int userId, int documentId, string s3Bucket, string token, long uploadLimit = -1)
         {
-            UploadFileInformation uploadResult = this.uploader.uploadFile(containerId.ToString(), userId, folderid, files.First(), accountId.ToString(), documentId, s3Bucket, token);
+            UploadFileInformation uploadResult = this.uploader.uploadFile(containerId.ToString(), userId, folderid, files.First(), accountId.ToString(), documentId, s3Bucket, token, uploadLimit);
             List<IFileUploadTokenInfo> filetokenlist = new List<IFileUploadTokenInfo>();
             if (uploadResult != null)
             {
@@ -984,9 +985,9 @@ namespace Dalnotix.Synchronization.Collaborate
         }
 
         /// <inheritdoc/>
-        public void DownloadFile(string url, string path)
+        public void DownloadFile(string url, string path, long downloadLimit = -1)
         {
-            this.proxy.DownloadFile(url, path);
+            this.proxy.DownloadFile(url, path, downloadLimit);
         }
 
         /// <inheritdoc/>

@@ -208,7 +208,7 @@ namespace Dalnotix.Synchronization.Framework.Helpers
                     {
                         Task.Factory.StartNew(() => Provider.UploadFiles(containerId, (int)Job.ContainerType, folderid, new List<string> { filepath },
                                                                          accountBucketInfo.AccountId, Convert.ToInt32(userId), Convert.ToInt32(documentid),
-                                                                         accountBucketInfo.S3BucketName, token));
+                                                                         accountBucketInfo.S3BucketName, token, userSettings == null ? -1 : userSettings.UploadLimit));
                     }
                     catch (PermissionDeniedException ex)
                     {
