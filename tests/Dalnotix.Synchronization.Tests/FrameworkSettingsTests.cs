@@ -1,9 +1,11 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using Dalnotix.Synchronization.Common.Eventing;
 using Dalnotix.Synchronization.Common.Models;
 using Dalnotix.Synchronization.Common.Storage.Entities;
 using Dalnotix.Synchronization.Framework;
@@ -86,6 +88,48 @@ namespace Dalnotix.Synchronization.Tests
             FrameworkTests.waitUntil(() => SyncFrameworkInitializer.Provider.GetContainerItems(Tower, 0, Specs, 1, 100).Documents.Any(d => d.DocumentName == notes),
                 "the other file to upload");
             Assert.DoesNotContain(SyncFrameworkInitializer.Provider.GetContainerItems(Tower, 0, Specs, 1, 100).Documents, d => d.DocumentName == draft);
+        }
+
+        [Fact]
+        public void BandwidthLimits_PaceTheNextUpload_AndTheNextDownload()
+        {
+            // 192 KB at 64 KB per second: 3 s each way (unlimited, about a second here); new bytes, so that every chunk is sent
+            byte[] scanBytes = new byte[192 * 1024];
+            new Random().NextBytes(scanBytes);
+            SyncContainer tower = FrameworkTests.signInWithTower("ann@acme.test", "ann-pass-1", _syncRoot);
+            FrameworkTests.selectWhole(tower);
+            string scan = FrameworkTests.unique("scan") + ".bin", scanPath = Path.Combine(_syncRoot, "Harbour Tower", "Specs", scan);
+            FrameworkTests.waitUntil(() => Directory.Exists(Path.GetDirectoryName(scanPath)) && new ContainerHelper().AreAllContainersSynced(), "the project to be synced");
+
+            // the upload is timed from its job, past the local change detection
+            UserSettingHelper settings = new UserSettingHelper();
+            Stopwatch clock = new Stopwatch();
+            EventHandler onJobAdded = (o, e) => { if (((QueueItemEventArgs)e).Job.SourcePath == scanPath) clock.Start(); };
+            EventManager.JobAdded += onJobAdded;
+            try
+            {
+                Assert.True(settings.ChangeUploadLimit(64)); // ApplyBandwidthSettingsCommand
+                File.WriteAllBytes(scanPath, scanBytes);
+                FrameworkTests.waitUntil(() => SyncFrameworkInitializer.Provider.GetContainerItems(Tower, 0, Specs, 1, 100).Documents.Any(d => d.DocumentName == scan),
+                    "the file to upload");
+                Assert.True(clock.Elapsed >= TimeSpan.FromSeconds(2.5), "the upload took " + clock.Elapsed);
+
+                // the file comes down to an empty sync folder
+                SyncFrameworkInitializer.Logout(true);
+                Directory.Delete(_syncRoot, true);
+                tower = FrameworkTests.signInWithTower("ann@acme.test", "ann-pass-1", _syncRoot);
+                Assert.True(settings.ChangeDownloadLimit(64));
+                clock.Restart();
+                FrameworkTests.selectWhole(tower);
+                FrameworkTests.waitUntil(() => File.Exists(scanPath), "the file to download");
+                Assert.True(clock.Elapsed >= TimeSpan.FromSeconds(2.5), "the download took " + clock.Elapsed);
+            }
+            finally
+            {
+                EventManager.JobAdded -= onJobAdded;
+                settings.ChangeUploadLimit(-1);
+                settings.ChangeDownloadLimit(-1);
+            }
         }
 
         [Fact]
