@@ -23,7 +23,7 @@ namespace JaldeRioServer
     {
         // Error codes of the service's error contract ({ErrorCode, ErrorMessage}).
         const int InvalidToken = 1, InvalidCredentials = 2, WrongPin = 5, NotFound = 10, NoPermission = 18, AlreadyExists = 20, BadRequest = 21,
-            InvalidProject = 47, InvalidObject = 51;
+            InvalidProject = 47, InvalidObject = 51, AccountLocked = 92;
 
         static readonly JsonSerializerOptions Json = new JsonSerializerOptions { PropertyNamingPolicy = null, Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
 
@@ -80,7 +80,15 @@ namespace JaldeRioServer
                     {
                         user.FailedLogins++;
                     }
-                    return Error(401, InvalidCredentials, "Invalid credentials", "RemainingLoginAttemptCount", user == null ? 0 : Math.Max(0, 5 - user.FailedLogins));
+                    if (user == null || user.FailedLogins < 5)
+                    {
+                        return Error(401, InvalidCredentials, "Invalid credentials", "RemainingLoginAttemptCount", user == null ? 0 : 5 - user.FailedLogins);
+                    }
+                }
+                // The wrong password that leaves no attempt locks the account; it stays refused, the right password too.
+                if (user.FailedLogins >= 5)
+                {
+                    return Error(401, AccountLocked, "Your account is locked after too many failed sign-in attempts");
                 }
                 user.FailedLogins = 0;
                 return SignIn(store, user);
@@ -116,7 +124,36 @@ namespace JaldeRioServer
                 {
                     return Error(400, 139, "Single sign-on is not enabled for this user");
                 }
-                return Ok(new { SigninRequestURL = user.SSOUrl, SamlResponseURL = BaseUrl(c) + "/api/User/AuthorizeSAMLResponse" });
+                return Ok(new { SigninRequestURL = BaseUrl(c) + user.SSOUrl, SamlResponseURL = BaseUrl(c) + "/api/User/AuthorizeSAMLResponse" });
+            });
+
+            // The identity provider's sign-in page of an SSO user (its SSOUrl, a path here): it posts a SAML response for the
+            // user to the service's SAML address, as a provider does once the user has signed in with it.
+            map("GET", "/sso/{name}", c =>
+            {
+                User user = store.Users.FirstOrDefault(u => u.SSOUrl == c.Request.Path);
+                if (user == null)
+                {
+                    return Error(404, NotFound, "No such sign-in page");
+                }
+                string response = Convert.ToBase64String(Encoding.UTF8.GetBytes("<samlp:Response xmlns:samlp=\"urn:oasis:names:tc:SAML:2.0:protocol\" ID=\"_"
+                    + Guid.NewGuid().ToString("N") + "\"><saml:Assertion xmlns:saml=\"urn:oasis:names:tc:SAML:2.0:assertion\"><saml:Subject><saml:NameID>"
+                    + user.UserName + "</saml:NameID></saml:Subject></saml:Assertion></samlp:Response>"));
+                store.SamlResponses[response] = user;
+                return Results.Content("<html><body onload=\"document.forms[0].submit()\"><form method=\"post\" action=\"" + BaseUrl(c) + "/api/User/AuthorizeSAMLResponse\">"
+                    + "<input type=\"hidden\" id=\"SAMLResponse\" name=\"SAMLResponse\" value=\"" + response + "\"/><input type=\"submit\" value=\"Continue\"/></form></body></html>", "text/html");
+            });
+
+            // Sign-in of an SSO user with a SAML response that the sign-in page handed out for that user.
+            api("POST", "/User/AuthorizeSAMLResponse", c =>
+            {
+                JsonNode body = JsonNode.Parse(Body(c));
+                User user;
+                if (!store.SamlResponses.TryGetValue((string)body["SAMLResponse"] ?? string.Empty, out user) || !string.Equals(user.UserName, (string)body["Email"], StringComparison.OrdinalIgnoreCase))
+                {
+                    return Error(401, 130, "Invalid SAML response");
+                }
+                return SignIn(store, user);
             });
 
             // Auto sign-in of an SSO user with the token of an earlier sign-in.

@@ -115,6 +115,7 @@ namespace JaldeRioServer
         public readonly List<Change> Changes = new List<Change>();
         public readonly Dictionary<string, User> Tokens = new Dictionary<string, User>();
         public readonly HashSet<string> PendingPin = new HashSet<string>();
+        public readonly Dictionary<string, User> SamlResponses = new Dictionary<string, User>();
         public readonly HashSet<int> Linked = new HashSet<int>();
         public readonly Dictionary<string, byte[]> Objects = new Dictionary<string, byte[]>();
         public readonly Dictionary<string, string[]> Presigned = new Dictionary<string, string[]>();

@@ -6,6 +6,7 @@ using System.Linq;
 using System.Net.Http;
 using System.Text;
 using System.Text.Json.Nodes;
+using System.Text.RegularExpressions;
 using System.Threading;
 using Dalnotix.Synchronization.Common.Models;
 using Dalnotix.Synchronization.Common.Storage.Entities;
@@ -151,6 +152,41 @@ namespace Dalnotix.Synchronization.Tests
             Assert.Equal(LoginState.Failed, SyncFrameworkInitializer.Login("ann@acme.test", "not-her-password", true));
             Assert.StartsWith("Invalid credentials", SyncFrameworkInitializer.Framework.AuthenticationFailureReason);
             Assert.False(SyncFrameworkInitializer.Framework.IsAccountLocked);
+        }
+
+        [Fact]
+        public void Login_TheWrongPasswordThatUsesTheLastAttempt_LocksTheAccount_TheRightOneIsRefusedThen()
+        {
+            // eve@acme.test is this test's own: no other test signs her in.
+            for (int attempt = 1; attempt <= 5; attempt++)
+            {
+                Assert.Equal(LoginState.Failed, SyncFrameworkInitializer.Login("eve@acme.test", "not-her-password", true));
+                Assert.Equal(attempt == 5, SyncFrameworkInitializer.Framework.IsAccountLocked);
+            }
+            Assert.Equal(LoginState.Failed, SyncFrameworkInitializer.Login("eve@acme.test", "eve-pass-1", true));
+            Assert.True(SyncFrameworkInitializer.Framework.IsAccountLocked); // LoginUserCommand shows the reason on the sign-in page
+            Assert.StartsWith("Your account is locked", SyncFrameworkInitializer.Framework.AuthenticationFailureReason);
+        }
+
+        [Fact]
+        public void LoginViaSSO_WithTheSamlResponseOfTheSignInPage_SignsIn_AnyOtherIsRefused()
+        {
+            // LoginUserCommand: the SSO details, then IDPWindow's browser on the sign-in page, which posts the
+            // SAMLResponse field to the SAML address.
+            string message;
+            ISSOClientInfo sso = SyncFrameworkInitializer.GetSSOInfo("dee@acme.test", out message);
+            string page;
+            using (HttpClient browser = new HttpClient())
+            {
+                page = browser.GetStringAsync(sso.SigninRequestURL).Result;
+            }
+            Assert.Contains("action=\"" + sso.SamlResponseURL + "\"", page);
+            string samlValue = Regex.Match(page, "name=\"SAMLResponse\" value=\"([^\"]+)\"").Groups[1].Value;
+
+            Assert.Equal(LoginState.Failed, SyncFrameworkInitializer.LoginViaSSO("dee@acme.test", Convert.ToBase64String(Encoding.UTF8.GetBytes("<samlp:Response/>"))));
+            Assert.Equal(LoginState.Failed, SyncFrameworkInitializer.LoginViaSSO("ann@acme.test", samlValue));
+            Assert.Equal(LoginState.FullyAuthenticated, SyncFrameworkInitializer.LoginViaSSO("dee@acme.test", samlValue));
+            Assert.Equal("dee@acme.test", SyncFrameworkInitializer.DbHelper.UserRepository.GetActiveUser().Login);
         }
     }
 }
