@@ -11,7 +11,25 @@ namespace Mirrorplus.FrameWork.LogManagement
     {
         General,
         Application,
-        Error
+        Error,
+        ERROR,
+        Exception,
+        GeneralException,
+        SERVICE_ERROR,
+        Critical,
+        Warning,
+        Info,
+        Information,
+        INFORMATION,
+        Debug,
+        DEBUG,
+        DebugLog,
+        QA,
+        WebApi,
+        sdkRFI,
+        DefaultCategory,
+        Platform,
+        Other
     }
 
     /// <summary>
@@ -23,16 +41,16 @@ namespace Mirrorplus.FrameWork.LogManagement
         /// Writes a message under its category, followed by its details.
         /// </summary>
         /// <param name="message">The message</param>
-        /// <param name="category">The category</param>
+        /// <param name="category">The category (a TraceCategoryType, or the exception that is traced)</param>
         /// <param name="details">The details written after the message</param>
-        public static void Trace(string message, TraceCategoryType category = TraceCategoryType.General, params object[] details)
+        public static void Trace(string message, object category = null, params object[] details)
         {
             if (details != null && details.Length > 0)
             {
                 message += " :: " + string.Join(" :: ", details);
             }
 
-            System.Diagnostics.Trace.WriteLine(message, category.ToString());
+            System.Diagnostics.Trace.WriteLine(message, (category ?? TraceCategoryType.General).ToString());
         }
     }
 }

@@ -3,7 +3,7 @@ using JaldeRio.WebApi.sdk.Entities;
 namespace JaldeRio.WebApi.sdk.Common
 {
     /// <summary>
-    /// Encrypts ids and values that go into the web application's links.
+    /// Encrypts and decrypts ids and values that go into the web application's links.
     /// </summary>
     public static class ExtensionClass
     {
@@ -15,6 +15,24 @@ namespace JaldeRio.WebApi.sdk.Common
         public static string EncriptInt(this int value)
         {
             return value.ToString().Encript();
+        }
+
+        public static string Decript(this string value)
+        {
+            return string.IsNullOrEmpty(value) ? value : Utility.MD5Decryption(value, Utility.EncryptionKey.LOG);
+        }
+
+        public static int DecriptInt(this string value)
+        {
+            return int.Parse(value.Decript());
+        }
+
+        /// <summary>
+        /// The text of an enum value's Description attribute.
+        /// </summary>
+        public static string GetCustomDescription(this System.Enum value)
+        {
+            return Utility.GetCustomDescription(value);
         }
     }
 }

@@ -561,6 +561,10 @@ namespace JaldeRio.WebApi.sdk.Entities
         [Description("RFI renamed")]
         UpdateRFISubject = 323,
         [Description("Project Ownership Change")]
-        ProjectOwnershipChange=324
+        ProjectOwnershipChange=324,
+        // Which activities an activity list or export asks for (its actType).
+        ALL,
+        WebApp,
+        Latest
     }
 }

@@ -24,6 +24,8 @@ namespace JaldeRio.FileAPI
         public int ProjectId { get; set; }
         public string RelativeFolder { get; set; }
         public double FileSize { get; set; }
+        public double TotalSize { get; set; }
+        public double CurrentSize { get; set; }
         public int NumberOfSegments { get; set; }
         public long ChunkSize { get; set; }
         public bool FetchDocumentId { get; set; }
@@ -43,12 +45,12 @@ namespace JaldeRio.FileAPI
         /// <summary>
         /// Raised before the upload to set the file's upload location.
         /// </summary>
-        public event EventHandler GetUploadParams;
+        public event Action GetUploadParams;
 
         /// <summary>
         /// Raised before the upload to check the storage space.
         /// </summary>
-        public event EventHandler GetAvailableSpace;
+        public event Action GetAvailableSpace;
 
         internal event EventHandler Changed;
 
@@ -84,9 +86,9 @@ namespace JaldeRio.FileAPI
         internal void PrepareUpload()
         {
             if (GetUploadParams != null)
-                GetUploadParams(this, EventArgs.Empty);
+                GetUploadParams();
             if (GetAvailableSpace != null)
-                GetAvailableSpace(this, EventArgs.Empty);
+                GetAvailableSpace();
         }
 
         private void OnChanged()

@@ -67,7 +67,14 @@ namespace JaldeRio.WebApi.sdk.Entities
 		noPermission = 3,
 		DuplicateData = 4,
 		SUCCESS = Successful,
-		FAILED = Failed
+		FAILED = Failed,
+		Success = Successful,
+		Sucess = Successful,
+		Successfull = Successful,
+		OK = Successful,
+		Ok = Successful,
+		Error = Failed,
+		PartialSuccess = 5
 	}
 	#endregion
 
@@ -336,6 +343,7 @@ namespace JaldeRio.WebApi.sdk.Entities
 	{
         None = 0,
 		Error = 1,
+		Failed = Error,
 		Completed = 2,
 		Uploading = 3,
 		Initializing = 4,
