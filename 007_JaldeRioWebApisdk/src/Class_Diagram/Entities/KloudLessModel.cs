@@ -1,4 +1,3 @@
-using JaldeRio.WebApi.shared;
 using System.Xml.Serialization;
 using System.Xml.Schema;
 

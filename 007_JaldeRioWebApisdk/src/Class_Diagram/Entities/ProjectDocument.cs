@@ -3,7 +3,6 @@ using System.Collections.Generic;
 
 using System.Xml.Serialization;
 using System.Xml.Schema;
-using JaldeRio.WebApi.shared;
 
 namespace JaldeRio.WebApi.sdk.Entities
 {

@@ -2,7 +2,6 @@ using System;
 using System.Xml.Serialization;
 using System.Xml.Schema;
 using System.Xml;
-using JaldeRio.WebApi.shared;
 
 namespace JaldeRio.WebApi.sdk.Entities
 {

@@ -11,4 +11,11 @@ namespace CustomWorkflow.Models
 
         public List<KeyValuePair<string, string>> ClientInvokeHeader { get; set; }
     }
+
+    /// <summary>
+    /// The workflow designer's data for a workflow type.
+    /// </summary>
+    public class WorkflowData
+    {
+    }
 }

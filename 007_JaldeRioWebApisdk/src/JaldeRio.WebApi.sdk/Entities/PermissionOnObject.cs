@@ -24,9 +24,11 @@ namespace JaldeRio.WebApi.sdk.Entities
 
     public class MoveFolderResponse : ResponseBase
     {
+        public int id { get; set; }
     }
 
     public class MoveDocumentResponse : ResponseBase
     {
+        public int id { get; set; }
     }
 }

@@ -31,6 +31,9 @@ namespace JaldeRio.WebApi.sdk.Entities
     [Serializable]
     public class UserInfo : User
     {
+        public string Password { get; set; }
+
+        public bool isGuestUser { get; set; }
     }
 
     /// <summary>
@@ -40,5 +43,9 @@ namespace JaldeRio.WebApi.sdk.Entities
     public class UserDetails : User
     {
         public string ServerToken { get; set; }
+
+        public User CurrentUser { get; set; }
+
+        public ContactDetails contact { get; set; }
     }
 }

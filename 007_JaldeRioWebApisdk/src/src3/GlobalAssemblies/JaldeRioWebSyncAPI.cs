@@ -4,7 +4,6 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Bson;
 using Newtonsoft.Json.Linq;
 using JaldeRio.WebApi.sdk.Entities;
-using JaldeRio.WebApi.sdk.Models;
 
 namespace JaldeRio.WebApi.sdk
 {

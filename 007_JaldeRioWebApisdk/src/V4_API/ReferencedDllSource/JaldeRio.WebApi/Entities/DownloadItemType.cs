@@ -1,5 +1,4 @@
 using System.ComponentModel;
-using Cyvaro.FrameWork;
 
 namespace JaldeRio.WebApi.sdk.Entities
 {

@@ -1,8 +1,5 @@
 using System;
 using JaldeRio.WebApi.sdk.Entities;
-using JaldeRio.WebApi.sdk.Functions;
-using JaldeRio.WebApi.sdk.Configuration;
-using JaldeRio.WebApi.sdk.Data;
 
 
 namespace JaldeRio.WebApi.sdk.Entities

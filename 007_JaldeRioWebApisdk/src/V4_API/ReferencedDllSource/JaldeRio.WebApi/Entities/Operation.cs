@@ -1,0 +1,7 @@
+namespace JaldeRio.WebApi.sdk.Entities
+{
+    public enum Operation
+    {
+        Create = 0
+    }
+}
