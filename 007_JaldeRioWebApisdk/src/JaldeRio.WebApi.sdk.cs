@@ -581,7 +581,7 @@ namespace JaldeRio.WebApi.sdk
                 Dictionary<string, string> additionalPara = new System.Collections.Generic.Dictionary<string, string>();
                 if (pwUserId > 0)
                 {
-                    serverToken = Common.ExtensionClass.MD5Encryption(pwUserId.ToString(), Common.EncryptionKey.LOG);
+                    serverToken = Entities.Utility.MD5Encryption(pwUserId.ToString(), Entities.Utility.EncryptionKey.LOG);
                 }
                 additionalPara.Add("ServerToken", serverToken);
                 additionalPara.Add("ModuleId", "");

@@ -5,8 +5,6 @@ using JaldeRio.WebApi.sdk.Entities;
 using System.Collections.Generic;
 using Mirrorplus.FrameWork.LogManagement;
 using System.Linq;
-using Mirrorplus.FrameWork.TransferManager;
-using Mirrorplus.FrameWork.Entities;
 using Mirrorplus.FrameWork;
 
 namespace JaldeRio.WebApi.sdk

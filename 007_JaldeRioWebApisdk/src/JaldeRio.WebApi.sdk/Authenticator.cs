@@ -118,6 +118,20 @@ namespace JaldeRio.WebApi.sdk
         }
 
         /// <summary>
+        /// Signs in the user that a share registered (a guest), with the share's link.
+        /// </summary>
+        public static GetUserDetailsResponse LoginRENTANOUser(string loginId, string password, string hyperLink, int? minutesExpired, bool isGuestUser, int shareResponseStatus = 0)
+        {
+            LoginUserResponse login = SignIn("/Login", new { Email = loginId, Password = password, HyperLink = hyperLink, MinutesExpired = minutesExpired, IsGuestUser = isGuestUser, ShareResponseStatus = shareResponseStatus, AppSource = AppSource });
+            if (login.Status != ResponseStatus.Successful)
+            {
+                return new GetUserDetailsResponse { Status = login.Status, Error = login.Error, HttpStatusCode = login.HttpStatusCode };
+            }
+
+            return new GetUserDetailsResponse(new UserDetails { CurrentUser = CurrentUser }) { Status = login.Status, HttpStatusCode = login.HttpStatusCode };
+        }
+
+        /// <summary>
         /// Checks the signed-in user's PIN.
         /// </summary>
         public static LoginUserResponse ValidatePIN(string pin, int appId)

@@ -9,15 +9,11 @@ using Mirrorplus.FrameWork.LogManagement;
 using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
 using System.Net.Security;
-using JaldeRio.WebApi.sdk.Entities.Chunk;
 using System.Security.Cryptography.Xml;
-using JaldeRio.WebApi.sdk.Entities.Login;
 using JaldeRio.WebApi.sdk.Common;
 using System.Text.RegularExpressions;
 using CustomWorkflow;
-using JaldeRio.WebApi.sdk.Entities.ContactGroups;
 using System.Runtime.Serialization.Json;
-using JaldeRio.WebApi.sdk.Enums;
 using JaldeRio.WebApi.sdk.Entities.ContactGroup;
 using ChunkClient;
 using System.Collections;
@@ -59,9 +55,9 @@ namespace JaldeRio.WebApi.sdk
             try
             {
 
-                HttpHelper httpHelper = new HttpHelper(EmailHandler.QueueType.Registraton);
+                HttpHelper httpHelper = new HttpHelper();
 
-                using (var httpResponse = httpHelper.InvokeService("/ARCSSOAuthentication/GetGroups", "GET", null, headers, payload, out errorMessage, (int)PINProductSelectionType.Project, isApplyEncryptDecrypt: true, curapi: ExternalAPIs.CollaborationAPI))
+                using (var httpResponse = httpHelper.InvokeService("/ARCSSOAuthentication/GetGroups", "GET", null, headers, payload, out errorMessage, 2, true, ExternalAPIs.CollaborationAPI))
                 {
                     if (string.IsNullOrEmpty(errorMessage))
                     {
@@ -127,9 +123,9 @@ namespace JaldeRio.WebApi.sdk
 
                 var payload = new Dictionary<string, string>();
 
-                HttpHelper httpHelper = new HttpHelper(EmailHandler.QueueType.Registraton);
+                HttpHelper httpHelper = new HttpHelper();
 
-                using (var httpResponse = httpHelper.InvokeService(GroupResource, "GET", null, headers, payload, out errorMessage, (int)PINProductSelectionType.Project, isApplyEncryptDecrypt: true, curapi: ExternalAPIs.CollaborationAPI))
+                using (var httpResponse = httpHelper.InvokeService(GroupResource, "GET", null, headers, payload, out errorMessage, 2, true, ExternalAPIs.CollaborationAPI))
                 {
                     if (string.IsNullOrEmpty(errorMessage))
                     {
@@ -183,9 +179,9 @@ namespace JaldeRio.WebApi.sdk
 
                 var payload = new Dictionary<string, string>();
 
-                HttpHelper httpHelper = new HttpHelper(EmailHandler.QueueType.Registraton);
+                HttpHelper httpHelper = new HttpHelper();
 
-                using (var httpResponse = httpHelper.InvokeService(GroupResource, "GET", null, headers, payload, out errorMessage, (int)PINProductSelectionType.Project, isApplyEncryptDecrypt: true, curapi: ExternalAPIs.CollaborationAPI))
+                using (var httpResponse = httpHelper.InvokeService(GroupResource, "GET", null, headers, payload, out errorMessage, 2, true, ExternalAPIs.CollaborationAPI))
                 {
                     if (string.IsNullOrEmpty(errorMessage))
                     {
@@ -254,9 +250,9 @@ namespace JaldeRio.WebApi.sdk
 
             try
             {
-                HttpHelper httpHelper = new HttpHelper(EmailHandler.QueueType.Registraton);
+                HttpHelper httpHelper = new HttpHelper();
 
-                using (var httpResponse = httpHelper.InvokeService(GroupMemberResource, "GET", null, headers, payload, out errorMessage, (int)PINProductSelectionType.Project, isApplyEncryptDecrypt: true, curapi: ExternalAPIs.CollaborationAPI))
+                using (var httpResponse = httpHelper.InvokeService(GroupMemberResource, "GET", null, headers, payload, out errorMessage, 2, true, ExternalAPIs.CollaborationAPI))
                 {
                     if (string.IsNullOrEmpty(errorMessage))
                     {
@@ -320,9 +316,9 @@ namespace JaldeRio.WebApi.sdk
                 var serializedSelectionResult = JsonConvert.SerializeObject(selectionParam);
                 headers.Add("selection", serializedSelectionResult);
                 var serializedGroupDetails = JsonConvert.SerializeObject(GroupDetails);
-                HttpHelper httpHelper = new HttpHelper(EmailHandler.QueueType.Registraton);
+                HttpHelper httpHelper = new HttpHelper();
 
-                using (var httpResponse = httpHelper.InvokeService(GroupResource, "POST", serializedGroupDetails, headers, null, out errorMessage, (int)PINProductSelectionType.Project, isApplyEncryptDecrypt: true, curapi: ExternalAPIs.CollaborationAPI))
+                using (var httpResponse = httpHelper.InvokeService(GroupResource, "POST", serializedGroupDetails, headers, null, out errorMessage, 2, true, ExternalAPIs.CollaborationAPI))
                 {
                     return new CreateUpdateGroupResponse
                     {
@@ -359,8 +355,8 @@ namespace JaldeRio.WebApi.sdk
                 Dictionary<string, string> headers = new Dictionary<string, string>();
                 headers.Add("GroupId", GroupId.ToString());
                 headers.Add("product", "RENTANO");
-                HttpHelper httpHelper = new HttpHelper(EmailHandler.QueueType.Registraton);
-                using (var httpResponse = httpHelper.InvokeService(GroupResource, "POST", null, headers, null, out errorMessage, (int)PINProductSelectionType.Project, isApplyEncryptDecrypt: true, curapi: ExternalAPIs.CollaborationAPI))
+                HttpHelper httpHelper = new HttpHelper();
+                using (var httpResponse = httpHelper.InvokeService(GroupResource, "POST", null, headers, null, out errorMessage, 2, true, ExternalAPIs.CollaborationAPI))
                 {
                     return new DeleteGroupResponse
                     {
@@ -418,9 +414,9 @@ namespace JaldeRio.WebApi.sdk
                 payload.Add("SortOrder", SortOrder);
 
                 var serializedgroupMembers = JsonConvert.SerializeObject(contacts);
-                HttpHelper httpHelper = new HttpHelper(EmailHandler.QueueType.Registraton);
+                HttpHelper httpHelper = new HttpHelper();
 
-                using (var httpResponse = httpHelper.InvokeService("/GroupMember/ExportGroup", "POST", serializedgroupMembers, headers, payload, out errorMessage, (int)PINProductSelectionType.Project, isApplyEncryptDecrypt: true, curapi: ExternalAPIs.CollaborationAPI))
+                using (var httpResponse = httpHelper.InvokeService("/GroupMember/ExportGroup", "POST", serializedgroupMembers, headers, payload, out errorMessage, 2, true, ExternalAPIs.CollaborationAPI))
                 {
                     if (string.IsNullOrEmpty(errorMessage))
                     {
@@ -466,9 +462,9 @@ namespace JaldeRio.WebApi.sdk
                 headers.Add("appId", appId.ToString());
                 var serializedUser = JsonConvert.SerializeObject(userDetails);
 
-                HttpHelper httpHelper = new HttpHelper(EmailHandler.QueueType.Registraton);
+                HttpHelper httpHelper = new HttpHelper();
 
-                using (var httpResponse = httpHelper.InvokeService(RegistrationResource, "POST", serializedUser, headers, null, out errorMessage, (int)PINProductSelectionType.Project, isApplyEncryptDecrypt: true, curapi: ExternalAPIs.CollaborationAPI))
+                using (var httpResponse = httpHelper.InvokeService(RegistrationResource, "POST", serializedUser, headers, null, out errorMessage, 2, true, ExternalAPIs.CollaborationAPI))
                 {
                     return new CreateRENTANOAccountResponse
                     {
@@ -508,9 +504,9 @@ namespace JaldeRio.WebApi.sdk
                 var serializedUser = JsonConvert.SerializeObject(userDetails);
                 string sRENTANOProjectGuestUserDetials = userDetails.Password;
 
-                HttpHelper httpHelper = new HttpHelper(EmailHandler.QueueType.Registraton);
+                HttpHelper httpHelper = new HttpHelper();
 
-                using (var httpResponse = httpHelper.InvokeService(RegistrationResource, "POST", serializedUser, headers, null, out errorMessage, (int)PINProductSelectionType.Project, isApplyEncryptDecrypt: true, curapi: ExternalAPIs.CollaborationAPI))
+                using (var httpResponse = httpHelper.InvokeService(RegistrationResource, "POST", serializedUser, headers, null, out errorMessage, 2, true, ExternalAPIs.CollaborationAPI))
                 {
                     if (httpResponse.StatusCode == HttpStatusCode.Accepted || httpResponse.StatusCode == HttpStatusCode.OK)
                     {
@@ -571,8 +567,8 @@ namespace JaldeRio.WebApi.sdk
                 var errorMessage = string.Empty;
                 int userCount = 0;
                 var serializedUser = JsonConvert.SerializeObject(clientinfo);
-                HttpHelper httpHelper = new HttpHelper(EmailHandler.QueueType.Registraton);
-                using (var httpResponse = httpHelper.InvokeService("/Registration/InsertClientInfo", "POST", serializedUser, headers, null, out errorMessage, (int)PINProductSelectionType.Project, isApplyEncryptDecrypt: true, curapi: ExternalAPIs.CollaborationAPI))
+                HttpHelper httpHelper = new HttpHelper();
+                using (var httpResponse = httpHelper.InvokeService("/Registration/InsertClientInfo", "POST", serializedUser, headers, null, out errorMessage, 2, true, ExternalAPIs.CollaborationAPI))
                 {
                     if (string.IsNullOrEmpty(errorMessage))
                     {
@@ -604,9 +600,9 @@ namespace JaldeRio.WebApi.sdk
             {
                 var errorMessage = string.Empty;
                 var serializedinProgressProject = JsonConvert.SerializeObject(projectInfo);
-                HttpHelper httpHelper = new HttpHelper(EmailHandler.QueueType.Registraton);
+                HttpHelper httpHelper = new HttpHelper();
 
-                using (var httpResponse = httpHelper.InvokeService("/Project/CreateUpdateProject", "POST", serializedinProgressProject, null, null, out errorMessage, (int)PINProductSelectionType.Project, isApplyEncryptDecrypt: true, curapi: ExternalAPIs.CollaborationAPI))
+                using (var httpResponse = httpHelper.InvokeService("/Project/CreateUpdateProject", "POST", serializedinProgressProject, null, null, out errorMessage, 2, true, ExternalAPIs.CollaborationAPI))
                 {
                     int actualProjectID = 0;
                     var locationurlInfo = httpResponse.Headers["Location"].Split('?');
@@ -647,8 +643,8 @@ namespace JaldeRio.WebApi.sdk
                 Dictionary<string, string> headers = new Dictionary<string, string>();
                 headers.Add("pinProjectId", pinProjectId.ToString());
                 headers.Add("UserId", UserId.ToString());
-                HttpHelper httpHelper = new HttpHelper(EmailHandler.QueueType.Registraton);
-                using (var httpResponse = httpHelper.InvokeService("/Project/ProjectOwnershipChange", "POST", null, headers, null, out errorMessage, (int)PINProductSelectionType.Project, isApplyEncryptDecrypt: true, curapi: ExternalAPIs.CollaborationAPI))
+                HttpHelper httpHelper = new HttpHelper();
+                using (var httpResponse = httpHelper.InvokeService("/Project/ProjectOwnershipChange", "POST", null, headers, null, out errorMessage, 2, true, ExternalAPIs.CollaborationAPI))
                 {
                     return new GetProjectDetailsResponse
                     {
@@ -696,9 +692,9 @@ namespace JaldeRio.WebApi.sdk
 
 
 
-                HttpHelper httpHelper = new HttpHelper(EmailHandler.QueueType.Registraton);
+                HttpHelper httpHelper = new HttpHelper();
 
-                using (var httpResponse = httpHelper.InvokeService(ProjectResource, "POST", serializedprojectInfo, headers, dicProjectId, out errorMessage, (int)PINProductSelectionType.Project, isApplyEncryptDecrypt: true, curapi: ExternalAPIs.CollaborationAPI))
+                using (var httpResponse = httpHelper.InvokeService(ProjectResource, "POST", serializedprojectInfo, headers, dicProjectId, out errorMessage, 2, true, ExternalAPIs.CollaborationAPI))
                 {
                     return new GetProjectDetailsResponse
                     {
@@ -740,9 +736,9 @@ namespace JaldeRio.WebApi.sdk
                 Dictionary<string, string> dicProjectId = new Dictionary<string, string>();
                 addPinProjectIDToHeader(dicProjectId, "pinProjectId", pinProjectId.ToString());
 
-                HttpHelper httpHelper = new HttpHelper(EmailHandler.QueueType.Registraton);
+                HttpHelper httpHelper = new HttpHelper();
 
-                using (var httpResponse = httpHelper.InvokeService("/Project/AddRemoveFavoriteProject", "POST", null, headers, dicProjectId, out errorMessage, (int)PINProductSelectionType.Project, isApplyEncryptDecrypt: true, curapi: ExternalAPIs.CollaborationAPI))
+                using (var httpResponse = httpHelper.InvokeService("/Project/AddRemoveFavoriteProject", "POST", null, headers, dicProjectId, out errorMessage, 2, true, ExternalAPIs.CollaborationAPI))
                 {
                     return new GetProjectDetailsResponse
                     {

@@ -67,12 +67,12 @@ namespace JaldeRio.WebApi.sdk
 
                 using (HttpWebResponse response = new HttpHelper().InvokeService(
                                                    JaldeRioWebApi.ProjectResource,
-                                                   ServiceAction.GET,
+                                                   "GET",
                                                    null,
                                                    urlSegments,
                                                    customHeaders,
                                                    out responseMessage,
-                                                   ContentType.Json,
+                                                   2,
                                                    true,
                                                    ExternalAPIs.CollaborationAPI))
                 {
@@ -145,12 +145,12 @@ namespace JaldeRio.WebApi.sdk
 
                 using (HttpWebResponse response = new HttpHelper().InvokeService(
                                                    JaldeRioWebApi.ProjectResource,
-                                                   ServiceAction.POST,
+                                                   "POST",
                                                    jsonPayload,
                                                    urlSegments,
                                                    customHeaders,
                                                    out responseMessage,
-                                                   ContentType.Json,
+                                                   2,
                                                    true,
                                                    ExternalAPIs.CollaborationAPI))
                 {
@@ -226,7 +226,7 @@ namespace JaldeRio.WebApi.sdk
 
                 using (HttpWebResponse response = new HttpHelper().InvokeService(
                                                                         "/User/ExportInex",
-                                                                        ServiceAction.POST,
+                                                                        "POST",
                                                                         null,
                                                                         urlSegments, customHeaders, out responseMessage))
                 {
@@ -300,7 +300,7 @@ namespace JaldeRio.WebApi.sdk
 
                 using (HttpWebResponse response = new HttpHelper().InvokeService(
                     JaldeRioWebApi.SearchResource,
-                    ServiceAction.POST,
+                    "POST",
                     svcPayload,
                     urlSegments,
                     null,
@@ -361,7 +361,7 @@ namespace JaldeRio.WebApi.sdk
 
                 using (HttpWebResponse response = new HttpHelper().InvokeService(
                                                     JaldeRioWebApi.ProjectResource,
-                                                    ServiceAction.GET,
+                                                    "GET",
                                                     null,
                                                     urlSegments,
                                                     null,
@@ -404,7 +404,7 @@ namespace JaldeRio.WebApi.sdk
 
                 using (HttpWebResponse response = new HttpHelper().InvokeService(
                                                     JaldeRioWebApi.ProjectResource,
-                                                    ServiceAction.GET,
+                                                    "GET",
                                                     null,
                                                     urlSegments,
                                                     null,
@@ -469,7 +469,7 @@ namespace JaldeRio.WebApi.sdk
 
                 using (HttpWebResponse response = new HttpHelper().InvokeService(
                                                    JaldeRioWebApi.ProjectFolderAlertResource,
-                                                   ServiceAction.GET, null, urlSegments, customHeaders,
+                                                   "GET", null, urlSegments, customHeaders,
                                                    out responseMessage))
                 {
                     if (string.IsNullOrEmpty(responseMessage))
@@ -532,12 +532,12 @@ namespace JaldeRio.WebApi.sdk
 
                 using (HttpWebResponse response = new HttpHelper().InvokeService(
                                                    JaldeRioWebApi.ProjectFolderAlertResource,
-                                                   ServiceAction.POST,
+                                                   "POST",
                                                    jsonPayload,
                                                    urlSegments,
                                                    customHeaders,
                                                    out responseMessage,
-                                                   ContentType.Json,
+                                                   2,
                                                    true,
                                                    ExternalAPIs.CollaborationAPI))
                 {
@@ -579,11 +579,11 @@ namespace JaldeRio.WebApi.sdk
                 string responseMessage = string.Empty;
                 using (HttpWebResponse response = new HttpHelper().InvokeService(
                                                    "/HeartBeat/IsAPIAlive",
-                                                    ServiceAction.GET,
+                                                    "GET",
                                                     null,
                                                     null,
                                                     null,
-                                                    out responseMessage, ContentType.Json, true, ExternalAPIs.CollaborationAPI))
+                                                    out responseMessage, 2, true, ExternalAPIs.CollaborationAPI))
                 {
                     if (string.IsNullOrEmpty(responseMessage))
                     {
@@ -665,12 +665,12 @@ namespace JaldeRio.WebApi.sdk
 
                 using (HttpWebResponse response = new HttpHelper().InvokeService(
                                                    JaldeRioWebApi.ProjectItemResource,
-                                                   ServiceAction.GET,
+                                                   "GET",
                                                    null,
                                                    urlSegments,
                                                    customHeaders,
                                                    out responseMessage,
-                                                   ContentType.Json,
+                                                   2,
                                                    true,
                                                    ExternalAPIs.CollaborationAPI))
                 {
@@ -812,7 +812,7 @@ namespace JaldeRio.WebApi.sdk
 
                 using (HttpWebResponse response = new HttpHelper().InvokeService(
                                                    JaldeRioWebApi.ProjectItemResourceOpt,
-                                                    ServiceAction.GET, null,
+                                                    "GET", null,
                                                    urlSegments, customHeaders, out responseMessage))
                 {
                     if (string.IsNullOrEmpty(responseMessage))

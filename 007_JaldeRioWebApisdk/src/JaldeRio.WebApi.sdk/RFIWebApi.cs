@@ -1,7 +1,4 @@
 using Mirrorplus.FrameWork.LogManagement;
-using Mirrorplus.Technology;
-using Mirrorplus.Technology.ChunkUpload.Model;
-using Mirrorplus.Technology.ChunkUpload.Queue;
 using Newtonsoft.Json;
 using JaldeRio.WebApi.sdk.Common;
 using JaldeRio.WebApi.sdk.Entities;

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using JaldeRio.WebApi.sdk.Entities;
 using JaldeRio.WebApi.sdk.Common;
-using Cyvaro.FrameWork.LogManagement;
+using Mirrorplus.FrameWork.LogManagement;
 using Newtonsoft.Json;
 using System.Net;
 using System.Net.Http;
@@ -25,7 +25,7 @@ namespace JaldeRio.WebApi.sdk
                 Dictionary<string, string> Parameters = new Dictionary<string, string>();
                 if (PWUserID > 0)
                 {
-                    pserverToken = ExtensionClass.MD5Encryption(PWUserID.ToString(), EncryptionKey.LOG);
+                    pserverToken = Utility.MD5Encryption(PWUserID.ToString(), Utility.EncryptionKey.LOG);
                 }
                 Header.Add("ServerToken", pserverToken);
                 Parameters.Add("operation", operation.ToString());
@@ -65,7 +65,7 @@ namespace JaldeRio.WebApi.sdk
                     Dictionary<string, string> Header = new Dictionary<string, string>();
                     if (themeRequestInfo.PWUserID > 0)
                     {
-                        pserverToken = ExtensionClass.MD5Encryption(themeRequestInfo.PWUserID.ToString(), EncryptionKey.LOG);
+                        pserverToken = Utility.MD5Encryption(themeRequestInfo.PWUserID.ToString(), Utility.EncryptionKey.LOG);
                         Header.Add("ServerToken", pserverToken);
                     }
                     
@@ -104,7 +104,7 @@ namespace JaldeRio.WebApi.sdk
                 Dictionary<string, string> Header = new Dictionary<string, string>();
                 if (PWUserID > 0)
                 {
-                    pserverToken = ExtensionClass.MD5Encryption(PWUserID.ToString(), EncryptionKey.LOG);
+                    pserverToken = Utility.MD5Encryption(PWUserID.ToString(), Utility.EncryptionKey.LOG);
                 }
                 Header.Add("ServerToken", pserverToken);
                 using (HttpWebResponse responseMessage = new HttpHelper(3, "").InvokeService("/AccountsBrandingThemeRequest/GetRequestedTheme", "GET", "", null, Header, out responseResult, 2, true, ExternalAPIs.CollaborationAPI))

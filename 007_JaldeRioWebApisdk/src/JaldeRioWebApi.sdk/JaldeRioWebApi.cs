@@ -8,13 +8,10 @@ namespace JaldeRio.WebApi.sdk
     using Mirrorplus.FrameWork.LogManagement;
     using JaldeRio.WebApi.sdk.Entities;
 
-    using global::WebApi.sdk.ChunkUpload;
 
     using Newtonsoft.Json;
-    using JaldeRio.WebApi.sdk.Entities.Projects;
     using System.Net.Http;
 
-    using global::WebApi.sdk.Common;
     /// <summary>
     /// The JaldeRio web api.
     /// </summary>
@@ -288,7 +285,7 @@ namespace JaldeRio.WebApi.sdk
                     {
                         Status = string.IsNullOrEmpty(responseErrorMessage) ? ResponseStatus.Successful : ResponseStatus.Failed,
                         Error = string.IsNullOrEmpty(responseErrorMessage) ? null : new Exception(responseErrorMessage),
-                        DocumentMarkUpInfo = JsonConvert.DeserializeObject<DocumentMarkup>(Helper.HttpHelper.GetText(response))
+                        DocumentMarkUpInfo = JsonConvert.DeserializeObject<DocumentMarkup>(HttpHelper.GetText(response))
                     };
                 }
             }
@@ -628,7 +625,7 @@ namespace JaldeRio.WebApi.sdk
                     {
                         Status = string.IsNullOrEmpty(responseErrorMessage) ? ResponseStatus.Successful : ResponseStatus.Failed,
                         Error = string.IsNullOrEmpty(responseErrorMessage) ? null : new Exception(responseErrorMessage),
-                        DocumentMarkUpInfo = JsonConvert.DeserializeObject<DocumentMarkup>(Helper.HttpHelper.GetText(response)),
+                        DocumentMarkUpInfo = JsonConvert.DeserializeObject<DocumentMarkup>(HttpHelper.GetText(response)),
                     };
                 }
             }

@@ -1,4 +1,4 @@
-using Cyvaro.FrameWork.LogManagement;
+using Mirrorplus.FrameWork.LogManagement;
 using Newtonsoft.Json;
 using JaldeRio.WebApi.sdk.Common;
 using JaldeRio.WebApi.sdk.Entities;
@@ -36,13 +36,13 @@ namespace JaldeRio.WebApi.sdk
                     , _pinprojectid.ToString());
 
                 using (var webResponse = new HttpHelper().InvokeService(strProjectListResource
-                                                                        , HttpMethod.POST
+                                                                        , "POST"
                                                                         , projectListJson
                                                                         , queryStringValues
                                                                         , objNameValueCollection
                                                                         , out strProjRes
-                                                                        , CallingModule.SDK
-                                                                        , extAPIs: ExternalAPIs.CollaborationAPI))
+                                                                        , 2
+                                                                        , externalAPI: ExternalAPIs.CollaborationAPI))
                 {
                     var projectList = JsonConvert.DeserializeObject<ProjectInfo[]>(HttpHelper.GetText(webResponse));
                     return new GetProjectListResponse()
@@ -150,13 +150,13 @@ namespace JaldeRio.WebApi.sdk
 
 
                 using (var webResponse = new HttpHelper().InvokeService(strProjectListResource
-                                                                        , HttpMethod.GET
+                                                                        , "GET"
                                                                         , null
                                                                         , queryStringValues
                                                                         , headers
                                                                         , out strProjRes
-                                                                        , CallingModule.SDK
-                                                                        , extAPIs: ExternalAPIs.CollaborationAPI))
+                                                                        , 2
+                                                                        , externalAPI: ExternalAPIs.CollaborationAPI))
                 {
 
                     var projectList = JsonConvert.DeserializeObject<ProjectInfo[]>(HttpHelper.GetText(webResponse));
@@ -273,13 +273,13 @@ namespace JaldeRio.WebApi.sdk
                 
 
                 using (var webResponse = new HttpHelper().InvokeService(strProjectListResource
-                                                                        , HttpMethod.GET
+                                                                        , "GET"
                                                                         , null
                                                                         , queryStringValues
                                                                         , headers
                                                                         , out strProjRes
-                                                                        , CallingModule.SDK
-                                                                        , extAPIs: ExternalAPIs.CollaborationAPI))
+                                                                        , 2
+                                                                        , externalAPI: ExternalAPIs.CollaborationAPI))
                 {
                     var projectList = JsonConvert.DeserializeObject<ProjectInfoOpt[]>(HttpHelper.GetText(webResponse));
 
@@ -362,7 +362,7 @@ namespace JaldeRio.WebApi.sdk
                 }
                 headers.Add("SortBy", SortBy);
                 headers.Add("SortOrder", SortOrder);
-                using (var webResponse = new HttpHelper().InvokeService("/ProjectDocument/GetDocuments", HttpMethod.GET, null, queryStringValues, headers, out strDocRes, CallingModule.SDK, extAPIs: ExternalAPIs.CollaborationAPI))
+                using (var webResponse = new HttpHelper().InvokeService("/ProjectDocument/GetDocuments", "GET", null, queryStringValues, headers, out strDocRes, 2, externalAPI: ExternalAPIs.CollaborationAPI))
                 {
                     if (string.IsNullOrEmpty(strDocRes))
                     {
@@ -462,7 +462,7 @@ namespace JaldeRio.WebApi.sdk
                     headers.Add("PerPage", pageSize.ToString());
                 headers.Add("SortBy", SortBy);
                 headers.Add("SortOrder", SortOrder);
-                using (var webResponse = new HttpHelper().InvokeService(ContactResource, HttpMethod.GET, null, queryStringValues, headers, out strDocRes, CallingModule.SDK, extAPIs: ExternalAPIs.CollaborationAPI))
+                using (var webResponse = new HttpHelper().InvokeService(ContactResource, "GET", null, queryStringValues, headers, out strDocRes, 2, externalAPI: ExternalAPIs.CollaborationAPI))
                 {
                     if (string.IsNullOrEmpty(strDocRes))
                     {
@@ -546,7 +546,7 @@ namespace JaldeRio.WebApi.sdk
                     headers.Add("PerPage", pageSize.ToString());
 
 
-                using (var webResponse = new HttpHelper().InvokeService(GroupContactResource, HttpMethod.GET, null, queryStringValues, headers, out strDocRes, CallingModule.SDK, extAPIs: ExternalAPIs.CollaborationAPI))
+                using (var webResponse = new HttpHelper().InvokeService(GroupContactResource, "GET", null, queryStringValues, headers, out strDocRes, 2, externalAPI: ExternalAPIs.CollaborationAPI))
                 {
                     if (string.IsNullOrEmpty(strDocRes))
                     {
@@ -611,7 +611,7 @@ namespace JaldeRio.WebApi.sdk
                 queryStringValues.Add("start", start);
                 queryStringValues.Add("startwith", "1");
                 queryStringValues.Add("Module", "RENTANO");
-                using (var webResponse = new HttpHelper().InvokeService(GroupContactResource, HttpMethod.GET, null, queryStringValues, null, out strDocRes, CallingModule.SDK, extAPIs: ExternalAPIs.CollaborationAPI))
+                using (var webResponse = new HttpHelper().InvokeService(GroupContactResource, "GET", null, queryStringValues, null, out strDocRes, 2, externalAPI: ExternalAPIs.CollaborationAPI))
                 {
                     if (string.IsNullOrEmpty(strDocRes))
                     {
@@ -659,7 +659,7 @@ namespace JaldeRio.WebApi.sdk
                 if (pageSize != null)
                     headers.Add("PerPage", pageSize.ToString());
 
-                using (var webResponse = new HttpHelper().InvokeService(ContactResource, HttpMethod.GET, null, queryStringValues, headers, out strDocRes, CallingModule.SDK, extAPIs: ExternalAPIs.CollaborationAPI))
+                using (var webResponse = new HttpHelper().InvokeService(ContactResource, "GET", null, queryStringValues, headers, out strDocRes, 2, externalAPI: ExternalAPIs.CollaborationAPI))
                 {
                     int count = 0;
                     if (string.IsNullOrEmpty(strDocRes))

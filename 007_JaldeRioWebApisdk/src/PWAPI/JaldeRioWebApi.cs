@@ -1,16 +1,14 @@
 using System;
 using System.Collections.Generic;
-using Cyvaro.FrameWork.LogManagement;
+using Mirrorplus.FrameWork.LogManagement;
 using System.Net;
 using System.IO;
 using Newtonsoft.Json;
-using Cyvaro.HTTPHelper;
 using System.Configuration;
 using JaldeRio.WebApi.sdk.Common;
 using JaldeRio.WebApi.sdk.Entities;
 using System.Diagnostics;
 using JaldeRio.FileAPI;
-using JaldeRio.WebApi.sdk.Common.SearchIndexEnums;
 namespace JaldeRio.WebApi.sdk
 {
     public sealed partial class JaldeRioWebApi : IJaldeRioWebApi, ISkysiteWebApiRFI, ISkysiteWebApiPunch, ISkysiteWebApiPhoto
@@ -29,7 +27,7 @@ namespace JaldeRio.WebApi.sdk
                 string jsonBody = string.Empty;
 
                 ProjectDocumentSummary documentSummary = null;
-                using (HttpWebResponse response = new Cyvaro.HTTPHelper.Implementation.HttpHelper().InvokeService(APIUrl, "GET", jsonBody, getParam, null, out errMsg))
+                using (HttpWebResponse response = new HttpHelper().InvokeService(APIUrl, "GET", jsonBody, getParam, null, out errMsg))
                 {
                     if (string.IsNullOrEmpty(errMsg))
                     {
@@ -66,7 +64,7 @@ namespace JaldeRio.WebApi.sdk
                 string jsonBody = string.Empty;
 
                 ProjectDocumentSummary documentSummary = null;
-                using (HttpWebResponse response = new Cyvaro.HTTPHelper.Implementation.HttpHelper().InvokeService(APIUrl, "GET", jsonBody, getParam, null, out errMsg))
+                using (HttpWebResponse response = new HttpHelper().InvokeService(APIUrl, "GET", jsonBody, getParam, null, out errMsg))
                 {
                     if (string.IsNullOrEmpty(errMsg))
                     {
@@ -103,7 +101,7 @@ namespace JaldeRio.WebApi.sdk
                     Dictionary<string, string> headerParam = new Dictionary<string, string>();
                     string jsonBody = JsonConvert.SerializeObject(obj);
                     LogManager.Trace("JaldeRioWebApi :: GetAllProjectDocumentDetails", TraceCategoryType.General, "Starting InvokeService(ProjectDocumentResource + /GetAllDocumentsWithRespectToFolderIds at " + DateTime.Now.ToString("dd/MM/yyyy HH:mm:ss"));
-                    using (HttpWebResponse response = new Cyvaro.HTTPHelper.Implementation.HttpHelper().InvokeService(ProjectDocumentResource + "/GetAllDocumentsWithRespectToFolderIds", "POST", jsonBody, getParam, headerParam, out errMsg))
+                    using (HttpWebResponse response = new HttpHelper().InvokeService(ProjectDocumentResource + "/GetAllDocumentsWithRespectToFolderIds", "POST", jsonBody, getParam, headerParam, out errMsg))
                     {
                         LogManager.Trace("JaldeRioWebApi :: GetAllProjectDocumentDetails", TraceCategoryType.General, "Starting DeserializeObject<List<Document>>(HttpHelper.GetText(response) at " + DateTime.Now.ToString("dd/MM/yyyy HH:mm:ss"));
                         documents = JsonConvert.DeserializeObject<List<Document>>(HttpHelper.GetText(response));
@@ -131,7 +129,7 @@ namespace JaldeRio.WebApi.sdk
                 string jsonBody = string.Empty;
 
                 ProjectDocumentSummary documentSummary = null;
-                using (HttpWebResponse response = new Cyvaro.HTTPHelper.Implementation.HttpHelper().InvokeService(APIUrl, "GET", jsonBody, getParam, null, out errMsg))
+                using (HttpWebResponse response = new HttpHelper().InvokeService(APIUrl, "GET", jsonBody, getParam, null, out errMsg))
                 {
                     if (string.IsNullOrEmpty(errMsg))
                     {
@@ -169,7 +167,7 @@ namespace JaldeRio.WebApi.sdk
                     Dictionary<string, string> headerParam = new Dictionary<string, string>();
                     string jsonBody = JsonConvert.SerializeObject(obj);
                     LogManager.Trace("JaldeRioWebApi :: GetLatestDocumentPCart", TraceCategoryType.General, "Starting HttpHelper().InvokeService of GetLatestDocumentPCart(POST) at " + DateTime.Now.ToString("dd/MM/yyyy HH:mm:ss"));
-                    using (HttpWebResponse response = new Cyvaro.HTTPHelper.Implementation.HttpHelper().InvokeService(ProjectDocumentResource + "/GetLatestDocumentPCart", "POST", jsonBody, getParam, headerParam, out errMsg))
+                    using (HttpWebResponse response = new HttpHelper().InvokeService(ProjectDocumentResource + "/GetLatestDocumentPCart", "POST", jsonBody, getParam, headerParam, out errMsg))
                     {
                         documents = JsonConvert.DeserializeObject<List<Document>>(HttpHelper.GetText(response));
                     }
@@ -201,7 +199,7 @@ namespace JaldeRio.WebApi.sdk
                 headerParam.Add("sharefolderprintorder", "true");
                 addPinProjectIDToHeader(headerParam, "pinProjectID", pinProjectID.ToString());
 
-                using (HttpWebResponse response = new Cyvaro.HTTPHelper.Implementation.HttpHelper().InvokeService("/ProjectCommon/GetSignedUrlWOPI", "GET", null, getParam, headerParam, out errMsg))
+                using (HttpWebResponse response = new HttpHelper().InvokeService("/ProjectCommon/GetSignedUrlWOPI", "GET", null, getParam, headerParam, out errMsg))
                 {
                     if (string.IsNullOrEmpty(errMsg))
                     {
@@ -242,7 +240,7 @@ namespace JaldeRio.WebApi.sdk
                     getParam.Add("PWUserID", PWUserID.ToString());
                     getParam.Add("PCModule", "2");
                     Dictionary<string, string> headerParam = new Dictionary<string, string>();
-                    using (HttpWebResponse response = new Cyvaro.HTTPHelper.Implementation.HttpHelper().InvokeService("/Project/UpdateIsSampleVideoViewed", "GET", null, getParam, headerParam, out errMsg))
+                    using (HttpWebResponse response = new HttpHelper().InvokeService("/Project/UpdateIsSampleVideoViewed", "GET", null, getParam, headerParam, out errMsg))
                     {
                         result = Convert.ToInt32(HttpHelper.GetText(response));
                     }
@@ -268,9 +266,9 @@ namespace JaldeRio.WebApi.sdk
                 const string APIUrl = "/Get";
                 Dictionary<string, string> getParam = new Dictionary<string, string>();
                 getParam.Add("pcModuleId", pcModuleId.ToString());
-                getParam.Add("ServerToken", ExtensionClass.MD5Encryption(pwUserId.ToString(), EncryptionKey.LOG));
+                getParam.Add("ServerToken", Utility.MD5Encryption(pwUserId.ToString(), Utility.EncryptionKey.LOG));
 
-                using (HttpWebResponse response = new Cyvaro.HTTPHelper.Implementation.HttpHelper().InvokeService(AuthorizedIPResource + APIUrl, "GET", null, getParam, null, out errMsg))
+                using (HttpWebResponse response = new HttpHelper().InvokeService(AuthorizedIPResource + APIUrl, "GET", null, getParam, null, out errMsg))
                 {
                     if (string.IsNullOrEmpty(errMsg))
                     {
@@ -311,10 +309,10 @@ namespace JaldeRio.WebApi.sdk
                 Dictionary<string, string> getParam = new Dictionary<string, string>();
                 getParam.Add("pcModuleId", PCModule.RENTANO.GetHashCode().ToString());
                 Dictionary<string, string> headerParam = new Dictionary<string, string>();
-                headerParam.Add("ServerToken", EncryptionHelper.MD5Encryption(pwUserId.ToString(), EncryptionKey.LOG));
+                headerParam.Add("ServerToken", Utility.MD5Encryption(pwUserId.ToString(), Utility.EncryptionKey.LOG));
 
                 var strBody = Newtonsoft.Json.JsonConvert.SerializeObject(objAccountTeam);
-                using (HttpWebResponse response = new Cyvaro.HTTPHelper.Implementation.HttpHelper().InvokeService(APIUrl, "POST", strBody, getParam, headerParam, out errMsg, PCModule.PWC.GetHashCode()))
+                using (HttpWebResponse response = new HttpHelper().InvokeService(APIUrl, "POST", strBody, getParam, headerParam, out errMsg, PCModule.PWC.GetHashCode()))
                 {
                 }
             }
@@ -340,7 +338,7 @@ namespace JaldeRio.WebApi.sdk
 
                 var strJson = Newtonsoft.Json.JsonConvert.SerializeObject(s3fileAttribute);
 
-                HttpWebResponse response = new Cyvaro.HTTPHelper.Implementation.HttpHelper().InvokeService("/AccountSettings/GetUploadPresingedURLCommon", "POST", strJson, null, null, out errorMessage);
+                HttpWebResponse response = new HttpHelper().InvokeService("/AccountSettings/GetUploadPresingedURLCommon", "POST", strJson, null, null, out errorMessage);
                 resultJsonString = HttpHelper.GetText(response);
                 signedURL = Newtonsoft.Json.JsonConvert.DeserializeObject<string>(resultJsonString);
             }
@@ -365,7 +363,7 @@ namespace JaldeRio.WebApi.sdk
                 Dictionary<string, string> keyValuePair = new Dictionary<string, string>();
                 var strJson = Newtonsoft.Json.JsonConvert.SerializeObject(s3fileAttribute);
 
-                HttpWebResponse response = new Cyvaro.HTTPHelper.Implementation.HttpHelper().InvokeService("/AccountSettings/IsS3FileExists", "POST", strJson, null, null, out errorMessage);
+                HttpWebResponse response = new HttpHelper().InvokeService("/AccountSettings/IsS3FileExists", "POST", strJson, null, null, out errorMessage);
                 resultJsonString = HttpHelper.GetText(response);
                 IsS3FileExists = Newtonsoft.Json.JsonConvert.DeserializeObject<bool>(resultJsonString);
             }
@@ -387,7 +385,7 @@ namespace JaldeRio.WebApi.sdk
             getParam.Add("EnqueueTiles", EnqueueTiles.ToString());
 
 
-            string ServerToken = ExtensionClass.MD5Encryption(UserId.ToString(), EncryptionKey.LOG);
+            string ServerToken = Utility.MD5Encryption(UserId.ToString(), Utility.EncryptionKey.LOG);
             Dictionary<string, string> headerParam = new Dictionary<string, string>();
             headerParam.Add("PINProjectId", ProjectId.ToString());
             headerParam.Add("ServerToken", ServerToken);
@@ -396,7 +394,7 @@ namespace JaldeRio.WebApi.sdk
 
             string errMsg = string.Empty;
             string documentInfo = string.Empty;
-            using (HttpWebResponse response = new Cyvaro.HTTPHelper.Implementation.HttpHelper().InvokeService("/viewer/GetDocumentViewDetails", "GET", string.Empty, getParam, headerParam, out errMsg))
+            using (HttpWebResponse response = new HttpHelper().InvokeService("/viewer/GetDocumentViewDetails", "GET", string.Empty, getParam, headerParam, out errMsg))
             {
                 documentInfo = HttpHelper.GetText(response);
             }
@@ -406,7 +404,7 @@ namespace JaldeRio.WebApi.sdk
 
         public HttpWebResponse ProcessViewerData(string APIUrl, string RequestType, string jsonBody, Dictionary<string, string> getParam, Dictionary<string, string> headerParam, ref string errMsg)
         {
-            var httpResponse = new Cyvaro.HTTPHelper.Implementation.HttpHelper().InvokeService(APIUrl, RequestType, jsonBody, getParam, headerParam, out errMsg);
+            var httpResponse = new HttpHelper().InvokeService(APIUrl, RequestType, jsonBody, getParam, headerParam, out errMsg);
             return httpResponse;
         }
     }

@@ -1,9 +1,7 @@
-using ChunkClientLib;
 using Mirrorplus.FrameWork.LogManagement;
 using Newtonsoft.Json;
 using JaldeRio.WebApi.sdk.Common;
 using JaldeRio.WebApi.sdk.Entities;
-using JaldeRio.WebApi.sdk.Utils;
 using System;
 using System.Net;
 using System.Collections.Generic;
@@ -456,7 +454,7 @@ namespace JaldeRio.WebApi.sdk
                 requestData.Add("PWUserID", PWUserID.ToString());
                 if (fromVerifyLink)
                 {
-                    requestData.Add("ServerToken", ExtensionClass.MD5Encryption(PWUserID.ToString(), EncryptionKey.LOG));
+                    requestData.Add("ServerToken", Utility.MD5Encryption(PWUserID.ToString(), Utility.EncryptionKey.LOG));
                 }
 
                 response = new HttpHelper(3, "").InvokeService("/Registration/SetProfileCompleted", "POST", null, requestData, null, out responseString, 2, true, ExternalAPIs.CollaborationAPI);

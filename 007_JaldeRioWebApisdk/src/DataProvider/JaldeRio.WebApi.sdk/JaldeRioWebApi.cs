@@ -6,7 +6,7 @@ using System.Linq;
 using System.Net;
 
 
-using Cyvaro.FrameWork.LogManagement;
+using Mirrorplus.FrameWork.LogManagement;
 
 using Newtonsoft.Json;
 

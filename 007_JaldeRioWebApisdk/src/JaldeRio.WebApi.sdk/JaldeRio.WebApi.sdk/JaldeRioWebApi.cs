@@ -5,8 +5,6 @@ using System.Linq;
 using Mirrorplus.FrameWork.LogManagement;
 using Newtonsoft.Json;
 using JaldeRio.WebApi.sdk.Entities;
-using JaldeRio.WebApi.sdk.Enum;
-using Dalnotix.ChunkClient;
 using System.Diagnostics;
 using System.Net.Http;
 
@@ -54,7 +52,7 @@ namespace JaldeRio.WebApi.sdk
                 //This method will add pinProjectId to header after encrypting pinProjectId
                 addPinProjectIDToHeader(customHeaders, "pinProjectId", pinProjectId.ToString());
 
-                using (var response = new HttpHelper().InvokeService("/ProjectItem/GetProjectItemsForSubmittal", Constant.HttpGet, null, parameters, customHeaders, out reason, Constant.Json, true, ExternalAPIs.CollaborationAPI))
+                using (var response = new HttpHelper().InvokeService("/ProjectItem/GetProjectItemsForSubmittal", "GET", null, parameters, customHeaders, out reason, 2, true, ExternalAPIs.CollaborationAPI))
                 {
                     if (string.IsNullOrEmpty(reason))
                     {
@@ -178,7 +176,7 @@ namespace JaldeRio.WebApi.sdk
                 //This method will add pinProjectId to header after encrypting pinProjectId
                 addPinProjectIDToHeader(customHeaders, "pinProjectId", pinProjectId.ToString());
 
-                using (var response = new HttpHelper().InvokeService(ProjectItemResource, Constant.HttpGet, null, parameters, customHeaders, out reason, Constant.Json, true, ExternalAPIs.CollaborationAPI))
+                using (var response = new HttpHelper().InvokeService(ProjectItemResource, "GET", null, parameters, customHeaders, out reason, 2, true, ExternalAPIs.CollaborationAPI))
                 {
                     if (string.IsNullOrEmpty(reason))
                     {
@@ -308,7 +306,7 @@ namespace JaldeRio.WebApi.sdk
                 //This method will add pinProjectId to header after encrypting pinProjectId
                 addPinProjectIDToHeader(customHeaders, "pinProjectId", pinProjectId.ToString());
 
-                using (var response = new HttpHelper().InvokeService("/ProjectItem/GetProjectItemsForFolderLinksearch", Constant.HttpGet, null, parameters, customHeaders, out reason, Constant.Json, true, ExternalAPIs.CollaborationAPI))
+                using (var response = new HttpHelper().InvokeService("/ProjectItem/GetProjectItemsForFolderLinksearch", "GET", null, parameters, customHeaders, out reason, 2, true, ExternalAPIs.CollaborationAPI))
                 {
                     if (string.IsNullOrEmpty(reason))
                     {
@@ -432,7 +430,7 @@ namespace JaldeRio.WebApi.sdk
                 //This method will add pinProjectId to header after encrypting pinProjectId
                 addPinProjectIDToHeader(customHeaders, "pinProjectId", pinProjectId.ToString());
 
-                using (var response = new HttpHelper().InvokeService("/ProjectItem/GetChildFolders", Constant.HttpGet, null, parameters, customHeaders, out reason, Constant.Json, true, ExternalAPIs.CollaborationAPI))
+                using (var response = new HttpHelper().InvokeService("/ProjectItem/GetChildFolders", "GET", null, parameters, customHeaders, out reason, 2, true, ExternalAPIs.CollaborationAPI))
                 {
                     if (string.IsNullOrEmpty(reason))
                     {
@@ -498,7 +496,7 @@ namespace JaldeRio.WebApi.sdk
                 parameters.Add("SessionID", sessionID.ToString());
                 parameters.Add("ModuleType", "true");
                 parameters.Add("ModuleType2", "true");
-                using (var response = new HttpHelper().InvokeService("/ProjectDocumentUpload/GetCurrentUploadSessionData", Constant.HttpGet, null, parameters, null, out reason, Constant.Json, true, ExternalAPIs.CollaborationAPI))
+                using (var response = new HttpHelper().InvokeService("/ProjectDocumentUpload/GetCurrentUploadSessionData", "GET", null, parameters, null, out reason, 2, true, ExternalAPIs.CollaborationAPI))
                 {
                     if (string.IsNullOrEmpty(reason))
                     {
@@ -561,7 +559,7 @@ namespace JaldeRio.WebApi.sdk
 
                 var customHeaders = new Dictionary<string, string>();
                 addPinProjectIDToHeader(customHeaders, "pinProjectId", pinProjectId.ToString());
-                using (var response = new HttpHelper().InvokeService(RENTANOGuestUserLinkResource, Constant.HttpPost, null, parameters, customHeaders, out reason, Constant.Json, true, ExternalAPIs.CollaborationAPI))
+                using (var response = new HttpHelper().InvokeService(RENTANOGuestUserLinkResource, "POST", null, parameters, customHeaders, out reason, 2, true, ExternalAPIs.CollaborationAPI))
                 {
                     return new GetRENTANOProjectGuestUserResponse
                     {

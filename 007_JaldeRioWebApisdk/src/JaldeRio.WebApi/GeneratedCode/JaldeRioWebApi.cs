@@ -1,6 +1,6 @@
 namespace JaldeRio.WebApi.sdk
 {
-    using Cyvaro.FrameWork.LogManagement;
+    using Mirrorplus.FrameWork.LogManagement;
     using Newtonsoft.Json;
     using Newtonsoft.Json.Linq;
     using JaldeRio.WebApi.sdk.Entities;

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using JaldeRio.WebApi.sdk.Entities;
 using Newtonsoft.Json;
-using Cyvaro.FrameWork.LogManagement;
+using Mirrorplus.FrameWork.LogManagement;
 using System.Net;
 using System.IO;
 

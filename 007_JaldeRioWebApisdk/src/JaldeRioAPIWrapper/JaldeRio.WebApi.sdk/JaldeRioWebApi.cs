@@ -8,9 +8,6 @@ using JaldeRio.WebApi.sdk.Entities;
 using System.Net;
 using System.Net.Http.Headers;
 using System.Net.Http;
-using SolrNet;
-using SolrNet.Commands.Parameters;
-using System.Web.UI.WebControls;
 using ChunkClient;
 namespace JaldeRio.WebApi.sdk
 {

@@ -1,4 +1,3 @@
-using ChunkClient.Enums;
 using JaldeRio.WebApi.sdk.Entities;
 using System;
 using System.Collections.Generic;

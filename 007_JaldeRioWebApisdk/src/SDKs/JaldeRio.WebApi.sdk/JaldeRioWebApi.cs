@@ -11,7 +11,6 @@ using JaldeRio.WebApi.sdk.Common;
 using JaldeRio.WebApi.sdk.Entities;
 using Newtonsoft.Json;
 using Mirrorplus.FrameWork.LogManagement;
-using Mirrorplus.FrameWork.Extensions;
 using System.IO.Compression;
 
 
@@ -44,7 +43,7 @@ namespace JaldeRio.WebApi.sdk
 
                 Dictionary<string, string> _requestHeaders = new Dictionary<string, string>();
                 addPinProjectIDToHeader(_requestHeaders, "pinProjectID", pinProjectID.ToString());
-                using (HttpWebResponse response = new HttpHelper((int)PCModule.RENTANO, "").InvokeService("/DocumentAnnotation/DeletePhotoFromAnnotation", "POST", null, _queryStringPair, _requestHeaders, out _errorMessage, (int)HttpVerbosity.HeadersOnly, true, ExternalAPIs.CollaborationAPI))
+                using (HttpWebResponse response = new HttpHelper((int)PCModule.RENTANO, "").InvokeService("/DocumentAnnotation/DeletePhotoFromAnnotation", "POST", null, _queryStringPair, _requestHeaders, out _errorMessage, 2, true, ExternalAPIs.CollaborationAPI))
                 {
                     return new Entities.DeleteAnnotResponse
                     {
@@ -90,7 +89,7 @@ namespace JaldeRio.WebApi.sdk
                 _requestHeaders.Add("sharefolderprintorder", "true");
                 addPinProjectIDToHeader(_requestHeaders, "pinProjectId", pinProjectId.ToString());
 
-                using (HttpWebResponse response = new HttpHelper((int)PCModule.RENTANO, "").InvokeService("/ProjectDocument/GetRevDetailsOnSortOrder", "GET", null, _queryStringPair, _requestHeaders, out _errorMessage, (int)HttpVerbosity.HeadersOnly, true, ExternalAPIs.CollaborationAPI))
+                using (HttpWebResponse response = new HttpHelper((int)PCModule.RENTANO, "").InvokeService("/ProjectDocument/GetRevDetailsOnSortOrder", "GET", null, _queryStringPair, _requestHeaders, out _errorMessage, 2, true, ExternalAPIs.CollaborationAPI))
                 {
                     List<Entities.OtherRevisionInfo> otherRevisionsInfo = null;
                     if (string.IsNullOrEmpty(_errorMessage))
@@ -185,7 +184,7 @@ namespace JaldeRio.WebApi.sdk
                 _requestHeaders.Add("sharefolderprintorder", "true");
                 addPinProjectIDToHeader(_requestHeaders, "pinProjectId", pinProjectId.ToString());
 
-                using (HttpWebResponse response = new HttpHelper((int)PCModule.RENTANO, "").InvokeService("/ProjectDocument/GetRevDetailsOnSortOrderSingleDoc", "GET", null, _queryStringPair, _requestHeaders, out _errorMessage, (int)HttpVerbosity.HeadersOnly, true, ExternalAPIs.CollaborationAPI))
+                using (HttpWebResponse response = new HttpHelper((int)PCModule.RENTANO, "").InvokeService("/ProjectDocument/GetRevDetailsOnSortOrderSingleDoc", "GET", null, _queryStringPair, _requestHeaders, out _errorMessage, 2, true, ExternalAPIs.CollaborationAPI))
                 {
                     List<Entities.OtherRevisionInfo> otherRevisionsInfo = null;
                     if (string.IsNullOrEmpty(_errorMessage))
@@ -253,7 +252,7 @@ namespace JaldeRio.WebApi.sdk
                 _requestHeaders.Add("sharefolderprintorder", "true");
                 addPinProjectIDToHeader(_requestHeaders, "pinProjectID", pinProjectID.ToString());
 
-                using (HttpWebResponse response = new HttpHelper((int)PCModule.RENTANO, "").InvokeService("/ProjectCommon/GetSignedUrlEx", "GET", null, _queryStringPair, _requestHeaders, out _errorMessage, (int)HttpVerbosity.HeadersOnly, true, ExternalAPIs.CollaborationAPI))
+                using (HttpWebResponse response = new HttpHelper((int)PCModule.RENTANO, "").InvokeService("/ProjectCommon/GetSignedUrlEx", "GET", null, _queryStringPair, _requestHeaders, out _errorMessage, 2, true, ExternalAPIs.CollaborationAPI))
                 {
                     if (string.IsNullOrEmpty(_errorMessage))
                     {
@@ -321,7 +320,7 @@ namespace JaldeRio.WebApi.sdk
                     _requestHeaders = new Dictionary<string, string>();
                     addPinProjectIDToHeader(_requestHeaders, "", pinProjectId.ToString());
                 }
-                using (HttpWebResponse response = new HttpHelper((int)PCModule.RENTANO, "").InvokeService(ProjectSettingsResource, "POST", strProjectSettingsList, _queryStringPair, _requestHeaders, out _errorMessage, (int)HttpVerbosity.HeadersOnly, true, ExternalAPIs.CollaborationAPI))
+                using (HttpWebResponse response = new HttpHelper((int)PCModule.RENTANO, "").InvokeService(ProjectSettingsResource, "POST", strProjectSettingsList, _queryStringPair, _requestHeaders, out _errorMessage, 2, true, ExternalAPIs.CollaborationAPI))
                 {
                     if (string.IsNullOrEmpty(_errorMessage))
                     {
@@ -361,7 +360,7 @@ namespace JaldeRio.WebApi.sdk
 
                 Dictionary<string, string> _requestHeaders = new Dictionary<string, string>();
                 addPinProjectIDToHeader(_requestHeaders, "pinProjectid", pinProjectId.ToString());
-                using (HttpWebResponse response = new HttpHelper((int)PCModule.RENTANO, "").InvokeService("/ProjectSettings/UpdateDocumentSortOptionSetting", "POST", "", _queryStringPair, _requestHeaders, out _errorMessage, (int)HttpVerbosity.HeadersOnly, true, ExternalAPIs.CollaborationAPI))
+                using (HttpWebResponse response = new HttpHelper((int)PCModule.RENTANO, "").InvokeService("/ProjectSettings/UpdateDocumentSortOptionSetting", "POST", "", _queryStringPair, _requestHeaders, out _errorMessage, 2, true, ExternalAPIs.CollaborationAPI))
                 {
                     if (string.IsNullOrEmpty(_errorMessage))
                     {
@@ -423,7 +422,7 @@ namespace JaldeRio.WebApi.sdk
                 _queryStringPair.Add("PWUserID", PWUserID.ToString());
                 _queryStringPair.Add("setting", setting.ToString());
 
-                using (HttpWebResponse response = new HttpHelper((int)PCModule.RENTANO, "").InvokeService("/UserExt/UpdateSkysiteApp360Setting", "POST", "", _queryStringPair, null, out _errorMessage, (int)HttpVerbosity.HeadersOnly, true, ExternalAPIs.CollaborationAPI))
+                using (HttpWebResponse response = new HttpHelper((int)PCModule.RENTANO, "").InvokeService("/UserExt/UpdateSkysiteApp360Setting", "POST", "", _queryStringPair, null, out _errorMessage, 2, true, ExternalAPIs.CollaborationAPI))
                 {
                     if (string.IsNullOrEmpty(_errorMessage))
                     {
@@ -486,7 +485,7 @@ namespace JaldeRio.WebApi.sdk
                 string _errorMessage = string.Empty;
                 Dictionary<string, string> _queryStringPair = new Dictionary<string, string>();
                 _queryStringPair.Add("PWAccountId", PWAccountId.ToString());
-                using (HttpWebResponse response = new HttpHelper((int)PCModule.RENTANO, "").InvokeService("/Common/GetServerTimeZones", "GET", "", _queryStringPair, null, out _errorMessage, (int)HttpVerbosity.HeadersOnly, true, ExternalAPIs.CollaborationAPI))
+                using (HttpWebResponse response = new HttpHelper((int)PCModule.RENTANO, "").InvokeService("/Common/GetServerTimeZones", "GET", "", _queryStringPair, null, out _errorMessage, 2, true, ExternalAPIs.CollaborationAPI))
                 {
                     if (string.IsNullOrEmpty(_errorMessage))
                     {
@@ -516,7 +515,7 @@ namespace JaldeRio.WebApi.sdk
             try
             {
                 string _errorMessage = string.Empty;
-                using (HttpWebResponse response = new HttpHelper((int)PCModule.RENTANO, "").InvokeService("/Common/GetServerConfigTimeZone", "GET", "", null, null, out _errorMessage, (int)HttpVerbosity.HeadersOnly, true, ExternalAPIs.CollaborationAPI))
+                using (HttpWebResponse response = new HttpHelper((int)PCModule.RENTANO, "").InvokeService("/Common/GetServerConfigTimeZone", "GET", "", null, null, out _errorMessage, 2, true, ExternalAPIs.CollaborationAPI))
                 {
                     if (string.IsNullOrEmpty(_errorMessage))
                     {
@@ -547,7 +546,7 @@ namespace JaldeRio.WebApi.sdk
                 Dictionary<string, string> _queryStringPair = new Dictionary<string, string>();
                 _queryStringPair.Add("PWUserID", PWUserID.ToString());
 
-                using (HttpWebResponse response = new HttpHelper((int)PCModule.RENTANO, "").InvokeService("/UserExt/GetSkysiteApp360Setting", "GET", "", _queryStringPair, null, out _errorMessage, (int)HttpVerbosity.HeadersOnly, true, ExternalAPIs.CollaborationAPI))
+                using (HttpWebResponse response = new HttpHelper((int)PCModule.RENTANO, "").InvokeService("/UserExt/GetSkysiteApp360Setting", "GET", "", _queryStringPair, null, out _errorMessage, 2, true, ExternalAPIs.CollaborationAPI))
                 {
                     if (string.IsNullOrEmpty(_errorMessage))
                     {
@@ -582,7 +581,7 @@ namespace JaldeRio.WebApi.sdk
 
                 _queryStringPair.Add("userSystemName", userSystemName);
 
-                using (HttpWebResponse response = new HttpHelper((int)PCModule.RENTANO, "").InvokeService("/UserSystemMap/GetLinkedSystemsEx", "GET", "", _queryStringPair, null, out _errorMessage, (int)HttpVerbosity.HeadersOnly, true, ExternalAPIs.CollaborationAPI))
+                using (HttpWebResponse response = new HttpHelper((int)PCModule.RENTANO, "").InvokeService("/UserSystemMap/GetLinkedSystemsEx", "GET", "", _queryStringPair, null, out _errorMessage, 2, true, ExternalAPIs.CollaborationAPI))
                 {
                     if (string.IsNullOrEmpty(_errorMessage))
                     {
@@ -631,7 +630,7 @@ namespace JaldeRio.WebApi.sdk
 
                 Dictionary<string, string> _requestHeaders = new Dictionary<string, string>();
                 addPinProjectIDToHeader(_requestHeaders, "pinProjectID", projectID.ToString());
-                using (HttpWebResponse response = new HttpHelper((int)PCModule.RENTANO, "").InvokeService(DocumentAnnotationResource, "POST", null, _queryStringPair, _requestHeaders, out _errorMessage, (int)HttpVerbosity.HeadersOnly, true, ExternalAPIs.CollaborationAPI))
+                using (HttpWebResponse response = new HttpHelper((int)PCModule.RENTANO, "").InvokeService(DocumentAnnotationResource, "POST", null, _queryStringPair, _requestHeaders, out _errorMessage, 2, true, ExternalAPIs.CollaborationAPI))
                 {
                     return new Entities.DocumentAnnotDtlResponse
                     {
@@ -678,7 +677,7 @@ namespace JaldeRio.WebApi.sdk
                 Dictionary<string, string> _requestHeaders = new Dictionary<string, string>();
                 addPinProjectIDToHeader(_requestHeaders, "pinProjectId", projectID.ToString());
                 string _resource = "/DocumentAnnotation/GetAnnotationListXML";
-                using (HttpWebResponse response = new HttpHelper((int)PCModule.RENTANO, "").InvokeService(_resource, "GET", null, _queryStringPair, _requestHeaders, out _errorMessage, (int)HttpVerbosity.HeadersOnly, true, ExternalAPIs.CollaborationAPI))
+                using (HttpWebResponse response = new HttpHelper((int)PCModule.RENTANO, "").InvokeService(_resource, "GET", null, _queryStringPair, _requestHeaders, out _errorMessage, 2, true, ExternalAPIs.CollaborationAPI))
                 {
                     if (string.IsNullOrEmpty(_errorMessage))
                     {

@@ -1,6 +1,6 @@
 using JaldeRio.WebApi.sdk.Common;
 using JaldeRio.WebApi.sdk.Entities;
-using Cyvaro.FrameWork.LogManagement;
+using Mirrorplus.FrameWork.LogManagement;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
@@ -472,7 +472,7 @@ namespace JaldeRio.WebApi.sdk
                 userDetails = new HttpHelper().GetLoggedinUser();
                 if (userDetails!=null && userDetails.CurrentUser!=null && userDetails.CurrentUser.PWUserID > 0)
                 {
-                    headerVariables.Add("PWUserId", userDetails.CurrentUser.PWUserID.ToString().MD5Encryption(EncryptionKey.LOG));
+                    headerVariables.Add("PWUserId", Utility.MD5Encryption(userDetails.CurrentUser.PWUserID.ToString(), Utility.EncryptionKey.LOG));
                 }
                 addPinProjectIDToHeader(headerVariables, "pinProjectID", pinProjectID.ToString());
                 using (var httpWebResponse = new HttpHelper().InvokeService(ProjectItemShareResource, "GET", null, parameters, headerVariables, out error))

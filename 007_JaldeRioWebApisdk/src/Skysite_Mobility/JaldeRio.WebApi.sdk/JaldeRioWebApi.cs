@@ -3,12 +3,11 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Cyvaro.FrameWork.LogManagement;
+using Mirrorplus.FrameWork.LogManagement;
 using JaldeRio.WebApi.sdk.Entities;
 using Newtonsoft.Json;
 using System.Net.Http;
 using Newtonsoft.Json.Converters;
-using SKYSiteWebAPI = JaldeRio.WebApi.sdk.Entities.SKYSiteEntities;
 #endregion Using Directives
 
 namespace JaldeRio.WebApi.sdk
@@ -32,9 +31,9 @@ namespace JaldeRio.WebApi.sdk
                 {
                     queryParams.Add("PinProjectId", _pinprojectid.ToString());
                 }
-                var httpHelper = new HttpHelper(LogLevels.logINFO);
-                using (var responseMessage = httpHelper.InvokeService(RENTANOObjectLinkRecipientResource, HTTPMethods.GET,
-                null, queryParams, null, out responseText, HttpHelper.CollaborationConnectionTimeout, true, ExternalAPIs.CollaborationAPI))
+                var httpHelper = new HttpHelper();
+                using (var responseMessage = httpHelper.InvokeService(RENTANOObjectLinkRecipientResource, "GET",
+                null, queryParams, null, out responseText, 2, true, ExternalAPIs.CollaborationAPI))
                 {
                     if (string.IsNullOrEmpty(responseText))
                     {
@@ -67,7 +66,7 @@ namespace JaldeRio.WebApi.sdk
             }
             catch (Exception ex)
             {
-                LogManager.Trace("JaldeRioWebApi.GetRENTANOObjectLinkRecipientResponse", LogCategory.Exception, ex.ToString());
+                LogManager.Trace("JaldeRioWebApi.GetRENTANOObjectLinkRecipientResponse", TraceCategoryType.Exception, ex.ToString());
                 return new GetRENTANOObjectLinkRecipientResponse
                 {
                     Status = ResponseStatus.Failed,
@@ -97,10 +96,10 @@ namespace JaldeRio.WebApi.sdk
                 queryParams.Add("ModuleType4", false.ToString());
                 Dictionary<string, string> headers = new Dictionary<string, string>();
                 addPinProjectIDToHeader(headers, "SessionID", ProjectID.ToString());
-                var httpHelper = new HttpHelper(LogLevels.logINFO);
-                using (var responseMessage = httpHelper.InvokeService(ProjectDocumentUploadResource, HTTPMethods.GET, null,
+                var httpHelper = new HttpHelper();
+                using (var responseMessage = httpHelper.InvokeService(ProjectDocumentUploadResource, "GET", null,
                 queryParams, headers,
-                out responseText, isCompleteReplacementURL: true, externalAPI: ExternalAPIs.CollaborationAPI))
+                out responseText, 2, true, externalAPI: ExternalAPIs.CollaborationAPI))
                 {
                     if (string.IsNullOrEmpty(responseText))
                     {
@@ -111,7 +110,7 @@ namespace JaldeRio.WebApi.sdk
             }
             catch (Exception ex)
             {
-                LogManager.Trace("JaldeRioWebApi.UpdatePublishingFileList", LogCategory.Exception, ex.ToString());
+                LogManager.Trace("JaldeRioWebApi.UpdatePublishingFileList", TraceCategoryType.Exception, ex.ToString());
             }
             finally
             {
@@ -133,10 +132,10 @@ namespace JaldeRio.WebApi.sdk
                     addPinProjectIDToHeader(headers, "", _pinprojectid.ToString());
 
                 }
-                var httpHelper = new HttpHelper(LogLevels.logINFO);
-                using (var responseMessage = httpHelper.InvokeService(resource: "/DocumentMarkup/CreateUpdateMarkup", methodType: HTTPMethods.POST,
-                requestBody: serializedMarkup,
-                headers: headers, responseText: out responseText, isCompleteReplacementURL: true, externalAPI: ExternalAPIs.CollaborationAPI))
+                var httpHelper = new HttpHelper();
+                using (var responseMessage = httpHelper.InvokeService("/DocumentMarkup/CreateUpdateMarkup", "POST",
+                serializedMarkup, null,
+                headers, out responseText, 2, true, externalAPI: ExternalAPIs.CollaborationAPI))
                 {
                     int documentMarkupID = 0;
                     int isDeleted = 0;
@@ -165,7 +164,7 @@ namespace JaldeRio.WebApi.sdk
             }
             catch (Exception ex)
             {
-                LogManager.Trace("JaldeRioWebApi.CreateUpdateDocumentMarkup", LogCategory.Exception, ex.ToString());
+                LogManager.Trace("JaldeRioWebApi.CreateUpdateDocumentMarkup", TraceCategoryType.Exception, ex.ToString());
 
                 return new GetDocumentMarkupDetailsResponse
                 {
@@ -215,10 +214,10 @@ namespace JaldeRio.WebApi.sdk
                     url = "/DocumentMarkup/GetMarkupListHasHyperlink";
                 }
                 addPinProjectIDToHeader(headers, "pinProjectId", projectID.ToString());
-                var httpHelper = new HttpHelper(LogLevels.logINFO);
-                using (var responseMessage = httpHelper.InvokeService(url, HTTPMethods.GET,
+                var httpHelper = new HttpHelper();
+                using (var responseMessage = httpHelper.InvokeService(url, "GET",
                 null, queryParams, headers,
-                out responseText, isCompleteReplacementURL: true, externalAPI: ExternalAPIs.CollaborationAPI))
+                out responseText, 2, true, externalAPI: ExternalAPIs.CollaborationAPI))
                 {
                     if (string.IsNullOrEmpty(responseText))
                     {
@@ -279,7 +278,7 @@ namespace JaldeRio.WebApi.sdk
             }
             catch (Exception ex)
             {
-                LogManager.Trace("JaldeRioWebApi.GetDocumentMarkupList", LogCategory.Exception, ex.ToString());
+                LogManager.Trace("JaldeRioWebApi.GetDocumentMarkupList", TraceCategoryType.Exception, ex.ToString());
                 return new GetDocumentMarkupListResponse
                 {
                     Status = ResponseStatus.Failed,
@@ -316,10 +315,10 @@ namespace JaldeRio.WebApi.sdk
                 url = "/DocumentMarkup/GetAllUserDefinedHyperlinks";
 
                 addPinProjectIDToHeader(headers, "pinProjectId", projectID.ToString());
-                var httpHelper = new HttpHelper(LogLevels.logINFO);
-                using (var responseMessage = httpHelper.InvokeService(url, HTTPMethods.GET,
+                var httpHelper = new HttpHelper();
+                using (var responseMessage = httpHelper.InvokeService(url, "GET",
                 null, queryParams, headers,
-                out responseText, isCompleteReplacementURL: true, externalAPI: ExternalAPIs.CollaborationAPI))
+                out responseText, 2, true, externalAPI: ExternalAPIs.CollaborationAPI))
                 {
                     if (string.IsNullOrEmpty(responseText))
                     {
@@ -365,7 +364,7 @@ namespace JaldeRio.WebApi.sdk
             }
             catch (Exception ex)
             {
-                LogManager.Trace("JaldeRioWebApi.GetMarkupListHasHyperlink", LogCategory.Exception, ex.ToString());
+                LogManager.Trace("JaldeRioWebApi.GetMarkupListHasHyperlink", TraceCategoryType.Exception, ex.ToString());
                 return new GetDocumentMarkupListResponse
                 {
                     Status = ResponseStatus.Failed,
@@ -394,10 +393,10 @@ namespace JaldeRio.WebApi.sdk
                 headers.Add("sharefolderprintorder", "true");
 
                 addPinProjectIDToHeader(headers, "pinProjectId", projectID.ToString());
-                var httpHelper = new HttpHelper(LogLevels.logINFO);
-                using (var responseMessage = httpHelper.InvokeService(DocumentMarkupResource, HTTPMethods.GET,
+                var httpHelper = new HttpHelper();
+                using (var responseMessage = httpHelper.InvokeService(DocumentMarkupResource, "GET",
                 null, queryParams, headers,
-                out responseText, isCompleteReplacementURL: true, externalAPI: ExternalAPIs.CollaborationAPI))
+                out responseText, 2, true, externalAPI: ExternalAPIs.CollaborationAPI))
                 {
                     if (string.IsNullOrEmpty(responseText))
                     {
@@ -413,7 +412,7 @@ namespace JaldeRio.WebApi.sdk
             }
             catch (Exception ex)
             {
-                LogManager.Trace("JaldeRioWebApi.GetDocumentMarkupList", LogCategory.Exception, ex.ToString());
+                LogManager.Trace("JaldeRioWebApi.GetDocumentMarkupList", TraceCategoryType.Exception, ex.ToString());
                 return 0;
             }
             finally
@@ -437,10 +436,10 @@ namespace JaldeRio.WebApi.sdk
                 headers.Add("sharefolderprintorder", "true");
 
                 addPinProjectIDToHeader(headers, "pinProjectId", projectID.ToString());
-                var httpHelper = new HttpHelper(LogLevels.logINFO);
-                using (var responseMessage = httpHelper.InvokeService("/DocumentMarkup/GetHyperlinkCountByRevisionIdAndPage", HTTPMethods.GET,
+                var httpHelper = new HttpHelper();
+                using (var responseMessage = httpHelper.InvokeService("/DocumentMarkup/GetHyperlinkCountByRevisionIdAndPage", "GET",
                 null, queryParams, headers,
-                out responseText, isCompleteReplacementURL: true, externalAPI: ExternalAPIs.CollaborationAPI))
+                out responseText, 2, true, externalAPI: ExternalAPIs.CollaborationAPI))
                 {
                     if (string.IsNullOrEmpty(responseText))
                     {
@@ -456,7 +455,7 @@ namespace JaldeRio.WebApi.sdk
             }
             catch (Exception ex)
             {
-                LogManager.Trace("JaldeRioWebApi.GetDocumentMarkupList", LogCategory.Exception, ex.ToString());
+                LogManager.Trace("JaldeRioWebApi.GetDocumentMarkupList", TraceCategoryType.Exception, ex.ToString());
                 return 0;
             }
             finally
@@ -477,10 +476,10 @@ namespace JaldeRio.WebApi.sdk
                 var headers = new Dictionary<string, string>();
                 headers.Add("sharefolderprintorder", "true");
                 addPinProjectIDToHeader(headers, "pinProjectId", pinProjectId.ToString());
-                var httpHelper = new HttpHelper(LogLevels.logINFO);
-                using (var responseMessage = httpHelper.InvokeService(DocumentMarkupResource, HTTPMethods.POST,
+                var httpHelper = new HttpHelper();
+                using (var responseMessage = httpHelper.InvokeService(DocumentMarkupResource, "POST",
                 null, queryParams, headers,
-                out responseText, isCompleteReplacementURL: true, externalAPI: ExternalAPIs.CollaborationAPI))
+                out responseText, 2, true, externalAPI: ExternalAPIs.CollaborationAPI))
                 {
                     return new GetDocumentMarkupDetailsResponse
                     {
@@ -492,7 +491,7 @@ namespace JaldeRio.WebApi.sdk
             }
             catch (Exception ex)
             {
-                LogManager.Trace("JaldeRioWebApi.DeleteDocumentMarkup", LogCategory.Exception, ex.ToString());
+                LogManager.Trace("JaldeRioWebApi.DeleteDocumentMarkup", TraceCategoryType.Exception, ex.ToString());
 
                 return new GetDocumentMarkupDetailsResponse
                 {
@@ -519,10 +518,10 @@ namespace JaldeRio.WebApi.sdk
                 var headers = new Dictionary<string, string>();
                 headers.Add("sharefolderprintorder", "true");
                 addPinProjectIDToHeader(headers, "pinProjectId", pinProjectId.ToString());
-                var httpHelper = new HttpHelper(LogLevels.logINFO);
-                using (var responseMessage = httpHelper.InvokeService(DocumentMarkupResource, HTTPMethods.POST, null,
+                var httpHelper = new HttpHelper();
+                using (var responseMessage = httpHelper.InvokeService(DocumentMarkupResource, "POST", null,
                 queryParams, headers,
-                out responseText, isCompleteReplacementURL: true, externalAPI: ExternalAPIs.CollaborationAPI))
+                out responseText, 2, true, externalAPI: ExternalAPIs.CollaborationAPI))
                 {
                     publishResult = true;
                 }
@@ -530,7 +529,7 @@ namespace JaldeRio.WebApi.sdk
             }
             catch (Exception ex)
             {
-                LogManager.Trace("JaldeRioWebApi.PublishMarkup", LogCategory.Exception, ex.ToString());
+                LogManager.Trace("JaldeRioWebApi.PublishMarkup", TraceCategoryType.Exception, ex.ToString());
 
                 publishResult = false;
             }
@@ -557,10 +556,10 @@ namespace JaldeRio.WebApi.sdk
                 var headers = new Dictionary<string, string>();
                 headers.Add("sharefolderprintorder", "true");
                 addPinProjectIDToHeader(headers, "pinProjectID", pinProjectID.ToString());
-                var httpHelper = new HttpHelper(LogLevels.logINFO);
-                using (var responseMessage = httpHelper.InvokeService("/DocumentMarkup/GetMarkup", HTTPMethods.GET,
+                var httpHelper = new HttpHelper();
+                using (var responseMessage = httpHelper.InvokeService("/DocumentMarkup/GetMarkup", "GET",
                 null, queryParams, headers,
-                out responseText, isCompleteReplacementURL: true, externalAPI: ExternalAPIs.CollaborationAPI))
+                out responseText, 2, true, externalAPI: ExternalAPIs.CollaborationAPI))
                 {
 
 
@@ -574,7 +573,7 @@ namespace JaldeRio.WebApi.sdk
             }
             catch (Exception ex)
             {
-                LogManager.Trace("JaldeRioWebApi.GetDocumentMarkup", LogCategory.Exception, ex.ToString());
+                LogManager.Trace("JaldeRioWebApi.GetDocumentMarkup", TraceCategoryType.Exception, ex.ToString());
 
                 return new GetDocumentMarkupDetailsResponse
                 {
@@ -610,10 +609,10 @@ namespace JaldeRio.WebApi.sdk
 
                 Dictionary<string, string> headers = new Dictionary<string, string>();
                 addPinProjectIDToHeader(headers, "projectID", projectID.ToString());
-                var httpHelper = new HttpHelper(LogLevels.logINFO);
-                using (var responseMessage = httpHelper.InvokeService(ProjectDocumentResource, HTTPMethods.GET, null,
+                var httpHelper = new HttpHelper();
+                using (var responseMessage = httpHelper.InvokeService(ProjectDocumentResource, "GET", null,
                 queryParams, headers,
-                out responseText, isCompleteReplacementURL: true, externalAPI: ExternalAPIs.CollaborationAPI))
+                out responseText, 2, true, externalAPI: ExternalAPIs.CollaborationAPI))
                 {
                     if (string.IsNullOrEmpty(responseText))
                     {
@@ -648,7 +647,7 @@ namespace JaldeRio.WebApi.sdk
             }
             catch (Exception ex)
             {
-                LogManager.Trace("JaldeRioWebApi.GetDocumentListEx", LogCategory.Exception, ex.ToString());
+                LogManager.Trace("JaldeRioWebApi.GetDocumentListEx", TraceCategoryType.Exception, ex.ToString());
                 return new GetDocumentListResponse
                 {
                     Status = ResponseStatus.Failed,
@@ -680,10 +679,10 @@ namespace JaldeRio.WebApi.sdk
 
                 Dictionary<string, string> headers = new Dictionary<string, string>();
                 addPinProjectIDToHeader(headers, "projectID", projectID.ToString());
-                var httpHelper = new HttpHelper(LogLevels.logINFO);
-                using (var responseMessage = httpHelper.InvokeService(ProjectDocumentResource, HTTPMethods.GET, null,
+                var httpHelper = new HttpHelper();
+                using (var responseMessage = httpHelper.InvokeService(ProjectDocumentResource, "GET", null,
                 queryParams, headers,
-                out responseText, isCompleteReplacementURL: true, externalAPI: ExternalAPIs.CollaborationAPI
+                out responseText, 2, true, externalAPI: ExternalAPIs.CollaborationAPI
                 ))
                 {
                     if (string.IsNullOrEmpty(responseText))
@@ -697,7 +696,7 @@ namespace JaldeRio.WebApi.sdk
             }
             catch (Exception ex)
             {
-                LogManager.Trace("JaldeRioWebApi.GetDocumentListExCount", LogCategory.Exception, ex.ToString());
+                LogManager.Trace("JaldeRioWebApi.GetDocumentListExCount", TraceCategoryType.Exception, ex.ToString());
                 return 0;
             }
             finally
@@ -728,10 +727,10 @@ namespace JaldeRio.WebApi.sdk
 
                 Dictionary<string, string> headers = new Dictionary<string, string>();
                 addPinProjectIDToHeader(headers, "projectID", projectID.ToString());
-                var httpHelper = new HttpHelper(LogLevels.logINFO);
-                using (var responseMessage = httpHelper.InvokeService(ProjectDocumentResource, HTTPMethods.GET, null,
+                var httpHelper = new HttpHelper();
+                using (var responseMessage = httpHelper.InvokeService(ProjectDocumentResource, "GET", null,
                 queryParams, headers,
-                out responseText, isCompleteReplacementURL: true, externalAPI: ExternalAPIs.CollaborationAPI))
+                out responseText, 2, true, externalAPI: ExternalAPIs.CollaborationAPI))
                 {
                     if (string.IsNullOrEmpty(responseText))
                     {
@@ -769,7 +768,7 @@ namespace JaldeRio.WebApi.sdk
             }
             catch (Exception ex)
             {
-                LogManager.Trace("JaldeRioWebApi.GetDocumentListEx", LogCategory.Exception, ex.ToString());
+                LogManager.Trace("JaldeRioWebApi.GetDocumentListEx", TraceCategoryType.Exception, ex.ToString());
                 return new GetDocumentListResponse
                 {
                     Status = ResponseStatus.Failed,

@@ -4,7 +4,6 @@ namespace JaldeRio.WebApi.sdk
 	using System.Collections.Generic;
 	using Newtonsoft.Json;
 	using Entities;
-	using Helpers;
 	using Mirrorplus.FrameWork.LogManagement;
 	using System.Net;
     using System.Web;

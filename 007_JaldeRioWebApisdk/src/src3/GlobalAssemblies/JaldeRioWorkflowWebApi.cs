@@ -1,5 +1,5 @@
 using CustomWorkflow.Models;
-using Cyvaro.FrameWork.LogManagement;
+using Mirrorplus.FrameWork.LogManagement;
 using Newtonsoft.Json;
 using JaldeRio.WebApi.sdk.Entities;
 using JaldeRio.WebApi.sdk.Interfaces;

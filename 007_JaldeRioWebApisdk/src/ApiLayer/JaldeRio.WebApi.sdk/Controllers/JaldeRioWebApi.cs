@@ -3,7 +3,6 @@ using System.Net;
 using System.Collections.Generic;
 using JaldeRio.WebApi.sdk.Entities;
 using Mirrorplus.FrameWork.LogManagement;
-using JaldeRio.WebApi.sdk.Debug;
 using JaldeRio.WebApi.sdk.Common;
 using Newtonsoft.Json.Converters;
 using Newtonsoft.Json;
@@ -345,7 +344,7 @@ namespace JaldeRio.WebApi.sdk
                 queryParams.Add("PolicyEnabled", PolicyEnabled.ToString());
                 queryParams.Add("ModifyBy", ModifyBy.ToString());
 
-                using (HttpWebResponse response = new HttpHelper(3, "").InvokeService(UpdateShareAcceptPolicyStatus, "POST", "/UpdatePolicyVisibleStatus", queryParams, null, out err, 2, true, ExternalAPIs.CollaborationAPI))
+                using (HttpWebResponse response = new HttpHelper(3, "").InvokeService("/Account/UpdatePolicyVisibleStatus", "POST", null, queryParams, null, out err, 2, true, ExternalAPIs.CollaborationAPI))
                 {
                     if (string.IsNullOrEmpty(err))
                     {

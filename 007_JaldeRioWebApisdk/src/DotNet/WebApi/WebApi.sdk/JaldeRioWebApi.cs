@@ -5,12 +5,10 @@ using System.Web;
 using Newtonsoft.Json;
 using JaldeRio.WebApi.sdk.Entities;
 using System.Configuration;
-using Mirrorplus.FrameWork.AuthManagement;
 using System.Net.Http;
 using System.Net.Http.Formatting;
 using System.Linq;
 using Mirrorplus.FrameWork.LogManagement;
-using JaldeRio.WebApi.HandlerConfiguration;
 
 
 namespace JaldeRio.WebApi.sdk

@@ -11,7 +11,6 @@ using Mirrorplus.FrameWork.LogManagement;
 using System.IO;
 using JaldeRio.WebApi.sdk.Entities;
 using JaldeRio.WebApi.sdk.Entities.ContactGroup;
-using SkySite.WebApi.sdk.Common;
 
 using JaldeRio.WebApi.sdk.Common;
 #endregion

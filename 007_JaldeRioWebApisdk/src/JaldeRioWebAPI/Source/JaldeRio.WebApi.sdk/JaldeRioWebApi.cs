@@ -32,7 +32,7 @@ namespace JaldeRio.WebApi.sdk
 
                 var httpHelper = new HttpHelper();
 
-                using (var response = httpHelper.InvokeService(httpMethod: "POST", relativePath: "/DocumentAnnotation/GetAnnotationXMLbyIDs", data: json, queryStrings: queryStringStrings, headers: requestHeader, errMsg: out errorMessage, serviceType: ExternalAPIs.CollaborationAPI))
+                using (var response = httpHelper.InvokeService("/DocumentAnnotation/GetAnnotationXMLbyIDs", "POST", json, queryStringStrings, requestHeader, out errorMessage, externalAPI: ExternalAPIs.CollaborationAPI))
                 {
                     string data = HttpHelper.GetText(response);
                     documentAnnotationResult = JsonConvert.DeserializeObject<DocumentAnnotation[]>(data);
@@ -89,7 +89,7 @@ namespace JaldeRio.WebApi.sdk
 
                 var httpHelper = new HttpHelper();
 
-                using (var response = httpHelper.InvokeService(httpMethod: "POST", relativePath: "/DocumentMarkup/GetMarkUpXMLFromJSONdata", data: json, queryStrings: queryStringStrings, headers: requestHeader, errMsg: out errorMessage, serviceType: ExternalAPIs.CollaborationAPI))
+                using (var response = httpHelper.InvokeService("/DocumentMarkup/GetMarkUpXMLFromJSONdata", "POST", json, queryStringStrings, requestHeader, out errorMessage, externalAPI: ExternalAPIs.CollaborationAPI))
                 {
                     string data = HttpHelper.GetText(response);
                     documentMarkUpInfoResult = JsonConvert.DeserializeObject<DocumentMarkup[]>(data);
@@ -142,7 +142,7 @@ namespace JaldeRio.WebApi.sdk
 
                 var httpHelper = new HttpHelper();
 
-                using (var response = httpHelper.InvokeService(httpMethod: "POST", relativePath: "/DocumentMarkup/UpdateAutoHyperLinkData", data: dataObj, queryStrings: queryStrings, headers: requestHeader, errMsg: out errorMessage, serviceType: ExternalAPIs.CollaborationAPI))
+                using (var response = httpHelper.InvokeService("/DocumentMarkup/UpdateAutoHyperLinkData", "POST", dataObj, queryStrings, requestHeader, out errorMessage, externalAPI: ExternalAPIs.CollaborationAPI))
                 {
                     if (string.IsNullOrEmpty(errorMessage))
                     {
@@ -184,7 +184,7 @@ namespace JaldeRio.WebApi.sdk
                 addPinProjectIDToHeader(requestHeader, "pinProjectId", pinProjectId.ToString());
 
                 HttpHelper httpHelper = new HttpHelper();
-                using (var response = httpHelper.InvokeService(httpMethod: HttpHelper.GET_METHOD, relativePath: _getRestrictedCharsResource, data: null, queryStrings: queryStrings, headers: requestHeader, errMsg: out errorMessage, serviceType: ExternalAPIs.CollaborationAPI))
+                using (var response = httpHelper.InvokeService(_getRestrictedCharsResource, "GET", null, queryStrings, requestHeader, out errorMessage, externalAPI: ExternalAPIs.CollaborationAPI))
                 {                    
                     if (string.IsNullOrEmpty(errorMessage))
                     {
@@ -226,7 +226,7 @@ namespace JaldeRio.WebApi.sdk
                 addPinProjectIDToHeader(requestHeader, "pinProjectId", pinProjectId.ToString());
 
                 HttpHelper httpHelper = new HttpHelper();
-                using (var response = httpHelper.InvokeService(httpMethod: HttpHelper.GET_METHOD, relativePath: _getSuppPhotoExtnsResource, data: null, queryStrings: queryStrings, headers: requestHeader, errMsg: out errorMessage, serviceType: ExternalAPIs.CollaborationAPI))
+                using (var response = httpHelper.InvokeService(_getSuppPhotoExtnsResource, "GET", null, queryStrings, requestHeader, out errorMessage, externalAPI: ExternalAPIs.CollaborationAPI))
                 {
                     if (string.IsNullOrEmpty(errorMessage) && response != null)
                     {
@@ -259,7 +259,7 @@ namespace JaldeRio.WebApi.sdk
 
                 var httpHelper = new HttpHelper();
 
-                using (var response = httpHelper.InvokeService(httpMethod: "GET", relativePath: "/AccountSettings/GetAccountSettings?extension=6", data: null, queryStrings: requestHeader, headers: null, errMsg: out errorMessage, serviceType: ExternalAPIs.CollaborationAPI))
+                using (var response = httpHelper.InvokeService("/AccountSettings/GetAccountSettings?extension=6", "GET", null, requestHeader, null, out errorMessage, externalAPI: ExternalAPIs.CollaborationAPI))
                 {
                     return new GetAccountSettingsResponse
                     {
@@ -320,7 +320,7 @@ namespace JaldeRio.WebApi.sdk
                 addPinProjectIDToHeader(requestHeader, "", PINProjectId.ToString());
                 var httpHelper = new HttpHelper();
 
-                using (var response = httpHelper.InvokeService(httpMethod: "POST", relativePath: "/ProjectDocument/UpdateDatabaseUnpublishedUpload", data: data, queryStrings: null, headers: requestHeader, errMsg: out errorMessage, serviceType: ExternalAPIs.CollaborationAPI))
+                using (var response = httpHelper.InvokeService("/ProjectDocument/UpdateDatabaseUnpublishedUpload", "POST", data, null, requestHeader, out errorMessage, externalAPI: ExternalAPIs.CollaborationAPI))
                 {
                     return new GetUnpublishUploadResponse()
                     {
@@ -368,7 +368,7 @@ namespace JaldeRio.WebApi.sdk
                 dictionary.Add("pinProjectId", pinProjectId.ToString());
                 dictionary.Add("IsPdf", "true");
 
-                using (var response = (new HttpHelper()).InvokeService("/Zip/GetPunchReportStatusById", HttpHelper.GET_METHOD, null, dictionary, null, out errMsg, headerType: 2, serviceType: ExternalAPIs.CollaborationAPI))
+                using (var response = (new HttpHelper()).InvokeService("/Zip/GetPunchReportStatusById", "GET", null, dictionary, null, out errMsg, 2, externalAPI: ExternalAPIs.CollaborationAPI))
                 {
                     var objeto = HttpHelper.GetText(response);
                     if (objeto != string.Empty)
@@ -410,7 +410,7 @@ namespace JaldeRio.WebApi.sdk
                 dictionary.Add("pinProjectId", pinProjectId.ToString());
                 dictionary.Add("IsPdf", "true");
 
-                using (var response = (new HttpHelper()).InvokeService("/Zip/GetRFIReportStatusById", HttpHelper.GET_METHOD, null, dictionary, null, out errMsg, headerType: 2, serviceType: ExternalAPIs.CollaborationAPI))
+                using (var response = (new HttpHelper()).InvokeService("/Zip/GetRFIReportStatusById", "GET", null, dictionary, null, out errMsg, 2, externalAPI: ExternalAPIs.CollaborationAPI))
                 {
                     var objeto = HttpHelper.GetText(response);
                     if (objeto != string.Empty)
@@ -449,7 +449,7 @@ namespace JaldeRio.WebApi.sdk
                 dictionary.Add("IsPdf", "true");
                 dictionary.Add("SubmittalID", SubmittalID.ToString());
 
-                using (var response = (new HttpHelper()).InvokeService("/Zip/GetSubmittalReportStatusById", HttpHelper.GET_METHOD, null, dictionary, null, out errMsg, headerType: 2, serviceType: ExternalAPIs.CollaborationAPI))
+                using (var response = (new HttpHelper()).InvokeService("/Zip/GetSubmittalReportStatusById", "GET", null, dictionary, null, out errMsg, 2, externalAPI: ExternalAPIs.CollaborationAPI))
                 {
                     var objeto = HttpHelper.GetText(response);
                     if (objeto != string.Empty)
@@ -492,7 +492,7 @@ namespace JaldeRio.WebApi.sdk
 
             var httpHelper = new HttpHelper();
 
-            using (var response = httpHelper.InvokeService(httpMethod: "POST", relativePath: "/Search/GetPunchListReport", data: data, queryStrings: requestHeader, headers: null, errMsg: out errorMessage, serviceType: ExternalAPIs.CollaborationAPI))
+            using (var response = httpHelper.InvokeService("/Search/GetPunchListReport", "POST", data, requestHeader, null, out errorMessage, externalAPI: ExternalAPIs.CollaborationAPI))
             {
                 PunchReportgenerate[] PunchReportList = JsonConvert.DeserializeObject<PunchReportgenerate[]>(HttpHelper.GetText(response));
                 return new GetPunchReportGenerateResponse()
@@ -533,7 +533,7 @@ namespace JaldeRio.WebApi.sdk
                 addPinProjectIDToHeader(requestHeader, "projectID", projectID.ToString());
             }
 
-            using (var response = (new HttpHelper()).InvokeService("/ProjectCommon/ValidateFileExistance", HttpHelper.GET_METHOD, null, queryStrings, requestHeader, out errorMessage, headerType: 2, serviceType: ExternalAPIs.CollaborationAPI))
+            using (var response = (new HttpHelper()).InvokeService("/ProjectCommon/ValidateFileExistance", "GET", null, queryStrings, requestHeader, out errorMessage, 2, externalAPI: ExternalAPIs.CollaborationAPI))
             {
                 if (string.IsNullOrEmpty(errorMessage))
                 {
@@ -562,7 +562,7 @@ namespace JaldeRio.WebApi.sdk
             queryStrings.Add("PinProjectId", pinProjectId.ToString());
             queryStrings.Add("ProjOwnerPWAccountID", ProjOwnerPWAccountID.ToString());
 
-            using (var response = (new HttpHelper()).InvokeService(httpMethod: "GET", relativePath: "/Account/IsBillableProject", data: null, queryStrings: queryStrings, headers: null, errMsg: out errorMessage, serviceType: ExternalAPIs.CollaborationAPI))
+            using (var response = (new HttpHelper()).InvokeService("/Account/IsBillableProject", "GET", null, queryStrings, null, out errorMessage, externalAPI: ExternalAPIs.CollaborationAPI))
             {
                 if (string.IsNullOrEmpty(errorMessage))
                 {
@@ -593,7 +593,7 @@ namespace JaldeRio.WebApi.sdk
                 var queryStrings = new Dictionary<string, string>();
                 queryStrings.Add("PWUserID", PWUserID.ToString());
 
-                using (var response = (new HttpHelper()).InvokeService(httpMethod: HttpHelper.GET_METHOD, relativePath: "/Project/GetSharePayandAcceptList", data: null, queryStrings: queryStrings, headers: null, errMsg: out errorMessage, serviceType: ExternalAPIs.CollaborationAPI))
+                using (var response = (new HttpHelper()).InvokeService("/Project/GetSharePayandAcceptList", "GET", null, queryStrings, null, out errorMessage, externalAPI: ExternalAPIs.CollaborationAPI))
                 {
                     if (string.IsNullOrEmpty(errorMessage))
                     {
@@ -637,7 +637,7 @@ namespace JaldeRio.WebApi.sdk
 
                 var getResourcePricingResponse = new GetResourcePricingResponse();
 
-                using (var response = (new HttpHelper()).InvokeService(httpMethod: HttpHelper.GET_METHOD, relativePath: "/Account/GetResourcePricing", data: null, queryStrings: null, headers: null, errMsg: out errorMessage, serviceType: ExternalAPIs.CollaborationAPI))
+                using (var response = (new HttpHelper()).InvokeService("/Account/GetResourcePricing", "GET", null, null, null, out errorMessage, externalAPI: ExternalAPIs.CollaborationAPI))
                 {
                     if (string.IsNullOrEmpty(errorMessage))
                     {
@@ -678,7 +678,7 @@ namespace JaldeRio.WebApi.sdk
 
                 var getAccountActiveCardInfoResponse = new GetAccountCreditCardInfoResponse();
 
-                using (var response = (new HttpHelper()).InvokeService(httpMethod: HttpHelper.GET_METHOD, relativePath: "/Account/GetCardForBilling", data: null, queryStrings: null, headers: null, errMsg: out errorMessage, serviceType: ExternalAPIs.CollaborationAPI))
+                using (var response = (new HttpHelper()).InvokeService("/Account/GetCardForBilling", "GET", null, null, null, out errorMessage, externalAPI: ExternalAPIs.CollaborationAPI))
                 {
                     if (string.IsNullOrEmpty(errorMessage))
                     {
@@ -721,7 +721,7 @@ namespace JaldeRio.WebApi.sdk
                 var queryStrings = new Dictionary<string, string>();
                 queryStrings.Add("PWAccountID", PWAccountID.ToString());
                 queryStrings.Add("ReferenceNumber", ReferenceNumber);
-                using (var response = (new HttpHelper()).InvokeService(httpMethod: HttpHelper.GET_METHOD, relativePath: "/Account/GetCardInfoByReferenceNumber", data: null, queryStrings: queryStrings, headers: null, errMsg: out errorMessage, serviceType: ExternalAPIs.CollaborationAPI))
+                using (var response = (new HttpHelper()).InvokeService("/Account/GetCardInfoByReferenceNumber", "GET", null, queryStrings, null, out errorMessage, externalAPI: ExternalAPIs.CollaborationAPI))
                 {
                     if (string.IsNullOrEmpty(errorMessage))
                     {
@@ -762,7 +762,7 @@ namespace JaldeRio.WebApi.sdk
 
                 var getAccountBillingResponse = new GetAccountBillingResponse();
 
-                using (var response = (new HttpHelper()).InvokeService(httpMethod: HttpHelper.GET_METHOD, relativePath: "/Account/GetAccountAdminBillInfo", data: null, queryStrings: null, headers: null, errMsg: out errorMessage, serviceType: ExternalAPIs.CollaborationAPI))
+                using (var response = (new HttpHelper()).InvokeService("/Account/GetAccountAdminBillInfo", "GET", null, null, null, out errorMessage, externalAPI: ExternalAPIs.CollaborationAPI))
                 {
                     if (string.IsNullOrEmpty(errorMessage))
                     {
@@ -811,7 +811,7 @@ namespace JaldeRio.WebApi.sdk
 
                 var jsonGroups = JsonConvert.SerializeObject(groups);
 
-                using (var response = (new HttpHelper()).InvokeService(httpMethod: "POST", relativePath: "/RENTANOGuestUserLink/GetEmailsFromGroups", data: jsonGroups, queryStrings: queryStrings, headers: null, errMsg: out errorMessage, serviceType: ExternalAPIs.CollaborationAPI))
+                using (var response = (new HttpHelper()).InvokeService("/RENTANOGuestUserLink/GetEmailsFromGroups", "POST", jsonGroups, queryStrings, null, out errorMessage, externalAPI: ExternalAPIs.CollaborationAPI))
                 {
                     if (string.IsNullOrEmpty(errorMessage))
                     {

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Web;
-using Cyvaro.FrameWork.LogManagement;
+using Mirrorplus.FrameWork.LogManagement;
 using Newtonsoft.Json;
 using JaldeRio.WebApi.sdk.Entities;
 
@@ -33,7 +33,7 @@ namespace JaldeRio.WebApi.sdk
 
                 addPinProjectIDToHeader(headerParms, "pinProjectId", pinProjectId.ToString());
 
-                response = new HttpHelper().InvokeService(ProjectActivityResource, "GET", null, postParams, headerParms, out err, (int)ContentType.Json, true, ExternalAPIs.CollaborationAPI);
+                response = new HttpHelper().InvokeService(ProjectActivityResource, "GET", null, postParams, headerParms, out err, 2, true, ExternalAPIs.CollaborationAPI);
 
                 if (String.IsNullOrEmpty(err))
                 {
@@ -99,7 +99,7 @@ namespace JaldeRio.WebApi.sdk
 
                 response = new HttpHelper().InvokeService(ProjectActivityResource,
                                                           "GET",
-                                                          null, postParams, headerParms, out err, (int)ContentType.Json, true, ExternalAPIs.CollaborationAPI);
+                                                          null, postParams, headerParms, out err, 2, true, ExternalAPIs.CollaborationAPI);
 
                 if (String.IsNullOrEmpty(err))
                 {
@@ -150,7 +150,7 @@ namespace JaldeRio.WebApi.sdk
                 var headerParms = new Dictionary<string, string>();
                 addPinProjectIDToHeader(headerParms, "pinProjectId", pinProjectId.ToString());
 
-                response = new HttpHelper().InvokeService(ProjectActivityResource, "GET", null, postParams, headerParms, out err, (int)ContentType.Json, true, ExternalAPIs.CollaborationAPI);
+                response = new HttpHelper().InvokeService(ProjectActivityResource, "GET", null, postParams, headerParms, out err, 2, true, ExternalAPIs.CollaborationAPI);
 
                 if (String.IsNullOrEmpty(err))
                 {
@@ -205,7 +205,7 @@ namespace JaldeRio.WebApi.sdk
                     urlheaderParams = new Dictionary<string, string>();
                     addPinProjectIDToHeader(urlheaderParams, "", _pinprojectid.ToString());
                 }
-                using (new HttpHelper().InvokeService(ProjectItemResource, "POST", null, headerParams, urlheaderParams, out err, (int)ContentType.Json, true, ExternalAPIs.CollaborationAPI))
+                using (new HttpHelper().InvokeService(ProjectItemResource, "POST", null, headerParams, urlheaderParams, out err, 2, true, ExternalAPIs.CollaborationAPI))
                 {
                     return new GetMoveProjectItemResponse
                     {
@@ -256,7 +256,7 @@ namespace JaldeRio.WebApi.sdk
                 urlParams.Add("SortOrder", SortOrder.ToString());
                 urlParams.Add("pwAccountId", pwAccountId);
 
-                using (var billingResponse = new HttpHelper().InvokeService("/Account", "GET", null, headerParams, urlParams, out err, (int)ContentType.Json, true, ExternalAPIs.CollaborationAPI))
+                using (var billingResponse = new HttpHelper().InvokeService("/Account", "GET", null, headerParams, urlParams, out err, 2, true, ExternalAPIs.CollaborationAPI))
                 {
                     if (String.IsNullOrEmpty(err))
                     {
@@ -317,7 +317,7 @@ namespace JaldeRio.WebApi.sdk
                 PricingUserBreakup pricingUserBreakup = null;
                 var successResponse = new PricingUserBreakupResponse();
 
-                using (var httpResponse = new HttpHelper().InvokeService("/Pricing/GetInternalExternalUserDetails", "GET", null, urlParams, null, out err, (int)ContentType.Json, true, ExternalAPIs.CollaborationAPI))
+                using (var httpResponse = new HttpHelper().InvokeService("/Pricing/GetInternalExternalUserDetails", "GET", null, urlParams, null, out err, 2, true, ExternalAPIs.CollaborationAPI))
                 {
                     if (String.IsNullOrEmpty(err))
                     {
@@ -355,7 +355,7 @@ namespace JaldeRio.WebApi.sdk
                 var successResponse = new PricingDetailsResponse();
 
 
-                using (var httpResponse = new HttpHelper().InvokeService("/Pricing/GetPricingProducts", "GET", null, urlParams, null, out err, (int)ContentType.Json, true, ExternalAPIs.CollaborationAPI))
+                using (var httpResponse = new HttpHelper().InvokeService("/Pricing/GetPricingProducts", "GET", null, urlParams, null, out err, 2, true, ExternalAPIs.CollaborationAPI))
                 {
                     if (String.IsNullOrEmpty(err))
                     {
@@ -393,7 +393,7 @@ namespace JaldeRio.WebApi.sdk
                 List<ProductBillingHeader> listBillingHeader = new List<ProductBillingHeader>();
                 var successResponse = new PricingBillingHeaderResponse();
 
-                using (var httpResponse = new HttpHelper().InvokeService("/Pricing/GetProductBillingHeader", "GET", null, urlParams, null, out err, (int)ContentType.Json, true, ExternalAPIs.CollaborationAPI))
+                using (var httpResponse = new HttpHelper().InvokeService("/Pricing/GetProductBillingHeader", "GET", null, urlParams, null, out err, 2, true, ExternalAPIs.CollaborationAPI))
                 {
                     if (String.IsNullOrEmpty(err))
                     {
@@ -431,7 +431,7 @@ namespace JaldeRio.WebApi.sdk
                 List<BusinessPackages> productDetails = new List<BusinessPackages>();
                 var successResponse = new ProductDetailsResponse();
 
-                using (var httpResponse = new HttpHelper().InvokeService("/Pricing/GetAllProducts", "GET", null, urlParams, null, out err, (int)ContentType.Json, true, ExternalAPIs.CollaborationAPI))
+                using (var httpResponse = new HttpHelper().InvokeService("/Pricing/GetAllProducts", "GET", null, urlParams, null, out err, 2, true, ExternalAPIs.CollaborationAPI))
                 {
 
                     if (String.IsNullOrEmpty(err))
@@ -471,7 +471,7 @@ namespace JaldeRio.WebApi.sdk
 
                 using (new HttpHelper().InvokeService("/Pricing/SavePurchasedProducts",
                                                           "POST",
-                        jsonProducts, urlParams, null, out err, (int)ContentType.Json, true, ExternalAPIs.CollaborationAPI))
+                        jsonProducts, urlParams, null, out err, 2, true, ExternalAPIs.CollaborationAPI))
                 {
                     return new CreatePricingProductResponse
                     {
@@ -502,7 +502,7 @@ namespace JaldeRio.WebApi.sdk
                 AcceptedSharedProjBilling acceptedSharedProjBillings = new AcceptedSharedProjBilling();
                 var successResponse = new TotalAcceptedSharedProjBillingResponse();
                 using (var httpResponse = new HttpHelper().InvokeService("/Pricing/GetTotalAcceptedSharedProjectBilling", "GET",
-                        null, urlParams, null, out err, (int)ContentType.Json, true, ExternalAPIs.CollaborationAPI))
+                        null, urlParams, null, out err, 2, true, ExternalAPIs.CollaborationAPI))
                 {
                     if (String.IsNullOrEmpty(err))
                     {
@@ -538,7 +538,7 @@ namespace JaldeRio.WebApi.sdk
                 List<AcceptedSharedProjBilling> acceptedSharedProjBillings = new List<AcceptedSharedProjBilling>();
                 var successResponse = new AcceptedSharedProjBillingResponse();
                 using (var httpResponse = new HttpHelper().InvokeService("/Pricing/GetAcceptedSharedProjectBilling", "GET",
-                        null, urlParams, null, out err, (int)ContentType.Json, true, ExternalAPIs.CollaborationAPI))
+                        null, urlParams, null, out err, 2, true, ExternalAPIs.CollaborationAPI))
                 {
                     if (String.IsNullOrEmpty(err))
                     {

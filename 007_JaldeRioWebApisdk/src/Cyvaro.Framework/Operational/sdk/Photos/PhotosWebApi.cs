@@ -6,7 +6,7 @@ using ChunkClient;
 using JaldeRio.WebApi.sdk.Common;
 using JaldeRio.WebApi.sdk.Entities;
 using System.Net;
-using Cyvaro.FrameWork.LogManagement;
+using Mirrorplus.FrameWork.LogManagement;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
@@ -79,7 +79,7 @@ namespace JaldeRio.WebApi.sdk
                 newHeader.Add("AutoRename", autoRenameWhileUpdate ? "1" : "0");
                 addPinProjectIDToHeader(newHeader, "", album.PINProjectID.ToString());
 
-                using (HttpWebResponse webResponse = new HttpHelper().InvokeService(PhotoAlbumResource, HttpMethod.Post, jsonObject, null, newHeader, out error, 2, true, ExternalAPIs.CollaborationAPI))
+                using (HttpWebResponse webResponse = new HttpHelper().InvokeService(PhotoAlbumResource, "POST", jsonObject, null, newHeader, out error, 2, true, ExternalAPIs.CollaborationAPI))
                 {
                     if (webResponse != null)
                     {
@@ -133,7 +133,7 @@ namespace JaldeRio.WebApi.sdk
                 Dictionary<string, string> newHeader = new Dictionary<string, string>();
                 addPinProjectIDToHeader(newHeader, "pinProjectId", PINProjectID.ToString());
 
-                using (HttpWebResponse webResponse = new HttpHelper().InvokeService(PhotoAlbumResource, HttpMethod.Post, string.Empty, parameters, newHeader, out error, 2, true, ExternalAPIs.CollaborationAPI))
+                using (HttpWebResponse webResponse = new HttpHelper().InvokeService(PhotoAlbumResource, "POST", string.Empty, parameters, newHeader, out error, 2, true, ExternalAPIs.CollaborationAPI))
                 {
                     if (webResponse != null)
                     {
@@ -182,7 +182,7 @@ namespace JaldeRio.WebApi.sdk
                 addPinProjectIDToHeader(newHeader, "pinProjectId", PINProjectID.ToString());
 
 
-                using (HttpWebResponse webResponse = new HttpHelper().InvokeService(PhotoGridResource, HttpMethod.Get, null, parameters, newHeader, out error, 2, true, ExternalAPIs.CollaborationAPI))
+                using (HttpWebResponse webResponse = new HttpHelper().InvokeService(PhotoGridResource, "GET", null, parameters, newHeader, out error, 2, true, ExternalAPIs.CollaborationAPI))
                 {
                     if (string.IsNullOrEmpty(error))
                     {
@@ -266,7 +266,7 @@ namespace JaldeRio.WebApi.sdk
                 newHeader.Add("PinProjectId", PINProjectID.ToString());
                 addPinProjectIDToHeader(newHeader, "PinProjectId", PINProjectID.ToString());
 
-                using (HttpWebResponse webResponse = new HttpHelper().InvokeService(GetProjectAlbumResource, HttpMethod.Get, string.Empty, parameters, newHeader, out error, 2, true, ExternalAPIs.CollaborationAPI))
+                using (HttpWebResponse webResponse = new HttpHelper().InvokeService(GetProjectAlbumResource, "GET", string.Empty, parameters, newHeader, out error, 2, true, ExternalAPIs.CollaborationAPI))
                 {
                     if (webResponse != null)
                     {
@@ -295,7 +295,7 @@ namespace JaldeRio.WebApi.sdk
                 Dictionary<string, string> parameters = new Dictionary<string, string>();
                 parameters.Add("ObjectZipId", ObjectZipId.ToString());
                 parameters.Add("isPhotosFolder", isPhotosFolder.ToString());
-                using (HttpWebResponse webResponse = new HttpHelper().InvokeService(PhotosWebApi.ZipResource + "/GetAlbumZipStatusById", HttpMethod.Get, null, parameters, null, out error, (int)WebRequestType.RestRequest, true, ExternalAPIs.CollaborationAPI))
+                using (HttpWebResponse webResponse = new HttpHelper().InvokeService(PhotosWebApi.ZipResource + "/GetAlbumZipStatusById", "GET", null, parameters, null, out error, 2, true, ExternalAPIs.CollaborationAPI))
                 {
                     string getText = HttpHelper.GetText(webResponse);
                     if (getText != string.Empty)
@@ -325,7 +325,7 @@ namespace JaldeRio.WebApi.sdk
                 parameters.Add("PinProjectId", pinProjectId.ToString());
                 parameters.Add("key", Key);
 
-                using (HttpWebResponse webResponse = new HttpHelper().InvokeService(PhotosWebApi.ZipGuestResource + "/GetAlbumZipStatusById", HttpMethod.Get, null, parameters, null, out error, (int)WebRequestType.RestRequest, true, ExternalAPIs.CollaborationAPI))
+                using (HttpWebResponse webResponse = new HttpHelper().InvokeService(PhotosWebApi.ZipGuestResource + "/GetAlbumZipStatusById", "GET", null, parameters, null, out error, 2, true, ExternalAPIs.CollaborationAPI))
                 {
                     string getText = HttpHelper.GetText(webResponse);
                     if (getText != string.Empty)
@@ -355,7 +355,7 @@ namespace JaldeRio.WebApi.sdk
                 newHeader.Add("PinProjectId", PINProjectID.ToString());
                 addPinProjectIDToHeader(newHeader, "PinProjectId", PINProjectID.ToString());
 
-                using (HttpWebResponse webResponse = new HttpHelper().InvokeService(SaveUploadLogResource, HttpMethod.Post, null, parameters, newHeader, out error, 2, true, ExternalAPIs.CollaborationAPI))
+                using (HttpWebResponse webResponse = new HttpHelper().InvokeService(SaveUploadLogResource, "POST", null, parameters, newHeader, out error, 2, true, ExternalAPIs.CollaborationAPI))
                 {
                     if (webResponse != null)
                     {
@@ -389,7 +389,7 @@ namespace JaldeRio.WebApi.sdk
                 newHeader.Add("CreateChangeSet", createChangeSet ? "1" : "0");
                 addPinProjectIDToHeader(newHeader, "", PINProjectID.ToString());
 
-                using (HttpWebResponse webResponse = new HttpHelper().InvokeService(PhotoResource + "/Save?PINProjectID=" + PINProjectID.ToString(), HttpMethod.Post, jsonObject, null, newHeader, out error, 2, true, ExternalAPIs.CollaborationAPI))
+                using (HttpWebResponse webResponse = new HttpHelper().InvokeService(PhotoResource + "/Save?PINProjectID=" + PINProjectID.ToString(), "POST", jsonObject, null, newHeader, out error, 2, true, ExternalAPIs.CollaborationAPI))
                 {
                     if (webResponse != null)
                     {
@@ -443,7 +443,7 @@ namespace JaldeRio.WebApi.sdk
                 newHeader.Add("CheckForDeleted", checkForDeleted ? "1" : "0");
                 addPinProjectIDToHeader(newHeader, "pinProjectID", PINProjectID.ToString());
 
-                using (HttpWebResponse webResponse = new HttpHelper().InvokeService(GetPhotoResource, HttpMethod.Get, string.Empty, parameters, newHeader, out error, 2, true, ExternalAPIs.CollaborationAPI))
+                using (HttpWebResponse webResponse = new HttpHelper().InvokeService(GetPhotoResource, "GET", string.Empty, parameters, newHeader, out error, 2, true, ExternalAPIs.CollaborationAPI))
                 {
                     if (webResponse != null)
                     {
@@ -477,7 +477,7 @@ namespace JaldeRio.WebApi.sdk
                 Dictionary<string, string> newHeader = new Dictionary<string, string>();
                 addPinProjectIDToHeader(newHeader, "pinProjectID", PINProjectID.ToString());
 
-                using (HttpWebResponse webResponse = new HttpHelper().InvokeService(GetPhotoUrl, HttpMethod.Get, string.Empty, parameters, newHeader, out error, 2, true, ExternalAPIs.CollaborationAPI))
+                using (HttpWebResponse webResponse = new HttpHelper().InvokeService(GetPhotoUrl, "GET", string.Empty, parameters, newHeader, out error, 2, true, ExternalAPIs.CollaborationAPI))
                 {
                     if (webResponse != null)
                     {
@@ -508,7 +508,7 @@ namespace JaldeRio.WebApi.sdk
                 Dictionary<string, string> newHeader = new Dictionary<string, string>();
                 addPinProjectIDToHeader(newHeader, "pinProjectId", PINProjectID.ToString());
 
-                using (HttpWebResponse webResponse = new HttpHelper().InvokeService(PhotoDeleteResource, HttpMethod.Post, jsonStr, parameters, newHeader, out error, 2, true, ExternalAPIs.CollaborationAPI))
+                using (HttpWebResponse webResponse = new HttpHelper().InvokeService(PhotoDeleteResource, "POST", jsonStr, parameters, newHeader, out error, 2, true, ExternalAPIs.CollaborationAPI))
                 {
                     if (webResponse != null)
                     {
@@ -538,7 +538,7 @@ namespace JaldeRio.WebApi.sdk
                 Dictionary<string, string> newHeader = new Dictionary<string, string>();
                 addPinProjectIDToHeader(newHeader, "pinProjectId", PINProjectID.ToString());
 
-                using (HttpWebResponse webResponse = new HttpHelper().InvokeService(GetPhotosPerProjectCountResource, HttpMethod.Get, null, parameters, newHeader, out error, 2, true, ExternalAPIs.CollaborationAPI))
+                using (HttpWebResponse webResponse = new HttpHelper().InvokeService(GetPhotosPerProjectCountResource, "GET", null, parameters, newHeader, out error, 2, true, ExternalAPIs.CollaborationAPI))
                 {
                     if (string.IsNullOrEmpty(error))
                         count = Convert.ToInt32(HttpHelper.GetText(webResponse));
@@ -566,7 +566,7 @@ namespace JaldeRio.WebApi.sdk
                 Dictionary<string, string> newHeader = new Dictionary<string, string>();
                 addPinProjectIDToHeader(newHeader, "pinProjectId", PINProjectID.ToString());
 
-                using (HttpWebResponse webResponse = new HttpHelper().InvokeService(GetAlbumPhotosCount, HttpMethod.Get, null, parameters, newHeader, out error, 2, true, ExternalAPIs.CollaborationAPI))
+                using (HttpWebResponse webResponse = new HttpHelper().InvokeService(GetAlbumPhotosCount, "GET", null, parameters, newHeader, out error, 2, true, ExternalAPIs.CollaborationAPI))
                 {
                     if (string.IsNullOrEmpty(error))
                         count = Convert.ToInt32(HttpHelper.GetText(webResponse));
@@ -593,7 +593,7 @@ namespace JaldeRio.WebApi.sdk
                 Dictionary<string, string> newHeader = new Dictionary<string, string>();
                 addPinProjectIDToHeader(newHeader, "pinProjectID", PINProjectID.ToString());
 
-                using (HttpWebResponse webResponse = new HttpHelper().InvokeService(_getPhotoCountOfOthersResource, HttpMethod.Get, null, parameters, newHeader, out error, 2, true, ExternalAPIs.CollaborationAPI))
+                using (HttpWebResponse webResponse = new HttpHelper().InvokeService(_getPhotoCountOfOthersResource, "GET", null, parameters, newHeader, out error, 2, true, ExternalAPIs.CollaborationAPI))
                 {
                     if (string.IsNullOrEmpty(error))
                         photoCount = Convert.ToInt32(HttpHelper.GetText(webResponse));
@@ -620,7 +620,7 @@ namespace JaldeRio.WebApi.sdk
                 Dictionary<string, string> newHeader = new Dictionary<string, string>();
                 addPinProjectIDToHeader(newHeader, "pinProjectId", PINProjectID.ToString());
 
-                using (HttpWebResponse webResponse = new HttpHelper().InvokeService(GetPhotosFolderIDResource, HttpMethod.Get, null, parameters, newHeader, out error, 2, true, ExternalAPIs.CollaborationAPI))
+                using (HttpWebResponse webResponse = new HttpHelper().InvokeService(GetPhotosFolderIDResource, "GET", null, parameters, newHeader, out error, 2, true, ExternalAPIs.CollaborationAPI))
                 {
                     if (string.IsNullOrEmpty(error))
                         folderID = Convert.ToInt32(HttpHelper.GetText(webResponse));
@@ -647,7 +647,7 @@ namespace JaldeRio.WebApi.sdk
                 Dictionary<string, string> newHeader = new Dictionary<string, string>();
                 addPinProjectIDToHeader(newHeader, "pinProjectId", PINProjectID.ToString());
 
-                using (HttpWebResponse webResponse = new HttpHelper().InvokeService(GetPhotosFolderIDResourceGuest, HttpMethod.Get, null, parameters, newHeader, out error, 2, true, ExternalAPIs.CollaborationAPI))
+                using (HttpWebResponse webResponse = new HttpHelper().InvokeService(GetPhotosFolderIDResourceGuest, "GET", null, parameters, newHeader, out error, 2, true, ExternalAPIs.CollaborationAPI))
                 {
                     if (string.IsNullOrEmpty(error))
                         folderID = Convert.ToInt32(HttpHelper.GetText(webResponse));
@@ -683,7 +683,7 @@ namespace JaldeRio.WebApi.sdk
                 }
                 addPinProjectIDToHeader(newHeader, "pinProjectId", PINProjectID.ToString());
 
-                using (HttpWebResponse webResponse = new HttpHelper().InvokeService(GetPhotosByUploadLogIDResource, HttpMethod.Get, null, parameters, newHeader, out error, 2, true, ExternalAPIs.CollaborationAPI))
+                using (HttpWebResponse webResponse = new HttpHelper().InvokeService(GetPhotosByUploadLogIDResource, "GET", null, parameters, newHeader, out error, 2, true, ExternalAPIs.CollaborationAPI))
                 {
                     if (string.IsNullOrEmpty(error))
                     {
@@ -734,7 +734,7 @@ namespace JaldeRio.WebApi.sdk
                 Dictionary<string, string> newHeader = new Dictionary<string, string>();
                 addPinProjectIDToHeader(newHeader, "pinProjectId", PINProjectID.ToString());
 
-                using (HttpWebResponse webResponse = new HttpHelper().InvokeService(PhotosExportResource, HttpMethod.Get, null, parameters, newHeader, out error, 2, true, ExternalAPIs.CollaborationAPI))
+                using (HttpWebResponse webResponse = new HttpHelper().InvokeService(PhotosExportResource, "GET", null, parameters, newHeader, out error, 2, true, ExternalAPIs.CollaborationAPI))
                 {
                     if (string.IsNullOrEmpty(error))
                     {
@@ -764,7 +764,7 @@ namespace JaldeRio.WebApi.sdk
                 Dictionary<string, string> newHeader = new Dictionary<string, string>();
                 addPinProjectIDToHeader(newHeader, "pinProjectId", PINProjectID.ToString());
 
-                using (HttpWebResponse webResponse = new HttpHelper().InvokeService(LogPhotoUploadActivityResource, HttpMethod.Post, null, parameters, newHeader, out error, 2, true, ExternalAPIs.CollaborationAPI))
+                using (HttpWebResponse webResponse = new HttpHelper().InvokeService(LogPhotoUploadActivityResource, "POST", null, parameters, newHeader, out error, 2, true, ExternalAPIs.CollaborationAPI))
                 {
                     if (string.IsNullOrEmpty(error))
                         logStatus = Convert.ToBoolean(HttpHelper.GetText(webResponse));
@@ -791,7 +791,7 @@ namespace JaldeRio.WebApi.sdk
                 Dictionary<string, string> newHeader = new Dictionary<string, string>();
                 addPinProjectIDToHeader(newHeader, "pinProjectId", PINProjectID.ToString());
 
-                using (HttpWebResponse webResponse = new HttpHelper().InvokeService(SaveAttributesResource, HttpMethod.Post, jsonStr, parameters, newHeader, out error, 2, true, ExternalAPIs.CollaborationAPI))
+                using (HttpWebResponse webResponse = new HttpHelper().InvokeService(SaveAttributesResource, "POST", jsonStr, parameters, newHeader, out error, 2, true, ExternalAPIs.CollaborationAPI))
                 {
                     if (webResponse != null)
                     {
@@ -824,7 +824,7 @@ namespace JaldeRio.WebApi.sdk
                 Dictionary<string, string> newHeader = new Dictionary<string, string>();
                 addPinProjectIDToHeader(newHeader, "pinProjectId", PINProjectID.ToString());
 
-                using (HttpWebResponse webResponse = new HttpHelper().InvokeService(UpdateAttributesResource, HttpMethod.Post, jsonStr, parameters, newHeader, out error, 2, true, ExternalAPIs.CollaborationAPI))
+                using (HttpWebResponse webResponse = new HttpHelper().InvokeService(UpdateAttributesResource, "POST", jsonStr, parameters, newHeader, out error, 2, true, ExternalAPIs.CollaborationAPI))
                 {
                     if (webResponse != null)
                     {
@@ -855,7 +855,7 @@ namespace JaldeRio.WebApi.sdk
                 Dictionary<string, string> newHeader = new Dictionary<string, string>();
                 addPinProjectIDToHeader(newHeader, "pinProjectId", PINProjectID.ToString());
 
-                using (HttpWebResponse webResponse = new HttpHelper().InvokeService("/Photo/DeleteAttributes", HttpMethod.Post, jsonStr, parameters, newHeader, out error, 2, true, ExternalAPIs.CollaborationAPI))
+                using (HttpWebResponse webResponse = new HttpHelper().InvokeService("/Photo/DeleteAttributes", "POST", jsonStr, parameters, newHeader, out error, 2, true, ExternalAPIs.CollaborationAPI))
                 {
                     if (webResponse != null)
                     {
@@ -885,7 +885,7 @@ namespace JaldeRio.WebApi.sdk
                 Dictionary<string, string> newHeader = new Dictionary<string, string>();
                 addPinProjectIDToHeader(newHeader, "pinProjectId", PINProjectID.ToString());
 
-                using (HttpWebResponse webResponse = new HttpHelper().InvokeService(PhotoAttributesResource, HttpMethod.Get, null, parameters, newHeader, out error, 2, true, ExternalAPIs.CollaborationAPI))
+                using (HttpWebResponse webResponse = new HttpHelper().InvokeService(PhotoAttributesResource, "GET", null, parameters, newHeader, out error, 2, true, ExternalAPIs.CollaborationAPI))
                 {
                     if (string.IsNullOrEmpty(error))
                     {
@@ -941,7 +941,7 @@ namespace JaldeRio.WebApi.sdk
                 Dictionary<string, string> newHeader = new Dictionary<string, string>();
                 addPinProjectIDToHeader(newHeader, "pinProjectId", PINProjectID.ToString());
 
-                using (HttpWebResponse webResponse = new HttpHelper().InvokeService(_getAllAlbumImages, HttpMethod.Get, null, parameters, newHeader, out error, 2, true, ExternalAPIs.CollaborationAPI))
+                using (HttpWebResponse webResponse = new HttpHelper().InvokeService(_getAllAlbumImages, "GET", null, parameters, newHeader, out error, 2, true, ExternalAPIs.CollaborationAPI))
                 {
                     if (string.IsNullOrEmpty(error))
                     {
@@ -986,7 +986,7 @@ namespace JaldeRio.WebApi.sdk
                 Dictionary<string, string> newHeader = new Dictionary<string, string>();
                 addPinProjectIDToHeader(newHeader, "pinProjectId", PINProjectID.ToString());
 
-                using (HttpWebResponse webResponse = new HttpHelper().InvokeService(MultiPhotoAttributesResource, HttpMethod.Post, bodyParams, parameters, newHeader, out error, 2, true, ExternalAPIs.CollaborationAPI))
+                using (HttpWebResponse webResponse = new HttpHelper().InvokeService(MultiPhotoAttributesResource, "POST", bodyParams, parameters, newHeader, out error, 2, true, ExternalAPIs.CollaborationAPI))
                 {
                     if (string.IsNullOrEmpty(error))
                     {
@@ -1052,7 +1052,7 @@ namespace JaldeRio.WebApi.sdk
                 Dictionary<string, string> newHeader = new Dictionary<string, string>();
                 addPinProjectIDToHeader(newHeader, "pinProjectId", PINProjectID.ToString());
 
-                using (HttpWebResponse webResponse = new HttpHelper().InvokeService("/Photo/SaveSelPhotoAnnotationObjID", HttpMethod.Post, jsonStr, parameters, newHeader, out error, 2, true, ExternalAPIs.CollaborationAPI))
+                using (HttpWebResponse webResponse = new HttpHelper().InvokeService("/Photo/SaveSelPhotoAnnotationObjID", "POST", jsonStr, parameters, newHeader, out error, 2, true, ExternalAPIs.CollaborationAPI))
                 {
                     if (webResponse != null)
                     {
@@ -1083,7 +1083,7 @@ namespace JaldeRio.WebApi.sdk
                 Dictionary<string, string> newHeader = new Dictionary<string, string>();
                 addPinProjectIDToHeader(newHeader, "pinProjectId", PINProjectID.ToString());
 
-                using (new HttpHelper().InvokeService("/Photo/UpdateSelPhotoAnnotationObjID", HttpMethod.Post, jsonStr, parameters, newHeader, out error, 2, true, ExternalAPIs.CollaborationAPI))
+                using (new HttpHelper().InvokeService("/Photo/UpdateSelPhotoAnnotationObjID", "POST", jsonStr, parameters, newHeader, out error, 2, true, ExternalAPIs.CollaborationAPI))
                 {
                     return new UpdatePhotoResponse { Status = string.IsNullOrEmpty(error) ? ResponseStatus.Successful : ResponseStatus.Failed, Error = string.IsNullOrEmpty(error) ? null : new Exception(error) };
                 }
@@ -1107,7 +1107,7 @@ namespace JaldeRio.WebApi.sdk
                 Dictionary<string, string> newHeader = new Dictionary<string, string>();
                 addPinProjectIDToHeader(newHeader, "pinProjectId", PINProjectID.ToString());
 
-                using (HttpWebResponse webResponse = new HttpHelper().InvokeService("/Photo/SaveUplPhotoAnnotaionObjID", HttpMethod.Post, null, parameters, newHeader, out error, 2, true, ExternalAPIs.CollaborationAPI))
+                using (HttpWebResponse webResponse = new HttpHelper().InvokeService("/Photo/SaveUplPhotoAnnotaionObjID", "POST", null, parameters, newHeader, out error, 2, true, ExternalAPIs.CollaborationAPI))
                 {
                     if (webResponse != null)
                     {
@@ -1138,7 +1138,7 @@ namespace JaldeRio.WebApi.sdk
                 Dictionary<string, string> newHeader = new Dictionary<string, string>();
                 addPinProjectIDToHeader(newHeader, "pinProjectId", PINProjectID.ToString());
 
-                using (new HttpHelper().InvokeService("/Photo/UpdateUplPhotoAnnoObjID", HttpMethod.Post, null, parameters, newHeader, out error, 2, true, ExternalAPIs.CollaborationAPI))
+                using (new HttpHelper().InvokeService("/Photo/UpdateUplPhotoAnnoObjID", "POST", null, parameters, newHeader, out error, 2, true, ExternalAPIs.CollaborationAPI))
                 {
                     return new UpdatePhotoResponse { Status = string.IsNullOrEmpty(error) ? ResponseStatus.Successful : ResponseStatus.Failed, Error = string.IsNullOrEmpty(error) ? null : new Exception(error) };
                 }
@@ -1159,7 +1159,7 @@ namespace JaldeRio.WebApi.sdk
                 Dictionary<string, string> newHeader = new Dictionary<string, string>();
                 addPinProjectIDToHeader(newHeader, "", PINProjectID.ToString());
 
-                using (HttpWebResponse webResponse = new HttpHelper().InvokeService("/Photo/GetMaxAnnotablePhotos", HttpMethod.Get, null, null, newHeader, out error, 2, true, ExternalAPIs.CollaborationAPI))
+                using (HttpWebResponse webResponse = new HttpHelper().InvokeService("/Photo/GetMaxAnnotablePhotos", "GET", null, null, newHeader, out error, 2, true, ExternalAPIs.CollaborationAPI))
                 {
                     if (webResponse != null)
                     {
@@ -1193,7 +1193,7 @@ namespace JaldeRio.WebApi.sdk
                 newHeader.Add("sharefolderprintorder", "true");
                 addPinProjectIDToHeader(newHeader, "pinProjectId", PINProjectID.ToString());
 
-                using (HttpWebResponse webResponse = new HttpHelper().InvokeService("/Photo/GetPhotosByImgUploadLogID", HttpMethod.Get, null, parameters, newHeader, out error, 2, true, ExternalAPIs.CollaborationAPI))
+                using (HttpWebResponse webResponse = new HttpHelper().InvokeService("/Photo/GetPhotosByImgUploadLogID", "GET", null, parameters, newHeader, out error, 2, true, ExternalAPIs.CollaborationAPI))
                 {
                     if (string.IsNullOrEmpty(error))
                     {
@@ -1270,7 +1270,7 @@ namespace JaldeRio.WebApi.sdk
                 }
                 addPinProjectIDToHeader(newHeader, "pinProjectId", PINProjectID.ToString());
 
-                using (HttpWebResponse webResponse = new HttpHelper().InvokeService(_getPhotosByAlbumID, HttpMethod.Get, null, parameters, newHeader, out error, 2, true, ExternalAPIs.CollaborationAPI))
+                using (HttpWebResponse webResponse = new HttpHelper().InvokeService(_getPhotosByAlbumID, "GET", null, parameters, newHeader, out error, 2, true, ExternalAPIs.CollaborationAPI))
                 {
                     if (string.IsNullOrEmpty(error))
                     {
@@ -1320,7 +1320,7 @@ namespace JaldeRio.WebApi.sdk
 
                 string jsonString = JsonConvert.SerializeObject(sharelinks);
 
-                using (HttpWebResponse webResponse = new HttpHelper().InvokeService(SharePhotoLinkResource, HttpMethod.Post, jsonString, parameters, header, out error, 2, true, ExternalAPIs.CollaborationAPI))
+                using (HttpWebResponse webResponse = new HttpHelper().InvokeService(SharePhotoLinkResource, "POST", jsonString, parameters, header, out error, 2, true, ExternalAPIs.CollaborationAPI))
                 {
                     if (string.IsNullOrEmpty(error))
                     {
@@ -1356,7 +1356,7 @@ namespace JaldeRio.WebApi.sdk
 
                 string jsonString = JsonConvert.SerializeObject(sharelinks);
 
-                using (HttpWebResponse webResponse = new HttpHelper().InvokeService(SharePhotoLinkNewResource, HttpMethod.Post, jsonString, parameters, header, out error, 2, true, ExternalAPIs.CollaborationAPI))
+                using (HttpWebResponse webResponse = new HttpHelper().InvokeService(SharePhotoLinkNewResource, "POST", jsonString, parameters, header, out error, 2, true, ExternalAPIs.CollaborationAPI))
                 {
                     if (string.IsNullOrEmpty(error))
                     {
@@ -1387,7 +1387,7 @@ namespace JaldeRio.WebApi.sdk
                 Dictionary<string, string> header = new Dictionary<string, string>();
                 addPinProjectIDToHeader(header, "", param.PINProjectID.ToString());
 
-                using (HttpWebResponse webResponse = new HttpHelper().InvokeService(ShareAllPhotoLinkResource, HttpMethod.Post, jsonString, null, header, out error, 2, true, ExternalAPIs.CollaborationAPI))
+                using (HttpWebResponse webResponse = new HttpHelper().InvokeService(ShareAllPhotoLinkResource, "POST", jsonString, null, header, out error, 2, true, ExternalAPIs.CollaborationAPI))
                 {
                     if (string.IsNullOrEmpty(error))
                     {
@@ -1421,7 +1421,7 @@ namespace JaldeRio.WebApi.sdk
                 Dictionary<string, string> newHeader = new Dictionary<string, string>();
                 addPinProjectIDToHeader(newHeader, "pinProjectId", PINProjectID.ToString());
 
-                using (HttpWebResponse webResponse = new HttpHelper().InvokeService(PhotoSliderItemResource, HttpMethod.Get, null, parameters, newHeader, out error, 2, true, ExternalAPIs.CollaborationAPI))
+                using (HttpWebResponse webResponse = new HttpHelper().InvokeService(PhotoSliderItemResource, "GET", null, parameters, newHeader, out error, 2, true, ExternalAPIs.CollaborationAPI))
                 {
                     if (string.IsNullOrEmpty(error))
                     {
@@ -1491,7 +1491,7 @@ namespace JaldeRio.WebApi.sdk
                 Dictionary<string, string> newHeader = new Dictionary<string, string>();
                 addPinProjectIDToHeader(newHeader, "pinProjectID", PINProjectID.ToString());
 
-                using (HttpWebResponse webResponse = new HttpHelper().InvokeService(_getPhotosFromGallerySearch, HttpMethod.Post, parameters, pathParams, newHeader, out error, 2, true, ExternalAPIs.CollaborationAPI))
+                using (HttpWebResponse webResponse = new HttpHelper().InvokeService(_getPhotosFromGallerySearch, "POST", parameters, pathParams, newHeader, out error, 2, true, ExternalAPIs.CollaborationAPI))
                 {
                     if (string.IsNullOrEmpty(error))
                     {
@@ -1555,7 +1555,7 @@ namespace JaldeRio.WebApi.sdk
                 newHeader.Add("pinProjectId", PINProjectID.ToString());
                 addPinProjectIDToHeader(newHeader, "pinProjectId", PINProjectID.ToString());
 
-                using (HttpWebResponse webResponse = new HttpHelper().InvokeService(GetPhotosFolderNameResource, HttpMethod.Get, null, null, newHeader, out error, 2, true, ExternalAPIs.CollaborationAPI))
+                using (HttpWebResponse webResponse = new HttpHelper().InvokeService(GetPhotosFolderNameResource, "GET", null, null, newHeader, out error, 2, true, ExternalAPIs.CollaborationAPI))
                 {
                     if (string.IsNullOrEmpty(error))
                     {

@@ -4,16 +4,13 @@ using System.Collections.Generic;
 using Newtonsoft.Json;
 
 using JaldeRio.WebApi.sdk.Entities;
-using JaldeRio.WebApi.sdk.Exceptions;
 using System.Net.Http;
 using System.Net.Http.Formatting;
 using System.Net.Http.Headers;
-using Cyvaro.FrameWork.LogManagement;
+using Mirrorplus.FrameWork.LogManagement;
 using Newtonsoft.Json.Linq;
 using System.Web;
-using Cyvaro.FrameWork.AppFramework.NotificationService;
 using Newtonsoft.Json.Bson;
-using ObjectMapping;
 
 namespace JaldeRio.WebApi.sdk
 {

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Net;
 using Newtonsoft.Json;
-using Cyvaro.FrameWork.LogManagement;
+using Mirrorplus.FrameWork.LogManagement;
 using JaldeRio.WebApi.sdk.Entities;
 using System.Net.Http;
 

@@ -4,12 +4,8 @@ using System.Net.Http;
 using System.Net.Http.Headers;
 using System.Net;
 using JaldeRio.WebApi.sdk.Entities;
-using CustomWorkflow.Model;
-using Cyvaro.FrameWork.Util;
-using Cyvaro.FrameWork.LogManagement;
+using Mirrorplus.FrameWork.LogManagement;
 using Newtonsoft.Json;
-using Cyvaro.FrameWork.ExceptionManagement;
-using System.Web.Configuration;
 
 
 namespace JaldeRio.WebApi.sdk

@@ -8,8 +8,7 @@ using System.Collections;
 using JaldeRio.WebApi.sdk.Entities;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using Cyvaro.FrameWork.LogManagement;
-using JaldeRio.WebApi.sdk.ExceptionManagement;
+using Mirrorplus.FrameWork.LogManagement;
 using JaldeRio.FileAPI;
 using Alphaleonis.Win32.Filesystem;
 using System.Runtime.InteropServices;
@@ -679,9 +678,9 @@ namespace JaldeRio.WebApi.sdk
 
                 try
                 {
-                    userFile.GetUploadParams += () => GetParams(file);
+                    userFile.GetUploadParams += () => userFile.UploadServerLocation = PrepareUploadParam(userFile.FolderId, userFile.ProjectId);
 
-                    userFile.GetAvailableSpace += async () => await ServerStatusWebApi.GetAvailableSpace();
+                    userFile.GetAvailableSpace += delegate { userFile.IsSpaceAvailable = true; };
 
                     tempFiles.Add(userFile);
                 }
@@ -708,7 +707,7 @@ namespace JaldeRio.WebApi.sdk
 
             filesCollection.AddRange(tempFiles);
 
-            double currentSize = 0;
+            double currentSize = 0, totalSize = filesCollection.Sum(f => f.FileSize);
             filesCollection.ToList().ForEach(f =>
             {
                 f.TotalSize = totalSize;
@@ -728,7 +727,7 @@ namespace JaldeRio.WebApi.sdk
                 filesCollection.EventsInitialized = true;
             }
 
-           filesCollection.UploadFiles(retryCount: retryCount, maxFile: maxFile);
+           filesCollection.UploadFiles(retryCount, maxFile, 0);
 
              return files;
 
