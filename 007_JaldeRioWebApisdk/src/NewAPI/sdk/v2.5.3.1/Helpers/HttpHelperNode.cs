@@ -7,16 +7,16 @@ using System.Net;
 using System.Text;
 using System.Threading;
 using System.Web;
-using System.Web.SessionState;
 using CustomWorkflow.Models;
 using Newtonsoft.Json;
 using JaldeRio.WebApi.sdk.Entities;
 using Mirrorplus.FrameWork.LogManagement;
 using Mirrorplus.FrameWork;
+using NodeAuthenticator = JaldeRio.WebApi.sdk.Authenticator;
 
 namespace JaldeRio.WebApi.sdk
 {
-    internal class HttpHelperNode : IRequiresSessionState
+    internal class HttpHelperNode
     {
         private const int BadRequestStatusCode = 400;
         private const string BadRequest = "Bad Request";
@@ -30,14 +30,8 @@ namespace JaldeRio.WebApi.sdk
 
         public UserDetails GetLoggedinUser()
         {
-            if (HttpContext.Current != null && HttpContext.Current.Session != null && HttpContext.Current.Session["UserInfo"] != null)
-            {
-                return HttpContext.Current.Session["UserInfo"] as UserDetails;
-            }
-            else
-            {
-                return null;
-            }
+            // The web mode's session (System.Web HttpContext) does not exist on .NET 10: no web user is logged in.
+            return null;
         }
         internal HttpWebResponse InvokeServiceClient(string resource, string httpVerb, string jsonPostInput
              , Dictionary<string, string> getParameters, Dictionary<string, string> headerParameters, out string errorMsg)
