@@ -83,17 +83,29 @@ namespace Dalnotix.Synchronization.Framework.Helpers
         {
             var renamed = new List<FileSystemObjectData>();
             var moved = new List<FileSystemObjectData>();
+            // a local item is compared with every item gone from its folder or of its name: its content is read once
+            var localContents = new Dictionary<FileSystemObjectData, string>();
+            Func<FileSystemObjectData, string> localContentOf = x =>
+            {
+                string c;
+                if (!localContents.TryGetValue(x, out c))
+                    localContents[x] = c = contentOf(x, existedInLocalFS);
+                return c;
+            };
             foreach (FileSystemObjectData gone in deleted.OrderBy(x => x.Path.Length).ToArray())
             {
                 if (!deleted.Contains(gone))
                     continue; // went along with its folder
 
                 string content = contentOf(gone, existedInDB);
+                if (content == null)
+                    continue; // a file whose content was never recorded
+
                 string parent = parentOf(gone.Path);
                 FileSystemObjectData[] found = created.Where(x => x.IsFolder == gone.IsFolder
                     && (parentOf(x.Path) == parent ? x.Path != gone.Path : nameOf(x.Path) == nameOf(gone.Path) && (parentOf(x.Path).Length == 0 || (folders != null && folders.ContainsKey(parentOf(x.Path)))))
-                    && contentOf(x, existedInLocalFS) == content).Take(2).ToArray();
-                if (found.Length != 1 || content == null)
+                    && localContentOf(x) == content).Take(2).ToArray();
+                if (found.Length != 1)
                     continue;
 
                 (parentOf(found[0].Path) == parent ? renamed : moved).Add(new FileSystemObjectData(found[0].Path, gone.IsFolder, new KeyValuePair<FileSystemObjectData, FileSystemObjectData>(gone, found[0])));
