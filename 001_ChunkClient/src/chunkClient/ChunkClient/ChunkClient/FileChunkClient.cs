@@ -128,6 +128,8 @@ namespace ChunkClient.ChunkClient
             request.ContentType = "application/octet-stream";
             request.ContentLength = data.Length;
             request.AllowWriteStreamBuffering = _uploadLimit <= 0; // a limited upload goes out as it is written
+            if (_uploadLimit > 0)
+                request.Timeout += (int)(data.Length * 1000L / (_uploadLimit * 1024)); // the time limit covers the paced send too
             using (var body = request.GetRequestStream())
             {
                 int blockSize = _uploadLimit > 0 ? (int)Math.Min(data.Length, _uploadLimit * 1024) : data.Length;
