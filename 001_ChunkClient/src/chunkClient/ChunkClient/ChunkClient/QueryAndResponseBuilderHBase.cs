@@ -92,7 +92,7 @@ namespace ChunkClient.ChunkClient
                 }
 
                 request.Method = "POST";
-                body = "jsondata=" + queryBody.ToString();
+                body = "jsondata=" + WebUtility.UrlEncode(queryBody.ToString());
                 if (string.IsNullOrEmpty(body))
                     request.ContentLength = 0;
                 else
@@ -281,7 +281,7 @@ namespace ChunkClient.ChunkClient
                     }
 
                     request.Method = "POST";
-                    body = "accountId=" + accountIdz + "&projectId=" + projectIdz + "&fileName=" + fileNamez + "&urlType=" + urlType + "&bucketName=" + bucketNamez + "&logicalFileName= " + logicalFileNamez;
+                    body = "accountId=" + WebUtility.UrlEncode(accountIdz) + "&projectId=" + WebUtility.UrlEncode(projectIdz) + "&fileName=" + WebUtility.UrlEncode(fileNamez) + "&urlType=" + WebUtility.UrlEncode(urlType) + "&bucketName=" + WebUtility.UrlEncode(bucketNamez) + "&logicalFileName=" + WebUtility.UrlEncode(logicalFileNamez);
                
                     if (string.IsNullOrEmpty(body))
                         request.ContentLength = 0;
