@@ -387,7 +387,15 @@ namespace Dalnotix.Synchronization.Collaborate
                     if (response.Error != null)
                     {
                         errorMessage = response.Error.Message;
-                        errorinfo = JsonConvert.DeserializeObject<ErrorInfo>(response.Error.Message);
+                        try
+                        {
+                            errorinfo = JsonConvert.DeserializeObject<ErrorInfo>(response.Error.Message);
+                        }
+                        catch (Exception)
+                        {
+                            Log.WriteLog("JSON parsing failed", Severity.WARN);
+                            return LoginResponse.FAILED;
+                        }
                     }
 
                     if (errorinfo != null && errorinfo.ErrorCode == 92)
