@@ -34,7 +34,8 @@ namespace Dalnotix.StorageProviders.AldeLia.Entities
 			IsCabinet = project.IsCabinet;
 			FolderCount = project.FolderCnt;
 			DocumentCount = project.DocumentCnt;
-			AccessibilityType = (int)project.ProjectExt.AccessibilityType;
+			if (project.ProjectExt != null)
+				AccessibilityType = (int)project.ProjectExt.AccessibilityType;
 			LatestDocumentFolderID = project.LatestDocFolderID;
 			IsGuestProject = project.IsGuestProject ? 1 : 0;
 			IsLatestDocumentHidden = project.IsLatestDocumentHidden;
