@@ -32,6 +32,7 @@ namespace Dalnotix.StorageProviders.AldeLia.Entities
                 localfolder.ErrorInfo = rootfolder.ErrorInfo != null ? new AldeLiaErrorInfo(rootfolder.ErrorInfo) : null;
                 localfolder.ChildFolders = new List<IContainerFolder>();
 
+                if (rootfolder.ChildFolders != null)
                 foreach (var folder in rootfolder.ChildFolders)
                 {
                     CreateLocalChildFolders(folder, localfolder);
