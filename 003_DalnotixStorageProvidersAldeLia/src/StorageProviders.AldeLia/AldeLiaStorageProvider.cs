@@ -615,7 +615,7 @@ namespace Dalnotix.StorageProviders.AldeLia
                             string[] description = val.Split(' ');
                             if (description.Length > 0)
                                 errorInfo.ErrorCode = Convert.ToInt32(description[0]);
-                            errorInfo.ErrorMessage = strMessages[2].ToString();
+                            errorInfo.ErrorMessage = strMessages.Length > 2 ? strMessages[2].ToString() : string.Empty;
                         }
                     }
                     if (errorInfo != null && errorInfo.ErrorCode == (int)Synchronization.Common.Exceptions.SyncoutErrorCode.TEMP_PWD_NOT_FOUND)
@@ -686,7 +686,7 @@ namespace Dalnotix.StorageProviders.AldeLia
                         string[] description = val.Split(' ');
                         if (description.Length > 0)
                             errorInfo.ErrorCode = Convert.ToInt32(description[0]);
-                        errorInfo.ErrorMessage = strMessages[2].ToString();
+                        errorInfo.ErrorMessage = strMessages.Length > 2 ? strMessages[2].ToString() : string.Empty;
                     }
                     if (errorInfo != null)
                     {
@@ -762,7 +762,7 @@ namespace Dalnotix.StorageProviders.AldeLia
                             string[] description = val.Split(' ');
                             if (description.Length > 0)
                                 errorInfo.ErrorCode = Convert.ToInt32(description[0]);
-                            errorInfo.ErrorMessage = strMessages[2].ToString();
+                            errorInfo.ErrorMessage = strMessages.Length > 2 ? strMessages[2].ToString() : string.Empty;
                         }
                     }
 
