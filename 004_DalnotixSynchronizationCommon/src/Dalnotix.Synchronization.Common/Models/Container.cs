@@ -30,7 +30,7 @@ namespace Dalnotix.Synchronization.Common.Models
         public string ContainerName
         {
             get { return _containerName; }
-            set { _containerName = value.Trim(); }
+            set { _containerName = value == null ? null : value.Trim(); }
         }
 
         private string _containerNumber;
