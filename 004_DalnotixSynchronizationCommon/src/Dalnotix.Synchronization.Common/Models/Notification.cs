@@ -100,7 +100,7 @@ namespace Dalnotix.Synchronization.Common.Models
             this.DestinationPath = job.DestinationPath;
             this.FileName = Path.GetFileName(job.DestinationPath ?? job.SourcePath);
             this.MessageSuffix = GetMessage(job,reason);
-            if (Status == (int)NotificationStatus.Retried && reason.Contains("checkout") && job.ChangeDirection == SyncDirection.Remote.GetHashCode() && job.ChangeType == Models.ChangeType.Create.GetHashCode())//For offline environment it does not fail when the file is locked by the user
+            if (Status == (int)NotificationStatus.Retried && reason != null && reason.Contains("checkout") && job.ChangeDirection == SyncDirection.Remote.GetHashCode() && job.ChangeType == Models.ChangeType.Create.GetHashCode())//For offline environment it does not fail when the file is locked by the user
             {
                 this.Message = string.Format("{0} {1}",Status==(int)NotificationStatus.Conflicted ? string.Empty : ((ChangeType)this.ChangeType==Models.ChangeType.Create || (ChangeType)this.ChangeType==Models.ChangeType.MarkupChange) ? "Sync" : ((ChangeType)this.ChangeType).ToString(), "Pending");
             }
@@ -135,7 +135,7 @@ namespace Dalnotix.Synchronization.Common.Models
             }
             else if (Status == (int)NotificationStatus.Retried)
             {
-                 if (reason.Contains("checkout") && job.ChangeDirection == SyncDirection.Remote.GetHashCode() && job.ChangeType == Models.ChangeType.Create.GetHashCode())
+                 if (reason != null && reason.Contains("checkout") && job.ChangeDirection == SyncDirection.Remote.GetHashCode() && job.ChangeType == Models.ChangeType.Create.GetHashCode())
                 {
                     message = "Sync Pending";
                 }
