@@ -26,7 +26,7 @@ namespace Dalnotix.Synchronization.Common.SharedMemory
                 return 0;
             }
             int hashProcessCode = obj.ProcessId ^ obj.ThreadId;
-            String temp = String.Format("{0}{1}", hashProcessCode, obj.FileAbsolutePath.GetHashCode());
+            String temp = String.Format("{0}{1}", hashProcessCode, StringComparer.CurrentCultureIgnoreCase.GetHashCode(obj.FileAbsolutePath));
             return temp.GetHashCode();
         }
     }
