@@ -71,8 +71,8 @@ namespace Dalnotix.Synchronization.Common.Collections
 		/// <remarks>Note: Though public method name is specified as 'root Key', it actually looks for the given predicate in all the available Keys.</remarks>
 		public bool HasMatchingRecord(Predicate<V> match)
 		{
-			V dataElement = GetFirstMatchingDataElement(match);
-			return (dataElement != null);
+			V[] matchingData = GetDataElements(match);
+			return (matchingData != null);
 		}
 
 
@@ -222,7 +222,7 @@ namespace Dalnotix.Synchronization.Common.Collections
 			{
 				bool isElementPresent;
 				V    matchingItem = GetFirstMatchingDataElement(key, match, out isElementPresent);
-				if (matchingItem != null)
+				if (isElementPresent)
 				{
 					return matchingItem;
 				}
@@ -563,18 +563,25 @@ namespace Dalnotix.Synchronization.Common.Collections
 
 			lock (m_cacheAccessLock)
 			{
-				Clear();
+				var updatedData = new List<KeyValuePair<K, V>>();
 				foreach (V dataElement in allData)
 				{
 					try
 					{
 						updater(dataElement);
-						Add(keyIdentifier(dataElement), dataElement);
+						updatedData.Add(new KeyValuePair<K, V>(keyIdentifier(dataElement), dataElement));
 					}
 					catch (Exception ex)
 					{
 						Trace.TraceWarning("Failed to bulk-update all records within:{0}:Hash#:{1}! Exception:{2}", this.GetType(), this.GetHashCode(), ex.Message);
+						return false;
 					}
+				}
+
+				Clear();
+				foreach (KeyValuePair<K, V> updatedRecord in updatedData)
+				{
+					Add(updatedRecord.Key, updatedRecord.Value);
 				}
 
 				return true;
@@ -606,7 +613,7 @@ namespace Dalnotix.Synchronization.Common.Collections
 				if (createIfNotPresent)
 				{
 					outputValue = new List<V>();
-					if (!m_dictionary.TryAdd(m_cloneOpKey == null ? key : m_cloneOpKey(key), outputValue))
+					if (!m_dictionary.TryAdd(m_cloneOpKey == null ? key : m_cloneOpKey(key), outputValue) && !m_dictionary.TryGetValue(key, out outputValue))
 					{
 						Trace.TraceError("ConcurrentMappedCollection.getCollection(): Failed to add collection for Key:{0}!", key);
 						return null;
