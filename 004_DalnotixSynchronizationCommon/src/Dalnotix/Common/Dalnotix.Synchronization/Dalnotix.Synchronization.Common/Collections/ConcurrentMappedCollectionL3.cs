@@ -74,7 +74,7 @@ namespace Dalnotix.Synchronization.Common.Collections
 			if (!m_dictionaryL1.TryGetValue(k1, out collection))
 			{
 				collection = new ConcurrentMappedCollectionL2<K2, K3, V>(m_cloneOpKey2, m_cloneOpKey3, m_cloneOpRecord);
-				m_dictionaryL1.TryAdd(m_cloneOpKey1 == null ? k1 : m_cloneOpKey1(k1), collection);
+				collection = m_dictionaryL1.GetOrAdd(m_cloneOpKey1 == null ? k1 : m_cloneOpKey1(k1), collection);
 			}
 
 			collection.Add(k2, k3, dataElement);
@@ -396,9 +396,9 @@ namespace Dalnotix.Synchronization.Common.Collections
 		{
 			var allDataList = new List<V>();
 
-			foreach (K1 key1 in m_dictionaryL1.Keys)
+			foreach (KeyValuePair<K1, ConcurrentMappedCollectionL2<K2, K3, V>> entryL1 in m_dictionaryL1)
 			{
-				ConcurrentMappedCollectionL2<K2, K3, V> level2Collection = m_dictionaryL1[key1];
+				ConcurrentMappedCollectionL2<K2, K3, V> level2Collection = entryL1.Value;
 				V[]                                     level2Data       = level2Collection.GetAllDataElements(comparerIfDistinctDataNeeded);
 
 				if (level2Data != null)
