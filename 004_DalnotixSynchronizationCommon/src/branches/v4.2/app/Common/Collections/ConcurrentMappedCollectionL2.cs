@@ -47,7 +47,7 @@ namespace Dalnotix.Synchronization.Common.Collections
             if (!m_dictionaryL1.TryGetValue(k1, out dictionaryL2))
             {
                 dictionaryL2 = new ConcurrentDictionary<K2, V>();
-                m_dictionaryL1.TryAdd((m_cloneOpKey1 == null) ? k1 : m_cloneOpKey1(k1), dictionaryL2);
+                dictionaryL2 = m_dictionaryL1.GetOrAdd((m_cloneOpKey1 == null) ? k1 : m_cloneOpKey1(k1), dictionaryL2);
             }
             if (dictionaryL2.ContainsKey(k2))
             {
@@ -274,9 +274,9 @@ namespace Dalnotix.Synchronization.Common.Collections
             var result = new Dictionary<K2, V>();
             lock (m_cacheAccessLock)
             { // ensuring atomicity while copying the data into the cache
-                foreach (K2 key2 in collection.Keys)
+                foreach (KeyValuePair<K2, V> pair in collection)
                 {
-                    result.Add((m_cloneOpKey2 != null) ? m_cloneOpKey2(key2) : key2, (m_cloneOpRecord != null) ? m_cloneOpRecord(collection[key2]) : collection[key2]);
+                    result.Add((m_cloneOpKey2 != null) ? m_cloneOpKey2(pair.Key) : pair.Key, (m_cloneOpRecord != null) ? m_cloneOpRecord(pair.Value) : pair.Value);
                 }
             }
             return (result.Count > 0) ? result : null;
@@ -302,9 +302,10 @@ namespace Dalnotix.Synchronization.Common.Collections
             { // ensuring atomicity while copying the data into the cache
                 foreach (K2 key2 in k2Keys)
                 {
-                    if (collection.ContainsKey(key2))
+                    V value;
+                    if (collection.TryGetValue(key2, out value))
                     {
-                        result.Add((m_cloneOpKey2 != null) ? m_cloneOpKey2(key2) : key2, (m_cloneOpRecord != null) ? m_cloneOpRecord(collection[key2]) : collection[key2]);
+                        result.Add((m_cloneOpKey2 != null) ? m_cloneOpKey2(key2) : key2, (m_cloneOpRecord != null) ? m_cloneOpRecord(value) : value);
                     }
                     else
                     {
@@ -445,9 +446,10 @@ namespace Dalnotix.Synchronization.Common.Collections
             { // ensuring atomicity while copying the data into the cache
                 foreach (K2 key2 in k2Keys)
                 {
-                    if (collection.ContainsKey(key2))
+                    V value;
+                    if (collection.TryGetValue(key2, out value))
                     {
-                        result.Add((m_cloneOpRecord != null) ? m_cloneOpRecord(collection[key2]) : collection[key2]);
+                        result.Add((m_cloneOpRecord != null) ? m_cloneOpRecord(value) : value);
                     }
                 }
             }
