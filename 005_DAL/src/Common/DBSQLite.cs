@@ -78,7 +78,7 @@ namespace Dalnotix.Synchronization.DAL.Common
                         using (var cnn = new SQLiteConnection(dbConnection))
                         {
                             cnn.Open();
-                            using (var cmd = new SQLiteCommand(Metadata.Scripts[dbFile], cnn))
+                            using (var cmd = new SQLiteCommand(script.Value, cnn))
                             {
                                 cmd.ExecuteNonQuery();
                             }
@@ -130,13 +130,14 @@ namespace Dalnotix.Synchronization.DAL.Common
 
             var retValue = true;
             string dbConnection = string.Empty;
+            bool patchApplied = false;
 
             try
             {
                 foreach (var singlePatch in relevantDatabasePatch)
                 {
                     //udpate app version so that we know what version we have updated database to(this we can trach even if the App dies after a build)
-                    if (string.CompareOrdinal(singlePatch.AppVersion.ToString(), currentVersion) != 0)
+                    if (patchApplied && string.CompareOrdinal(singlePatch.AppVersion.ToString(), currentVersion) != 0)
                     {
                         _db.ApplicationSettingsRepository.Update("DbVersion", currentVersion);
                         Log.WriteLog(string.Format("Updated Database to v{0}", currentVersion), Severity.Info);
@@ -164,6 +165,7 @@ namespace Dalnotix.Synchronization.DAL.Common
                         Log.WriteLog(string.Format("Existing Database {0} updated. {1} # of changes made; for v{2}", singlePatch.DbName, singlePatch.DMLs.Count, singlePatch.AppVersion), Severity.Info);
                     }
                     currentVersion = singlePatch.AppVersion.ToString();
+                    patchApplied = true;
                 }
                 //mark this version as latest release in db
                 _db.ApplicationSettingsRepository.Update("DbVersion", currentVersion);
