@@ -35,7 +35,7 @@ namespace Dalnotix.Synchronization.DAL.Common
         public int ExecuteNonQuery(string statementOrSP, CommandType commandType = CommandType.Text, params Object[] parameters)
         {
             long rowId;
-            return ExecuteNonQuery(statementOrSP, out rowId, CommandType.Text, parameters);
+            return ExecuteNonQuery(statementOrSP, out rowId, commandType, parameters);
         }
 
         public int ExecuteMultipleNonQuery(IList<string> Statements, out long lastInsertRowId, CommandType commandType = System.Data.CommandType.Text, params Object[] parameters)
