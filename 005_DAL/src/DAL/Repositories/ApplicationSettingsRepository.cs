@@ -70,7 +70,6 @@ namespace Dalnotix.Synchronization.DAL.Repositories
         #region METHODS - IRepository_STANDARD
         public IDictionary<string,string> GetDefaultDataForCache()
         {
-            this.enforceUsageOfCache();
             IDictionary<string, string> defaultSettings = new Dictionary<string, string>();
             IEnumerable<Settings> records = this._syncdbContext.GetData<Settings>("select * from ApplicationSettings");
             if (records == null || records.Count() <= 0) return null;

@@ -32,8 +32,6 @@ namespace Dalnotix.Synchronization.DAL.Repositories
         /// </summary>
         public User[] GetDefaultDataForCache()
         {
-            enforceUsageOfCache();
-
             IEnumerable<User> users = this._syncdbContext.GetData<User>("SELECT * FROM users ORDER BY AppId, IsActive");
             if (users == null || users.Count() <= 0)
                 return null;

@@ -29,8 +29,6 @@ namespace Dalnotix.Synchronization.DAL.Repositories
         /// </summary>
         public UserSetting[] GetDefaultDataForCache()
         {
-            enforceUsageOfCache();
-
             IEnumerable<UserSetting> userSettings = this._syncdbContext.GetData<UserSetting>("SELECT * FROM usersettings ORDER BY UserId");
             if (userSettings == null || userSettings.Count() <= 0)
                 return null;

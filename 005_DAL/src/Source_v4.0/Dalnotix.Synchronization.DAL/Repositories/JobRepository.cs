@@ -34,7 +34,6 @@ namespace Dalnotix.Synchronization.DAL.Repositories
 
         public Job[] GetDefaultDataForCache()
         {
-            enforceUsageOfCache();
             var jobs = _jobdbContext.GetData<Job>("SELECT * FROM jobqueue ORDER BY ContainerId, JobId");
             if (jobs != null && jobs.Count() > 0)
             return jobs.ToArray();
