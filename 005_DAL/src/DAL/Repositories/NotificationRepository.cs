@@ -31,8 +31,6 @@ namespace Dalnotix.Synchronization.DAL.Repositories
         /// </summary>
         public Notification[] GetDefaultDataForCache()
         {
-            enforceUsageOfCache();
-
             IEnumerable<Notification> notifications = this._notificationdbContext.GetData<Notification>("SELECT * FROM Notification ORDER BY NotificationId");
             if (notifications == null || notifications.Count() <= 0)
                 return null;
