@@ -39,7 +39,7 @@ namespace Dalnotix.Synchronization.DAL.Repositories
             this.enforceUsageOfCache();
             oldPath = oldPath.ToLower();
             newPath = newPath.ToLower();
-            return this._cache.UpdateAll(y => y.Path.ToLower(), x => { x.Path = x.Path.Replace(oldPath, newPath); });
+            return this._cache.UpdateAll(y => y.Path.ToLower(), x => { if (x.Path.StartsWith(oldPath, StringComparison.OrdinalIgnoreCase)) x.Path = newPath + x.Path.Substring(oldPath.Length); });
         }
 
         public int Create(Synced s)
