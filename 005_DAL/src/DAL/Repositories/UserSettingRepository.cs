@@ -108,7 +108,7 @@ namespace Dalnotix.Synchronization.DAL.Repositories
 
         public bool SetSyncPathForActiveUser(long userId, string targetSyncRootFolder)
         {
-            string query = string.Format("UPDATE UserSettings SET localpath='{0}'", Utility.ReplaceSingleQuote(targetSyncRootFolder));
+            string query = string.Format("UPDATE UserSettings SET localpath='{0}' WHERE userid={1}", Utility.ReplaceSingleQuote(targetSyncRootFolder), userId);
             int entryCount = this._syncdbContext.ExecuteNonQuery(query);
 
             /// 1. persist
