@@ -238,12 +238,12 @@ namespace Dalnotix.Synchronization.DAL.Repositories
             if (folder1 != null)
             {
                 return _syncdbContext.ExecuteNonQuery(
-                    string.Format("delete from folders where folderidrelativepath like '%{0}\\%'"
+                    string.Format("delete from folders where '\\' || folderidrelativepath like '%\\{0}\\%'"
                         , id)
                     , CommandType.Text)
                     +
                     _syncdbContext.ExecuteNonQuery(
-                     string.Format("delete from documents where folderidrelativepath like '%{0}\\%'"
+                     string.Format("delete from documents where '\\' || folderidrelativepath like '%\\{0}\\%'"
                          , id)
                      , CommandType.Text);
             }
@@ -266,12 +266,12 @@ namespace Dalnotix.Synchronization.DAL.Repositories
                 if (folder != null)
                 {
                     count = _syncdbContext.ExecuteNonQuery(
-                        string.Format("delete from folders where folderidrelativepath like '%{0}\\%'"
+                        string.Format("delete from folders where '\\' || folderidrelativepath like '%\\{0}\\%'"
                             , folderId)
                         , CommandType.Text)
                         +
                         _syncdbContext.ExecuteNonQuery(
-                         string.Format("delete from documents where folderidrelativepath like '%{0}\\%'"
+                         string.Format("delete from documents where '\\' || folderidrelativepath like '%\\{0}\\%'"
                              , folderId)
                          , CommandType.Text);
                 }
@@ -286,8 +286,8 @@ namespace Dalnotix.Synchronization.DAL.Repositories
                 {
                     if (folder != null)
                     {
-                        _cache.Remove(containerId, x => x.FolderIdRelativePath.Contains(folderId.ToString()));
-                        _repoDocExt.Delete(containerId, x => x.FolderIdRelativePath.Contains(folderId.ToString()));
+                        _cache.Remove(containerId, x => hasPathSegment(x.FolderIdRelativePath, folderId));
+                        _repoDocExt.Delete(containerId, x => hasPathSegment(x.FolderIdRelativePath, folderId));
                     }
                     else
                     {
@@ -301,12 +301,12 @@ namespace Dalnotix.Synchronization.DAL.Repositories
             if (folder1 != null)
             {
                 return _syncdbContext.ExecuteNonQuery(
-                    string.Format("delete from folders where folderidrelativepath like '%{0}\\%'"
+                    string.Format("delete from folders where '\\' || folderidrelativepath like '%\\{0}\\%'"
                         , folderId)
                     , CommandType.Text)
                     +
                     _syncdbContext.ExecuteNonQuery(
-                     string.Format("delete from documents where folderidrelativepath like '%{0}\\%'"
+                     string.Format("delete from documents where '\\' || folderidrelativepath like '%\\{0}\\%'"
                          , folderId)
                      , CommandType.Text);
             }
@@ -364,7 +364,7 @@ namespace Dalnotix.Synchronization.DAL.Repositories
             if (_useCache)
             {
                 enforceUsageOfCache();
-                var folders = _cache.GetDataElements(containerId, x => rootFolderIds.Contains(x.FolderId));
+                var folders = _cache.GetDataElements(containerId, x => rootFolderIds.Contains(x.ParentFolderId));
                 if (folders == null || folders.Length <= 0)
                     return null;
                 return folders;
@@ -438,7 +438,7 @@ namespace Dalnotix.Synchronization.DAL.Repositories
                 var foldersCount = 0;
                 var documentsCount = 0;
 
-                Folder[] folderList = _cache.GetDataElements(containerId, x => x.FolderIdRelativePath.Contains(folderid.ToString()));
+                Folder[] folderList = _cache.GetDataElements(containerId, x => hasPathSegment(x.FolderIdRelativePath, folderid));
                 if (folderList != null)
                     foldersCount = folderList.Length;
                 documentsCount = _repoDocExt.CountByFolderIdRelativePath(containerId, folderid);
@@ -446,11 +446,11 @@ namespace Dalnotix.Synchronization.DAL.Repositories
             }
 
             var foldersCount1 = int.Parse(_syncdbContext.ExecuteScalar(string.Format(
-                        "select count(folderid) from folders where folderidrelativepath like '%{0}\\%'",
+                        "select count(folderid) from folders where '\\' || folderidrelativepath like '%\\{0}\\%'",
                         folderid)
                         , CommandType.Text));
             var documentsCount1 = int.Parse(_syncdbContext.ExecuteScalar(string.Format(
-                        "select count(documentid) from documents where folderidrelativepath like '%{0}\\%'",
+                        "select count(documentid) from documents where '\\' || folderidrelativepath like '%\\{0}\\%'",
                         folderid)
                         , CommandType.Text));
             return foldersCount1 + documentsCount1 - 1;
@@ -472,7 +472,7 @@ namespace Dalnotix.Synchronization.DAL.Repositories
                 else
                 {
                     var sql = string.Format(
-                                  "select sum(documentsize) from documents where folderidrelativepath like '%{0}\\%'",
+                                  "select sum(documentsize) from documents where '\\' || folderidrelativepath like '%\\{0}\\%'",
                                   folderid);
                     var scalar = _syncdbContext.ExecuteScalar(sql
                             , CommandType.Text);
@@ -569,7 +569,7 @@ namespace Dalnotix.Synchronization.DAL.Repositories
             if (_useCache)
             {
                 enforceUsageOfCache();
-                Folder[] folders = _cache.GetDataElements(containerId, x => x.FolderIdRelativePath.Contains(folderid.ToString()));
+                Folder[] folders = _cache.GetDataElements(containerId, x => hasPathSegment(x.FolderIdRelativePath, folderid));
 
                 if (folders == null)
                     return new List<Folder>();
@@ -577,7 +577,7 @@ namespace Dalnotix.Synchronization.DAL.Repositories
             }
 
             return _syncdbContext.GetData<Folder>(
-               string.Format("select * from folders where folderidrelativepath like '%{0}\\%'"
+               string.Format("select * from folders where '\\' || folderidrelativepath like '%\\{0}\\%'"
                     , folderid));
         }
 
@@ -586,13 +586,13 @@ namespace Dalnotix.Synchronization.DAL.Repositories
             enforceUsageOfCache();
 
             var count = _syncdbContext.ExecuteNonQuery(string.Format(
-                   "update folders set SelectionState={0} where folderidrelativepath like '%{1}\\%'",
+                   "update folders set SelectionState={0} where '\\' || folderidrelativepath like '%\\{1}\\%'",
                    state
                    , folderid)
                    , CommandType.Text);
             if (_useCache && count > 0)
             {
-                _cache.Update(x => x.FolderIdRelativePath.Contains(folderid.ToString()), x =>
+                _cache.Update(x => hasPathSegment(x.FolderIdRelativePath, folderid), x =>
                 {
                     x.SelectionState = state;
                 });
@@ -640,6 +640,11 @@ namespace Dalnotix.Synchronization.DAL.Repositories
             throw new ArgumentNullException("this._cache", "Any operation other than " +
                 "'GetDefaultDataForCache' on JobRepository object is not possible as the " +
                 "Cached collection object set is NULL!");
+        }
+
+        private static bool hasPathSegment(string idRelativePath, long id)
+        {
+            return ("\\" + idRelativePath).Contains("\\" + id.ToString() + "\\");
         }
     }
 }
