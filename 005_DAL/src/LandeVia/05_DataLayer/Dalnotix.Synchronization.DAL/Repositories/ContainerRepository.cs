@@ -32,7 +32,6 @@ namespace Dalnotix.Synchronization.DAL.Repositories
         public Container[] GetDefaultDataForCache()
         {
             //Does not need user details as containers table already stores UserId
-            enforceUsageOfCache();
             var result = _containerdbContext.GetData<Container>("SELECT * FROM containers ORDER BY ContainerId");
             return (result != null && result.Count() > 0) ? result.ToArray() : null;
         }
@@ -257,7 +256,7 @@ VALUES({0},{1},'{2}','{3}','{4}',{5},{6},{7},{8},{9})",
             }
             if (status == (long)SyncStatus.Deleted)
             {
-                sql = string.Format(string.Format("update containers set containerlastsynccontext='{0}' where containerid={1}", escapeSqlText((_activeUser != null) ? _activeUser.UserLastSyncContext : ""), containerId));
+                sql = string.Format("update containers set containerlastsynccontext='{0}' where containerid={1}", escapeSqlText((_activeUser != null) ? _activeUser.UserLastSyncContext : ""), containerId);
                 result = _containerdbContext.ExecuteNonQuery(sql, CommandType.Text, null);
                 if (result <= 0)
                 {
