@@ -257,12 +257,15 @@ namespace Dalnotix.Synchronization.DAL.Repositories
                 {
                 EventManager.JobStatusChanged(this, jbwest, ChangeType.Insert);
             }
-                var c = _containerFinder(jobsCreated[0].ContainerId);
+                foreach (var createdContainerId in jobsCreated.Select(x => x.ContainerId).Distinct())
+                {
+                var c = _containerFinder(createdContainerId);
                 if (c != null &&
                     c.SyncStatus != 2 &&
                     c.IsJobExecPaused != 1)
                 {
-                    containerStatusChanger(jobs[0][0].ContainerId, 2);
+                    containerStatusChanger(createdContainerId, 2);
+                }
                 }
             }
             return resultCode;
@@ -305,12 +308,11 @@ namespace Dalnotix.Synchronization.DAL.Repositories
         public Job GetNextJob()
         {
             enforceUsageOfCache();
+            long[] containerIds = getTopNContainerIdsWithOldestPendingJobs(1, null);
+            if (containerIds == null || containerIds.Length <= 0)
+                return null;
             using (enforceReadLock)
             {
-                long[] containerIds = getTopNContainerIdsWithOldestPendingJobs(1, null);
-                if (containerIds == null || containerIds.Length <= 0)
-                    return null;
-
                 var topcontainerid = containerIds[0];
                 bool match;
                 var jobwest = _cache.GetFirstMatchingDataElement(topcontainerid, x => x.Status == (long)JobStatus.Pending, out match);
@@ -777,7 +779,8 @@ namespace Dalnotix.Synchronization.DAL.Repositories
             {
                 var jobIds = jobs.Select(x => x.JobId).ToArray();
                 Predicate<long> isPresentInArray = x => Array.Exists(jobIds, y => y == x);
-                jobs = _cache.GetDataElements(x => isPresentInArray(x.JobId));
+                if (notificationTypeToRaise != ChangeType.Remove)
+                    jobs = _cache.GetDataElements(x => isPresentInArray(x.JobId));
 
                 if (jobs != null && jobs.Length > 0)
                 {
