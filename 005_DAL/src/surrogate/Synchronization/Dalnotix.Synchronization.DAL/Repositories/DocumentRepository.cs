@@ -451,7 +451,7 @@ namespace Dalnotix.Synchronization.DAL.Repositories
         {
             enforceUsageOfCache();
 
-            var result = this._cache.GetDataElements(containerId, x => x.FolderIdRelativePath.Contains(folderId.ToString()));
+            var result = this._cache.GetDataElements(containerId, x => x.FolderIdRelativePath.Split('\\').Contains(folderId.ToString()));
             if (result == null)
                 return 0;
             return result.Count();
@@ -463,7 +463,7 @@ namespace Dalnotix.Synchronization.DAL.Repositories
 
             long size = 0;
 
-            var result = this._cache.GetDataElements(containerId, x => x.FolderIdRelativePath.Contains(folderId.ToString()));
+            var result = this._cache.GetDataElements(containerId, x => x.FolderIdRelativePath.Split('\\').Contains(folderId.ToString()));
             if (result == null)
                 return 0;
 
