@@ -86,6 +86,10 @@ namespace Dalnotix.Synchronization.Framework.Common
                 {
                     return true;
                 }
+                catch (UnauthorizedAccessException)
+                {
+                    continue;
+                }
             }
 
             return false;
