@@ -206,7 +206,8 @@ namespace Dalnotix.Synchronization.Framework.Helpers
                     {
                         int count = 0;
                         string newDocName = string.Format("Copy of {0}", documenttobedownloaded.DocumentName);
-                        while (alldocuments.Where(p => p.DocumentName == newDocName && p.ContainerFolderID == documenttobedownloaded.ContainerFolderID).ToList().Count > 0)
+                        while (alldocuments.Where(p => p.DocumentName == newDocName && p.ContainerFolderID == documenttobedownloaded.ContainerFolderID).ToList().Count > 0
+                            || Alphaleonis.Win32.Filesystem.File.Exists(Alphaleonis.Win32.Filesystem.Path.Combine(setting.LocalPath, container.ContainerName, documenttobedownloaded.PathName.Replace(" >> ", Path.DirectorySeparatorChar.ToString()), newDocName)))
                         {
                             count++;
                             newDocName = string.Format("Copy ({0}) of {1}", count, documenttobedownloaded.DocumentName);
