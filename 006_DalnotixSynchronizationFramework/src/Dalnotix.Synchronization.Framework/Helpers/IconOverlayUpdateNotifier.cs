@@ -193,6 +193,8 @@ namespace Dalnotix.Synchronization.Framework.Helpers
 
                 var fileName = job.ActionDetails.Split('|')[1].Trim();
                 var absolutePath = getAbsolutePath(job.ContainerId, folder.FolderRelativePath, fileName);
+                if (absolutePath == null)
+                    return null;
                 ssrRecord = new Synced(job,
                                             ShellSyncStatus.Synced,
                                             absolutePath.ToLower());
