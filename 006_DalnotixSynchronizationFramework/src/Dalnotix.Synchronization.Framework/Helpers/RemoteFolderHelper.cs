@@ -28,7 +28,7 @@ namespace Dalnotix.Synchronization.Framework.Helpers
             UserSetting userSetting = this.database.UserSettingRepository.GetActiveUserSetting(); // Gets the setting information stored in the database 
             if (userSetting != null)
             {
-                this.ignoredExtensions.Concat(userSetting.ExcludeExtensions); // Gets all the exclude extensions to be filtered
+                foreach (string extension in userSetting.ExcludeExtensions) { this.ignoredExtensions.Add(extension); } // Gets all the exclude extensions to be filtered
             }
         }
 
@@ -139,7 +139,7 @@ namespace Dalnotix.Synchronization.Framework.Helpers
                     
                
                     FileComparerMonitor.Instance.UploadingFolders.Clear();
-                    if (list.Count() > 0)
+                    if (initIntSetValues.Count > 0)
                     {
                         FileComparerMonitor.Instance.UploadingFolders.UnionWith(initIntSetValues);
                     }
@@ -191,6 +191,9 @@ namespace Dalnotix.Synchronization.Framework.Helpers
                     {
                         throw new FolderAlreadyExistsInRemoteException("Folder could not be renamed as a folder with same name already exists in server.");
                     }
+
+                    Log.WriteLog(ex, Severity.Error);
+                    throw;
                 }
                 finally
                 {
@@ -218,12 +221,12 @@ namespace Dalnotix.Synchronization.Framework.Helpers
                 this.Job.SourcePath = Path.Combine(userSetting.LocalPath, containerMapping.ContainerName, folder.FolderRelativePath.Replace('\\', Path.DirectorySeparatorChar));
                 try
                 {
-                    this.database.FolderRepository.Delete(folderId);
                     var status = this.Provider.RemoveFolder(containerId, (int)this.Job.ContainerType, folderId, true);
                     if (!status)
                     {
                         throw new InvalidOperationException("Delete operation failed");
                     }
+                    this.database.FolderRepository.Delete(folderId);
                 }
                 catch (PermissionDeniedException)
                 {
@@ -261,12 +264,12 @@ namespace Dalnotix.Synchronization.Framework.Helpers
                 folder.ParentFolderId = newParentFolder != null ? newParentFolder.FolderId : 0;
                 try
                 {
-                    this.database.FolderRepository.Update(folder);
-                    Dalnotix.Synchronization.Framework.Common.FileDirectoryPath.UpdateFolderTree(containerId, folderId);
                     var status = this.Provider.MoveFolder(containerId, (int)containerMapping.ContainerType, parentFolderId, folderId);
 
                     if (status)
                     {
+                        this.database.FolderRepository.Update(folder);
+                        Dalnotix.Synchronization.Framework.Common.FileDirectoryPath.UpdateFolderTree(containerId, folderId);
                         FileComparerMonitor.Instance.MovingItems.Remove(Job.ActionDetails.ToLower());
                         lock (FileComparerMonitor.Instance.UploadingFolders)
                         {
