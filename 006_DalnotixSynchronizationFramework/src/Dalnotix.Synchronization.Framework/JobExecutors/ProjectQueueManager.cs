@@ -278,7 +278,14 @@ namespace Dalnotix.Synchronization.Framework.JobExecutors
                 // Wait on signal from Pause/Resume functionality...
                 if (_event != null)
                 {
-                    _event.Wait();
+                    try
+                    {
+                        _event.Wait(token);
+                    }
+                    catch (OperationCanceledException)
+                    {
+                        return;
+                    }
                 }
                 if (token.IsCancellationRequested)
                 {
