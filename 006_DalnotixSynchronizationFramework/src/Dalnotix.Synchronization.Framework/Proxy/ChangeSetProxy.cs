@@ -30,11 +30,11 @@ namespace Dalnotix.Synchronization.Framework.Proxy
             try
             {
                 int activeDBforChangeset = 1;
-                if (ConfigurationManager.AppSettings["activeDBforChangeset"].ToString() == "1")
+                if (ConfigurationManager.AppSettings["activeDBforChangeset"] == "1")
                 {
                     activeDBforChangeset = 1;
                 }
-                else if (ConfigurationManager.AppSettings["activeDBforChangeset"].ToString() == "2")
+                else if (ConfigurationManager.AppSettings["activeDBforChangeset"] == "2")
                 {
                     activeDBforChangeset = 2;
                 }
