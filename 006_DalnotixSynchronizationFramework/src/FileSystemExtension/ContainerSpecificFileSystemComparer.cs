@@ -293,7 +293,8 @@ namespace Dalnotix.Synchronization.Framework.Helpers
                 if (relativePathWrtContainer.Contains(".unsynced"))
                     continue; // a folder unticked in selective sync, moved aside
 
-                localFileObjects.Add(new FileSystemObjectData(relativePathWrtContainer, true, topDir));
+                if (isWithin(relativePathWrtContainer, relativePathFromRootToConsider))
+                    localFileObjects.Add(new FileSystemObjectData(relativePathWrtContainer, true, topDir));
                 Alphaleonis.Win32.Filesystem.FileSystemInfo[] allChildren = null;
                 try
                 {
@@ -320,10 +321,11 @@ namespace Dalnotix.Synchronization.Framework.Helpers
                             Trace.TraceWarning("Local FS Object [{0}] is ignored by FS Watcher for being long path!", fs.FullName);
                             Log.WriteLog(string.Format("Object [{0}] not being watched for long path", fs.FullName), Severity.Warning);
                             Log.WriteLog(ex, Severity.Fatal);
+                            continue;
                         }
                         
                         relativePathWrtContainer = toRelativePath(fs.FullName, containerRootFolderAbsoulte);
-                        if (relativePathWrtContainer.Contains(".unsynced"))
+                        if (relativePathWrtContainer.Contains(".unsynced") || !isWithin(relativePathWrtContainer, relativePathFromRootToConsider))
                             continue;
                         localFileObjects.Add(new FileSystemObjectData(relativePathWrtContainer, isFolder, fs));
 
@@ -335,6 +337,14 @@ namespace Dalnotix.Synchronization.Framework.Helpers
             }
 
             return localFileObjects;
+        }
+
+        private static bool isWithin(string relativePath, string relativeRoot)
+        {
+            if (string.IsNullOrEmpty(relativeRoot))
+                return true;
+            string root = relativeRoot.ToLower().Replace('/', '\\').TrimEnd('\\');
+            return root.Length == 0 || relativePath.StartsWith(root + "\\", StringComparison.Ordinal);
         }
 
         private static string toRelativePath(string absolutePathToConvert, string absolutePathForContainer)
