@@ -124,7 +124,7 @@ namespace Dalnotix.Synchronization.Framework.JobExecutors
             try
             {
                 var foundPathInBeforeList = _uploadJobsBeforeExecution.ContainsKey(pathInLocalFS);
-                var foundFileInLocalFs = File.Exists(pathInLocalFS);
+                var foundFileInLocalFs = File.Exists(pathInLocalFS) || Directory.Exists(pathInLocalFS);
                 Job dbJob = null;
                 if (foundPathInBeforeList)
                 {
