@@ -257,7 +257,7 @@ namespace Dalnotix.Synchronization.Framework.Helpers
                                 {
                                     VerifyContainerOverAllStatus(container.ContainerId, container.FolderCount.Value);
 
-                                    database.ContainerRepository.UpdateContainerPercentage(container.ContainerId, 0 / (int)container.FolderCount + (int)container.DocumentCount, (int)ContainerSyncStatus.Synced);
+                                    database.ContainerRepository.UpdateContainerPercentage(container.ContainerId, 0, (int)ContainerSyncStatus.Synced);
                                 }
                             }
 
@@ -1158,8 +1158,9 @@ namespace Dalnotix.Synchronization.Framework.Helpers
                 Trace.TraceError("RemoveSyncContainer: Failed to cleanup database for Container ID:{0}; Error:{1}!", containerId, ex.Message);
                 Log.WriteLog(ex, Severity.Error);
                 Log.WriteLog("Not able to delete the container properly", Severity.Information);
+                result = false;
             }
-            return false;
+            return result;
 
         }
         /// <summary>
