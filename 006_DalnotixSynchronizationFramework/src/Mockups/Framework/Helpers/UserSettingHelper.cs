@@ -312,7 +312,10 @@ namespace Dalnotix.Synchronization.Framework.Helpers
 
                 if (setting != null && setting.UserId > 0)
                 {
-                    targetSyncRootFolder = createSyncRootFolder(userSelectedTargetSyncRootFolder, defaultSyncRootFolderName);
+                    string candidateSyncRootFolder = Path.Combine(userSelectedTargetSyncRootFolder, defaultSyncRootFolderName);
+                    targetSyncRootFolder = previousSyncRootFolder != null && Directory.Exists(previousSyncRootFolder) && previousSyncRootFolder.ToLower().Equals(candidateSyncRootFolder.ToLower())
+                        ? candidateSyncRootFolder
+                        : createSyncRootFolder(userSelectedTargetSyncRootFolder, defaultSyncRootFolderName);
                     if (targetSyncRootFolder != null && !string.IsNullOrEmpty(targetSyncRootFolder))
                     {
                         if (!string.IsNullOrEmpty(previousSyncRootFolder) && Directory.Exists(previousSyncRootFolder))
@@ -327,6 +330,7 @@ namespace Dalnotix.Synchronization.Framework.Helpers
                                 if (!copyDirectory(new DirectoryInfo(previousSyncRootFolder), new DirectoryInfo(targetSyncRootFolder)))
                                 {
                                     ClearDirectory(targetSyncRootFolder);
+                                    targetSyncRootFolder = previousSyncRootFolder;
                                     Trace.TraceError("Failed to set Path \"{0}\" as Sync. Root! 'Copy' of current files to target sync folder failed!", userSelectedTargetSyncRootFolder);
                                     return SyncRootSettingStatus.FailedToCopyDirectory;
                                 }
@@ -397,7 +401,7 @@ namespace Dalnotix.Synchronization.Framework.Helpers
                     }
                 }
 
-                if (setting.Ext_Number_1 != (long)DownloadSetting.DownloadAndFileWatch)
+                if (setting == null || setting.Ext_Number_1 != (long)DownloadSetting.DownloadAndFileWatch)
                 {
                     if (setting != null)
                     { FeedSystemWatcher.Instance.StartObserving(); }
@@ -407,7 +411,7 @@ namespace Dalnotix.Synchronization.Framework.Helpers
                     Log.WriteLog(string.Format("Did not start Feed watcher monitor because Download Settings are : {0}", setting.Ext_Number_1), Severity.Warning);
                 }
 
-                if (setting.Ext_Number_1 != (long)DownloadSetting.OnlyForDownload)
+                if (setting == null || setting.Ext_Number_1 != (long)DownloadSetting.OnlyForDownload)
                 {
                     if (setting != null)
                     { FileComparerMonitor.Instance.UnBlock(); }
