@@ -111,10 +111,10 @@ namespace Dalnotix.Synchronization.Framework.Helpers
                                                    document.DocumentName);
                 try
                 {
-                    database.DocumentRepository.Delete(itemId);
                     if (!Provider.RemoveDocument(containerId, (int)container.ContainerType, folderId, itemId,
                                                  document.DocumentSize.ToString()))
                         throw new InvalidOperationException("Delete operation failed");
+                    database.DocumentRepository.Delete(itemId);
                 }
                 catch (PermissionDeniedException ex)
                 {
@@ -189,7 +189,7 @@ namespace Dalnotix.Synchronization.Framework.Helpers
                             Common.Log.WriteLog(string.Format("supposed to be present in server but not found document id - {0}", documentid.ToString()));
                             throw new NotPresentinServerException(string.Format("supposed to be present in server but not found document id = {0}", documentid.ToString()));
                         }
-                        if (!doc.DocumentName.ToLower().Equals(document.DocumentName.ToLower()))
+                        if (document != null && !doc.DocumentName.ToLower().Equals(document.DocumentName.ToLower()))
                         {
                             Common.Log.WriteLog(string.Format("Renamed in server...try later once the rename job is executed in local - {0}", documentid.ToString()));
 
@@ -228,9 +228,9 @@ namespace Dalnotix.Synchronization.Framework.Helpers
 
                     try
                     {
-                        Task.Factory.StartNew(() => Provider.UploadFiles(containerId, (int)Job.ContainerType, folderid, new List<string> { filepath },
+                        Provider.UploadFiles(containerId, (int)Job.ContainerType, folderid, new List<string> { filepath },
                                                                          accountBucketInfo.AccountId, Convert.ToInt32(userId), Convert.ToInt32(documentid),
-                                                                         accountBucketInfo.S3BucketName, token, userSettings == null ? -1 : userSettings.UploadLimit));
+                                                                         accountBucketInfo.S3BucketName, token, userSettings == null ? -1 : userSettings.UploadLimit);
                     }
                     catch (PermissionDeniedException ex)
                     {
@@ -344,10 +344,18 @@ namespace Dalnotix.Synchronization.Framework.Helpers
                 document.FolderIdRelativePath = destFolder.FolderIdRelativePath;
                 try
                 {
-                    database.DocumentRepository.Update(document);
                     if (!Provider.MoveDocument(containerId, (int)container.ContainerType, folderId, itemId))
                         throw new InvalidOperationException("Delete operation failed");
-
+                    database.DocumentRepository.Update(document);
+                }
+                catch (PermissionDeniedException ex)
+                {
+                    database.DocumentRepository.Delete(itemId);
+                    Log.WriteLog(ex);
+                    throw;
+                }
+                finally
+                {
                     FileComparerMonitor.Instance.MovingItems.Remove(this.Job.ActionDetails.ToLower());
                     lock (FileComparerMonitor.Instance.DeletingItems)
                     {
@@ -357,12 +365,6 @@ namespace Dalnotix.Synchronization.Framework.Helpers
                     {
                         FileComparerMonitor.Instance.UploadingFiles.Remove(this.Job.DestinationPath);
                     }
-                }
-                catch (PermissionDeniedException ex)
-                {
-                    database.DocumentRepository.Delete(itemId);
-                    Log.WriteLog(ex);
-                    throw;
                 }
             }
             else
