@@ -614,7 +614,7 @@ namespace Dalnotix.Synchronization.Framework.Helpers
             if (folderDetails != null && parentfolderId != 0)
             {
                 var webPath = folderDetails.PathFolderID.Replace(">", "\\");
-                var dbPath = "\\" + parentFolder.FolderIdRelativePath + folderId.ToString() + "\\";
+                var dbPath = "\\" + parentFolder.FolderIdRelativePath.TrimEnd('\\') + "\\" + folderId.ToString() + "\\";
                 if (webPath.Trim('\\') != dbPath.Trim('\\'))
                     return false;
                 else
@@ -783,11 +783,11 @@ namespace Dalnotix.Synchronization.Framework.Helpers
                         {
                             if (document.FolderId == subFolder.FolderId) // we got a folder of  a document
                             {
-                                IContainerDocument newItem = remoteFileHelper.GetDocumentDetails((int)jobToExecute.ContainerId, (int)jobToExecute.ContainerType, (int)jobToExecute.ItemId);
+                                IContainerDocument newItem = remoteFileHelper.GetDocumentDetails((int)jobToExecute.ContainerId, (int)jobToExecute.ContainerType, (int)document.DocumentId);
                                 containerDocuments.Add(newItem);
-                                itemHelper.CreateDownloadJobs(containerDocuments);
                             }
                         }
+                        itemHelper.CreateDownloadJobs(containerDocuments);
                     }
                 }
             }
