@@ -907,11 +907,14 @@ namespace Dalnotix.Synchronization.Framework
 
             if (result)
             {
+                if (_s3InfoRefreshCts != null)
+                    _s3InfoRefreshCts.Cancel();
+                var cts = new CancellationTokenSource();
+                _s3InfoRefreshCts = cts;
                 Task.Factory.StartNew(() =>
                 {
-                    while (true)
+                    while (!cts.Token.WaitHandle.WaitOne(new TimeSpan(24, 0, 0)))
                     {
-                        Thread.Sleep(new TimeSpan(24, 0, 0));
                         GetandUpdatesS3Infos(userId);
                     }
                 });
@@ -1049,6 +1052,8 @@ namespace Dalnotix.Synchronization.Framework
 
                 // Stop Background Services
                 stopBackgroundServices();
+                if (_s3InfoRefreshCts != null)
+                    _s3InfoRefreshCts.Cancel();
 
                 // Logout the provider
                 if (_provider.User != null)
@@ -1268,8 +1273,6 @@ namespace Dalnotix.Synchronization.Framework
 
             _isRootNetworkPath = UserSettingHelper.PathIsNetworkPath(e.NewlySetSyncRootFolder) ||
                                  UserSettingHelper.PathIsRemovableDrive(e.NewlySetSyncRootFolder);
-
-            initializeLocalFSChangeDetector(user.UserId, e.NewlySetSyncRootFolder);
 
             IsRootPathAvailable = Alphaleonis.Win32.Filesystem.Directory.Exists(e.NewlySetSyncRootFolder);
 
@@ -1718,6 +1721,8 @@ namespace Dalnotix.Synchronization.Framework
         protected override void doCleanup()
         {
             stopBackgroundServices();
+            if (_s3InfoRefreshCts != null)
+                _s3InfoRefreshCts.Cancel();
 
             EventManager.UserStatusChanged -= onUserStatusChanged;
 
@@ -1793,6 +1798,8 @@ namespace Dalnotix.Synchronization.Framework
         private bool _isIPFailure;
 
         private Dictionary<long, AccountBucketInfo> _usersMappedToAcccounts;
+
+        private CancellationTokenSource _s3InfoRefreshCts;
 
         #endregion
     }
