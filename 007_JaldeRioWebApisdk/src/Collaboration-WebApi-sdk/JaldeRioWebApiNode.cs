@@ -669,7 +669,7 @@ namespace JaldeRio.WebApi.sdk
                         return new GetStringResponse { Status = ResponseStatus.Successful, Val = string.Empty };
                     }
                 }
-                return new GetStringResponse { Status = ResponseStatus.Successful, Val = string.Empty };
+                return new GetStringResponse { Status = ResponseStatus.Failed, Val = string.Empty, Error = new Exception(Error) };
             }
             catch (Exception pwex)
             {
