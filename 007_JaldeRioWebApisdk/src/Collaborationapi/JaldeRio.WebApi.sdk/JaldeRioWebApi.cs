@@ -250,7 +250,10 @@ namespace JaldeRio.WebApi.sdk
                     if (response != null && String.IsNullOrEmpty(sErrMsg))
                     {
                         string EntityString = HttpHelper.GetText(response);
-                        int.TryParse(EntityString, out result);
+                        if (!int.TryParse(EntityString, out result) && EntityString.StartsWith("["))
+                        {
+                            result = -1;
+                        }
                         if (result == -1)
                         {
                             if (!string.IsNullOrEmpty(EntityString))
