@@ -338,6 +338,14 @@ namespace JaldeRio.WebApi.sdk
 
                         };
                     }
+                    else
+                    {
+                        ChangeLogInPinRes = new JaldeRio.WebApi.sdk.Entities.CommonResponse
+                        {
+                            Status = ResponseStatus.Failed,
+                            Error = new Exception(err),
+                        };
+                    }
                 }
             }
             catch (Exception ex)
