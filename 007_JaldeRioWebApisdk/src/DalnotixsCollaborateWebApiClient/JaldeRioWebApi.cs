@@ -32,7 +32,10 @@ namespace JaldeRio.WebApi.sdk
                             retVal = true;
                         }
                         else
+                        {
+                            retVal = false;
                             break;
+                        }
                     }
                 }
               
@@ -41,6 +44,7 @@ namespace JaldeRio.WebApi.sdk
             catch (Exception exc)
             {
                 LogManager.Trace("JaldeRioWebApi.StoreUserInputForPublish", TraceCategoryType.Error, exc.ToString());
+                retVal = false;
             }
             finally { InvokeDisposer(); }
 
