@@ -687,7 +687,13 @@ namespace JaldeRio.WebApi.sdk
                         return new GetDocumentMarkupListResponse
                         {
                             DocumentMarkups = docMarkUps.ToArray<DocumentMarkup>(),
-                            PageRange = null,
+                            PageRange = new PageRange
+                            {
+                                Previous = string.IsNullOrEmpty(response.Headers["Previous-Page"]) ? -1 : int.Parse(response.Headers["Previous-Page"]),
+                                Next = string.IsNullOrEmpty(response.Headers["Next-Page"]) ? -1 : int.Parse(response.Headers["Next-Page"]),
+                                Last = string.IsNullOrEmpty(response.Headers["Max-Page"]) ? -1 : int.Parse(response.Headers["Max-Page"]),
+                                ContentRange = string.IsNullOrEmpty(response.Headers["Content-Range"]) ? string.Empty : response.Headers["Content-Range"]
+                            },
                             PreExistingMarkupJson = string.Empty, //IMP: This is needed as we have to send this as blank to the server. To avoid null and NullReferenceException .
                             Status = string.IsNullOrEmpty(responseErrorMessage) ? ResponseStatus.Successful : ResponseStatus.Failed,
                             Error = string.IsNullOrEmpty(responseErrorMessage) ? null : new Exception(responseErrorMessage)
