@@ -553,7 +553,7 @@ namespace JaldeRio.WebApi.sdk
                     return new GetDocumentListResponse()
                     {
                         Documents = newdocList.ToArray(),
-                        Status = string.IsNullOrEmpty(errMsg) ? (!checkPartialStatus) && (duplicateFound) ?
+                        Status = string.IsNullOrEmpty(errMsg) ? (checkPartialStatus) && (duplicateFound) ?
                                                                 ResponseStatus.PartialSuccess : ResponseStatus.Failed : ResponseStatus.Failed,
                         Error = string.IsNullOrEmpty(errMsg) ? null : new Exception(errMsg)
                     };
