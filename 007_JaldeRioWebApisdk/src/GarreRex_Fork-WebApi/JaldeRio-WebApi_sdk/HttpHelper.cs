@@ -68,7 +68,7 @@ namespace JaldeRio.WebApi.sdk
 
         private bool IsAuthenticationError(string message)
         {
-            var isAuthenticationError = message.Contains("\"ErrorCode\": 1,") || message.Contains("ErrorCode: 1") || message.Contains("\"ErrorCode\": 3,") || message.Contains("\"ErrorCode\": 4,");
+            var isAuthenticationError = message.Contains("\"ErrorCode\": 1,") || message.Contains("ErrorCode: 1 ") || message.Contains("\"ErrorCode\": 3,") || message.Contains("\"ErrorCode\": 4,") || message.Contains("ErrorCode: 3 ") || message.Contains("ErrorCode: 4 ");
             isAuthenticationError = isAuthenticationError && !message.Contains("ErrorCode: 10") && !message.Contains("ErrorCode: 18");
             return isAuthenticationError;
         }
@@ -503,7 +503,7 @@ namespace JaldeRio.WebApi.sdk
                 clientInvokeData.ClientInvokeHeader = new List<KeyValuePair<string, string>>();
                 clientInvokeData.ClientIdentifier = headerParameters["ClientIdentifier"];
                 var loggedInUser = this.GetLoggedinUser();
-                clientInvokeData.ClientInvokeHeader.Add(new KeyValuePair<string, string>("ServerToken", loggedInUser.ServerToken));
+                clientInvokeData.ClientInvokeHeader.Add(new KeyValuePair<string, string>("ServerToken", loggedInUser?.ServerToken));
                 clientInvokeData.ClientInvokeHeader.Add(new KeyValuePair<string, string>("ModuleId", "RENTANO"));
                 clientInvokeData.ClientInvokeHeader.Add(new KeyValuePair<string, string>("ClientIdentifier", headerParameters["ClientIdentifier"]));
 
@@ -871,9 +871,15 @@ namespace JaldeRio.WebApi.sdk
                         {
                             resultString = stmReader.ReadToEnd();
                             this.LastErrorText = resultString;
-                            dynamic obj = Newtonsoft.Json.JsonConvert.DeserializeObject<object>(resultString);
-                            resultString =  "ErrorCode: " + obj.ErrorCode.ToString() + " ErrorMessage: " + obj.ErrorMessage;
-                            Int32.TryParse(obj.ErrorCode.ToString(), out errorCode);
+                            try
+                            {
+                                dynamic obj = Newtonsoft.Json.JsonConvert.DeserializeObject<object>(resultString);
+                                resultString =  "ErrorCode: " + obj.ErrorCode.ToString() + " ErrorMessage: " + obj.ErrorMessage;
+                                Int32.TryParse(obj.ErrorCode.ToString(), out errorCode);
+                            }
+                            catch (Exception)
+                            {
+                            }
                         }
                     }
                 }
@@ -890,9 +896,15 @@ namespace JaldeRio.WebApi.sdk
                     {
                         resultString = reader.ReadToEnd();
                         this.LastErrorText = resultString;
-                        dynamic obj = Newtonsoft.Json.JsonConvert.DeserializeObject<object>(resultString);
-                        resultString = "ErrorCode: " + obj.ErrorCode.ToString() + " ErrorMessage: " + obj.ErrorMessage;
-                        Int32.TryParse(obj.ErrorCode.ToString(), out errorCode);
+                        try
+                        {
+                            dynamic obj = Newtonsoft.Json.JsonConvert.DeserializeObject<object>(resultString);
+                            resultString = "ErrorCode: " + obj.ErrorCode.ToString() + " ErrorMessage: " + obj.ErrorMessage;
+                            Int32.TryParse(obj.ErrorCode.ToString(), out errorCode);
+                        }
+                        catch (Exception)
+                        {
+                        }
                     }
                 }
             }

@@ -65,7 +65,7 @@ namespace JaldeRio.WebApi.sdk
 
         private bool IsAuthenticationError(string message)
         {
-            bool isAuthenticationError = message.Contains("\"ErrorCode\": 1,") || message.Contains("ErrorCode: 1") || message.Contains("\"ErrorCode\": 3,") || message.Contains("\"ErrorCode\": 4,");
+            bool isAuthenticationError = message.Contains("\"ErrorCode\": 1,") || message.Contains("ErrorCode: 1 ") || message.Contains("\"ErrorCode\": 3,") || message.Contains("\"ErrorCode\": 4,") || message.Contains("ErrorCode: 3 ") || message.Contains("ErrorCode: 4 ");
             isAuthenticationError = isAuthenticationError && !message.Contains("ErrorCode: 10") && !message.Contains("ErrorCode: 18");
             return isAuthenticationError;
         }
