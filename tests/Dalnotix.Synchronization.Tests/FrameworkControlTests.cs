@@ -102,8 +102,8 @@ namespace Dalnotix.Synchronization.Tests
             FrameworkTests.waitUntil(() => Directory.Exists(Path.Combine(towerPath, gamma)) && new ContainerHelper().AreAllContainersSynced(), "the project to be synced");
             File.WriteAllText(Path.Combine(towerPath, gamma, "plan.txt"), "Kept on this computer.");
             Func<IEnumerable<string>> rootFolders = () => SyncFrameworkInitializer.Provider.GetContainerItems(Tower, 0, 0, 1, 100).Folders.Select(f => f.FolderName);
-            FrameworkTests.waitUntil(() => SyncFrameworkInitializer.Provider.GetContainerItems(Tower, 0, 0, 1, 100).Documents.Any(d => d.DocumentName == "plan.txt"), "the file to upload");
             int gammaId = SyncFrameworkInitializer.Provider.GetContainerItems(Tower, 0, 0, 1, 100).Folders.Single(f => f.FolderName == gamma).ContainerFolderID;
+            FrameworkTests.waitUntil(() => SyncFrameworkInitializer.Provider.GetContainerItems(Tower, 0, gammaId, 1, 100).Documents.Any(d => d.DocumentName == "plan.txt"), "the file to upload");
 
             // ContainerCompareCommand: Gamma unticked, the other folders ticked
             FolderTree ticked = new FolderTree { ContainerID = Tower, SelectedFolder = new List<FolderInfo> {

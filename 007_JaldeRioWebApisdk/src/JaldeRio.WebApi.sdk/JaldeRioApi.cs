@@ -523,7 +523,7 @@ namespace JaldeRio.WebApi.sdk
                 {
                     queryparams.Add("start", nameContains.ToString());
                 }
-                if (recursive.HasValue)
+                if (recursive.HasValue && recursive.Value != 0)
                 {
                     queryparams.Add("recursive", "1");
                 }

@@ -41,7 +41,7 @@ namespace JaldeRio.WebApi.sdk
                     dicQuerystring.Add("start", nameContains.ToString());
                 }
 
-                if (recursive.HasValue)
+                if (recursive.HasValue && recursive.Value != 0)
                 {
                     dicQuerystring.Add("recursive", "1");
                 }
