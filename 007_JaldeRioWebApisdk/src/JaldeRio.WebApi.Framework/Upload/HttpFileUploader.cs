@@ -108,9 +108,9 @@ namespace JaldeRio.FileAPI
                         thisUplaoder.file.FileGuidName,
                         thisUplaoder.file.UploadServerLocation,
                         thisUplaoder.file.FileSize,
-                        thisUplaoder.file.Title,
-                        thisUplaoder.file.Description,
-                        thisUplaoder.file.SearchTags,
+                        HttpUtility.UrlEncode(thisUplaoder.file.Title),
+                        HttpUtility.UrlEncode(thisUplaoder.file.Description),
+                        HttpUtility.UrlEncode(thisUplaoder.file.SearchTags),
                         thisUplaoder.file.DuplicateAction,
                         thisUplaoder.documentCount,
                         thisUplaoder.headerID,
@@ -167,9 +167,9 @@ namespace JaldeRio.FileAPI
                     file.FileGuidName,
                     file.UploadServerLocation,
                     file.FileSize,
-                    file.Title,
-                    file.Description,
-                    file.SearchTags,
+                    HttpUtility.UrlEncode(file.Title),
+                    HttpUtility.UrlEncode(file.Description),
+                    HttpUtility.UrlEncode(file.SearchTags),
                     file.DuplicateAction,
                     documentCount,
                     headerID,
@@ -264,7 +264,7 @@ namespace JaldeRio.FileAPI
                             postStream.Write(buffer, 0, bytesRead);
                             postStream.Flush();
                         }
-                    } while ((bytesRead != 0) && (bytesWritten <= chunkSize) && (!file.IsDeleted) &&
+                    } while ((bytesRead != 0) && (bytesWritten < chunkSize) && (!file.IsDeleted) &&
                              (file.State != FileStates.Error));
                 }
                 Log.WriteLog("HttpFileUploader::WriteToStream2 - After  Write - FileName:" + fileName + " - Segement:" + segment.SegmentIndex + " BytesWritten:" + bytesWritten, Severity.Debug);
