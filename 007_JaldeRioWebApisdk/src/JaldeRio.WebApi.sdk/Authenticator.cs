@@ -235,7 +235,13 @@ namespace JaldeRio.WebApi.sdk
                 var result = new LoginUserResponse { Status = ResponseStatus.Failed, HttpStatusCode = ex.Status, Error = new Exception(helper.LastErrorText ?? ex.Message) };
                 if (helper.LastErrorText != null)
                 {
-                    JsonConvert.PopulateObject(helper.LastErrorText, result);
+                    try
+                    {
+                        JsonConvert.PopulateObject(helper.LastErrorText, result);
+                    }
+                    catch (JsonException)
+                    {
+                    }
                 }
 
                 return result;
