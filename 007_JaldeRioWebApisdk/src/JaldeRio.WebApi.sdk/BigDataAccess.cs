@@ -32,7 +32,7 @@ namespace JaldeRio.WebApi.sdk
             // Create the service uri appending the routing parameter
             if (string.CompareOrdinal(method, "GET") == 0 && (string.CompareOrdinal("systime", action) != 0))
             {
-                this.RequestUri = uri + "/getchanges?lastSyncTime=" + lastSyncContext + "&objectdata=" + requestBody;
+                this.RequestUri = uri + "/getchanges?lastSyncTime=" + WebUtility.UrlEncode(lastSyncContext) + "&objectdata=" + WebUtility.UrlEncode(requestBody);
                 this.RequestMethod = method;
             }
             else
