@@ -605,8 +605,13 @@ namespace JaldeRio.WebApi.sdk
                 using (var httpResponse = httpHelper.InvokeService("/Project/CreateUpdateProject", "POST", serializedinProgressProject, null, null, out errorMessage, 2, true, ExternalAPIs.CollaborationAPI))
                 {
                     int actualProjectID = 0;
-                    var locationurlInfo = httpResponse.Headers["Location"].Split('?');
-                    int.TryParse(locationurlInfo[1].Split('=')[1].ToString(), out actualProjectID);
+                    var location = string.IsNullOrEmpty(errorMessage) ? httpResponse.Headers["Location"] : null;
+                    var locationurlInfo = (location ?? string.Empty).Split('?');
+                    var queryParts = locationurlInfo.Length > 1 ? locationurlInfo[1].Split('=') : new string[0];
+                    if (queryParts.Length > 1)
+                    {
+                        int.TryParse(queryParts[1], out actualProjectID);
+                    }
                     return new GetProjectDetailsResponse
                     {
                         Status = string.IsNullOrEmpty(errorMessage) ? ResponseStatus.Successful : ResponseStatus.Failed,
