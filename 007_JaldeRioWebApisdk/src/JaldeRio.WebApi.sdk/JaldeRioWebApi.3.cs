@@ -794,6 +794,8 @@ namespace JaldeRio.WebApi.sdk
                 }
 
                 urlSegments.Add("fromIsLatestSet", fromIsLatestSet.ToString());
+                urlSegments.Add("SortBy", SortBy);
+                urlSegments.Add("SortOrder", SortOrder);
 
                 Dictionary<string, string> customHeaders = new Dictionary<string, string>();
 
@@ -805,6 +807,11 @@ namespace JaldeRio.WebApi.sdk
                 if (pageSize != null)
                 {
                     customHeaders.Add("PerPage", pageSize.ToString());
+                }
+
+                if (shareMode == 1)
+                {
+                    customHeaders.Add("sharefolderprintorder", "true");
                 }
 
                 // This detail needs to be used by tier
