@@ -540,7 +540,7 @@ namespace JaldeRio.WebApi.sdk
                 parameters.Add("PWAccountId", PWAccountId.ToString());
                 parameters.Add("key", key.ToString());
                 parameters.Add("key1", key1.ToString());
-                using (HttpWebResponse response = new HttpHelper().InvokeService(_getDefaultCountry, HttpHelper.GET, null, null, null, out error, (int)Timeout.Fast, true, ExternalAPIs.CollaborationAPI))
+                using (HttpWebResponse response = new HttpHelper().InvokeService(_getDefaultCountry, HttpHelper.GET, null, parameters, null, out error, (int)Timeout.Fast, true, ExternalAPIs.CollaborationAPI))
                 {
                     countryInfo = JsonConvert.DeserializeObject<CountryInfo>(HttpHelper.GetText(response));
                     return countryInfo;
