@@ -268,7 +268,7 @@ namespace JaldeRio.WebApi.sdk
                         Status = string.IsNullOrEmpty(errorMessage) ? ResponseStatus.Success : ResponseStatus.Failed,
                         Error = string.IsNullOrEmpty(errorMessage) ? null : new Exception(errorMessage),
                         ExtentendedSheetLeft = string.IsNullOrEmpty(response.Headers["ExtentendedSheetLeft"]) ? -1 : int.Parse(response.Headers["ExtentendedSheetLeft"]),
-                        istatus = string.IsNullOrEmpty(response.Headers["FailureMode"]) ? UserCreationFailureStatus.None : (UserCreationFailureStatus)Enum.ToObject(typeof(UserCreationFailureStatus), response.Headers["FailureMode"])
+                        istatus = string.IsNullOrEmpty(response.Headers["FailureMode"]) ? UserCreationFailureStatus.None : (UserCreationFailureStatus)Enum.Parse(typeof(UserCreationFailureStatus), response.Headers["FailureMode"])
                     };
                     return result;
                 }
