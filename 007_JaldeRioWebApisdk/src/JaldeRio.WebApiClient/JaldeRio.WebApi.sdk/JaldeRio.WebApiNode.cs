@@ -600,6 +600,7 @@ namespace JaldeRio.WebApi.sdk
                         }
                         else
                         {
+                            Status = false;
                             break;
                         }
                     }
