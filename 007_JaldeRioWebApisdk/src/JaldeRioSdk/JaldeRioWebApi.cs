@@ -91,23 +91,36 @@ namespace JaldeRio.WebApi.sdk
 			dic.Add("SortBy", SortBy);
 			dic.Add("SortOrder", OrderBy.ToString());
 
-			using (HttpWebResponse response = new HttpHelper(3, PWCollaborateAPIURL).InvokeService("/Outlook/GetOutlookMessages", "GET", null, clientParams, dic, out errorMessage, 2, true, ExternalAPIs.CollaborationAPI))
+			try
 			{
-				objs = JsonConvert.DeserializeObject<List<OutlookMessage>>(HttpHelper.GetText(response));
-				OutlookMessagesResponse _Response = new OutlookMessagesResponse()
+				using (HttpWebResponse response = new HttpHelper(3, PWCollaborateAPIURL).InvokeService("/Outlook/GetOutlookMessages", "GET", null, clientParams, dic, out errorMessage, 2, true, ExternalAPIs.CollaborationAPI))
 				{
-					Status = string.IsNullOrEmpty(errorMessage) ? ResponseStatus.Successful : ResponseStatus.Failed,
-					Error = string.IsNullOrEmpty(errorMessage) ? null : new Exception(errorMessage),
-					Messages = objs,
-					TotalItemCount = Convert.ToInt32(response.Headers["TotalOrdinals"].ToString())
+					objs = JsonConvert.DeserializeObject<List<OutlookMessage>>(HttpHelper.GetText(response));
+					OutlookMessagesResponse _Response = new OutlookMessagesResponse()
+					{
+						Status = string.IsNullOrEmpty(errorMessage) ? ResponseStatus.Successful : ResponseStatus.Failed,
+						Error = string.IsNullOrEmpty(errorMessage) ? null : new Exception(errorMessage),
+						Messages = objs,
+						TotalItemCount = Convert.ToInt32(response.Headers["TotalOrdinals"].ToString())
+					};
+					return _Response;
+				}
+			}
+			catch (Exception ex)
+			{
+				LogManager.Trace("JaldeRioWebApi.GetOutlookMessages", TraceCategoryType.Full, new string[] { ex.ToString() });
+				return new OutlookMessagesResponse()
+				{
+					Status = ResponseStatus.Failed,
+					Error = ex
 				};
-				return _Response;
 			}
 		}
 
 		public OutlookDefaultMailCheckResponse CheckDefaultMailExiset(string defaultEmail)
 		{
 			int projCnt = 0;
+			bool isOk = false;
 			string errorMessage = string.Empty;
 			Dictionary<string, string> clientParams = new Dictionary<string, string>();
 			clientParams.Add("DefaultEmail", defaultEmail);
@@ -122,12 +135,14 @@ namespace JaldeRio.WebApi.sdk
 					if (response.StatusCode.GetHashCode() == HttpStatusCode.OK.GetHashCode())
 					{
 						projCnt = Convert.ToInt32(JsonConvert.DeserializeObject(HttpHelper.GetText(response)));
+						isOk = string.IsNullOrEmpty(errorMessage);
 					}
 				}
 
 				return new OutlookDefaultMailCheckResponse()
 				{
-					Status = ResponseStatus.Successful,
+					Status = isOk ? ResponseStatus.Successful : ResponseStatus.Failed,
+					Error = isOk ? null : new Exception(string.IsNullOrEmpty(errorMessage) ? "Fail" : errorMessage),
 					ProjectCount = projCnt
 				};
 			}
@@ -344,12 +359,12 @@ namespace JaldeRio.WebApi.sdk
 			string errorMessage = string.Empty;
 			string _message = JsonConvert.SerializeObject(lstMessageId);
 			Dictionary<string, string> clientParams = new Dictionary<string, string>();
-			clientParams.Add("pinProjectId", _pinprojectid.ToString());
+			clientParams.Add("pinProjectId", PinProjectId.ToString());
 			clientParams.Add("IsDeleteAll", IsDeleteAll.ToString());
 			clientParams.Add("ModuleID", ModuleID.ToString());
 
 			Dictionary<string, string> dic = new Dictionary<string, string>();
-			addPinProjectIDToHeader(dic, "pinProjectId", _pinprojectid.ToString());
+			addPinProjectIDToHeader(dic, "pinProjectId", PinProjectId.ToString());
 
 			using (HttpWebResponse response = new HttpHelper(3, PWCollaborateAPIURL).InvokeService("/Outlook/DeleteOutlookMessage", "POST", _message, clientParams, dic, out errorMessage, 2, true, ExternalAPIs.CollaborationAPI))
 			{
