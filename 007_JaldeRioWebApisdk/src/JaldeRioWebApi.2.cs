@@ -437,8 +437,8 @@ namespace JaldeRio.WebApi.sdk
                     }
                     GetTMPDocumentListResponse uploadResponse = new GetTMPDocumentListResponse
                     {
-                        TotalItemCount = Convert.ToInt32(response.Headers["TotalOrdinals"].ToString()),
-                        clientCurrDate = Convert.ToDateTime(response.Headers["ClientCurrDate"].ToString()),
+                        TotalItemCount = string.IsNullOrEmpty(errorMessage) ? Convert.ToInt32(response.Headers["TotalOrdinals"]) : 0,
+                        clientCurrDate = string.IsNullOrEmpty(errorMessage) ? Convert.ToDateTime(response.Headers["ClientCurrDate"]) : DateTime.MinValue,
                         PageRange = new PageRange
                         {
                             Previous = string.IsNullOrEmpty(errorMessage) ? (string.IsNullOrEmpty(response.Headers["Previous-Page"]) ? -1 : int.Parse(response.Headers["Previous-Page"])) : -1,
