@@ -88,9 +88,10 @@ namespace JaldeRio.WebApi.sdk
                 var content = new Dictionary<string, string>();
                 content.Add("ModuleID", feedback.ModuleKey);
                 string json = Newtonsoft.Json.JsonConvert.SerializeObject(feedback);
-                HttpWebResponse response = new HttpHelper().InvokeService("/User/UpdateFeedback", HttpHelper.HttpMethods.Post, json, null, null, out error, ExternalAPIs.CollaborationAPI);
+                using (HttpWebResponse response = new HttpHelper().InvokeService("/User/UpdateFeedback", HttpHelper.HttpMethods.Post, json, null, null, out error, ExternalAPIs.CollaborationAPI))
+                {
                 string rest = null;
-                if (string.IsNullOrEmpty(error))
+                if (!string.IsNullOrEmpty(error))
                 {
                     jsonResult.Error = string.IsNullOrEmpty(error) ? null : new Exception(error);
                     jsonResult.Status = string.IsNullOrEmpty(error) ? ResponseStatus.Success : ResponseStatus.Failed;
@@ -99,6 +100,7 @@ namespace JaldeRio.WebApi.sdk
                 {
                     rest = HttpHelper.GetText(response);
                     jsonResult = Newtonsoft.Json.JsonConvert.DeserializeObject<UserFeedback>(rest);
+                }
                 }
             }
             catch (Exception ex)
@@ -290,10 +292,12 @@ namespace JaldeRio.WebApi.sdk
                 dictParameters.Add("OAuthSPID", OAuthSPID.ToString());
                 dictParameters.Add("OAuthEmail", OAuthEmail.ToString());
                 dictParameters.Add("Connect", Connect.ToString());
-                this.response = new HttpHelper().InvokeService("/Account", HttpHelper.HttpMethods.Post, null, dictParameters, null, out error, ExternalAPIs.CollaborationAPI);
+                using (this.response = new HttpHelper().InvokeService("/Account", HttpHelper.HttpMethods.Post, null, dictParameters, null, out error, ExternalAPIs.CollaborationAPI))
+                {
                 if (string.IsNullOrEmpty(error))
                 {
                     isOAuthConnected = true;
+                }
                 }
             }
             catch (Exception ex)
@@ -324,10 +328,12 @@ namespace JaldeRio.WebApi.sdk
                 {
                     dictParameters.Add("ServerToken", ExtensionClass.MD5Encryption(PWUserID.ToString(), EncryptionKey.LOG));
                 }
-                this.response = new HttpHelper().InvokeService("/Registration/SetProfileCompleted", HttpHelper.HttpMethods.Post, null, dictParameters, null, out error, ExternalAPIs.CollaborationAPI);
+                using (this.response = new HttpHelper().InvokeService("/Registration/SetProfileCompleted", HttpHelper.HttpMethods.Post, null, dictParameters, null, out error, ExternalAPIs.CollaborationAPI))
+                {
                 if (string.IsNullOrEmpty(error))
                 {
                     profileUpdate = true;
+                }
                 }
             }
             catch (Exception ex)
