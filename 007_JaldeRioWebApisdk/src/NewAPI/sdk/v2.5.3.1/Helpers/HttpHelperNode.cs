@@ -414,7 +414,7 @@ namespace JaldeRio.WebApi.sdk
                 ClientInvkData.ClientIdentifier = headerParameters["ClientIdentifier"];
 
                 var LoggedInUserDetails = GetLoggedinUser();
-                ClientInvkData.ClientInvokeHeader.Add(new KeyValuePair<string, string>("ServerToken", LoggedInUserDetails.ServerToken));
+                ClientInvkData.ClientInvokeHeader.Add(new KeyValuePair<string, string>("ServerToken", LoggedInUserDetails?.ServerToken));
                 ClientInvkData.ClientInvokeHeader.Add(new KeyValuePair<string, string>("ModuleId", "RENTANO"));
                 ClientInvkData.ClientInvokeHeader.Add(new KeyValuePair<string, string>("ClientIdentifier", headerParameters["ClientIdentifier"]));
 
@@ -606,9 +606,15 @@ namespace JaldeRio.WebApi.sdk
                         using (StreamReader streamReader = new StreamReader(gzipStream))
                         {
                             strResult = streamReader.ReadToEnd();
-                            dynamic httpError = JsonConvert.DeserializeObject<object>(strResult);
-                            strResult = "ErrorCode: " + httpError.ErrorCode.ToString() + " ErrorMessage: " + httpError.ErrorMessage;
-                            int.TryParse(httpError.ErrorCode.ToString(), out errorCode);
+                            try
+                            {
+                                dynamic httpError = JsonConvert.DeserializeObject<object>(strResult);
+                                strResult = "ErrorCode: " + httpError.ErrorCode.ToString() + " ErrorMessage: " + httpError.ErrorMessage;
+                                int.TryParse(httpError.ErrorCode.ToString(), out errorCode);
+                            }
+                            catch (Exception)
+                            {
+                            }
                         }
                     }
                 }
@@ -624,9 +630,15 @@ namespace JaldeRio.WebApi.sdk
                     using (StreamReader streamReader = new StreamReader(errorResponseStream))
                     {
                         strResult = streamReader.ReadToEnd();
-                        dynamic httpError = JsonConvert.DeserializeObject<object>(strResult);
-                        strResult = "ErrorCode: " + httpError.ErrorCode.ToString() + " ErrorMessage: " + httpError.ErrorMessage;
-                        int.TryParse(httpError.ErrorCode.ToString(), out errorCode);
+                        try
+                        {
+                            dynamic httpError = JsonConvert.DeserializeObject<object>(strResult);
+                            strResult = "ErrorCode: " + httpError.ErrorCode.ToString() + " ErrorMessage: " + httpError.ErrorMessage;
+                            int.TryParse(httpError.ErrorCode.ToString(), out errorCode);
+                        }
+                        catch (Exception)
+                        {
+                        }
                     }
                 }
             }
