@@ -220,7 +220,7 @@ namespace JaldeRio.WebApi.sdk
                     }
                 }
 
-                return new GetStringResponse() { Status = ResponseStatus.Successful, Val = string.Empty };
+                return new GetStringResponse() { Status = ResponseStatus.Failed, Val = string.Empty, Error = new Exception(string.IsNullOrEmpty(errMsg) ? "Signed URL could not be read." : errMsg) };
             }
             catch (Exception ex)
             {
