@@ -370,7 +370,7 @@ namespace JaldeRio.WebApi.sdk
                param.Add("PWAccountId", PWAccountId.ToString());
                param.Add("key", key.ToString());
                param.Add("key1", key1.ToString());
-               using (HttpWebResponse response = new HttpHelper().InvokeService(_getDefaultCountry, "GET", null, null, null, out res))
+               using (HttpWebResponse response = new HttpHelper().InvokeService(_getDefaultCountry, "GET", null, param, null, out res))
                {
                    successResult = JsonConvert.DeserializeObject<Entities.CountryInfo>(HttpHelper.GetText(response));
 
