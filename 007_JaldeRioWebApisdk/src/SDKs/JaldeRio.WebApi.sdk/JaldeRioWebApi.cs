@@ -281,8 +281,9 @@ namespace JaldeRio.WebApi.sdk
                 }
                 return new Entities.GetStringResponse
                 {
-                    Status = ResponseStatus.Successful,
-                    Val = string.Empty
+                    Status = ResponseStatus.Failed,
+                    Val = string.Empty,
+                    Error = new Exception(string.IsNullOrEmpty(_errorMessage) ? "Signed URL not available." : _errorMessage)
                 };
             }
             catch (Exception ex)
