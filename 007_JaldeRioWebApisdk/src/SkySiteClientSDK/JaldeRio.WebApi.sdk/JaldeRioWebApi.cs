@@ -23,9 +23,9 @@ namespace JaldeRio.WebApi.sdk
                 if (fileNameContains != null)
                 {
                     parameters.Add("docName", fileNameContains.ToString());
-                    parameters.Add("startPageindex", startPageindex.ToString());
-                    parameters.Add("lastPageindex", lastPageindex.ToString());
                 }
+                parameters.Add("startPageindex", startPageindex.ToString());
+                parameters.Add("lastPageindex", lastPageindex.ToString());
                 if (IsOnlyfromLatestSet)
                     parameters.Add("isOnlyfromLatestSet", "1");
 

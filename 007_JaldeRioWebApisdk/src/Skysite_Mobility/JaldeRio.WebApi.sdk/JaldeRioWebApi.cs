@@ -523,7 +523,7 @@ namespace JaldeRio.WebApi.sdk
                 queryParams, headers,
                 out responseText, 2, true, externalAPI: ExternalAPIs.CollaborationAPI))
                 {
-                    publishResult = true;
+                    publishResult = string.IsNullOrEmpty(responseText);
                 }
 
             }
@@ -717,9 +717,9 @@ namespace JaldeRio.WebApi.sdk
                 if (fileNameContains != null)
                 {
                     queryParams.Add("docName", fileNameContains.ToString());
-                    queryParams.Add("startPageindex", startPageindex.ToString());
-                    queryParams.Add("lastPageindex", lastPageindex.ToString());
                 }
+                queryParams.Add("startPageindex", startPageindex.ToString());
+                queryParams.Add("lastPageindex", lastPageindex.ToString());
                 if (IsOnlyfromLatestSet)
                 {
                     queryParams.Add("isOnlyfromLatestSet", "1");

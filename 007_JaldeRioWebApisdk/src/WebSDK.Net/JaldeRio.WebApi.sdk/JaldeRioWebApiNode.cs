@@ -658,9 +658,9 @@ namespace JaldeRio.WebApi.sdk
                 if (fileNameContains != null)
                 {
                     queryString.Add("docName", fileNameContains.ToString());
-                    queryString.Add("startPageindex", startPageindex.ToString());
-                    queryString.Add("lastPageindex", lastPageindex.ToString());
                 }
+                queryString.Add("startPageindex", startPageindex.ToString());
+                queryString.Add("lastPageindex", lastPageindex.ToString());
                 if (IsOnlyfromLatestSet)
                 {
                     queryString.Add("isOnlyfromLatestSet", "1");

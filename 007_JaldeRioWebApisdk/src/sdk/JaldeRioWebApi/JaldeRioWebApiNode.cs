@@ -31,9 +31,9 @@ namespace JaldeRio.WebApi.sdk
                 if ((fileNameContains) != null)
                 {
                     newcriteriaProperties.Add("docName", fileNameContains.ToString());
-                    newcriteriaProperties.Add("startPageindex", startPageindex.ToString());
-                    newcriteriaProperties.Add("lastPageindex", lastPageindex.ToString());
                 }
+                newcriteriaProperties.Add("startPageindex", startPageindex.ToString());
+                newcriteriaProperties.Add("lastPageindex", lastPageindex.ToString());
                 if (IsOnlyfromLatestSet)
                 {
                     newcriteriaProperties.Add("isOnlyfromLatestSet", "1");
