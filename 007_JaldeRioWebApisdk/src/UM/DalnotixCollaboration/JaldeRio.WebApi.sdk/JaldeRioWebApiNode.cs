@@ -674,7 +674,7 @@ namespace JaldeRio.WebApi.sdk
 
                 if(nameContains != null) queryParameters.Add("start", nameContains.ToString());
                     
-                if (recursive.HasValue)
+                if (recursive.HasValue && recursive.Value != 0)
                 {
                     queryParameters.Add("recursive", "1");
                 }
