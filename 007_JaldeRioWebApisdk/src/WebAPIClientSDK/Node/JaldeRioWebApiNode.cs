@@ -116,7 +116,9 @@ namespace JaldeRio.WebApi.sdk
                         }
                     }
                     userDetails.userDetails = ud;
-                    userDetails.Status = ResponseStatus.Successful;
+                    string strError = !string.IsNullOrEmpty(strException) ? strException : strException1;
+                    userDetails.Status = string.IsNullOrEmpty(strError) ? ResponseStatus.Successful : ResponseStatus.Failed;
+                    userDetails.Error = string.IsNullOrEmpty(strError) ? null : new Exception(strError);
                     return userDetails;
                 }
             }
