@@ -1760,7 +1760,7 @@ namespace JaldeRio.WebApi.sdk
             HttpWebRequest webRequest = (HttpWebRequest)WebRequest.Create(uri);
             if (offset.HasValue && length.HasValue)
             {
-                webRequest.AddRange(offset.Value, offset.Value + length.Value);
+                webRequest.AddRange(offset.Value, offset.Value + length.Value - 1);
             }
             try
             {

@@ -328,7 +328,7 @@ namespace JaldeRio.WebApi.sdk
             HttpWebRequest webRequest = (HttpWebRequest)WebRequest.Create(uri);
 
             if (offset != null && length != null)
-                webRequest.AddRange(offset.Value, offset.Value + length.Value);
+                webRequest.AddRange(offset.Value, offset.Value + length.Value - 1);
 
             try
             {

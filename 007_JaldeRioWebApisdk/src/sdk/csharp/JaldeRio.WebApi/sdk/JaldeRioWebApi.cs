@@ -564,7 +564,7 @@ namespace JaldeRio.WebApi.sdk
 
             if (offset.HasValue && length.HasValue)
             {
-                webRequest.AddRange(offset.Value, offset.Value + length.Value);
+                webRequest.AddRange(offset.Value, offset.Value + length.Value - 1);
             }
 
 
