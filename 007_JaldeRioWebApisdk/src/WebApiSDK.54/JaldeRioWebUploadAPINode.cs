@@ -306,7 +306,7 @@ namespace JaldeRio.WebApi.sdk
                         string responseBody = HttpHelper.GetText(response);
                         LogManager.Trace($@"JaldeRioWebUploadAPINode: DoPostDbOperationsForSyncFiles - response text {response} :: file: {fileInfo.FileName}, ProjectID: {fileInfo.ProjectId}", TraceCategoryType.BusinessProcess);
 
-                        clbkResult = !string.IsNullOrEmpty(responseBody) ? JsonConvert.DeserializeObject<FileUploadInformation>(responseBody) : null;
+                        clbkResult = !string.IsNullOrEmpty(responseBody) ? JsonConvert.DeserializeObject<FileUploadInformation>(responseBody) : clbkResult;
                         LogManager.Trace($"JaldeRioWebUploadAPINode: DoPostDbOperationsForSyncFiles : After deserializing response text :: file: {fileInfo.FileName}, ProjectID: {fileInfo.ProjectId}", TraceCategoryType.BusinessProcess);
                     }
                     else
