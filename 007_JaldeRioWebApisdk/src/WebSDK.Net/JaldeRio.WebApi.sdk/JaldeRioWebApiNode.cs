@@ -479,7 +479,7 @@ namespace JaldeRio.WebApi.sdk
                 addPinProjectIDToHeader(headers,"pinProjectId",pinProjectId.ToString());
                 using (var response = new HttpHelper(3, "").InvokeService(DocumentMarkupResource, "POST", null, queryString, headers, out statusString, 2, true, ExternalAPIs.CollaborationAPI))
                 {
-                    result = true;
+                    result = string.IsNullOrEmpty(statusString);
                 }
             }
             catch (Exception exp)
