@@ -287,7 +287,7 @@ namespace JaldeRio.WebApi.sdk
                         if (string.IsNullOrEmpty(errorMessage))
                         {
                             string r = HttpHelper.GetText(wr);
-                            int.TryParse(r, out successedItems);
+                            if (!int.TryParse(r, out successedItems)) successedItems = -1;
                             if (successedItems == -1)
                             {
                                 result = !string.IsNullOrEmpty(r)
