@@ -157,7 +157,8 @@ namespace JaldeRio.WebApi.sdk
                         };  
                     }
                     response.userDetails = UserDetail;
-                    response.Status = ResponseStatus.Successful;
+                    response.Status = (string.IsNullOrEmpty(error) ? ResponseStatus.Successful : ResponseStatus.Failed);
+                    response.Error = (string.IsNullOrEmpty(error) ? null : new Exception(error));
                     return response;
                 }
             }
