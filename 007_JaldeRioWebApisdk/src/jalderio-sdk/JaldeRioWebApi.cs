@@ -142,6 +142,11 @@ namespace JaldeRio.WebApi.sdk
 
         private void InvokeDisposer()
         {
+            if (response != null)
+            {
+                response.Close();
+                response = null;
+            }
         }
 
         public UserFeedback UpdateFeedback(UserFeedback feedback)
@@ -159,7 +164,7 @@ namespace JaldeRio.WebApi.sdk
                 Dictionary<string, string> extraHeader = new Dictionary<string, string>();
 
                 string reqEntity = JsonConvert.SerializeObject(feedback);
-                System.Net.HttpWebResponse response = new HttpHelper(3, "").InvokeService("/User/UpdateFeedback", "POST", reqEntity, null, null, out responseString, 2, true, ExternalAPIs.CollaborationAPI);
+                response = new HttpHelper(3, "").InvokeService("/User/UpdateFeedback", "POST", reqEntity, null, null, out responseString, 2, true, ExternalAPIs.CollaborationAPI);
                 string apiResponse = null;
                 if (!string.IsNullOrEmpty(responseString))
                 {
@@ -179,6 +184,10 @@ namespace JaldeRio.WebApi.sdk
                 LogManager.Trace("JaldeRioWebApi.UpdateFeedback", TraceCategoryType.Error, ex.ToString());
                 feedBackResponce.Error = ex;
                 feedBackResponce.Status = ResponseStatus.Failed;
+            }
+            finally
+            {
+                InvokeDisposer();
             }
 
             return feedBackResponce;
@@ -200,7 +209,7 @@ namespace JaldeRio.WebApi.sdk
                 Dictionary<string, string> extraHeader = new Dictionary<string, string>();
 
                 string reqEntity = JsonConvert.SerializeObject(feedback);
-                System.Net.HttpWebResponse response = new HttpHelper(3, "").InvokeService("/User/GetUploadPresingedURL", "POST", reqEntity, null, null, out responseString, 2, true, ExternalAPIs.CollaborationAPI);
+                response = new HttpHelper(3, "").InvokeService("/User/GetUploadPresingedURL", "POST", reqEntity, null, null, out responseString, 2, true, ExternalAPIs.CollaborationAPI);
                 apiResponse = HttpHelper.GetText(response);
                 presignedURL = JsonConvert.DeserializeObject<string>(apiResponse);
             }
@@ -209,6 +218,10 @@ namespace JaldeRio.WebApi.sdk
                 LogManager.Trace("JaldeRioWebApi.GetUploadPresingedURL", TraceCategoryType.Error, ex.ToString());
                 feedBackResponce.Error = ex;
                 feedBackResponce.Status = ResponseStatus.Failed;
+            }
+            finally
+            {
+                InvokeDisposer();
             }
 
             return presignedURL;
@@ -229,7 +242,7 @@ namespace JaldeRio.WebApi.sdk
                 Dictionary<string, string> extraHeader = new Dictionary<string, string>();
 
                 string reqEntity = JsonConvert.SerializeObject(feedbackattachment);
-                System.Net.HttpWebResponse response = new HttpHelper(3, "").InvokeService("/User/UpdateFeedbackAttachment", "POST", reqEntity, null, null, out responseString, 2, true, ExternalAPIs.CollaborationAPI);
+                response = new HttpHelper(3, "").InvokeService("/User/UpdateFeedbackAttachment", "POST", reqEntity, null, null, out responseString, 2, true, ExternalAPIs.CollaborationAPI);
                 string apiResponse = null;
                 if (!string.IsNullOrEmpty(responseString))
                 {
@@ -248,6 +261,10 @@ namespace JaldeRio.WebApi.sdk
                 LogManager.Trace("JaldeRioWebApi.UpdateFeedbackAttachment", TraceCategoryType.Error, ex.ToString());
                 feedbackattachmentResponce.Error = ex;
                 feedbackattachmentResponce.Status = ResponseStatus.Failed;
+            }
+            finally
+            {
+                InvokeDisposer();
             }
             return feedbackattachmentResponce;
         }
@@ -440,6 +457,10 @@ namespace JaldeRio.WebApi.sdk
             {
                 LogManager.Trace("JaldeRioWebApi.OAuthConnect", TraceCategoryType.Error, ex.ToString());
             }
+            finally
+            {
+                InvokeDisposer();
+            }
             return success;
         }
 
@@ -468,6 +489,10 @@ namespace JaldeRio.WebApi.sdk
             catch (Exception ex)
             {
                 LogManager.Trace("JaldeRioWebApi.SetProfileCompleted", TraceCategoryType.Error, ex.ToString());
+            }
+            finally
+            {
+                InvokeDisposer();
             }
             return success;
         }

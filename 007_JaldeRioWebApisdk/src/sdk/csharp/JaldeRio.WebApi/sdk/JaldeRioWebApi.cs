@@ -574,7 +574,7 @@ namespace JaldeRio.WebApi.sdk
                 {
                     try
                     {
-                        response = (HttpWebResponse)webRequest.EndGetResponse(asynchronousResult);
+                        HttpWebResponse response = (HttpWebResponse)webRequest.EndGetResponse(asynchronousResult);
 
                         var buffer = new byte[1024];
                         long totalBytesRead = 0;
