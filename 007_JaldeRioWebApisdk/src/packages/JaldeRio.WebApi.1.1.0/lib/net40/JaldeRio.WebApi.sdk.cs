@@ -101,7 +101,7 @@ namespace JaldeRio.WebApi.sdk
             addPinProjectIDToHeader(headerOptions, "pinProjectId", _pinprojectid.ToString());
             using (HttpWebResponse re = new HttpHelper(3, "").InvokeService("/ProjectFolder/GetShareProjectFolderResponse", "GET", null, dicquerystring, headerOptions, out responseMessage, 2, true, ExternalAPIs.CollaborationAPI))
             {
-                Int32 response = JsonConvert.DeserializeObject<Int32>(HttpHelper.GetText(re));
+                Int32 response = string.IsNullOrEmpty(responseMessage) ? JsonConvert.DeserializeObject<Int32>(HttpHelper.GetText(re)) : 0;
                 return new IntResponse { Status = (string.IsNullOrEmpty(responseMessage) == true) ? (ResponseStatus)((int)ResponseStatus.Successful) : (ResponseStatus)((int)ResponseStatus.Failed), Error = ((string.IsNullOrEmpty(responseMessage) == true)) ? null : new Exception(responseMessage), value = response };
             }
         }
@@ -208,10 +208,18 @@ namespace JaldeRio.WebApi.sdk
             dicHeader.Add("Page", PageNo.ToString());
             dicHeader.Add("SortBy", SortBy);
             dicHeader.Add("SortOrder", OrderBy.ToString());
-            using (HttpWebResponse re = new HttpHelper(3, "").InvokeService("/Outlook/GetOutlookMessages", "GET", null, dicquerystring, dicHeader, out responseMessage, 2, true, ExternalAPIs.CollaborationAPI))
+            try
             {
-                lstMessage = JsonConvert.DeserializeObject<List<Entities.OutlookMessage>>(HttpHelper.GetText(re));
-                return new OutlookMessagesResponse { Status = (string.IsNullOrEmpty(responseMessage) == true) ? (ResponseStatus)((int)ResponseStatus.Successful) : (ResponseStatus)((int)ResponseStatus.Failed), Error = ((string.IsNullOrEmpty(responseMessage) == true)) ? null : new Exception(responseMessage), Messages = lstMessage, TotalItemCount = Convert.ToInt32(re.Headers["TotalOrdinals"].ToString()) };
+                using (HttpWebResponse re = new HttpHelper(3, "").InvokeService("/Outlook/GetOutlookMessages", "GET", null, dicquerystring, dicHeader, out responseMessage, 2, true, ExternalAPIs.CollaborationAPI))
+                {
+                    lstMessage = JsonConvert.DeserializeObject<List<Entities.OutlookMessage>>(HttpHelper.GetText(re));
+                    return new OutlookMessagesResponse { Status = (string.IsNullOrEmpty(responseMessage) == true) ? (ResponseStatus)((int)ResponseStatus.Successful) : (ResponseStatus)((int)ResponseStatus.Failed), Error = ((string.IsNullOrEmpty(responseMessage) == true)) ? null : new Exception(responseMessage), Messages = lstMessage, TotalItemCount = Convert.ToInt32(re.Headers["TotalOrdinals"]) };
+                }
+            }
+            catch (Exception ex)
+            {
+                LogManager.Trace("JaldeRioWebApi.GetOutlookMessages", TraceCategoryType.Error, ex.ToString());
+                return new OutlookMessagesResponse { Status = Entities.ResponseStatus.Failed, Error = ex };
             }
         }
 
@@ -228,9 +236,13 @@ namespace JaldeRio.WebApi.sdk
             {
                 using (HttpWebResponse re = new HttpHelper(3, "").InvokeService("/Outlook/CheckDefaultMailExiset", "GET", null, dicquerystring, dicHeader, out responseMessage, 2, true, ExternalAPIs.CollaborationAPI))
                 {
-                    if (re.StatusCode == HttpStatusCode.OK)
+                    if (re.StatusCode == HttpStatusCode.OK && string.IsNullOrEmpty(responseMessage))
                     {
                         projectCount = Convert.ToInt32(JsonConvert.DeserializeObject(HttpHelper.GetText(re)));
+                    }
+                    else
+                    {
+                        return new OutlookDefaultMailCheckResponse { Status = Entities.ResponseStatus.Failed, Error = new Exception(responseMessage), ProjectCount = 0 };
                     }
                 }
                 return new OutlookDefaultMailCheckResponse { Status = ResponseStatus.Successful, ProjectCount = projectCount};
@@ -420,11 +432,11 @@ namespace JaldeRio.WebApi.sdk
             string responseMessage = string.Empty;
             string strJson = JsonConvert.SerializeObject(lstMessageId);
             Dictionary<string, string> dicquerystring = new Dictionary<string, string>();
-            dicquerystring.Add("pinProjectId", _pinprojectid.ToString());
+            dicquerystring.Add("pinProjectId", PinProjectId.ToString());
             dicquerystring.Add("IsDeleteAll", IsDeleteAll.ToString());
             dicquerystring.Add("ModuleID", ModuleID.ToString());
             Dictionary<string, string> dicHeader = new Dictionary<string, string>();
-            addPinProjectIDToHeader(dicHeader, "pinProjectId", _pinprojectid.ToString());
+            addPinProjectIDToHeader(dicHeader, "pinProjectId", PinProjectId.ToString());
             using (HttpWebResponse re = new HttpHelper(3, "").InvokeService("/Outlook/DeleteOutlookMessage", "POST",
                  strJson, dicquerystring, dicHeader, out responseMessage, 2, true, ExternalAPIs.CollaborationAPI))
             {
