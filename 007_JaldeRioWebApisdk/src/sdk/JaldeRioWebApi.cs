@@ -36,7 +36,7 @@ namespace JaldeRio.WebApi.sdk
                         Status = string.IsNullOrEmpty(error) ? ResponseStatus.Success : ResponseStatus.Failed,
                         Error = string.IsNullOrEmpty(error) ? null : new Exception(error),
                         ExtentendedSheetLeft = string.IsNullOrEmpty(response.Headers["ExtentendedSheetLeft"]) ? -1 : int.Parse(response.Headers["ExtentendedSheetLeft"]),
-                        istatus = string.IsNullOrEmpty(response.Headers["FailureMode"]) ? UserCreationFailureStatus.None : (UserCreationFailureStatus)Enum.ToObject(typeof(UserCreationFailureStatus),response.Headers["FailureMode"])
+                        istatus = string.IsNullOrEmpty(response.Headers["FailureMode"]) ? UserCreationFailureStatus.None : (UserCreationFailureStatus)Enum.Parse(typeof(UserCreationFailureStatus),response.Headers["FailureMode"])
                     };
                 }
             }
@@ -76,8 +76,11 @@ namespace JaldeRio.WebApi.sdk
                 using (var response = new HttpHelper().InvokeService(RENTANOGuestUserLinkResource + "/CreateGuestProjectOrFolderAsync", "POST", content, headerlst, headerlist, out error, 2, true, ExternalAPIs.CollaborationAPI))
                 {
 
-                    var res = HttpHelper.GetText(response);
-                    ShareFailEmailList = JsonConvert.DeserializeObject<RENTANOProjectGuestUserEmailInfoReturnObject>(res);
+                    if (string.IsNullOrEmpty(error))
+                    {
+                        var res = HttpHelper.GetText(response);
+                        ShareFailEmailList = JsonConvert.DeserializeObject<RENTANOProjectGuestUserEmailInfoReturnObject>(res);
+                    }
 
                 }
             }
@@ -560,7 +563,7 @@ namespace JaldeRio.WebApi.sdk
                         Status = string.IsNullOrEmpty(error) ? ResponseStatus.Success : ResponseStatus.Failed,
                         Error = string.IsNullOrEmpty(error) ? null : new Exception(error),
                         ExtentendedSheetLeft = string.IsNullOrEmpty(response.Headers["ExtentendedSheetLeft"]) ? -1 : int.Parse(response.Headers["ExtentendedSheetLeft"]),
-                        istatus = string.IsNullOrEmpty(response.Headers["FailureMode"]) ? UserCreationFailureStatus.None : (UserCreationFailureStatus)Enum.ToObject(typeof(UserCreationFailureStatus), response.Headers["FailureMode"])
+                        istatus = string.IsNullOrEmpty(response.Headers["FailureMode"]) ? UserCreationFailureStatus.None : (UserCreationFailureStatus)Enum.Parse(typeof(UserCreationFailureStatus), response.Headers["FailureMode"])
                     };
                 }
             }
