@@ -124,10 +124,10 @@ namespace JaldeRio.WebApi.sdk
                 string error = string.Empty;
                 ProjectDocumentRevisionPageInfo projectDocumentRevisionPageInfo = null;
 
-                var parameters = new Dictionary<string, string>() { { "docRevId", docRevId.EncriptInt() }, { "pinProjectId", _pinprojectid.ToString() }, { "pageNo", pageNo.ToString() } };
+                var parameters = new Dictionary<string, string>() { { "docRevId", docRevId.EncriptInt() }, { "pinProjectId", pinProjectId.ToString() }, { "pageNo", pageNo.ToString() } };
 
                 var headerVariable = new Dictionary<string, string>();
-                addPinProjectIDToHeader(headerVariable, "", _pinprojectid.ToString());
+                addPinProjectIDToHeader(headerVariable, "", pinProjectId.ToString());
 
                 using (var httpWebResponse = new HttpHelper().InvokeService(@"/ProjectDocument/GetSpecificPageVCStatusAndRotation", "GET", null, parameters, headerVariable, out error))
                 {

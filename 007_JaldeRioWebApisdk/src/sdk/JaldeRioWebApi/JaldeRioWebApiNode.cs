@@ -123,10 +123,10 @@ namespace JaldeRio.WebApi.sdk
                 Entities.ProjectDocumentRevisionPageInfo objDocument = null;
                 Dictionary<string, string> newcriteriaProperties = new Dictionary<string, string>();
                 newcriteriaProperties.Add("docRevId", ExtensionClass.EncriptInt(docRevId));
-                newcriteriaProperties.Add("pinProjectId", _pinprojectid.ToString());
+                newcriteriaProperties.Add("pinProjectId", pinProjectId.ToString());
                 newcriteriaProperties.Add("pageNo", pageNo.ToString());
                 Dictionary<string, string> _headers = new Dictionary<string, string>();
-                addPinProjectIDToHeader(_headers, "", _pinprojectid.ToString());
+                addPinProjectIDToHeader(_headers, "", pinProjectId.ToString());
                 using (HttpWebResponse response = new HttpHelper(3, "").InvokeService("/ProjectDocument/GetSpecificPageVCStatusAndRotation", "GET", null, newcriteriaProperties, _headers, out strError, 2, true, CommonDef.ExternalAPIs.CollaborationAPI))
                 {
                     if (string.IsNullOrEmpty(strError))
