@@ -311,8 +311,11 @@ namespace JaldeRio.WebApi.sdk
                 retryLogic = false;
                 if (newdocTempList != null && newdocTempList.Count() > 0)
                 {
+                    bool firstDuplicate = duplicatefound, firstPartial = checkPartialStatus;
                     ExecuteLogicSet(FolderID, ProjectID, _uriparam, errorMsg, ProjectDocumentResource, newdocTempList, retryLogic, CreateBy, ServerToken, out newdocTempList, out checkPartialStatus, out duplicatefound, out status);
+                    duplicatefound |= firstDuplicate; checkPartialStatus |= firstPartial;
                 }
+                if (!status) { errorMsg = "One or more documents could not be uploaded."; }
                 newdocTempList = null;
                 if (!checkPartialStatus && !duplicatefound)
                 {
@@ -370,7 +373,7 @@ namespace JaldeRio.WebApi.sdk
         {
             int checkLastfile = 1;
             newdocTempList = new List<Entities.Document>();
-            duplicatefound = false; checkPartialStatus = false; checkStatus = false;
+            duplicatefound = false; checkPartialStatus = false; checkStatus = true;
             int TotFilesPublishedTracking = 0;
             LogManagement.LogManager.Trace("JaldeRioWebApi.ExecuteLogicSet :: ", LogManagement.TraceCategoryType.Debug, new string[] { @"SessionID For Processing is : " + idocList.FirstOrDefault().SessionID.ToString(), @"Total sheets to be processed : " + idocList.Count().ToString() });
             foreach (var idoc in idocList)
@@ -424,6 +427,10 @@ namespace JaldeRio.WebApi.sdk
                     newdocTempList.Add(idoc);
                     checkStatus = false;
                 }
+                else
+                {
+                    checkStatus = false;
+                }
             }
             LogManagement.LogManager.Trace("JaldeRioWebApi.ExecuteLogicSet :: ", LogManagement.TraceCategoryType.Debug, new string[] { @"TotFilesPublishedTracking : " + TotFilesPublishedTracking.ToString() });
         }
@@ -453,7 +460,9 @@ namespace JaldeRio.WebApi.sdk
                 retryLogic = false;
                 if (newdocTempList != null && newdocTempList.Count() > 0)
                 {
+                    bool firstDuplicate = duplicatefound, firstPartial = checkPartialStatus;
                     ExecuteLogicSet(FolderID, ProjectID, _uriparam, errorMsg, ProjectDocumentResource, newdocTempList, retryLogic, CreateBy, ServerToken, out newdocTempList, out checkPartialStatus, out duplicatefound, out status);
+                    duplicatefound |= firstDuplicate; checkPartialStatus |= firstPartial;
                 }
                 newdocTempList = null;
                 if (!checkPartialStatus && !duplicatefound)
