@@ -46,8 +46,11 @@ namespace JaldeRio.WebApi.sdk
             using (HttpWebResponse response = _HttpHelper.InvokeService(PunchResource + "/CreateUpdatePunch", "POST", json, null, header, out errors, 2, true, ExternalAPIs.CollaborationAPI))
             {
                 int punchID = 0;
-                string location = response.Headers["Location"].Split('?')[1];
-                int.TryParse(location.Split('=')[1].ToString(), out punchID);
+                if (string.IsNullOrEmpty(errors))
+                {
+                    string location = response.Headers["Location"].Split('?')[1];
+                    int.TryParse(location.Split('=')[1].ToString(), out punchID);
+                }
                 GetCreatePunchResponse oResult = new GetCreatePunchResponse()
                 {
                     Status = string.IsNullOrEmpty(errors) ? ResponseStatus.Ok : ResponseStatus.Error,
@@ -76,8 +79,11 @@ namespace JaldeRio.WebApi.sdk
             using (HttpWebResponse response = _HttpHelper.InvokeService(PunchResource + "/CreateUpdatePunchTitle", "POST", json, null, header, out errors, 2, true, ExternalAPIs.CollaborationAPI))
             {
                 int punchId = 0;
-                string location = response.Headers["Location"].Split('?')[1];
-                int.TryParse(location.Split('=')[1].ToString(), out punchId);
+                if (string.IsNullOrEmpty(errors))
+                {
+                    string location = response.Headers["Location"].Split('?')[1];
+                    int.TryParse(location.Split('=')[1].ToString(), out punchId);
+                }
                 GetCreatePunchTitleResponse oResult = new GetCreatePunchTitleResponse()
                 {
                     Status = string.IsNullOrEmpty(errors) ? ResponseStatus.Ok : ResponseStatus.Error,
@@ -115,7 +121,7 @@ namespace JaldeRio.WebApi.sdk
             HttpHelper _HttpHelper = new HttpHelper(3, "");
             using (HttpWebResponse oHttpWebResponse = _HttpHelper.InvokeService(PunchResource + "/GetPunchTitleList", "GET", null, oWhereClause, header, out errors, 2, true, ExternalAPIs.CollaborationAPI))
             {
-                List<PunchTitle> punchTitleList = JsonConvert.DeserializeObject<List<PunchTitle>>(HttpHelper.GetText(oHttpWebResponse));
+                List<PunchTitle> punchTitleList = string.IsNullOrEmpty(errors) ? JsonConvert.DeserializeObject<List<PunchTitle>>(HttpHelper.GetText(oHttpWebResponse)) : null;
 
                 GetPunchTitleListResponse GetPunchTitleListResponse = new GetPunchTitleListResponse()
                 {
@@ -206,7 +212,7 @@ namespace JaldeRio.WebApi.sdk
             HttpHelper _HttpHelper = new HttpHelper(3, "");
             using (HttpWebResponse oHttpWebResponse = _HttpHelper.InvokeService(PunchResource + "/GetPunchListByPId", "GET", null, oWhereClause, header, out errors, 2, true, ExternalAPIs.CollaborationAPI))
             {
-                Punch[] Punch = JsonConvert.DeserializeObject<Punch[]>(HttpHelper.GetText(oHttpWebResponse));
+                Punch[] Punch = string.IsNullOrEmpty(errors) ? JsonConvert.DeserializeObject<Punch[]>(HttpHelper.GetText(oHttpWebResponse)) : null;
 
                 GetPunchListResponse getPunchListResponse = new GetPunchListResponse()
                 {
@@ -312,7 +318,7 @@ namespace JaldeRio.WebApi.sdk
             HttpHelper _HttpHelper = new HttpHelper(3, "");
             using (HttpWebResponse oHttpWebResponse = _HttpHelper.InvokeService(PunchResource + "/PunchListReport", "GET", null, oWhereClause, header, out errors, 2, true, ExternalAPIs.CollaborationAPI))
             {
-                PunchReportgenerate[] PunchReportgenerate = JsonConvert.DeserializeObject<PunchReportgenerate[]>(HttpHelper.GetText(oHttpWebResponse));
+                PunchReportgenerate[] PunchReportgenerate = string.IsNullOrEmpty(errors) ? JsonConvert.DeserializeObject<PunchReportgenerate[]>(HttpHelper.GetText(oHttpWebResponse)) : null;
 
                 if (!string.IsNullOrEmpty(errors))
                 {
@@ -375,8 +381,11 @@ namespace JaldeRio.WebApi.sdk
             using (HttpWebResponse response = _HttpHelper.InvokeService(PunchResource + "/InsertComment", "POST", json, null, header, out errors, 2, true, ExternalAPIs.CollaborationAPI))
             {
                 int commentId = 0;
-                string location = response.Headers["Location"].Split('?')[1];
-                int.TryParse(location.Split('=')[1].ToString(), out commentId);
+                if (string.IsNullOrEmpty(errors))
+                {
+                    string location = response.Headers["Location"].Split('?')[1];
+                    int.TryParse(location.Split('=')[1].ToString(), out commentId);
+                }
                 if (commentId > 0)
                 {
                     var parameters = new Dictionary<string, string>();
@@ -423,7 +432,7 @@ namespace JaldeRio.WebApi.sdk
             HttpHelper _HttpHelper = new HttpHelper(3, "");
             using (HttpWebResponse oHttpWebResponse = _HttpHelper.InvokeService(PunchResource + "/GetPunchTrack", "GET", null, parameters, header, out errors, 2, true, ExternalAPIs.CollaborationAPI))
             {
-                PunchTrack[] punchTrackList = JsonConvert.DeserializeObject<PunchTrack[]>(HttpHelper.GetText(oHttpWebResponse));
+                PunchTrack[] punchTrackList = string.IsNullOrEmpty(errors) ? JsonConvert.DeserializeObject<PunchTrack[]>(HttpHelper.GetText(oHttpWebResponse)) : null;
                 GetPunchTrackResponse GetPunchNotificationResponse = new GetPunchTrackResponse()
                 {
                     Status = string.IsNullOrEmpty(errors) ? ResponseStatus.Ok : ResponseStatus.Error,
@@ -481,8 +490,11 @@ namespace JaldeRio.WebApi.sdk
             using (HttpWebResponse response = _HttpHelper.InvokeService(PunchResource + "/CreatePunchAttachment", "POST", json, null, header, out errors, 2, true, ExternalAPIs.CollaborationAPI))
             {
                 int punchId = 0;
-                string location = response.Headers["Location"].Split('?')[1];
-                int.TryParse(location.Split('=')[1].ToString(), out punchId);
+                if (string.IsNullOrEmpty(errors))
+                {
+                    string location = response.Headers["Location"].Split('?')[1];
+                    int.TryParse(location.Split('=')[1].ToString(), out punchId);
+                }
                 GetCreatePunchAttachmentResponse oResult = new GetCreatePunchAttachmentResponse()
                 {
                     Status = string.IsNullOrEmpty(errors) ? ResponseStatus.Ok : ResponseStatus.Error,
