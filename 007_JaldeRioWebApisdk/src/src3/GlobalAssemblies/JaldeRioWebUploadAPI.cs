@@ -90,7 +90,7 @@ namespace JaldeRio.WebApi.sdk
                 else if (response.Status == dao.UploadStatus.COMPLETED)
                 {
                     bool connectivityIssue = false;
-                    fileInfo = DoPostDbOperationsForSyncFiles(response, out connectivityIssue);
+                    fileInfo = DoPostDbOperationsForSyncFiles(response, out connectivityIssue) ?? new JaldeRio.WebApi.sdk.Entities.FileUploadInformation { filePath = response.FilePath, projectId = response.ProjectId.ToString(), folderId = response.FolderId };
                     if (connectivityIssue)
                     {
                         Log.WriteLog("call to api for post operation failed !!", Severity.Info);
