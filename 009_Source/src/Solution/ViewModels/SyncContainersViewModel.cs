@@ -33,6 +33,10 @@ namespace Dalnotix.Synchronization.ViewModels
 
         private int nextPage = 1;
 
+        private int loadVersion;
+
+        private readonly object containersLock = new object();
+
         private ObservableCollection<ContainerViewModel> containers;
 
         private string filter;
@@ -272,6 +276,7 @@ namespace Dalnotix.Synchronization.ViewModels
 
         private void GetContainers()
         {
+            var version = this.loadVersion;
             Task.Factory.StartNew(() => this.ContainerCount = new SyncContainerHelper().GetContainerCount());
             Task.Factory.StartNew(() =>
             {
@@ -301,20 +306,27 @@ namespace Dalnotix.Synchronization.ViewModels
                     this.nextPage = 0;
                 }
 
-                if (!Containers.Any())
+                lock (this.containersLock)
                 {
-                    this.Containers = new ObservableCollection<ContainerViewModel>(this.Containers.Where(p => !p.IsPlaceholderItem));
-                }
-                else if (this.nextPage > 0)
-                {
-                    Containers.Add(new ContainerViewModel(new PlaceHolderRefresh(this.GetContainers)));
+                    if (version == this.loadVersion)
+                    {
+                        if (!Containers.Any())
+                        {
+                            this.Containers = new ObservableCollection<ContainerViewModel>(this.Containers.Where(p => !p.IsPlaceholderItem));
+                        }
+                        else if (this.nextPage > 0)
+                        {
+                            Containers.Add(new ContainerViewModel(new PlaceHolderRefresh(this.GetContainers)));
+                        }
+
+                        this.Containers =
+                            new ObservableCollection<ContainerViewModel>(
+                                this.Containers.Where(p => !p.HasRecycled)
+                                .Concat(Containers)
+                                .Distinct(new ContainerViewModelComparer()));
+                    }
                 }
 
-                this.Containers =
-                    new ObservableCollection<ContainerViewModel>(
-                        this.Containers.Where(p => !p.HasRecycled)
-                        .Concat(Containers)
-                        .Distinct(new ContainerViewModelComparer()));
                 this.IsBusy = false;
             });
         }
@@ -455,7 +467,12 @@ namespace Dalnotix.Synchronization.ViewModels
         private void Reset()
         {
             this.nextPage = 1;
-            this.Containers = new ObservableCollection<ContainerViewModel>();
+            lock (this.containersLock)
+            {
+                this.loadVersion++;
+                this.Containers = new ObservableCollection<ContainerViewModel>();
+            }
+
             this.GetContainers();
         }
 

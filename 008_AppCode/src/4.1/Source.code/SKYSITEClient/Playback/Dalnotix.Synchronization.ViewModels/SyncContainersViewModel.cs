@@ -33,6 +33,8 @@ namespace Dalnotix.Synchronization.ViewModels
         private ObservableCollection<ContainerViewModel> containers;
         private string filter;
         int nextPage = 1;
+        private int loadVersion;
+        private readonly object containersLock = new object();
         private string containersName;
         private string containersNamePlural;
         private int percentComplete;
@@ -217,6 +219,7 @@ namespace Dalnotix.Synchronization.ViewModels
 
         private void GetContainers()
         {
+            var version = loadVersion;
             Task.Factory.StartNew(() => ContainerCount = new SyncContainerHelper().GetContainerCount());
 
             Task.Factory.StartNew(() =>
@@ -250,16 +253,22 @@ namespace Dalnotix.Synchronization.ViewModels
                     nextPage = 0;
                 }
 
-                if (!containers.Any())
+                lock (containersLock)
                 {
-                    Containers = new ObservableCollection<ContainerViewModel>(Containers.Where(p => !p.IsPlaceholderItem));
-                }
-                else if (nextPage > 0)
-                {
-                    containers.Add(new ContainerViewModel(new PlaceHolderRefresh(GetContainers)));
-                }
+                    if (version == loadVersion)
+                    {
+                        if (!containers.Any())
+                        {
+                            Containers = new ObservableCollection<ContainerViewModel>(Containers.Where(p => !p.IsPlaceholderItem));
+                        }
+                        else if (nextPage > 0)
+                        {
+                            containers.Add(new ContainerViewModel(new PlaceHolderRefresh(GetContainers)));
+                        }
 
-                Containers = new ObservableCollection<ContainerViewModel>(Containers.Where(p => !p.HasRecycled).Concat(containers).Distinct(new ContainerViewModelComparer()));
+                        Containers = new ObservableCollection<ContainerViewModel>(Containers.Where(p => !p.HasRecycled).Concat(containers).Distinct(new ContainerViewModelComparer()));
+                    }
+                }
 
                 IsBusy = false;
             });
@@ -353,7 +362,11 @@ namespace Dalnotix.Synchronization.ViewModels
         {
             nextPage = 1;
 
-            Containers = new ObservableCollection<ContainerViewModel>();
+            lock (containersLock)
+            {
+                loadVersion++;
+                Containers = new ObservableCollection<ContainerViewModel>();
+            }
 
             GetContainers();
         }
