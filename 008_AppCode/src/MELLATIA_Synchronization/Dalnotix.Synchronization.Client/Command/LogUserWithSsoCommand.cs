@@ -31,7 +31,7 @@ namespace Dalnotix.Synchronization.Command
                     SettingsViewModel svm = new SettingsViewModel();
                     ipvm.IsBusy = true;
                     var userhelper = new UserHelper();
-                    var ssoDetails = SyncFrameworkInitializer.GetSSOInfo(svm.LoginEmail);
+                    var ssoDetails = SyncFrameworkInitializer.GetSSOInfo(ipvm.LoginEmail);
                     if (!string.IsNullOrEmpty(ssoDetails.SigninRequestURL) && !string.IsNullOrEmpty(ssoDetails.SamlResponseURL))
                     {
                         IDPWindow idpWindow = new IDPWindow(ssoDetails.SigninRequestURL, ssoDetails.SamlResponseURL, UriKind.RelativeOrAbsolute);
@@ -42,7 +42,7 @@ namespace Dalnotix.Synchronization.Command
                         {
                             Task tasks = Task.Factory.StartNew(() =>
                             {
-                                var loginState = SyncFrameworkInitializer.LoginViaSSO(svm.LoginEmail, idpWindow.SAMLValue);
+                                var loginState = SyncFrameworkInitializer.LoginViaSSO(ipvm.LoginEmail, idpWindow.SAMLValue);
                                 if (loginState == Common.Models.LoginState.FullyAuthenticated)
                                 {
                                     svm.ContainersCountHeading = null;
@@ -286,6 +286,9 @@ namespace Dalnotix.Synchronization.Command
                                         svm.PIN = null;
                                         svm.IsBusy = false;
                                     }
+                                    svm.Password = null;
+                                    svm.PIN = null;
+                                    svm.IsBusy = false;
                                     WindowManager.ErrorDialog( svm.ReasonForBeingBusy );
                                 }
                             }
