@@ -119,6 +119,10 @@ namespace Dalnotix.Synchronization.ViewModels
                 IsPINVerified = true;
                 IsLoggedINAndPINVerified = true;
             }
+            else if (SyncFrameworkInitializer.Framework.LoginStatus == Common.Models.LoginState.LOGGED_OUT)
+            {
+                IsLoggedIn = false;
+            }
 
             UserName = IsLoggedIn ? new UserHelper().GetUserNameById((int)u.UserId) : null;
 
