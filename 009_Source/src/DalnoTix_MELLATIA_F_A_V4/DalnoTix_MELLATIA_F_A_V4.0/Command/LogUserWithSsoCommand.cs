@@ -45,7 +45,7 @@ namespace Dalnotix.Synchronization.Command
                     ipvm.IsBusy = true;
 
                     UserHelper userhelper = new UserHelper();
-                    ISSOClientInfo ssoinfo = SyncFrameworkInitializer.GetSSOInfo(svm1.LoginEmail, out string Message);
+                    ISSOClientInfo ssoinfo = SyncFrameworkInitializer.GetSSOInfo(ipvm.LoginEmail, out string Message);
                     if (!string.IsNullOrEmpty(ssoinfo.SigninRequestURL) && !string.IsNullOrEmpty(ssoinfo.SamlResponseURL))
                     {
                         var asb = new IDPWindow(ssoinfo.SigninRequestURL, ssoinfo.SamlResponseURL, UriKind.RelativeOrAbsolute);
@@ -56,7 +56,7 @@ namespace Dalnotix.Synchronization.Command
                         {
                              System.Threading.Tasks.Task.Factory.StartNew(() =>
                              {
-                                 LoginState result = SyncFrameworkInitializer.LoginViaSSO(svm1.LoginEmail, asb.SAMLValue);
+                                 LoginState result = SyncFrameworkInitializer.LoginViaSSO(ipvm.LoginEmail, asb.SAMLValue);
                                  if (result == LoginState.FullyAuthenticated)
                                  {
                                      svm1.ContainersCountHeading = null;
@@ -323,6 +323,9 @@ namespace Dalnotix.Synchronization.Command
                                              svm.PIN = null;
                                              svm.IsBusy = false;
                                          }
+                                         svm.Password = null;
+                                         svm.PIN = null;
+                                         svm.IsBusy = false;
 
                                          WindowManager.ErrorDialog(svm.ReasonForBeingBusy);
                                      }
