@@ -444,14 +444,14 @@ namespace Dalnotix.Synchronization.Command
                 {
                     if (SelectiveChangeManager.PartialContainers.Any(t => (string.Compare(t.ContainerName, alreadySynced.ContainerName, true) == 0 && t.ContainerId != alreadySynced.ContainerId)))
                     {
-                        var curItem = SelectiveChangeManager.PartialContainers.Where(x => x.ContainerName == alreadySynced.ContainerName).ToList();
+                        var curItem = SelectiveChangeManager.PartialContainers.Where(t => (string.Compare(t.ContainerName, alreadySynced.ContainerName, true) == 0 && t.ContainerId != alreadySynced.ContainerId)).ToList();
                         curItem.ForEach(x => SelectiveChangeManager.PartialContainers.Remove(x));
                         containerName = containerName + alreadySynced.ContainerName + " | ";
                     }
 
                     if (SelectiveChangeManager.AddedContainers.Any(t => (string.Compare(t.ContainerName, alreadySynced.ContainerName, true) == 0 && t.ContainerId != alreadySynced.ContainerId)))
                     {
-                        var curItem = SelectiveChangeManager.AddedContainers.Where(x => x.ContainerName == alreadySynced.ContainerName).ToList();
+                        var curItem = SelectiveChangeManager.AddedContainers.Where(t => (string.Compare(t.ContainerName, alreadySynced.ContainerName, true) == 0 && t.ContainerId != alreadySynced.ContainerId)).ToList();
                         curItem.ForEach(x => SelectiveChangeManager.AddedContainers.Remove(x));
                         containerName = containerName + alreadySynced.ContainerName + " | ";
                     }
@@ -531,6 +531,10 @@ namespace Dalnotix.Synchronization.Command
                         if (!removedfolders.Any(f => f.FolderID == item.SelectedFolder.FirstOrDefault().FolderID))
                             removedfolders.Add(item.SelectedFolder.FirstOrDefault());
                         removedcollection.Add(item);
+                    }
+                    foreach (var item in removedcollection)
+                    {
+                        selectedfolders.Remove(item);
                     }
                 }
             }

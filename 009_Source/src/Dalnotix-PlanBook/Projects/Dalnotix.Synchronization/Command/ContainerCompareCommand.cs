@@ -454,7 +454,8 @@ namespace Dalnotix.Synchronization.Command
                     if (partials.Where(x => String.Compare(x.ContainerName, alreadySynced.ContainerName, true) == 0 && 
                         !(x.ContainerId == alreadySynced.ContainerId)).Any())
                     {
-                        SelectiveChangeManager.PartialContainers.Where(x => x.ContainerName == alreadySynced.ContainerName)
+                        SelectiveChangeManager.PartialContainers.Where(x => String.Compare(x.ContainerName, alreadySynced.ContainerName, true) == 0 &&
+                            !(x.ContainerId == alreadySynced.ContainerId))
                             .ToList()
                             .ForEach(x => SelectiveChangeManager.PartialContainers.Remove(x));
 
@@ -466,7 +467,8 @@ namespace Dalnotix.Synchronization.Command
                     if (adds.Where(x => string.Compare(x.ContainerName, alreadySynced.ContainerName, true) == 0 && 
                         !(x.ContainerId == alreadySynced.ContainerId)).Any())
                     {
-                        SelectiveChangeManager.AddedContainers.Where(x => x.ContainerName == alreadySynced.ContainerName)
+                        SelectiveChangeManager.AddedContainers.Where(x => string.Compare(x.ContainerName, alreadySynced.ContainerName, true) == 0 &&
+                            !(x.ContainerId == alreadySynced.ContainerId))
                             .ToList()
                             .ForEach(x => SelectiveChangeManager.AddedContainers.Remove(x));
 
@@ -562,6 +564,10 @@ namespace Dalnotix.Synchronization.Command
                         removedfolders.Add(item.SelectedFolder.FirstOrDefault());
                     }
                     itemsToRemove.Add(item);
+                }
+                foreach (var item in itemsToRemove)
+                {
+                    selectedfolders.Remove(item);
                 }
                 #endregion
             }
