@@ -454,7 +454,11 @@ namespace Dalnotix.Synchronization.Commands
                     {
                         int found = 0;
                         // Checking for all the regitesterd folder
-                        if (Local_SubFolders != null)
+                        if (LocalPhysicalFolder.FullName.Remove(0, userSettings.LocalPath.Length).Contains(".unsynced"))
+                        {
+                            found = 1;
+                        }
+                        else if (Local_SubFolders != null)
                         {
                             foreach (var LocalFolder in Local_SubFolders)
                             {
