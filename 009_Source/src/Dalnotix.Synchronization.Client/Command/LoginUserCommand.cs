@@ -34,7 +34,7 @@ namespace Dalnotix.Synchronization.Command
                 ipvm.IsBusy = true;
                 var user = new UserHelper();
                 string errorMessage;
-                ISSOClientInfo ssoinfo = SyncFrameworkInitializer.GetSSOInfo(svm.LoginEmail, out errorMessage);
+                ISSOClientInfo ssoinfo = SyncFrameworkInitializer.GetSSOInfo(ipvm.LoginEmail, out errorMessage);
                 if (!string.IsNullOrEmpty(ssoinfo.SigninRequestURL) && !string.IsNullOrEmpty(ssoinfo.SamlResponseURL))
                 {
                     IDPWindow win = new IDPWindow(ssoinfo.SigninRequestURL, ssoinfo.SamlResponseURL, UriKind.RelativeOrAbsolute);
@@ -46,7 +46,7 @@ namespace Dalnotix.Synchronization.Command
 
                         task.StartNew(() =>
                         {
-                            var loginResult = SyncFrameworkInitializer.LoginViaSSO(svm.LoginEmail, win.SAMLValue);
+                            var loginResult = SyncFrameworkInitializer.LoginViaSSO(ipvm.LoginEmail, win.SAMLValue);
                             if (loginResult == LoginState.FullyAuthenticated)
                             {
                                 svm.ContainersCountHeading = null;
@@ -233,6 +233,7 @@ namespace Dalnotix.Synchronization.Command
                 {
                     svm1.ReasonForBeingBusy = StringTable.InternetUnavailable;
                     WindowManager.ErrorDialog(svm1.ReasonForBeingBusy);
+                    svm1.IsBusy = false;
                 }
                 else
                 {
@@ -288,6 +289,9 @@ namespace Dalnotix.Synchronization.Command
                                         svm1.PIN = null;
                                         svm1.IsBusy = false;
                                     }
+                                    svm1.Password = null;
+                                    svm1.PIN = null;
+                                    svm1.IsBusy = false;
                                     WindowManager.ErrorDialog(svm1.ReasonForBeingBusy);
                                 }
 
