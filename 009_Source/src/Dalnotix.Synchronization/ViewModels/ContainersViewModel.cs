@@ -180,6 +180,9 @@ namespace Dalnotix.Synchronization.ViewModels
                     nextPage = syncContainerList.NextPage;
                 }
 
+                if (token.IsCancellationRequested)
+                    return;
+
                 if (containerItems.Any() == false)
                 {
                     this.ErrorResponse = true;

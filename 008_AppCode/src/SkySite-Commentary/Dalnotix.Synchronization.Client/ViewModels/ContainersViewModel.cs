@@ -213,6 +213,9 @@ namespace Dalnotix.Synchronization.ViewModels
                     }
                 }
 
+                if (token.IsCancellationRequested)
+                    return;
+
                 if (!listToBeAdded.Any())
                 {
                     Containers = new ObservableCollection<ContainerViewModel>(Containers.Where(p => !p.IsPlaceholderItem));
