@@ -112,10 +112,6 @@ namespace Dalnotix.Synchronization.ViewModels
                         var containerCount = new SyncContainerHelper().GetContainerCount();
                         var queueMgr = WorkerQueueManager.Instance.QueueManager;
                         this.ContainerCount = containerCount;
-                        EventManager.OnContainerNameSet += (m, n) =>
-                        {
-                            this.ContainerCount = containerCount;
-                        };
 
                         this.IsEmpty = containerCount == 0;
 
