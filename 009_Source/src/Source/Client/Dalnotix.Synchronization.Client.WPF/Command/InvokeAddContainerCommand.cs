@@ -33,7 +33,7 @@ namespace Dalnotix.Synchronization.Command
         public void Execute(object parameter)
         {
             UserSettingsProxy settings = new UserSettingHelper().GetActiveUserSetting();
-            if (settings != null && !string.IsNullOrEmpty(settings.LocalPath))
+            if (settings != null && !string.IsNullOrEmpty(settings.LocalPath) && Directory.Exists(settings.LocalPath))
             {
                 WindowManager.InvokeContainers();
             }
