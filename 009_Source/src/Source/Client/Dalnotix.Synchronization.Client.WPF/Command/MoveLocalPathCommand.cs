@@ -97,6 +97,7 @@ namespace Dalnotix.Synchronization.Command
             if (settings.LocalPath != Management.DefaultLocalPath && !Directory.Exists(settings.LocalPath))
             {
                 WindowManager.ErrorDialog(StringTable.RootPathNotAvailableOnChangeError);
+                settings.IsBusy = false;
                 return;
             }
 
