@@ -52,7 +52,7 @@ namespace Dalnotix.Synchronization.ViewModels
                 RetrySelectedCommand = new RetrySelectedFailuresCommand(RemoveFailure);
                 IgnoreAllCommand = new IgnoreAllFailuresCommand(RemoveFailure);
                 RetryAllCommand = new RetryAllFailuresCommand(RemoveFailure);
-                Dalnotix.Synchronization.Common.Eventing.EventManager.NotificationAdded += new EventHandler(onNotificationAdded);
+                subscribeWeakly(this);
             }
         }
 
@@ -90,6 +90,21 @@ namespace Dalnotix.Synchronization.ViewModels
                     initialize();
                 }
                 );
+        }
+
+        private static void subscribeWeakly(FailuresViewModel target)
+        {
+            var weakTarget = new WeakReference(target);
+            EventHandler handler = null;
+            handler = (sender, e) =>
+            {
+                var vm = weakTarget.Target as FailuresViewModel;
+                if (vm == null)
+                    Dalnotix.Synchronization.Common.Eventing.EventManager.NotificationAdded -= handler;
+                else
+                    vm.onNotificationAdded(sender, e);
+            };
+            Dalnotix.Synchronization.Common.Eventing.EventManager.NotificationAdded += handler;
         }
 
         private void onNotificationAdded(object sender, EventArgs e)

@@ -44,7 +44,7 @@ namespace Dalnotix.Synchronization.ViewModels
                 IgnoreAllCommand = new IgnoreAllFailuresCommand(this.RemoveFailure);
                 RetryAllCommand = new RetryAllFailuresCommand(this.RemoveFailure);
 
-                Common.Eventing.EventManager.NotificationAdded += new EventHandler(onNotificationAdded);
+                subscribeWeakly(this);
             }
 
             
@@ -80,6 +80,21 @@ namespace Dalnotix.Synchronization.ViewModels
         {
             ContainerId = (long)contextData;
             Task.Factory.StartNew(() => initialize());
+        }
+
+        private static void subscribeWeakly(FailuresViewModel target)
+        {
+            var weakTarget = new WeakReference(target);
+            EventHandler handler = null;
+            handler = (sender, e) =>
+            {
+                var vm = weakTarget.Target as FailuresViewModel;
+                if (vm == null)
+                    Common.Eventing.EventManager.NotificationAdded -= handler;
+                else
+                    vm.onNotificationAdded(sender, e);
+            };
+            Common.Eventing.EventManager.NotificationAdded += handler;
         }
 
         void onNotificationAdded(object sender, EventArgs e)
