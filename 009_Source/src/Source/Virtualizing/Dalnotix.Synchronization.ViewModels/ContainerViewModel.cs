@@ -844,6 +844,8 @@ namespace Dalnotix.Synchronization.ViewModels
                  if (nextpage > 0)
                  {
                      IsBusy = true;
+                     try
+                     {
                      List<FolderViewModel> folders = new List<FolderViewModel>();
                      var folderlist = new FolderHelper().GetFolders(this.ContainerId, this.ContainerType, 0, nextpage);
                      if (folderlist != null && folderlist.Folders != null && folderlist.Folders.Any())
@@ -863,9 +865,13 @@ namespace Dalnotix.Synchronization.ViewModels
                      }
 
                      Folders = new ObservableCollection<FolderViewModel>((Folders ?? new ObservableCollection<FolderViewModel>()).Where(p => !p.HasRecycled).Concat(folders).Distinct(new FolderViewModelComparer()));
-                     IsBusy = false;
+                     }
+                     finally
+                     {
+                         IsBusy = false;
+                     }
                  }
-             });
+             }).ContinueWith(t => { var error = t.Exception; }, TaskContinuationOptions.OnlyOnFaulted);
         }
 
         private void LoadChildrenSynchronus()
