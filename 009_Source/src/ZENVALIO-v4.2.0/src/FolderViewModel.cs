@@ -389,6 +389,8 @@ namespace Dalnotix.Synchronization.ViewModels
                 {
 
                     IsBusy = true;
+                    try
+                    {
                     List<FolderViewModel> folders = new List<FolderViewModel>();
                     FolderHelper folderhelper = new FolderHelper();
 
@@ -415,7 +417,14 @@ namespace Dalnotix.Synchronization.ViewModels
                     }
                     Folders = new ObservableCollection<FolderViewModel>(Folders.Where(p => p.HasRecycled == false).Concat(folders).Distinct(new FolderViewModelComparer()));
 
-                    IsBusy = false;
+                    }
+                    catch (Exception)
+                    {
+                    }
+                    finally
+                    {
+                        IsBusy = false;
+                    }
                 }
             });
         }

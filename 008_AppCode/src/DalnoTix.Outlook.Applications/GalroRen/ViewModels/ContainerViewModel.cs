@@ -975,6 +975,8 @@ namespace Dalnotix.Synchronization.ViewModels
                 if (nextpage > 0)
                 {
                     this.IsBusy = true;
+                    try
+                    {
 
                     List<FolderViewModel> folders = new List<FolderViewModel>();
 
@@ -1004,7 +1006,14 @@ namespace Dalnotix.Synchronization.ViewModels
                         .Concat(folders)
                         .Distinct(new FolderViewModelComparer()));
 
-                    this.IsBusy = false;
+                    }
+                    catch (Exception)
+                    {
+                    }
+                    finally
+                    {
+                        this.IsBusy = false;
+                    }
 
                 }
             });

@@ -435,6 +435,8 @@ namespace Dalnotix.Synchronization.ViewModels
                 if (nextpage > 0)
                 {
                     IsBusy = true;
+                    try
+                    {
                     List<FolderViewModel> folders = new List<FolderViewModel>();
                     IContainerFolderList list = (new FolderHelper()).GetFolders(ContainerId, ContainerType, null, FolderId, nextpage, null);
                     IEnumerable<IContainerFolder> folderList = list != null ? list.Folders : null;
@@ -457,7 +459,14 @@ namespace Dalnotix.Synchronization.ViewModels
                     }
                     Folders = new ObservableCollection<FolderViewModel>((Folders.Where(p => !p.HasRecycled).Concat(folders)).Distinct(new FolderViewModelComparer()));
 
-                    IsBusy = false;
+                    }
+                    catch (Exception)
+                    {
+                    }
+                    finally
+                    {
+                        IsBusy = false;
+                    }
                 }
             });
         }
