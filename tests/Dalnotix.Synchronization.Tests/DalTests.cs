@@ -68,6 +68,8 @@ namespace Dalnotix.Synchronization.Tests
             Assert.Equal(1, _db.UserSettingRepository.Update(setting));
             Assert.Equal(1, _db.UserRepository.UpdateLastSyncContext("ctx-2", 7));
             Assert.True(_db.ApplicationSettingsRepository.SetAutoUpdateUrl("http://localhost/update"));
+            Assert.Equal(1, _db.UserSettingRepository.Create(new UserSetting { UserId = 8, LocalPath = "/home/bob/Sync", ExcludeList = string.Empty, OtherSettings = string.Empty }));
+            Assert.True(_db.UserSettingRepository.SetSyncPathForActiveUser(8, "/home/bob/Moved"));
 
             _db.initializeDataCache();
 
@@ -77,6 +79,7 @@ namespace Dalnotix.Synchronization.Tests
             Assert.Equal(7, _db.UserRepository.GetActiveUserIdNoCache());
             setting = _db.UserSettingRepository.GetActiveUserSetting();
             Assert.Equal("/home/ann/Sync", setting.LocalPath);
+            Assert.Equal("/home/bob/Moved", _db.UserSettingRepository.GetById(8).LocalPath);
             Assert.Equal(3, setting.Ext_Number_1);
             Assert.Equal(new[] { ".tmp" }, setting.ExcludeExtensions);
             Assert.Equal("http://localhost/update", _db.ApplicationSettingsRepository.GetAutoUpdateUrl());
@@ -136,6 +139,8 @@ namespace Dalnotix.Synchronization.Tests
             folders.Create(new Folder { FolderId = 21, ContainerId = 11, FolderName = "Old", FolderRelativePath = "P/Plans/Old", FolderIdRelativePath = "20\\21", ParentFolderId = 20, FolderLastSyncTime = syncTime });
             documents.Create(new Document { DocumentId = 30, FolderId = 21, ContainerId = 11, DocumentName = "a'b.pdf", FolderRelativePath = "P/Plans/Old", FolderIdRelativePath = "20\\21", RevisionNumber = 2, DocumentSize = 1024, ItemHash = "h1", DocumentLastSyncTime = syncTime });
             documents.Create(new Document { DocumentId = 31, FolderId = 20, ContainerId = 11, DocumentName = "c.pdf", FolderRelativePath = "P/Plans", FolderIdRelativePath = "20", RevisionNumber = 1, DocumentSize = 10, DocumentLastSyncTime = syncTime });
+            folders.Create(new Folder { FolderId = 121, ContainerId = 11, FolderName = "Site", FolderRelativePath = "P/Site", FolderIdRelativePath = "121", FolderLastSyncTime = syncTime });
+            documents.Create(new Document { DocumentId = 32, FolderId = 121, ContainerId = 11, DocumentName = "d.pdf", FolderRelativePath = "P/Site", FolderIdRelativePath = "121", RevisionNumber = 1, DocumentSize = 5, DocumentLastSyncTime = syncTime });
 
             Document document = documents.GetByFolderIdContainerIdAndName(11, 21, "A'B.PDF");
             Assert.Equal(30, document.DocumentId);
@@ -151,6 +156,8 @@ namespace Dalnotix.Synchronization.Tests
             Assert.Null(folders.GetById(21));
             Assert.Null(documents.GetById(30));
             Assert.NotNull(documents.GetById(31));
+            Assert.NotNull(folders.GetById(121));
+            Assert.NotNull(documents.GetById(32));
         }
 
         [Fact]

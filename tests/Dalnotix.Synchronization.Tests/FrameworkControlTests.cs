@@ -86,7 +86,7 @@ namespace Dalnotix.Synchronization.Tests
             FrameworkTests.waitUntil(() => Directory.Exists(Path.Combine(towerPath, "Drawings", review)), "the held change to reach the sync folder");
 
             // StopSyncCommand
-            containers.RemoveSyncContainer(Tower);
+            Assert.True(containers.RemoveSyncContainer(Tower));
             Assert.DoesNotContain(new SyncContainerHelper().GetContainers(1, null), c => c.ContainerId == Tower);
             Assert.False(Directory.Exists(towerPath));
         }
@@ -137,6 +137,7 @@ namespace Dalnotix.Synchronization.Tests
             Assert.Equal(SyncRootSettingStatus.Success, settings.ChangeLocalFolder(_movedTo, "Dalnotix", out newRoot));
             Assert.Equal(Path.Combine(_movedTo, "Dalnotix"), newRoot);
             string towerPath = Path.Combine(newRoot, "Harbour Tower");
+            Assert.NotEqual(SyncRootSettingStatus.Success, settings.ChangeLocalFolder(_movedTo, "Dalnotix", out string sameRoot));
             Assert.Equal("Site plan, revision A.", File.ReadAllText(Path.Combine(towerPath, "Drawings", "site plan.txt")));
 
             // DownloadSettingsDownloadOnlyCommand + ApplyNotificationSettingsCommand

@@ -119,6 +119,7 @@ namespace Dalnotix.Synchronization.Tests
             GetProjectItemsResponse items = _api.GetProjectItems(Tower, Drawings, 1, 10);
             Assert.Contains(items.Folders, f => f.FolderName == "Structural" && f.PathName == "Drawings >> Structural");
             Assert.Contains(items.Documents, d => d.DocumentName == "site plan.txt" && d.ProjectFolderID == Drawings);
+            Assert.DoesNotContain(_api.GetProjectItems(Tower, 0, 1, 10).Folders, f => f.FolderName == "Structural");
         }
 
         [Fact]
