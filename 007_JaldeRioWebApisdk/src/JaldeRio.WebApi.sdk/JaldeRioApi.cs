@@ -523,7 +523,7 @@ namespace JaldeRio.WebApi.sdk
                 {
                     queryparams.Add("start", nameContains.ToString());
                 }
-                if (recursive.HasValue)
+                if (recursive.HasValue && recursive.Value != 0)
                 {
                     queryparams.Add("recursive", "1");
                 }
@@ -1760,7 +1760,7 @@ namespace JaldeRio.WebApi.sdk
             HttpWebRequest webRequest = (HttpWebRequest)WebRequest.Create(uri);
             if (offset.HasValue && length.HasValue)
             {
-                webRequest.AddRange(offset.Value, offset.Value + length.Value);
+                webRequest.AddRange(offset.Value, offset.Value + length.Value - 1);
             }
             try
             {

@@ -29,8 +29,6 @@ namespace Dalnotix.Synchronization.DAL.Repositories
         /// </summary>
         public UserSetting[] GetDefaultDataForCache()
         {
-            enforceUsageOfCache();
-
             IEnumerable<UserSetting> userSettings = this._syncdbContext.GetData<UserSetting>("SELECT * FROM usersettings ORDER BY UserId");
             if (userSettings == null || userSettings.Count() <= 0)
                 return null;
@@ -110,7 +108,7 @@ namespace Dalnotix.Synchronization.DAL.Repositories
 
         public bool SetSyncPathForActiveUser(long userId, string targetSyncRootFolder)
         {
-            string query = string.Format("UPDATE UserSettings SET localpath='{0}'", Utility.ReplaceSingleQuote(targetSyncRootFolder));
+            string query = string.Format("UPDATE UserSettings SET localpath='{0}' WHERE userid={1}", Utility.ReplaceSingleQuote(targetSyncRootFolder), userId);
             int entryCount = this._syncdbContext.ExecuteNonQuery(query);
 
             /// 1. persist

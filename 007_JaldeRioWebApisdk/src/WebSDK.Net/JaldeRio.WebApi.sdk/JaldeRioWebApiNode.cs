@@ -479,7 +479,7 @@ namespace JaldeRio.WebApi.sdk
                 addPinProjectIDToHeader(headers,"pinProjectId",pinProjectId.ToString());
                 using (var response = new HttpHelper(3, "").InvokeService(DocumentMarkupResource, "POST", null, queryString, headers, out statusString, 2, true, ExternalAPIs.CollaborationAPI))
                 {
-                    result = true;
+                    result = string.IsNullOrEmpty(statusString);
                 }
             }
             catch (Exception exp)
@@ -658,9 +658,9 @@ namespace JaldeRio.WebApi.sdk
                 if (fileNameContains != null)
                 {
                     queryString.Add("docName", fileNameContains.ToString());
-                    queryString.Add("startPageindex", startPageindex.ToString());
-                    queryString.Add("lastPageindex", lastPageindex.ToString());
                 }
+                queryString.Add("startPageindex", startPageindex.ToString());
+                queryString.Add("lastPageindex", lastPageindex.ToString());
                 if (IsOnlyfromLatestSet)
                 {
                     queryString.Add("isOnlyfromLatestSet", "1");

@@ -564,7 +564,7 @@ namespace JaldeRio.WebApi.sdk
 
             if (offset.HasValue && length.HasValue)
             {
-                webRequest.AddRange(offset.Value, offset.Value + length.Value);
+                webRequest.AddRange(offset.Value, offset.Value + length.Value - 1);
             }
 
 
@@ -574,7 +574,7 @@ namespace JaldeRio.WebApi.sdk
                 {
                     try
                     {
-                        response = (HttpWebResponse)webRequest.EndGetResponse(asynchronousResult);
+                        HttpWebResponse response = (HttpWebResponse)webRequest.EndGetResponse(asynchronousResult);
 
                         var buffer = new byte[1024];
                         long totalBytesRead = 0;
