@@ -1225,13 +1225,13 @@ namespace Dalnotix.Synchronization.Framework
                 isnotloggedout = false;
 
             int userId = isnotloggedout == true ? Convert.ToInt32(objUser.UserId) : 0;
-            string region = string.Empty;
+            string s3Bucket = string.Empty;
 
             var s3Infos = _provider.GetS3InfoForAccount(Convert.ToInt32(AccountIdandProjectId.AccountId));
-            region = s3Infos[0].Value;
+            s3Bucket = s3Infos[0].Value;
 
             _provider.SendAsyncLogFile(AccountIdandProjectId.ProjectId, userId, output,
-                                                    AccountIdandProjectId.AccountId, region);
+                                                    AccountIdandProjectId.AccountId, s3Bucket);
         }
         #endregion
 
