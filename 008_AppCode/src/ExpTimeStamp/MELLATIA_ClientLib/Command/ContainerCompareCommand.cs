@@ -37,7 +37,7 @@ namespace Dalnotix.Synchronization.Command
             {
                 containersvm.IsBusy = true;
 
-                //Issue #297, Project name validation on Start Selective Synchronization.
+                //Project name validation on Start Selective Synchronization.
                 string duplicatenames = string.Empty;
                 int duplicateCount = 0;
                 var yesNo = true;
@@ -169,7 +169,7 @@ namespace Dalnotix.Synchronization.Command
                                                 t.UserRoleID,
                                                 t.IsPasswordProtected,
                                                 t.AccessibilityType,
-                                                (long)SyncStatusEnum.Normal)); //Issue #297, Should not Copy Invalid Project On Selective Sync.
+                                                (long)SyncStatusEnum.Normal)); //Should not Copy Invalid Project On Selective Sync.
                             }
                         });
 
@@ -207,7 +207,7 @@ namespace Dalnotix.Synchronization.Command
                                                 t.UserRoleID,
                                                 t.IsPasswordProtected,
                                                 t.AccessibilityType,
-                                                (long)SyncStatusEnum.Normal)); //Issue #297, Should not Copy Invalid Project On Selective Sync.
+                                                (long)SyncStatusEnum.Normal)); //Should not Copy Invalid Project On Selective Sync.
                             }
                         });
 
