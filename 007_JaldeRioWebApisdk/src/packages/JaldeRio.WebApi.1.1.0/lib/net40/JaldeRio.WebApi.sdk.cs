@@ -36,7 +36,7 @@ namespace JaldeRio.WebApi.sdk
 
                     UserResponce = new UserPreferenceResponse();
                     UserResponce.UserPreference = lstPreference;
-                    UserResponce.Status = (string.IsNullOrEmpty(responseMessage) == true) ? (ResponseStatus)((int)ResponseStatus.Successful) : (ResponseStatus)((int)ResponseStatus.Failed);
+                    UserResponce.Status = (string.IsNullOrEmpty(responseMessage) == true) ? ResponseStatus.Successful : ResponseStatus.Failed;
                     UserResponce.Error = ((string.IsNullOrEmpty(responseMessage) == true)) ? null : new Exception(responseMessage);
 
 
@@ -70,7 +70,7 @@ namespace JaldeRio.WebApi.sdk
                      strJson, null, null, out responseMessage, 2, true, ExternalAPIs.CollaborationAPI))
                 {
 
-                    return new UserPreferenceSaveResponse { Status = (string.IsNullOrEmpty(responseMessage) == true) ? (ResponseStatus)((int)ResponseStatus.Successful) : (ResponseStatus)((int)ResponseStatus.Failed), Error = ((string.IsNullOrEmpty(responseMessage) == true)) ? null : new Exception(responseMessage) };
+                    return new UserPreferenceSaveResponse { Status = (string.IsNullOrEmpty(responseMessage) == true) ? ResponseStatus.Successful : ResponseStatus.Failed, Error = ((string.IsNullOrEmpty(responseMessage) == true)) ? null : new Exception(responseMessage) };
 
                 }
 
@@ -102,7 +102,7 @@ namespace JaldeRio.WebApi.sdk
             using (HttpWebResponse re = new HttpHelper(3, "").InvokeService("/ProjectFolder/GetShareProjectFolderResponse", "GET", null, dicquerystring, headerOptions, out responseMessage, 2, true, ExternalAPIs.CollaborationAPI))
             {
                 Int32 response = string.IsNullOrEmpty(responseMessage) ? JsonConvert.DeserializeObject<Int32>(HttpHelper.GetText(re)) : 0;
-                return new IntResponse { Status = (string.IsNullOrEmpty(responseMessage) == true) ? (ResponseStatus)((int)ResponseStatus.Successful) : (ResponseStatus)((int)ResponseStatus.Failed), Error = ((string.IsNullOrEmpty(responseMessage) == true)) ? null : new Exception(responseMessage), value = response };
+                return new IntResponse { Status = (string.IsNullOrEmpty(responseMessage) == true) ? ResponseStatus.Successful : ResponseStatus.Failed, Error = ((string.IsNullOrEmpty(responseMessage) == true)) ? null : new Exception(responseMessage), value = response };
             }
         }
         public IntResponse CheckForCurrentVCStatus(int docRevId, int pinPrjId)
@@ -119,7 +119,7 @@ namespace JaldeRio.WebApi.sdk
                 using (HttpWebResponse re = new HttpHelper(3, "").InvokeService("/ProjectDocument/CheckForCurrentVCStatus", "GET", null, dicquerystring, headerOptions, out responseMessage, 2, true, ExternalAPIs.CollaborationAPI))
                 {
                     Int32 ret = JsonConvert.DeserializeObject<Int32>(HttpHelper.GetText(re));
-                    response = new IntResponse { Status = (string.IsNullOrEmpty(responseMessage) == true) ? (ResponseStatus)((int)ResponseStatus.Successful) : (ResponseStatus)((int)ResponseStatus.Failed), Error = ((string.IsNullOrEmpty(responseMessage) == true)) ? null : new Exception(responseMessage), value = ret };
+                    response = new IntResponse { Status = (string.IsNullOrEmpty(responseMessage) == true) ? ResponseStatus.Successful : ResponseStatus.Failed, Error = ((string.IsNullOrEmpty(responseMessage) == true)) ? null : new Exception(responseMessage), value = ret };
                 }
             }
             catch (Exception ex)
@@ -213,7 +213,7 @@ namespace JaldeRio.WebApi.sdk
                 using (HttpWebResponse re = new HttpHelper(3, "").InvokeService("/Outlook/GetOutlookMessages", "GET", null, dicquerystring, dicHeader, out responseMessage, 2, true, ExternalAPIs.CollaborationAPI))
                 {
                     lstMessage = JsonConvert.DeserializeObject<List<Entities.OutlookMessage>>(HttpHelper.GetText(re));
-                    return new OutlookMessagesResponse { Status = (string.IsNullOrEmpty(responseMessage) == true) ? (ResponseStatus)((int)ResponseStatus.Successful) : (ResponseStatus)((int)ResponseStatus.Failed), Error = ((string.IsNullOrEmpty(responseMessage) == true)) ? null : new Exception(responseMessage), Messages = lstMessage, TotalItemCount = Convert.ToInt32(re.Headers["TotalOrdinals"]) };
+                    return new OutlookMessagesResponse { Status = (string.IsNullOrEmpty(responseMessage) == true) ? ResponseStatus.Successful : ResponseStatus.Failed, Error = ((string.IsNullOrEmpty(responseMessage) == true)) ? null : new Exception(responseMessage), Messages = lstMessage, TotalItemCount = Convert.ToInt32(re.Headers["TotalOrdinals"]) };
                 }
             }
             catch (Exception ex)
@@ -284,7 +284,7 @@ namespace JaldeRio.WebApi.sdk
                     }
                     LogManager.Trace("SDK:JaldeRioWebApi ExportOutlookResponse", TraceCategoryType.Information, "Time:" + DateTime.Now.ToString());
 
-                    return new ExportOutlookResponse { URL = response, Status = (string.IsNullOrEmpty(responseMessage) == true) ? (ResponseStatus)((int)ResponseStatus.Successful) : (ResponseStatus)((int)ResponseStatus.Failed), Error = ((string.IsNullOrEmpty(responseMessage) == true)) ? null : new Exception(responseMessage) };
+                    return new ExportOutlookResponse { URL = response, Status = (string.IsNullOrEmpty(responseMessage) == true) ? ResponseStatus.Successful : ResponseStatus.Failed, Error = ((string.IsNullOrEmpty(responseMessage) == true)) ? null : new Exception(responseMessage) };
                 }
             }
             catch (Exception ex)
@@ -318,7 +318,7 @@ namespace JaldeRio.WebApi.sdk
 
                     return new OutlookMessageResponse
                     {
-                        Status = (string.IsNullOrEmpty(responseMessage) == true) ? (ResponseStatus)((int)ResponseStatus.Successful) : (ResponseStatus)((int)ResponseStatus.Failed),
+                        Status = (string.IsNullOrEmpty(responseMessage) == true) ? ResponseStatus.Successful : ResponseStatus.Failed,
                         Error = ((string.IsNullOrEmpty(responseMessage) == true)) ? null : new Exception(responseMessage),
                         Message = response
                     };
@@ -354,7 +354,7 @@ namespace JaldeRio.WebApi.sdk
                         string response = JsonConvert.DeserializeObject<string>(result);
                         return new OutlookMessageDownloadURLResponse
                         {
-                            Status = (string.IsNullOrEmpty(responseMessage) == true) ? (ResponseStatus)((int)ResponseStatus.Successful) : (ResponseStatus)((int)ResponseStatus.Failed),
+                            Status = (string.IsNullOrEmpty(responseMessage) == true) ? ResponseStatus.Successful : ResponseStatus.Failed,
                             Error = ((string.IsNullOrEmpty(responseMessage) == true)) ? null : new Exception(responseMessage),
                             MessageURL = response
                         };
@@ -400,7 +400,7 @@ namespace JaldeRio.WebApi.sdk
                         string response = JsonConvert.DeserializeObject<string>(result);
                         return new OutlookMessageDownloadURLResponse
                         {
-                            Status = (string.IsNullOrEmpty(responseMessage) == true) ? (ResponseStatus)((int)ResponseStatus.Successful) : (ResponseStatus)((int)ResponseStatus.Failed),
+                            Status = (string.IsNullOrEmpty(responseMessage) == true) ? ResponseStatus.Successful : ResponseStatus.Failed,
                             Error = ((string.IsNullOrEmpty(responseMessage) == true)) ? null : new Exception(responseMessage),
                             MessageURL = response
                         };
@@ -440,7 +440,7 @@ namespace JaldeRio.WebApi.sdk
             using (HttpWebResponse re = new HttpHelper(3, "").InvokeService("/Outlook/DeleteOutlookMessage", "POST",
                  strJson, dicquerystring, dicHeader, out responseMessage, 2, true, ExternalAPIs.CollaborationAPI))
             {
-                return new DeleteOutlookMessageResponse { Status = (string.IsNullOrEmpty(responseMessage) == true) ? (ResponseStatus)((int)ResponseStatus.Successful) : (ResponseStatus)((int)ResponseStatus.Failed), Error = ((string.IsNullOrEmpty(responseMessage) == true)) ? null : new Exception(responseMessage), DeleteStatus = (int)ResponseStatus.Successful };
+                return new DeleteOutlookMessageResponse { Status = (string.IsNullOrEmpty(responseMessage) == true) ? ResponseStatus.Successful : ResponseStatus.Failed, Error = ((string.IsNullOrEmpty(responseMessage) == true)) ? null : new Exception(responseMessage), DeleteStatus = (int)ResponseStatus.Successful };
             }
         }
 
@@ -462,7 +462,7 @@ namespace JaldeRio.WebApi.sdk
 
                 return new DownloadMultiOutlookMessageResponse
                 {
-                    Status = (string.IsNullOrEmpty(responseMessage) == true) ? (ResponseStatus)((int)ResponseStatus.Successful) : (ResponseStatus)((int)ResponseStatus.Failed),
+                    Status = (string.IsNullOrEmpty(responseMessage) == true) ? ResponseStatus.Successful : ResponseStatus.Failed,
                     Error = ((string.IsNullOrEmpty(responseMessage) == true)) ? null : new Exception(responseMessage),
                     ObjectId = objectId
                 };
@@ -485,7 +485,7 @@ namespace JaldeRio.WebApi.sdk
 
                 return new OutlookMessageZipStatusResponse
                 {
-                    Status = (string.IsNullOrEmpty(responseMessage) == true) ? (ResponseStatus)((int)ResponseStatus.Successful) : (ResponseStatus)((int)ResponseStatus.Failed),
+                    Status = (string.IsNullOrEmpty(responseMessage) == true) ? ResponseStatus.Successful : ResponseStatus.Failed,
                     Error = ((string.IsNullOrEmpty(responseMessage) == true)) ? null : new Exception(responseMessage),
                     ZipObject = objOutlookZip
                 };
@@ -505,7 +505,7 @@ namespace JaldeRio.WebApi.sdk
                  null, dicquerystring, dicHeader, out responseMessage, 2, true, ExternalAPIs.CollaborationAPI))
             {
                 lstRecepent = JsonConvert.DeserializeObject<List<Entities.OutlookMessageRecipients>>(HttpHelper.GetText(re));
-                return new OutlookRecepentListResponse { Status = (string.IsNullOrEmpty(responseMessage) == true) ? (ResponseStatus)((int)ResponseStatus.Successful) : (ResponseStatus)((int)ResponseStatus.Failed), Error = ((string.IsNullOrEmpty(responseMessage) == true)) ? null : new Exception(responseMessage), OutlookRecepents = lstRecepent };
+                return new OutlookRecepentListResponse { Status = (string.IsNullOrEmpty(responseMessage) == true) ? ResponseStatus.Successful : ResponseStatus.Failed, Error = ((string.IsNullOrEmpty(responseMessage) == true)) ? null : new Exception(responseMessage), OutlookRecepents = lstRecepent };
             }
         }
 
@@ -528,7 +528,7 @@ namespace JaldeRio.WebApi.sdk
             using (HttpWebResponse re = new HttpHelper(3, "").InvokeService("/ProjectFolder/UpdateShareProjectFolderResponse", "POST", strJson, dicquerystring, headerOptions, out responseMessage, 2, true, ExternalAPIs.CollaborationAPI))
             {
                 Int32 response = JsonConvert.DeserializeObject<Int32>(HttpHelper.GetText(re));
-                return new IntResponse { Status = (string.IsNullOrEmpty(responseMessage) == true) ? (ResponseStatus)((int)ResponseStatus.Successful) : (ResponseStatus)((int)ResponseStatus.Failed), Error = ((string.IsNullOrEmpty(responseMessage) == true)) ? null : new Exception(responseMessage), value = response };
+                return new IntResponse { Status = (string.IsNullOrEmpty(responseMessage) == true) ? ResponseStatus.Successful : ResponseStatus.Failed, Error = ((string.IsNullOrEmpty(responseMessage) == true)) ? null : new Exception(responseMessage), value = response };
             }
         }
     }
