@@ -253,11 +253,6 @@ namespace ChunkClient.ChunkClient
         {
             lock (lockObject)
             {
-                var fileNamez = fileName;
-                var accountIdz = accountId;
-                var bucketNamez = bucketName;
-                var projectIdz = ProjectId;
-                var logicalFileNamez = logicalFileName;
                 var responseString = string.Empty;              
                 var sw = new Stopwatch();
                 var query = string.Empty;
@@ -281,7 +276,7 @@ namespace ChunkClient.ChunkClient
                     }
 
                     request.Method = "POST";
-                    body = "accountId=" + WebUtility.UrlEncode(accountIdz) + "&projectId=" + WebUtility.UrlEncode(projectIdz) + "&fileName=" + WebUtility.UrlEncode(fileNamez) + "&urlType=" + WebUtility.UrlEncode(urlType) + "&bucketName=" + WebUtility.UrlEncode(bucketNamez) + "&logicalFileName=" + WebUtility.UrlEncode(logicalFileNamez);
+                    body = "accountId=" + WebUtility.UrlEncode(accountId) + "&projectId=" + WebUtility.UrlEncode(ProjectId) + "&fileName=" + WebUtility.UrlEncode(fileName) + "&urlType=" + WebUtility.UrlEncode(urlType) + "&bucketName=" + WebUtility.UrlEncode(bucketName) + "&logicalFileName=" + WebUtility.UrlEncode(logicalFileName);
                
                     if (string.IsNullOrEmpty(body))
                         request.ContentLength = 0;
