@@ -319,9 +319,6 @@ namespace Dalnotix.Synchronization.Command
                                              svm.IsLoggedIn = false;
                                              svm.ShowPIN = false;
                                              svm.SelectedIndex = 1;
-                                             svm.Password = null;
-                                             svm.PIN = null;
-                                             svm.IsBusy = false;
                                          }
                                          svm.Password = null;
                                          svm.PIN = null;

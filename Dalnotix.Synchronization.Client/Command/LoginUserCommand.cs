@@ -285,9 +285,6 @@ namespace Dalnotix.Synchronization.Command
                                         svm1.IsLoggedIn = false;
                                         svm1.ShowPIN = false;
                                         svm1.SelectedIndex = 1;
-                                        svm1.Password = null;
-                                        svm1.PIN = null;
-                                        svm1.IsBusy = false;
                                     }
                                     svm1.Password = null;
                                     svm1.PIN = null;
