@@ -462,8 +462,7 @@ namespace Dalnotix.Synchronization.Commands
                         {
                             foreach (var LocalFolder in Local_SubFolders)
                             {
-                                if (LocalFolder.FolderName.Equals(LocalPhysicalFolder.Name) ||
-                                    LocalPhysicalFolder.FullName.Remove(0, userSettings.LocalPath.Length).Contains(".unsynced"))
+                                if (LocalFolder.FolderName.Equals(LocalPhysicalFolder.Name))
                                 {
                                     found = 1;
                                     break;
