@@ -129,9 +129,9 @@ namespace Dalnotix.Synchronization
                 if (framework != null)
                 {
                     framework.ScheduleAutoUpdate();
-                }
 
-                this.showGUI(framework);
+                    this.showGUI(framework);
+                }
             }
             else
             {
