@@ -123,7 +123,7 @@ namespace Dalnotix.Synchronization.ViewModels
                 this.Reset();
             }
 
-            var isCanceledOrSessionTimedOutFromPin = args.Status == LoginState.FullyAuthenticated || args.Status == LoginState.FullyAuthenticated;
+            var isCanceledOrSessionTimedOutFromPin = args.Status == LoginState.LoggedOut || args.Status == LoginState.FullyAuthenticated;
 
             if (isCanceledOrSessionTimedOutFromPin)
             {
