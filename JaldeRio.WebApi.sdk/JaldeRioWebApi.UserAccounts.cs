@@ -466,7 +466,7 @@ namespace JaldeRio.WebApi.sdk
             {
                 string error = string.Empty;
                 Dictionary<string, string> parameters = new Dictionary<string, string>();
-                TMPProjectDocument[] docs = null;
+                TMPProjectDocumentUpload[] docs = null;
                 parameters.Add("TMPDocumentUploadID", TMPDocumentUploadID.ToString());
                 if (Status > 0)
                 {
@@ -479,16 +479,17 @@ namespace JaldeRio.WebApi.sdk
                     if (string.IsNullOrEmpty(error))
                     {
                         string text = HttpHelper.GetText(response);
-                        IList<TMPProjectDocument> resultDocs = JsonConvert.DeserializeObject<List<TMPProjectDocument>>(text);
-                        docs = new TMPProjectDocument[resultDocs.Count];
+                        IList<TMPProjectDocumentUpload> resultDocs = JsonConvert.DeserializeObject<List<TMPProjectDocumentUpload>>(text);
+                        docs = new TMPProjectDocumentUpload[resultDocs.Count];
                         int counter = 0;
-                        foreach (TMPProjectDocument doc in resultDocs)
+                        foreach (TMPProjectDocumentUpload doc in resultDocs)
                         {
                             docs[counter++] = doc;
                         }
                     }
                     return new GetTMPDocumentUploadListResponse()
                     {
+                        Documents = docs,
                         Status = (string.IsNullOrEmpty(error) ? ResponseStatus.Successful : ResponseStatus.Failed),
                         Error = (string.IsNullOrEmpty(error) ? null : new Exception(error))
                     };
@@ -521,7 +522,7 @@ namespace JaldeRio.WebApi.sdk
             {
                 string error = string.Empty;
                 Dictionary<string, string> parameters = new Dictionary<string, string>();
-                TMPProjectDocument[] docs = null;
+                TMPProjectDocumentUpload[] docs = null;
                 parameters.Add("TMPDocumentUploadID", TMPDocumentUploadID.ToString());
                 if (Status > 0)
                 {
@@ -534,16 +535,17 @@ namespace JaldeRio.WebApi.sdk
                     if (string.IsNullOrEmpty(error))
                     {
                         string text = HttpHelper.GetText(response);
-                        IList<TMPProjectDocument> resultDocs = JsonConvert.DeserializeObject<List<TMPProjectDocument>>(text);
-                        docs = new TMPProjectDocument[resultDocs.Count];
+                        IList<TMPProjectDocumentUpload> resultDocs = JsonConvert.DeserializeObject<List<TMPProjectDocumentUpload>>(text);
+                        docs = new TMPProjectDocumentUpload[resultDocs.Count];
                         int counter = 0;
-                        foreach (TMPProjectDocument doc in resultDocs)
+                        foreach (TMPProjectDocumentUpload doc in resultDocs)
                         {
                             docs[counter++] = doc;
                         }
                     }
                     return new GetTMPDocumentUploadListResponse()
                     {
+                        Documents = docs,
                         Status = (string.IsNullOrEmpty(error) ? ResponseStatus.Successful : ResponseStatus.Failed),
                         Error = (string.IsNullOrEmpty(error) ? null : new Exception(error))
                     };
@@ -575,10 +577,9 @@ namespace JaldeRio.WebApi.sdk
                 string error = string.Empty;
                 Dictionary<string, string> parameters = new Dictionary<string, string>();
                 string doclistJson = JsonConvert.SerializeObject(docList);
-                parameters.Add("docList", doclistJson.ToString());
                 HttpHelper helper = new HttpHelper(3, "");
                 using (HttpWebResponse webresponse = helper.InvokeService(ProjectDocumentUploadResource, "POST",
-                    null, parameters, null, out error, 2, true, ExternalAPIs.CollaborationAPI))
+                    doclistJson, parameters, null, out error, 2, true, ExternalAPIs.CollaborationAPI))
                 {
                     if (string.IsNullOrEmpty(error))
                     {

@@ -391,14 +391,14 @@ namespace JaldeRio.WebApi.sdk
         /// </summary>
         /// <param name="TMPDocumentUploadID">TMPDocumentUploadID</param>
         /// <param name="Status">Upload Status</param>
-        /// <returns>GetTMPDocumentUploadListResponse object containing the Error.</returns>
+        /// <returns>GetTMPDocumentUploadListResponse object containing the Documents and the Error.</returns>
         public GetTMPDocumentUploadListResponse UpdatePublishingFileList(int TMPDocumentUploadID, int Status = 0)
         {
             try
             {
                 string strException = string.Empty;
                 Dictionary<string, string> queryStringParameters = new Dictionary<string, string>();
-                JaldeRio.WebApi.sdk.Entities.TMPProjectDocument[] docItems = null;
+                JaldeRio.WebApi.sdk.Entities.TMPProjectDocumentUpload[] docItems = null;
 
                 queryStringParameters.Add("TMPDocumentUploadID", TMPDocumentUploadID.ToString());
                 if (Status > 0)
@@ -411,8 +411,8 @@ namespace JaldeRio.WebApi.sdk
                     if (string.IsNullOrEmpty(strException))
                     {
                         string responseString = HttpHelper.GetText(httpWebResponse);
-                        List<JaldeRio.WebApi.sdk.Entities.TMPProjectDocument> tmplist = JsonConvert.DeserializeObject<List<JaldeRio.WebApi.sdk.Entities.TMPProjectDocument>>(responseString);
-                        docItems = new JaldeRio.WebApi.sdk.Entities.TMPProjectDocument[tmplist.Count];
+                        List<JaldeRio.WebApi.sdk.Entities.TMPProjectDocumentUpload> tmplist = JsonConvert.DeserializeObject<List<JaldeRio.WebApi.sdk.Entities.TMPProjectDocumentUpload>>(responseString);
+                        docItems = new JaldeRio.WebApi.sdk.Entities.TMPProjectDocumentUpload[tmplist.Count];
                         int counter = 0;
                         foreach (var tmp in tmplist)
                         {
@@ -420,7 +420,7 @@ namespace JaldeRio.WebApi.sdk
                         }
                     }
 
-                    return new GetTMPDocumentUploadListResponse() { Status = string.IsNullOrEmpty(strException) ? ResponseStatus.Successful : ResponseStatus.Failed, Error = string.IsNullOrEmpty(strException) ? null : new Exception(strException) };
+                    return new GetTMPDocumentUploadListResponse() { Documents = docItems, Status = string.IsNullOrEmpty(strException) ? ResponseStatus.Successful : ResponseStatus.Failed, Error = string.IsNullOrEmpty(strException) ? null : new Exception(strException) };
 
                 }
             }
@@ -441,14 +441,14 @@ namespace JaldeRio.WebApi.sdk
         /// </summary>
         /// <param name="TMPDocumentUploadID">TMPDocumentUploadID</param>
         /// <param name="Status">Upload Status</param>
-        /// <returns>GetTMPDocumentUploadListResponse object containing the Error.</returns>
+        /// <returns>GetTMPDocumentUploadListResponse object containing the Documents and the Error.</returns>
         public GetTMPDocumentUploadListResponse UpdatePublishingFileListSessionWise(int TMPDocumentUploadID, int Status = 0)
         {
             try
             {
                 string strException = string.Empty;
                 Dictionary<string, string> queryStringParameters = new Dictionary<string, string>();
-                JaldeRio.WebApi.sdk.Entities.TMPProjectDocument[] docItems = null;
+                JaldeRio.WebApi.sdk.Entities.TMPProjectDocumentUpload[] docItems = null;
 
                 queryStringParameters.Add("TMPDocumentUploadID", TMPDocumentUploadID.ToString());
                 if (Status > 0)
@@ -461,15 +461,15 @@ namespace JaldeRio.WebApi.sdk
                     if (string.IsNullOrEmpty(strException))
                     {
                         string responseString = HttpHelper.GetText(httpWebResponse);
-                        List<JaldeRio.WebApi.sdk.Entities.TMPProjectDocument> tmplist = JsonConvert.DeserializeObject<List<JaldeRio.WebApi.sdk.Entities.TMPProjectDocument>>(responseString);
-                        docItems = new JaldeRio.WebApi.sdk.Entities.TMPProjectDocument[tmplist.Count];
+                        List<JaldeRio.WebApi.sdk.Entities.TMPProjectDocumentUpload> tmplist = JsonConvert.DeserializeObject<List<JaldeRio.WebApi.sdk.Entities.TMPProjectDocumentUpload>>(responseString);
+                        docItems = new JaldeRio.WebApi.sdk.Entities.TMPProjectDocumentUpload[tmplist.Count];
                         int counter = 0;
                         foreach (var tmp in tmplist)
                         {
                             docItems[counter++] = tmp;
                         }
                     }
-                    return new GetTMPDocumentUploadListResponse() { Status = string.IsNullOrEmpty(strException) ? ResponseStatus.Successful : ResponseStatus.Failed, Error = string.IsNullOrEmpty(strException) ? null : new Exception(strException) };
+                    return new GetTMPDocumentUploadListResponse() { Documents = docItems, Status = string.IsNullOrEmpty(strException) ? ResponseStatus.Successful : ResponseStatus.Failed, Error = string.IsNullOrEmpty(strException) ? null : new Exception(strException) };
                 }
             }
             catch (Exception ex)
@@ -495,9 +495,8 @@ namespace JaldeRio.WebApi.sdk
                 string strException = string.Empty;
                 Dictionary<string, string> queryStringParameters = new Dictionary<string, string>();
                 string requestDataItems = JsonConvert.SerializeObject(docList);
-                queryStringParameters.Add("docList", requestDataItems.ToString());
 
-                using (HttpWebResponse httpWebResponse = new HttpHelper().InvokeService(ProjectDocumentUploadResource, "POST", null, queryStringParameters, null, out strException, 2, true, ExternalAPIs.CollaborationAPI))
+                using (HttpWebResponse httpWebResponse = new HttpHelper().InvokeService(ProjectDocumentUploadResource, "POST", requestDataItems, queryStringParameters, null, out strException, 2, true, ExternalAPIs.CollaborationAPI))
                 {
                     if (string.IsNullOrEmpty(strException))
                     {
