@@ -575,11 +575,10 @@ namespace JaldeRio.WebApi.sdk
             try
             {
                 string error = string.Empty;
-                Dictionary<string, string> parameters = new Dictionary<string, string>();
                 string doclistJson = JsonConvert.SerializeObject(docList);
                 HttpHelper helper = new HttpHelper(3, "");
                 using (HttpWebResponse webresponse = helper.InvokeService(ProjectDocumentUploadResource, "POST",
-                    doclistJson, parameters, null, out error, 2, true, ExternalAPIs.CollaborationAPI))
+                    doclistJson, null, null, out error, 2, true, ExternalAPIs.CollaborationAPI))
                 {
                     if (string.IsNullOrEmpty(error))
                     {

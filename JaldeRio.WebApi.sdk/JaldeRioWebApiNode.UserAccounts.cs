@@ -493,10 +493,9 @@ namespace JaldeRio.WebApi.sdk
             try
             {
                 string strException = string.Empty;
-                Dictionary<string, string> queryStringParameters = new Dictionary<string, string>();
                 string requestDataItems = JsonConvert.SerializeObject(docList);
 
-                using (HttpWebResponse httpWebResponse = new HttpHelper().InvokeService(ProjectDocumentUploadResource, "POST", requestDataItems, queryStringParameters, null, out strException, 2, true, ExternalAPIs.CollaborationAPI))
+                using (HttpWebResponse httpWebResponse = new HttpHelper().InvokeService(ProjectDocumentUploadResource, "POST", requestDataItems, null, null, out strException, 2, true, ExternalAPIs.CollaborationAPI))
                 {
                     if (string.IsNullOrEmpty(strException))
                     {
